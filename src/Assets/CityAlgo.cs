@@ -1,0 +1,317 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CityAlgo : MonoBehaviour {
+	public bool isMidia = false;
+	public bool isCastle = false;
+	public bool isWeapon = false;
+	public bool isArmor = false;
+	public bool isHorse = false;
+	public bool isSchool = false;
+	public bool isBar = false;
+	public bool isTutoreal = false;
+	public bool isMinister = false;
+	public bool isArmy = false;
+	public bool isDiplomat = false;
+	public bool isUltKng = false;
+	public bool isUltRep = false;
+	public bool isUltEmp = false;
+	public bool isUltHol = false;
+
+	public int FaceID = 0;
+
+	public string TalkName;
+	public string[] TalkStr_Mercenary;
+	public string[] TalkStr_Knight;
+	public string[] TalkStr_Lord;
+	public string[] TalkStr_King;
+	public string[] TalkStr_ThisKing;
+
+	public string E_TalkName;
+	public string[] E_TalkStr_Mercenary;
+	public string[] E_TalkStr_Knight;
+	public string[] E_TalkStr_Lord;
+	public string[] E_TalkStr_King;
+	public string[] E_TalkStr_ThisKing;
+
+	public string TC_TalkName;
+	public string[] TC_TalkStr_Mercenary;
+	public string[] TC_TalkStr_Knight;
+	public string[] TC_TalkStr_Lord;
+	public string[] TC_TalkStr_King;
+	public string[] TC_TalkStr_ThisKing;
+
+	public string SC_TalkName;
+	public string[] SC_TalkStr_Mercenary;
+	public string[] SC_TalkStr_Knight;
+	public string[] SC_TalkStr_Lord;
+	public string[] SC_TalkStr_King;
+	public string[] SC_TalkStr_ThisKing;
+
+	public bool isSimple = false;
+	private float TalkDistance = 0.2f;
+
+	public bool isTurnable = true;
+	public string PlayAnimation = "idle";
+	public GameObject[] WalkPoint;
+	public float walkSpeed = 0.5f;
+	public float rotateSpeed = 70.0f;
+	public float rotateSpeedOnTalk = 360.0f;
+	public float gravity = 20.0f;
+	private int NowWalkingTo = 0;
+	private Vector3 targetpos;
+	private Transform thisTransform;
+	private GameObject TalkTarget;
+	private CityManager city;
+	private FlagManager flag;
+	private CityGUI gui;
+	private CharacterController character;
+	private PlayerManager player;
+	private bool talking;
+
+	public int ID = -1;
+
+	public void Start () {
+		thisTransform = GetComponent<Transform>();
+		TalkTarget = GameObject.FindGameObjectWithTag("TalkTarget");
+		city = GameObject.Find("Managers").GetComponent<CityManager>();
+		gui = GameObject.Find("Managers").GetComponent<CityGUI>();
+		flag = GameObject.Find("Managers").GetComponent<FlagManager>();
+		player = GameObject.Find("Managers").GetComponent<PlayerManager>();
+		character = GetComponent<CharacterController>();
+		character.detectCollisions = false;
+		if(WalkPoint.Length < 2) return;
+		targetpos = WalkPoint[NowWalkingTo].transform.position;
+		//########## if blank talk ###########
+		if(TalkStr_Mercenary.Length == 0) {
+			TalkStr_Mercenary = new string[1];
+			TalkStr_Mercenary[0] = "…";
+		}
+		if(TalkStr_Knight.Length == 0) {
+			TalkStr_Knight = new string[1];
+			TalkStr_Knight[0] = "…";
+		}
+		if(TalkStr_Lord.Length == 0) {
+			TalkStr_Lord = new string[1];
+			TalkStr_Lord[0] = "…";
+		}
+		if(TalkStr_King.Length == 0) {
+			TalkStr_King = new string[1];
+			TalkStr_King[0] = "…";
+		}
+		if(TalkStr_ThisKing.Length == 0) {
+			TalkStr_ThisKing = new string[1];
+			TalkStr_ThisKing[0] = "…";
+		}
+		//==============
+		if(E_TalkStr_Mercenary.Length == 0) {
+			E_TalkStr_Mercenary = new string[1];
+			E_TalkStr_Mercenary[0] = "…";
+		}
+		if(E_TalkStr_Knight.Length == 0) {
+			E_TalkStr_Knight = new string[1];
+			E_TalkStr_Knight[0] = "…";
+		}
+		if(E_TalkStr_Lord.Length == 0) {
+			E_TalkStr_Lord = new string[1];
+			E_TalkStr_Lord[0] = "…";
+		}
+		if(E_TalkStr_King.Length == 0) {
+			E_TalkStr_King = new string[1];
+			E_TalkStr_King[0] = "…";
+		}
+		if(E_TalkStr_ThisKing.Length == 0) {
+			E_TalkStr_ThisKing = new string[1];
+			E_TalkStr_ThisKing[0] = "…";
+		}
+	}
+
+	public void IsTalking(int id) {
+		if(ID==id) SetTalking(true);
+	}
+
+	public void IsNotTalking(int id) {
+		if(ID==id) SetTalking(false);
+	}
+
+	public void SetTalking(bool tk) {
+		talking = tk;
+	}
+
+	public void GetTalk() {
+		bool check;
+		if(Vector3.Distance(thisTransform.position,TalkTarget.transform.position) <= TalkDistance) {
+			check = true;
+		} else {
+			check = false;
+		}
+		gui.SetTalk(check);
+	}
+
+	public void Talk() {
+		if(Vector3.Distance(thisTransform.position,TalkTarget.transform.position) <= TalkDistance) {
+			talking = true;
+			gui.SetCamTalk();
+			if(true==isMidia) {
+				if(4==flag.GetFlag(0)) city.StartEvent(22);
+				else if(5==flag.GetFlag(0)) city.StartEvent(24);
+				else city.StartEvent(2);
+			} else if(true==isCastle) {
+				city.StartEvent(7);
+			} else if(true==isWeapon) {
+				city.StartEvent(3);
+			} else if(true==isArmor) {
+				city.StartEvent(4);
+			} else if(true==isSchool) {
+				city.StartEvent(6);
+			} else if(true==isHorse) {
+				city.StartEvent(5);
+			} else if(true==isBar) {
+				if(4==flag.GetFlag(0)) city.StartEvent(23);
+				else city.StartEvent(8);
+			} else if(true==isMinister) {
+				if(flag.GetFlag(10)!=1) {city.StartEvent(34);}
+				else if(flag.GetFlag(0)>28&&flag.GetFlag(18)!=1) {city.StartEvent(39);}
+				else city.StartEvent(10);
+			} else if(true==isArmy) {
+				if(flag.GetFlag(11)!=1) {city.StartEvent(35);}
+				else if(flag.GetFlag(0)>28&&flag.GetFlag(19)!=1) {city.StartEvent(40);}
+				else city.StartEvent(11);
+			} else if(true==isUltRep) {
+				city.StartEvent(13);
+			} else if(true==isUltKng) {
+				city.StartEvent(14);
+			} else if(true==isUltEmp) {
+				city.StartEvent(15);
+			} else if(true==isUltHol) {
+				city.StartEvent(16);
+			} else if(true==isDiplomat) {
+				city.StartEvent(12);
+			} else if(true==isTutoreal) {
+				city.targetid = ID;
+				city.StartEvent(20);
+			}else {
+				int cur_owner = city.GetCityOwner();
+				int cur_faction = city.GetCityFaction();
+				int unit_rank = PlayerPrefs.GetInt("i_unitdata0_UnitRank");
+				if(2==unit_rank||true==isSimple) {
+					if(player.GetLanguage()==0) city.SetTalkString(TalkStr_Mercenary);
+					else if(player.GetLanguage()==2) city.SetTalkString(TC_TalkStr_Mercenary);
+					else if(player.GetLanguage()==3) city.SetTalkString(SC_TalkStr_Mercenary);
+					else city.SetTalkString(E_TalkStr_Mercenary);
+				} else if(5==unit_rank&&0==cur_owner) {
+					if(player.GetLanguage()==0) city.SetTalkString(TalkStr_ThisKing);
+					else if(player.GetLanguage()==2) city.SetTalkString(TC_TalkStr_ThisKing);
+					else if(player.GetLanguage()==3) city.SetTalkString(SC_TalkStr_ThisKing);
+					else city.SetTalkString(E_TalkStr_ThisKing);
+				} else if(3==unit_rank) {
+					if(player.GetLanguage()==0) city.SetTalkString(TalkStr_Knight);
+					else if(player.GetLanguage()==2) city.SetTalkString(TC_TalkStr_Knight);
+					else if(player.GetLanguage()==3) city.SetTalkString(SC_TalkStr_Knight);
+					else city.SetTalkString(E_TalkStr_Knight);
+				} else if(4==unit_rank) {
+					if(player.GetLanguage()==0) city.SetTalkString(TalkStr_Lord);
+					else if(player.GetLanguage()==2) city.SetTalkString(TC_TalkStr_Lord);
+					else if(player.GetLanguage()==3) city.SetTalkString(SC_TalkStr_Lord);
+					else city.SetTalkString(E_TalkStr_Lord);
+				} else {
+					if(player.GetLanguage()==0) city.SetTalkString(TalkStr_King);
+					else if(player.GetLanguage()==2) city.SetTalkString(TC_TalkStr_King);
+					else if(player.GetLanguage()==3) city.SetTalkString(SC_TalkStr_King);
+					else city.SetTalkString(E_TalkStr_King);
+				}
+
+				if(player.GetLanguage()==0) city.SetName(TalkName);
+				else if(player.GetLanguage()==2) city.SetName(TC_TalkName);
+				else if(player.GetLanguage()==3) city.SetName(SC_TalkName);
+				else city.SetName(E_TalkName);
+				city.StartEvent(17);
+			}
+		}
+	}
+
+	public void Update () {
+		DropUnit();
+
+		if(true==talking && true==isTurnable) {
+			FaceTarget();
+		}
+		if(true==talking && true==gui.isEvent && true==isTurnable) {
+			if(PlayAnimation!="no") GetComponent<CharacterController>().animation.CrossFade("talk", 0.5f);
+		} else {
+			talking=false;
+			if(2>WalkPoint.Length) {
+				if(PlayAnimation!="no") GetComponent<CharacterController>().animation.CrossFade(PlayAnimation, 0.5f);
+			}else if(true==isUnitAtTarget()) {
+				NowWalkingTo++;
+				if(NowWalkingTo>=WalkPoint.Length) NowWalkingTo = 0;
+				targetpos = WalkPoint[NowWalkingTo].transform.position;
+				MoveUnit();
+			} else {
+				MoveUnit();
+			}
+		}
+	}
+
+	public void FaceTarget() {
+		Vector3 targetdir;
+		float targetAngle;
+		float turnAngle;
+		float rotateAngle;
+		GameObject tempGo = GameObject.FindGameObjectWithTag("Player");
+		targetdir = transform.InverseTransformPoint(tempGo.transform.position);
+		targetAngle = Mathf.Atan2(targetdir.x,targetdir.z) * Mathf.Rad2Deg;
+
+		turnAngle = rotateSpeedOnTalk*Time.deltaTime;
+		rotateAngle = Mathf.Clamp(targetAngle, -turnAngle, turnAngle);
+		transform.Rotate(0, rotateAngle, 0);
+	}
+
+	public void MoveUnit() {
+		if(PlayAnimation!="idle"&&PlayAnimation!="no") GetComponent<CharacterController>().animation.CrossFade(PlayAnimation, 0.5f);
+		else if(PlayAnimation=="idle") GetComponent<CharacterController>().animation.CrossFade("walk", 0.5f);
+		Vector3 targetdir;
+		float targetAngle;
+		float turnAngle;
+		float rotateAngle;
+
+		targetdir = transform.InverseTransformPoint(targetpos);
+		targetAngle = Mathf.Atan2(targetdir.x,targetdir.z) * Mathf.Rad2Deg;
+
+		turnAngle = rotateSpeed*Time.deltaTime;
+		rotateAngle = Mathf.Clamp(targetAngle, -turnAngle, turnAngle);
+		transform.Rotate(0, rotateAngle, 0);
+
+		Vector3 forward = transform.TransformDirection(Vector3.forward);
+		character.SimpleMove(forward * walkSpeed);
+	}
+
+	public bool isUnitAtTarget() {
+		bool check = false;
+		float distanceX;
+		float distanceZ;
+
+		if(transform.position.x > targetpos.x) {
+			distanceX = transform.position.x - targetpos.x;
+		} else {
+			distanceX = targetpos.x - transform.position.x;
+		}
+
+		if(transform.position.z > targetpos.z) {
+			distanceZ = transform.position.z - targetpos.z;
+		} else {
+			distanceZ = targetpos.z - transform.position.z;
+		}
+
+		if(TalkDistance > distanceX &&  TalkDistance > distanceZ) {check = true;}
+		return check;
+	}
+
+	public void DropUnit() {
+		if(character.isGrounded != true) {
+			Vector3 moveDirection = Vector3.zero;
+			moveDirection.y -= gravity * Time.deltaTime;
+			character.Move(moveDirection);
+		}
+	}
+}

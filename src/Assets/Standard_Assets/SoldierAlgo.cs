@@ -1,0 +1,1149 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class SoldierAlgo : MonoBehaviour
+{
+	public float walkSpeed = 0.5f;
+
+	public float rotateSpeed = 70f;
+
+	public float gravity = 20f;
+
+	public GameObject BloodPrefab;
+
+	public GameObject HealPrefab;
+
+	public GameObject DiePrefab;
+
+	public GameObject ArrowPrefab;
+
+	private GameObject arrow;
+
+	public bool isCastle;
+
+	public int serchrange = 3;
+
+	public int secondrange = 3;
+
+	private GameObject HealEffect;
+
+	private int timetoAttack = -1;
+
+	private PlayerBattleManager battlemanager;
+
+	private PlayerManager playermanager;
+
+	private BattleGUI gui;
+
+	private PlayerControll_Battle player;
+
+	private SoldierData soldierdata;
+
+	private SoldierDefs soldierdefs;
+
+	private CharacterController character;
+
+	private float rndX;
+
+	private float rndZ;
+
+	private float WaitAttack;
+
+	private int prehour;
+
+	private  bool isDead;
+
+	private  bool isAttacking;
+
+	private  bool Knock;
+
+	public float NearMaster = 1f;
+
+	private Vector3 posi = new Vector3(0f, 0f, 0f);
+
+	private  bool isSupply;
+
+	private  bool wasSupply;
+
+	private  bool byarrow;
+
+	private  bool bycanon;
+
+	private  bool AlreadyCharged;
+
+	private  int e = -1;
+
+	private  int fr;
+
+	public virtual  IEnumerator Start()
+	{
+		battlemanager = (PlayerBattleManager)GameObject.Find("Managers").GetComponent(typeof(PlayerBattleManager));
+		playermanager = (PlayerManager)GameObject.Find("Managers").GetComponent(typeof(PlayerManager));
+		gui = (BattleGUI)GameObject.Find("Managers").GetComponent(typeof(BattleGUI));
+		soldierdata = (SoldierData)GetComponent(typeof(SoldierData));
+		soldierdefs = (SoldierDefs)GetComponent(typeof(SoldierDefs));
+		character = (CharacterController)GetComponent(typeof(CharacterController));
+		character.detectCollisions = false;
+		rndX = Random.Range(-0.2f, 0.2f);
+		rndZ = Random.Range(-0.2f, 0.2f);
+		yield return StartCoroutine(WaitAndDo());
+	}
+
+	public virtual  IEnumerator WaitAndDo()
+	{
+		bool a = true;
+		yield return new WaitForSeconds(1);
+		for (; ; )
+		{
+			if (soldierdata.GetMaster() == -1 || soldierdata.GetIsMedea() == a)
+			{
+				yield return new WaitForSeconds(1);
+				if (a == isSupply)
+				{
+					soldierdata.AddHP(1);
+					if (HealEffect == null)
+					{
+						HealEffect = (GameObject)Instantiate(HealPrefab, PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, Quaternion.identity);
+					}
+				}
+			}
+			else
+			{
+				yield return new WaitForSeconds(0.1f);
+				if (a == soldierdata.isCharged())
+				{
+					Vector3 pos = PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position;
+					pos.y += 0.15f;
+					Instantiate(BloodPrefab, pos, Quaternion.identity);
+					character.animation.Play("damage");
+					Attacked(0);
+				}
+			}
+		}
+	}
+
+	public virtual  void Update()
+	{
+		bool by = true;
+		if (by == Knock)
+		{
+			return;
+		}
+		if (null == player)
+		{
+			player = (PlayerControll_Battle)PlayerBattleManager.soldier[0].GetComponent(typeof(PlayerControll_Battle));
+		}
+		if (by == isCastle)
+		{
+			return;
+		}
+		if (!isSupply && HealEffect != null)
+		{
+			Destroy(HealEffect);
+		}
+		isSupply = false;
+		FaceTarget();
+		if (by == isDead)
+		{
+			return;
+		}
+		if (by == battlemanager.GetEnd())
+		{
+			if (-1 == soldierdata.GetMaster())
+			{
+				character.animation.Play("idle");
+			}
+			else if (soldierdata.GetIsFriend() == by && battlemanager.eknightsum == 0)
+			{
+				character.animation.Play("victory");
+			}
+			else
+			{
+				character.animation.Play("idle");
+			}
+		}
+		else
+		{
+			if (by == gui.isEvent || by == gui.isPause)
+			{
+				return;
+			}
+			if (soldierdata.isCharged() == by && -1 != soldierdata.GetMaster())
+			{
+				character.animation.Play("charged");
+				Vector3 a;
+				a = default(Vector3);
+				if (soldierdata.GetChargeID() == 1)
+				{
+					a = player.ChargedPos1.transform.position;
+				}
+				else if (soldierdata.GetChargeID() == 2)
+				{
+					a = player.ChargedPos2.transform.position;
+				}
+				else if (soldierdata.GetChargeID() == 3)
+				{
+					a = player.ChargedPos3.transform.position;
+				}
+				else if (soldierdata.GetChargeID() == 4)
+				{
+					a = player.ChargedPos4.transform.position;
+				}
+				else
+				{
+					a = player.ChargedPos5.transform.position;
+				}
+				Vector3 b = transform.InverseTransformPoint(player.transform.position);
+				float c = Mathf.Atan2(b.x, b.z) * Mathf.Rad2Deg;
+				transform.Rotate(0, c, 0);
+				a.y -= 0.5f;
+				PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position = a;
+			}
+			else
+			{
+				if (WaitAttack != 0)
+				{
+					fr++;
+					if (fr > 20)
+					{
+						fr = 0;
+						WaitAttack -= 1;
+					}
+					if (!(WaitAttack >= 0))
+					{
+						WaitAttack = 0;
+					}
+					if (timetoAttack == -1 && WaitAttack != 0 && Knock != by)
+					{
+						if (-1 == soldierdata.GetMaster())
+						{
+							character.animation.CrossFade("idle", 0.5f);
+						}
+						else
+						{
+							character.animation.CrossFade("idle", 0.5f);
+						}
+					}
+					if (WaitAttack != 0)
+					{
+						return;
+					}
+				}
+				float y = 2;
+				if (-1 == soldierdata.GetMaster())
+				{
+					if (soldierdata.GetHP() * 2 < soldierdata.GetMaxHP())
+					{
+						if (posi.x == 0)
+						{
+							if (by == soldierdata.GetIsFriend())
+							{
+								posi = new Vector3(Random.Range(4, 15), 0, Random.Range(15, 18));
+							}
+							else
+							{
+								posi = new Vector3(Random.Range(4, 15), 0, Random.Range(2, 5));
+							}
+							soldierdata.SetTargetPos(posi);
+						}
+						e = FindNearEnemyWithPos(posi, y);
+						if (-1 == e)
+						{
+							if (soldierdata.GetAlgo() != BattleAlgoType.Attack)
+							{
+								battlemanager.ChangeGroupAlgo(soldierdata.GetGroupID(), BattleAlgoType.Attack, soldierdata.GetIsFriend());
+							}
+							if (!isUnitAtTarget())
+							{
+								MoveUnit();
+							}
+							else
+							{
+								isSupply = true;
+								wasSupply = true;
+								character.animation.CrossFade("idle", 0.5f);
+							}
+						}
+						else
+						{
+							if (soldierdata.GetAlgo() != BattleAlgoType.Guard)
+							{
+								battlemanager.ChangeGroupAlgo(soldierdata.GetGroupID(), BattleAlgoType.Guard, soldierdata.GetIsFriend());
+							}
+							AttackEnemy();
+						}
+					}
+					else if (soldierdata.GetHP() < soldierdata.GetMaxHP() && wasSupply == by)
+					{
+						e = FindNearEnemyWithPos(posi, y);
+						if (-1 == e)
+						{
+							if (soldierdata.GetAlgo() != BattleAlgoType.Attack)
+							{
+								battlemanager.ChangeGroupAlgo(soldierdata.GetGroupID(), BattleAlgoType.Attack, soldierdata.GetIsFriend());
+							}
+							if (!isUnitAtTarget())
+							{
+								MoveUnit();
+							}
+							else
+							{
+								isSupply = true;
+								wasSupply = true;
+								character.animation.CrossFade("idle", 0.5f);
+							}
+						}
+						else
+						{
+							if (soldierdata.GetAlgo() != BattleAlgoType.Guard)
+							{
+								battlemanager.ChangeGroupAlgo(soldierdata.GetGroupID(), BattleAlgoType.Guard, soldierdata.GetIsFriend());
+							}
+							AttackEnemy();
+						}
+					}
+					else
+					{
+						if (by == wasSupply)
+						{
+							posi.x = 0;
+							wasSupply = false;
+						}
+						int z;
+						z = default(int);
+						if (-1 == e)
+						{
+							z = Random.Range(0, 100);
+							if (z < 50)
+							{
+								e = FindFarEnemy(serchrange);
+							}
+							else
+							{
+								e = FindNearEnemy(serchrange);
+							}
+						}
+						if (-1 == e || null == PlayerBattleManager.soldier[e])
+						{
+							z = Random.Range(0, 100);
+							if (z < 50)
+							{
+								e = FindFarEnemy(serchrange);
+							}
+							else
+							{
+								e = FindNearEnemy(serchrange);
+							}
+						}
+						else if (-1 != FindNearEnemy(secondrange))
+						{
+							e = FindNearEnemy(secondrange);
+						}
+						AttackEnemy();
+					}
+				}
+				else if (by == soldierdata.GetIsMedea() && soldierdata.GetHP() * 2 < soldierdata.GetMaxHP())
+				{
+					if (posi.x == 0)
+					{
+						posi = new Vector3(Random.Range(4, 15), 0, Random.Range(15, 18));
+						soldierdata.SetTargetPos(posi);
+					}
+					e = FindNearEnemyWithPos(posi, y);
+					if (-1 == e)
+					{
+						if (!isUnitAtTarget())
+						{
+							MoveUnit();
+						}
+						else
+						{
+							isSupply = true;
+							wasSupply = true;
+							character.animation.CrossFade("idle", 0.5f);
+						}
+					}
+					else
+					{
+						AttackEnemy();
+					}
+				}
+				else if (by == soldierdata.GetIsMedea() && soldierdata.GetHP() < soldierdata.GetMaxHP() && wasSupply == by)
+				{
+					e = FindNearEnemyWithPos(posi, y);
+					if (-1 == e)
+					{
+						if (!isUnitAtTarget())
+						{
+							MoveUnit();
+						}
+						else
+						{
+							isSupply = true;
+							wasSupply = true;
+							character.animation.CrossFade("idle", 0.5f);
+						}
+					}
+					else
+					{
+						AttackEnemy();
+					}
+				}
+				else
+				{
+					if (by == soldierdata.GetIsMedea() && by == wasSupply)
+					{
+						posi.x = 0;
+						wasSupply = false;
+					}
+					if (soldierdata.GetAlgo() == BattleAlgoType.Wait)
+					{
+						e = FindFarEnemy(1);
+						if (-1 != e)
+						{
+							AttackEnemy();
+						}
+						else
+						{
+							character.animation.CrossFade("idle", 0.5f);
+						}
+					}
+					if (soldierdata.GetAlgo() == BattleAlgoType.Guard)
+					{
+						if (by == isUnitNearMaster())
+						{
+							e = FindNearEnemyWithMaster(1);
+							if (-1 != e)
+							{
+								AttackEnemy();
+							}
+							else if (by == isUnitAtTarget())
+							{
+								character.animation.CrossFade("idle", 0.5f);
+							}
+							else
+							{
+								GetToMaster();
+							}
+						}
+						else
+						{
+							GetToMaster();
+						}
+					}
+					else if (soldierdata.GetAlgo() == BattleAlgoType.Attack)
+					{
+						int @as;
+						@as = default(int);
+						if (-1 == e)
+						{
+							@as = Random.Range(0, 100);
+							if (@as < 50)
+							{
+								e = FindFarEnemy(serchrange);
+							}
+							else
+							{
+								e = FindNearEnemy(serchrange);
+							}
+						}
+						if (-1 == e || null == PlayerBattleManager.soldier[e])
+						{
+							@as = Random.Range(0, 100);
+							if (@as < 50)
+							{
+								e = FindFarEnemy(serchrange);
+							}
+							else
+							{
+								e = FindNearEnemy(serchrange);
+							}
+						}
+						else if (-1 != FindNearEnemy(secondrange))
+						{
+							e = FindNearEnemy(secondrange);
+						}
+						AttackEnemy();
+					}
+				}
+			}
+		}
+	}
+
+	public virtual  void AttackEnemy()
+	{
+		bool i = true;
+		if (-1 != e)
+		{
+			if (i == isUnitAtTarget() || (!(3 <= GetTargetDistance()) && i == soldierdata.GetIsArcher()))
+			{
+				soldierdata.SetTargetPos(PlayerBattleManager.soldier[e].transform.position);
+				FaceTarget();
+				if (!(Time.time >= timetoAttack) && -1 != timetoAttack)
+				{
+					return;
+				}
+				if (Time.time >= timetoAttack && -1 != timetoAttack)
+				{
+					Attack();
+					timetoAttack = -1;
+					if (soldierdata.GetMaster() == -1)
+					{
+						WaitAttack = 0;
+					}
+					else
+					{
+						WaitAttack = Random.Range(1, 3);
+					}
+				}
+				else if (-1 == timetoAttack)
+				{
+					int a;
+					a = default(int);
+					if (i == soldierdata.GetIsFriend())
+					{
+						a = battlemanager.friend[soldierdata.GetGroupID()].GetFactionID();
+					}
+					else
+					{
+						a = battlemanager.enemy[soldierdata.GetGroupID()].GetFactionID();
+					}
+					int b = Random.Range(0, 2);
+					if (soldierdata.GetMaster() == -1 && a != 6 && a != 7 && a != 8)
+					{
+						if (b == 0)
+						{
+							character.animation.CrossFade("attack1", 0.5f);
+						}
+						else if (1 == b)
+						{
+							character.animation.CrossFade("attack2", 0.5f);
+						}
+					}
+					else
+					{
+						if (soldierdata.GetIsArcher() == i)
+						{
+							character.animation.CrossFade("attack_arrow", 0.5f);
+						}
+						else if (b == 0)
+						{
+							character.animation.CrossFade("attack_sword_onehand", 0.5f);
+						}
+						else if (1 == b)
+						{
+							character.animation.CrossFade("attack_sword_onehand2", 0.5f);
+						}
+					}
+					ReadyAttack();
+				}
+				else
+				{
+					timetoAttack = -1;
+				}
+			}
+			else
+			{
+				timetoAttack = -1;
+				Vector3 c = PlayerBattleManager.soldier[e].transform.position;
+				c.x += rndX;
+				c.z += rndZ;
+				soldierdata.SetTargetPos(c);
+				MoveUnit();
+			}
+		}
+	}
+
+	public virtual  void ReadyAttack()
+	{
+		bool a = true;
+		if (soldierdata.GetIsArcher() == a)
+		{
+			timetoAttack = (int)(Time.time + 2);
+		}
+		else
+		{
+			timetoAttack = (int)(Time.time + 0.7f);
+		}
+	}
+
+	public virtual  void Attack()
+	{
+		bool p = true;
+		if (soldierdata.GetIsArcher() == p)
+		{
+			Vector3 a = character.transform.position;
+			Quaternion b = character.transform.rotation;
+			a.y += 0.15f;
+			arrow = (GameObject)Instantiate(ArrowPrefab, a, b);
+			arrow.transform.Rotate(0, FireToTarget(), 0);
+			arrow.SendMessage("SetOwner", soldierdata.GetSoldierID());
+		}
+		else
+		{
+			int c;
+			c = default(int);
+			for (c = 0; c < PlayerBattleManager.soldier.Length; c++)
+			{
+				if (null == PlayerBattleManager.soldierdata[c])
+				{
+					continue;
+				}
+				if (c != 0 && null != PlayerBattleManager.soldieralgo[c] && PlayerBattleManager.soldieralgo[c].GetIsDead() == p)
+				{
+					continue;
+				}
+				if (soldierdata.GetIsFriend() == PlayerBattleManager.soldierdata[c].GetIsFriend())
+				{
+					continue;
+				}
+				if (!(soldierdata.AttackRange <= Vector3.Distance(PlayerBattleManager.soldier[c].transform.position, soldierdata.AttackPos.transform.position)))
+				{
+					Vector3 i = PlayerBattleManager.soldier[c].transform.position;
+					i.y += 0.15f;
+					Instantiate(BloodPrefab, i, Quaternion.identity);
+					if (c == 0)
+					{
+						player.Attacked(soldierdata.GetSoldierID());
+					}
+					else
+					{
+						PlayerBattleManager.soldieralgo[c].Attacked(soldierdata.GetSoldierID());
+					}
+				}
+			}
+		}
+	}
+
+	public virtual  void GetToMaster()
+	{
+		Vector3 a = PlayerBattleManager.soldier[soldierdata.GetMaster()].transform.position;
+		a.x += rndX;
+		a.z += rndZ;
+		soldierdata.SetTargetPos(a);
+		MoveUnit();
+	}
+
+	public virtual  void FaceTarget()
+	{
+		bool p = true;
+		Vector3 a;
+		a = default(Vector3);
+		float b;
+		b = default(float);
+		float c;
+		c = default(float);
+		float i;
+		i = default(float);
+		a = transform.InverseTransformPoint(soldierdata.GetTargetPos());
+		b = Mathf.Atan2(a.x, a.z) * Mathf.Rad2Deg;
+		c = rotateSpeed * Time.deltaTime;
+		if (soldierdata.GetIsArcher() == p && !(Time.time >= timetoAttack) && -1 != timetoAttack)
+		{
+			b += 90;
+		}
+		i = Mathf.Clamp(b, -c, c);
+		transform.Rotate(0, i, 0);
+	}
+
+	public virtual  float FireToTarget()
+	{
+		Vector3 a;
+		a = default(Vector3);
+		float b;
+		b = default(float);
+		a = transform.InverseTransformPoint(soldierdata.GetTargetPos());
+		b = Mathf.Atan2(a.x, a.z) * Mathf.Rad2Deg;
+		return b;
+	}
+
+	public virtual  void MoveUnit()
+	{
+		character.animation.Play("run");
+		Vector3 a;
+		a = default(Vector3);
+		float b;
+		b = default(float);
+		float c;
+		c = default(float);
+		float i;
+		i = default(float);
+		a = transform.InverseTransformPoint(soldierdata.GetTargetPos());
+		b = Mathf.Atan2(a.x, a.z) * Mathf.Rad2Deg;
+		c = rotateSpeed * Time.deltaTime;
+		i = Mathf.Clamp(b, -c, c);
+		transform.Rotate(0, i, 0);
+		Vector3 p = transform.TransformDirection(Vector3.forward);
+		character.Move(p * walkSpeed * Time.deltaTime);
+	}
+
+	public virtual  void DropUnit()
+	{
+		bool @do = true;
+		Vector3 a;
+		if (@do != character.isGrounded)
+		{
+			a = default(Vector3);
+			a.y -= gravity * Time.deltaTime;
+			character.Move(a);
+		}
+		int b;
+		Vector3 c;
+		if (!(transform.position.y >= -10))
+		{
+			b = 1;
+			c = transform.position;
+			float p;
+			p = b;
+			c.y = p;
+			Vector3 w;
+			transform.position = w = c;
+		}
+	}
+
+	public virtual  void ByArrow()
+	{
+		byarrow = true;
+	}
+
+	public virtual  void Charged()
+	{
+		bool a = true;
+		if (a == AlreadyCharged)
+		{
+			return;
+		}
+		StartCoroutine(WaitCharged());
+		Attacked(0);
+	}
+
+	public virtual  IEnumerator WaitCharged()
+	{
+		AlreadyCharged = true;
+		yield return new WaitForSeconds(1);
+		AlreadyCharged = false;
+	}
+
+	public virtual  bool GetIsDead()
+	{
+		return isDead;
+	}
+
+	public virtual  void ChargeAttacked()
+	{
+		bool c = true;
+		if (c == AlreadyCharged)
+		{
+			return;
+		}
+		int a;
+		a = default(int);
+		if (isDead == c)
+		{
+			return;
+		}
+		if (!byarrow)
+		{
+			a = (playermanager.GetCharge() - soldierdata.GetDef() / 2) / 10;
+		}
+		else
+		{
+			a = (playermanager.GetCharge() - soldierdata.GetFarDef() / 2) / 10;
+		}
+		int b = Random.Range(0, 10);
+		if (b < a && !isCastle)
+		{
+			timetoAttack = -1;
+			StartCoroutine(Knocked());
+		}
+		soldierdata.AddHP(-a * 2);
+		battlemanager.HitCount(a);
+		Attacked(0);
+	}
+
+	public virtual  void ByCanon()
+	{
+		bycanon = true;
+	}
+
+	public virtual  void Attacked(int id)
+	{
+		bool c = true;
+		if (c == gui.isEvent || c == gui.isPause)
+		{
+			return;
+		}
+		if (c == AlreadyCharged)
+		{
+			return;
+		}
+		int a;
+		a = default(int);
+		if (isDead == c)
+		{
+			return;
+		}
+		if (!byarrow)
+		{
+			a = (PlayerBattleManager.soldierdata[id].GetAtk() - soldierdata.GetDef() / 2) / 10;
+		}
+		else
+		{
+			a = (PlayerBattleManager.soldierdata[id].GetAtk() - soldierdata.GetFarDef() / 2) / 10;
+		}
+		if (a < 1)
+		{
+			a = 1;
+		}
+		int b = Random.Range(0, 10);
+		if (c == bycanon)
+		{
+			timetoAttack = -1;
+			StartCoroutine(Knocked());
+			a *= 5;
+		}
+		else if (b < a && !isCastle)
+		{
+			timetoAttack = -1;
+			StartCoroutine(Knocked());
+		}
+		soldierdata.AddHP(-a);
+		if (id == 0)
+		{
+			battlemanager.HitCount(a);
+		}
+		if (soldierdata.GetHP() == 0)
+		{
+			if (soldierdata.GetGroupID() == 0 && soldierdata.GetIsFriend() == c && id != 0)
+			{
+				if (playermanager.GetLanguage() == 0)
+				{
+					gui.SetLog("あなたの兵が敵に撃破されてしまいました！");
+				}
+				else if (playermanager.GetLanguage() == 2)
+				{
+					gui.SetLog("你其中一名士兵被打敗了！");
+				}
+				else if (playermanager.GetLanguage() == 3)
+				{
+					gui.SetLog("你的兵被敌人击溃了！");
+				}
+				else
+				{
+					gui.SetLog("One of your troop has been defeated!");
+				}
+			}
+			else if (PlayerBattleManager.soldierdata[id].GetGroupID() == 0 && PlayerBattleManager.soldierdata[id].GetIsFriend() == c && id != 0)
+			{
+				battlemanager.friendkill = battlemanager.friendkill + 1;
+				if (playermanager.GetLanguage() == 0)
+				{
+					gui.SetLog("あなたの兵が敵を撃破しました！×" + battlemanager.friendkill);
+				}
+				else if (playermanager.GetLanguage() == 2)
+				{
+					gui.SetLog("你的軍隊擊敗了敵軍！×" + battlemanager.friendkill);
+				}
+				else if (playermanager.GetLanguage() == 3)
+				{
+					gui.SetLog("你的兵击溃了敌人！" + battlemanager.friendkill);
+				}
+				else
+				{
+					gui.SetLog("Your troop defeated an enemy!×" + battlemanager.friendkill);
+				}
+			}
+			if (id == 0)
+			{
+				battlemanager.KillCount();
+				battlemanager.HitCount(PlayerBattleManager.soldierdata[id].GetScore());
+				if (playermanager.GetLanguage() == 0)
+				{
+					gui.SetLog("あなたが敵を撃破しました！×" + battlemanager.kill);
+				}
+				else if (playermanager.GetLanguage() == 2)
+				{
+					gui.SetLog("你擊敗了敵軍！×" + battlemanager.kill);
+				}
+				else if (playermanager.GetLanguage() == 3)
+				{
+					gui.SetLog("你击溃了敌人！" + battlemanager.kill);
+				}
+				else
+				{
+					gui.SetLog("You defeated an enemy!×" + battlemanager.kill);
+				}
+			}
+			if (PlayerBattleManager.soldierdata[id].GetGroupID() == 0 && PlayerBattleManager.soldierdata[id].GetIsFriend() == c || id == 0)
+			{
+				if (0 == playermanager.GetQuest() && battlemanager.enemy[soldierdata.GetGroupID()].GetFactionID() == playermanager.GetQuestTarget() && playermanager.GetQuestProgress() < playermanager.GetQuestOrder())
+				{
+					playermanager.AddQuestProgress(1);
+					if (playermanager.GetQuestProgress() < playermanager.GetQuestOrder())
+					{
+						if (playermanager.GetLanguage() == 0)
+						{
+							gui.SetLog("討伐対象を撃破しました！（" + playermanager.GetQuestProgress() + "/" + playermanager.GetQuestOrder() + "）");
+						}
+						else if (playermanager.GetLanguage() == 2)
+						{
+							gui.SetLog("你擊敗了討伐目標！（" + playermanager.GetQuestProgress() + "/" + playermanager.GetQuestOrder() + "）");
+						}
+						else if (playermanager.GetLanguage() == 3)
+						{
+							gui.SetLog("已经击溃了讨伐对象！（" + playermanager.GetQuestProgress() + "/" + playermanager.GetQuestOrder() + "）");
+						}
+						else
+						{
+							gui.SetLog("You defeated a quest target!（" + playermanager.GetQuestProgress() + "/" + playermanager.GetQuestOrder() + "）");
+						}
+					}
+					else if (playermanager.GetLanguage() == 0)
+					{
+						gui.SetLog("討伐クエストを達成しました！");
+					}
+					else if (playermanager.GetLanguage() == 2)
+					{
+						gui.SetLog("你已經完成任務了！");
+					}
+					else if (playermanager.GetLanguage() == 3)
+					{
+						gui.SetLog("已经完成了讨伐委托任务！");
+					}
+					else
+					{
+						gui.SetLog("You have achieved the quest!");
+					}
+				}
+			}
+			StartCoroutine(Die());
+		}
+		byarrow = false;
+		bycanon = false;
+	}
+
+	public virtual  IEnumerator Knocked()
+	{
+		Knock = true;
+		character.animation.Play("damage");
+		yield return new WaitForSeconds(1);
+		Knock = false;
+	}
+
+	public virtual  IEnumerator Die()
+	{
+		bool a = true;
+		if (soldierdata.isCharged() == a && -1 != soldierdata.GetMaster())
+		{
+			battlemanager.AddCharge(-1);
+		}
+		isDead = true;
+		character.animation.CrossFade("die", 0.5f);
+		yield return new WaitForSeconds(4f);
+		battlemanager.SoldierDeath(soldierdata.GetSoldierID());
+	}
+
+	public virtual  int FindNearEnemyWithPos(Vector3 positions, float range)
+	{
+		bool z = true;
+		float a = 1000;
+		float b = 1000;
+		float c = 1000;
+		float i = 1000;
+		int p = -1;
+		for (int w = 0; w < PlayerBattleManager.soldier.Length; w++)
+		{
+			if (PlayerBattleManager.soldier[w] != null && PlayerBattleManager.soldierdata[w].GetIsFriend() != soldierdata.GetIsFriend())
+			{
+				if (w != 0 && PlayerBattleManager.soldieralgo[w].GetIsDead() == z)
+				{
+					continue;
+				}
+				bool x;
+				x = default(bool);
+				bool y;
+				y = default(bool);
+				a = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[w].transform.position);
+				b = Vector3.Distance(positions, PlayerBattleManager.soldier[w].transform.position);
+				if (!(a >= c) && !(a >= range))
+				{
+					c = a;
+					x = true;
+				}
+				if (!(b >= i) && !(b >= range))
+				{
+					i = b;
+					y = true;
+				}
+				if (x == z && y == z)
+				{
+					p = w;
+				}
+			}
+		}
+		return p;
+	}
+
+	public virtual  int FindNearEnemyWithMaster(float range)
+	{
+		bool z = true;
+		float a = 1000;
+		float b = 1000;
+		float c = 1000;
+		float i = 1000;
+		int p = -1;
+		for (int w = 0; w < PlayerBattleManager.soldier.Length; w++)
+		{
+			if (PlayerBattleManager.soldier[w] != null && PlayerBattleManager.soldierdata[w].GetIsFriend() != soldierdata.GetIsFriend())
+			{
+				if (w != 0 && PlayerBattleManager.soldieralgo[w].GetIsDead() == z)
+				{
+					continue;
+				}
+				bool x;
+				x = default(bool);
+				bool y;
+				y = default(bool);
+				a = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[w].transform.position);
+				b = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetMaster()].transform.position, PlayerBattleManager.soldier[w].transform.position);
+				if (!(a >= c) && !(a >= range))
+				{
+					c = a;
+					x = true;
+				}
+				if (!(b >= i) && !(b >= range))
+				{
+					i = b;
+					y = true;
+				}
+				if (x == z && y == z)
+				{
+					p = w;
+				}
+			}
+		}
+		return p;
+	}
+
+	public virtual  int FindNearEnemy(int range)
+	{
+		bool p = true;
+		float a = 1000;
+		float b = 1000;
+		int c = -1;
+		for (int i = 0; i < PlayerBattleManager.soldier.Length; i++)
+		{
+			if (PlayerBattleManager.soldier[i] != null && PlayerBattleManager.soldierdata[i].GetIsFriend() != soldierdata.GetIsFriend())
+			{
+				if (i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead() == p)
+				{
+					continue;
+				}
+				a = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[i].transform.position);
+				if (!(a >= b) && !(a >= range))
+				{
+					b = a;
+					c = i;
+				}
+			}
+		}
+		return c;
+	}
+
+	public virtual  int FindFarEnemy(int range)
+	{
+		bool p = true;
+		float a = 0;
+		float b = 0;
+		int c = -1;
+		for (int i = 0; i < PlayerBattleManager.soldier.Length; i++)
+		{
+			if (PlayerBattleManager.soldier[i] != null && PlayerBattleManager.soldierdata[i].GetIsFriend() != soldierdata.GetIsFriend())
+			{
+				if (i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead() == p)
+				{
+					continue;
+				}
+				a = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[i].transform.position);
+				if (!(a <= b) && !(a >= range))
+				{
+					b = a;
+					c = i;
+				}
+			}
+		}
+		return c;
+	}
+
+	public virtual  bool isUnitNearMaster()
+	{
+		bool a = false;
+		Vector3 b;
+		b = default(Vector3);
+		b = PlayerBattleManager.soldier[soldierdata.GetMaster()].transform.position;
+		float c;
+		c = default(float);
+		float i;
+		i = default(float);
+		if (!(transform.position.x <= b.x))
+		{
+			c = transform.position.x - b.x;
+		}
+		else
+		{
+			c = b.x - transform.position.x;
+		}
+		if (!(transform.position.z <= b.z))
+		{
+			i = transform.position.z - b.z;
+		}
+		else
+		{
+			i = b.z - transform.position.z;
+		}
+		if (!(NearMaster <= c) && !(NearMaster <= i))
+		{
+			a = true;
+		}
+		return a;
+	}
+
+	public virtual  float GetTargetDistance()
+	{
+		return Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[e].transform.position);
+	}
+
+	public virtual  bool isUnitAtTarget()
+	{
+		bool a = false;
+		Vector3 b;
+		b = default(Vector3);
+		b = soldierdata.GetTargetPos();
+		float c;
+		c = default(float);
+		float i;
+		i = default(float);
+		if (!(transform.position.x <= b.x))
+		{
+			c = transform.position.x - b.x;
+		}
+		else
+		{
+			c = b.x - transform.position.x;
+		}
+		if (!(transform.position.z <= b.z))
+		{
+			i = transform.position.z - b.z;
+		}
+		else
+		{
+			i = b.z - transform.position.z;
+		}
+		if (!(0.2f <= c) && !(0.2f <= i))
+		{
+			a = true;
+		}
+		return a;
+	}
+}

@@ -1,0 +1,200 @@
+using UnityEngine;
+
+[System.Serializable]
+
+public class CityManager : MonoBehaviour {
+
+	// CLASS
+	CityGUI gui;
+	CityScript script;
+	PlayerManager player;
+	int progress;
+	int FaceID;
+	int MaxTalkString = 5;
+	string Name;
+	string[] TalkString;
+	FlagManager flag;
+	
+	public GameObject Midia_Base;
+
+	public bool isMovie;
+	
+	public int uid = -1;
+	public int fid = -1;
+	
+	public int targetid = 0;
+
+	public bool isEnding = false;
+
+
+	// Use this for initialization
+	public void Start () {
+		player = (PlayerManager)GameObject.Find("Managers").GetComponent(typeof(PlayerManager));
+		GameObject a = null;
+		a = GameObject.FindGameObjectWithTag("MidiaPos");
+		if (a != null) {
+			GameObject MidiaModel = null;
+			if (player.GetMidia() == 0){
+				MidiaModel = (GameObject) Resources.Load ("Midia");
+			}else if (player.GetMidia() == 1){
+				MidiaModel = (GameObject) Resources.Load ("Midia_Normal");
+			}else if (player.GetMidia() == 2){
+				MidiaModel = (GameObject) Resources.Load ("Midia_Armor");
+			}else if (player.GetMidia() == 3){
+				MidiaModel = (GameObject) Resources.Load ("Midia_Bunny");
+			}
+			Midia_Base = Instantiate(MidiaModel, a.transform.position, a.transform.rotation) as GameObject;
+			Destroy (a.gameObject);
+		}
+		gui = (CityGUI) GameObject.Find("Managers").GetComponent(typeof(CityGUI));
+		script = (CityScript) GameObject.Find("Managers").GetComponent(typeof(CityScript));
+		flag = (FlagManager) GameObject.Find("Managers").GetComponent(typeof(FlagManager));
+		TalkString = new string[MaxTalkString];
+
+		if (PlayerPrefs.GetInt ("i_StartMain") != 0) {
+			SetFlag(12, 0);
+		}
+	}
+
+
+	public int GetCityOwner()
+	{
+		if (-1 == uid)
+			uid = PlayerPrefs.GetInt("i_basedata" + player.GetInCity() + "_BaseOwner");
+
+		return uid;
+	}
+
+	public int GetCityFaction()
+	{
+		if (-1 == fid) {
+			uid = PlayerPrefs.GetInt("i_basedata" + player.GetInCity() + "_BaseOwner");
+			fid = PlayerPrefs.GetInt("i_unitdata" + uid + "_UnitFaction");
+		}
+	
+		return fid;
+	}
+
+
+	public void StartEvent(int id)
+	{
+		gui.ShowNext();
+		gui.isEvent = true;
+		progress = 0;
+		script.StartEvent(id);
+	}
+
+	public void RunEvent(int selection)
+	{
+		progress += 1;
+		gui.HideSelection();
+		script.StartCoroutine_Auto(script.Run(progress, selection));
+	}
+	
+	public void SetProgress(int id)
+	{
+		progress = id - 1;
+	}
+
+	public void EndEvent()
+	{
+		gui.HideBackGround();
+		gui.HideSelection();
+		gui.HideTalk();
+		gui.HideText();
+		gui.HideNext();
+		gui.isEvent = false;
+		gui.ResetCameraPos();
+		gui.ResetCameraLook();
+	}
+	
+	public void SetFaceID(int id)
+	{
+		FaceID = id;
+	}
+
+	public int GetFaceID()
+	{
+		return FaceID;
+	}
+	
+	public void SetName(string str)
+	{
+		Name = str;
+	}
+
+	public string GetName()
+	{
+		return Name;
+	}
+	
+	public void SetTalkString(string[] str)
+	{
+		TalkString = str;
+	}
+	
+	public string GetTalkString(int id)
+	{
+		return TalkString[id];
+	}
+	
+	public int GetTalkStringLength()
+	{
+		return TalkString.Length;
+	}
+	
+	public void SetFlag(int id, int num)
+	{
+		flag.SetFlag(id, num);
+	}
+	
+	public int GetFlag(int id)
+	{
+		return flag.GetFlag(id);
+	}
+	
+	public void InstanceFlag()
+	{
+		flag.InstanceData();
+	}
+	
+	public void Update () {
+		if (gui.isEvent == true) return;
+        if (isEnding == true) {
+            StartEvent(41);
+        } else if (GetFlag(0) == 0) {
+			if (PlayerPrefs.GetInt("i_opening") == 1)
+				StartEvent(21);
+			else
+		        StartEvent(18);
+        } else if (GetFlag(0) == 3) {
+	        StartEvent(21);
+        } else if (GetFlag(0) == 10) {
+            StartEvent(25);
+        } else if (GetFlag(0) == 12) {
+            StartEvent(26);
+        } else if ((GetFlag(0) == 14) && (GetFlag(21) != 1)) {
+            StartEvent(27);
+        } else if ((GetFlag(0) == 14) && (GetFlag(12) != 1)) {
+            StartEvent(28);
+        } else if (GetFlag(0) == 16) {
+            StartEvent(29);
+        } else if (GetFlag(0) == 20) {
+            StartEvent(30);
+        } else if ((GetFlag(0) == 21) && (GetFlag(12) != 1)) {
+            StartEvent(31);
+        } else if (GetFlag(0) == 22) {
+            StartEvent(32);
+        } else if ((GetFlag(0) >= 24) && (GetFlag(9) != 1) && (GetCityOwner() == 0)) {
+            StartEvent(33);
+        } else if ((GetFlag(0) == 24) && (GetCityOwner() != 0)) {
+            StartEvent(36);
+        } else if ((GetFlag(0) == 25) && (GetFlag(12) != 1)) {
+            StartEvent(37);
+        } else if (GetFlag(0) == 27) {
+            StartEvent(38);
+        } else if (GetFlag(0) == 30) {
+            StartEvent(41);
+		}
+	}
+}
