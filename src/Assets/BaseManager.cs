@@ -430,7 +430,7 @@ public class BaseManager : MonoBehaviour {
 				var tax=basedata[i].GetTax();
 				var maxarmy=100+2*tax;
 				if(basedata[i].GetIsCity()){
-					maxarmy=500+(FactionManager.factiondata[UnitManager.unitdata[basedata[i].GetBaseOwner()].GetUnitFaction()].GetBaseNum()-1)*100;
+					maxarmy=500+(FactionManager.factiondata[(int)UnitManager.unitdata[basedata[i].GetBaseOwner()].GetUnitFaction()].GetBaseNum()-1)*100;
 				}
 				if(basedata[i].GetArmy()<maxarmy){
 					basedata[i].AddArmy(1);//each hourupdate generates +1

@@ -128,7 +128,7 @@ public class PlayerControll_Battle : MonoBehaviour {
 	#endregion
 
 	#region JoyStick無効化処理
-	void DisableJoyStick () {
+	public void DisableJoyStick () {
 		if(true == isJoyStickEnabled){			// JoyStickがOnであれば
 			moveJoystick.Disable();				// 各JoyStickの持つ機能を無効にする
 			rotateJoystick.Disable();
@@ -138,7 +138,7 @@ public class PlayerControll_Battle : MonoBehaviour {
 	#endregion
 	
 	#region JoyStick有効化処理
-	void EnableJoyStick () {
+	public void EnableJoyStick () {
 		if(!isJoyStickEnabled){					// JoyStickがOffであれば
 			moveJoystick.Enable();				// 各JoyStickの持つ機能を有効にする
 			rotateJoystick.Enable();

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public enum FactionType{Mercenary=0, Empire=1, Kingdom=2, Republic=3, Holy=4, Player=5, Burgler=6, Enemy1=7, Enemy2=8}
-public enum RelationType{Ally=0, Peace=1, War=2}
 
 public class FactionData : MonoBehaviour {
 	private FactionManager factionmanager;		// @GM参照
@@ -65,7 +63,7 @@ public class FactionData : MonoBehaviour {
 		else if(FactionType.Burgler==id) Relation6=relation;
 	}
 	public virtual RelationType GetRelation(FactionType id) {
-		RelationType Relation=RelationType.Ally;
+		RelationType Relation=RelationType.Self;
 		if(FactionType.Mercenary==id) Relation=Relation0;
 		else if(FactionType.Empire==id) Relation=Relation1;
 		else if(FactionType.Kingdom==id) Relation=Relation2;
