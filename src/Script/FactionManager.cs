@@ -13,6 +13,7 @@ public class FactionManager : MonoBehaviour {
 	private PlayerManager player;			// @GM参照
 	private FactionDefs factiondefs;		// @GM参照
 	private int MaxFaction;	// 軍最大数
+	public int[] factionturn;	// 手番（イベント0）
 	//---更新日時
 	private int Updated;
 
@@ -27,6 +28,7 @@ public class FactionManager : MonoBehaviour {
 		MaxFaction=factiondefs.GetMaxFaction();
 		faction = new GameObject[MaxFaction];
 		factiondata = new FactionData[MaxFaction];
+		factionturn = new int[MaxFaction];
 		player = (PlayerManager)GameObject.Find("Managers").GetComponent(typeof(PlayerManager));
 		if(0==PlayerPrefs.GetInt("i_StartMain"))NewGame();
 		else if(1==PlayerPrefs.GetInt("i_StartMain"))LoadData();

@@ -11,12 +11,20 @@ public class UnitManager : MonoBehaviour {
 	UnitDefs unitdefs;
 	public int dropHeight = 4;
 	int MaxUnit;
+	// 手番の管理（イベント0）
+	public bool[] pendingunits;	// 行動待ちのユニット
+	public bool[] doneunits;	// 行動済みのユニット
+	public int[] checkunit = new int[3];	// 選択中のユニット
+	public int decisionlevel;	// 決定段階
+	public int factionID;		// 手番の軍
 	public void Start()
 	{
 		factionmanager = UnityEngine.GameObject.Find("Managers").GetComponent(typeof(FactionManager)) as FactionManager;
 		player = UnityEngine.GameObject.Find("Managers").GetComponent(typeof(PlayerManager)) as PlayerManager;
 		unitdefs = GetComponent(typeof(UnitDefs)) as UnitDefs;
 		MaxUnit = unitdefs.GetMaxUnit();
+		pendingunits = new bool[MaxUnit];
+		doneunits = new bool[MaxUnit];
 		unit = new GameObject[MaxUnit];
 		unitdata = new UnitData[MaxUnit];
 		unitrender = new SkinnedMeshRenderer[MaxUnit];
@@ -306,5 +314,17 @@ public class UnitManager : MonoBehaviour {
 	}
 	public void Update()
 	{
+	}
+	// 選択中のユニットの周囲（range以内）のユニット名を表示・非表示にする
+	public void LightMap(int range, bool on)
+	{
+		for(int i = 0; i < MaxUnit; ++i)
+			if(Vector3.Distance(unit[i].transform.position, unit[checkunit[2]].transform.position) <= range)
+				textrender[i].enabled = on;
+	}
+	// 選択中のユニットを向き（0-5、60度ずつ）に向ける
+	public void pointerunittarget(int range, int direction)
+	{
+		unit[checkunit[2]].transform.rotation = Quaternion.Euler(0, direction * 60, 0);
 	}
 }
