@@ -41,7 +41,7 @@ public class TitleTests
 		Assert.Equal("Title", Engine.RequestedLevel);
 		PlayerPrefs.SetInt("Saved", 1);
 		Game.Do("click continue", "wait 1.5");
-		Assert.Equal(1, PlayerPrefs.GetInt("i_StartMain"));
+		Assert.Equal("Main", Engine.SceneName);
 		Assert.Equal("Main", Engine.RequestedLevel);
 	}
 
