@@ -77,7 +77,10 @@ namespace UnityEngine
 				Type pt = m.GetParameters()[0].ParameterType;
 				args = new object[] { arg != null && !pt.IsInstanceOfType(arg) && arg is IConvertible ? Convert.ChangeType(arg, pt) : arg };
 			}
-			object r = m.Invoke(c, args);
+			object r;
+			// As in Unity, an exception in a script's message is logged and the frame goes on.
+			try { r = m.Invoke(c, args); }
+			catch(TargetInvocationException e) { Debug.LogError(e.InnerException); return null; }
 			if(r is IEnumerator && c is MonoBehaviour) ((MonoBehaviour)c).StartCoroutine((IEnumerator)r);
 			return r;
 		}
@@ -194,8 +197,8 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			Component c = obj as Component;
 			if(c is Transform) go = c.gameObject;
-			else if(c != null) c.go.components.Remove(c);
-			if(go != null)
+			else if((object)c != null) c.go.components.Remove(c);
+			if((object)go != null)
 			{
 				go.destroyed = true;
 				foreach(Component gc in go.components) gc.destroyed = true;
