@@ -122,6 +122,20 @@ public class MainTests
 	}
 
 	[Fact]
+	public void AtWarANationChoosesABaseOfAnEnemyToAttack()
+	{
+		EventManager em = NewMap();
+		for(int i = 1; i <= 4; i++) for(int j = 1; j <= 4; j++) if(i != j) FactionManager.factiondata[i].SetRelation((FactionType)j, RelationType.War);
+		for(int hour = 0; hour < 10 && !Game.Managers<GUIManager>().isEvent; hour++) Game.Do("hold w 2");
+		Assert.True(Game.Managers<GUIManager>().isEvent);
+		int nation = em.GetID(1), target = em.GetID(2), owner = em.GetID(3);
+		Assert.InRange(nation, 1, 4);
+		Assert.Equal(owner, (int)UnitManager.unitdata[BaseManager.basedata[target].GetBaseOwner()].GetUnitFaction());
+		Assert.NotEqual(nation, owner);
+		Assert.False(BaseManager.basedata[target].GetIsCity());
+	}
+
+	[Fact]
 	public void LeavingTheMapAndComingBackRebuildsTheSameWorld()
 	{
 		NewMap();
