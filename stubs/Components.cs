@@ -144,6 +144,8 @@ namespace UnityEngine
 		public void Stop() { if(playing != null) playing.enabled = false; }
 		public void Stop(string name) { if(IsPlaying(name)) Stop(); }
 
+		void Start() { if(playAutomatically && clip != null && playing == null) Play(); }
+
 		void Update()
 		{
 			if(playing == null || !playing.enabled) return;

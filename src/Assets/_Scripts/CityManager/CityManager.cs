@@ -79,6 +79,7 @@ public class CityManager : MonoBehaviour {
 	public void StartEvent(int id)
 	{
 		gui.ShowNext();
+		gui.HideInfo();
 		gui.isEvent = true;
 		progress = 0;
 		script.StartEvent(id);

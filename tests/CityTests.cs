@@ -1,0 +1,281 @@
+using UnityEngine;
+using Xunit;
+
+public class CityTests
+{
+	// The keys DataManager.InstanceMainData leaves before the city loads: a mercenary in city 3,
+	// held by lord 2 of the Empire; the bandits at war with all; the side tutorials seen.
+	static void Keys(int flag0, int ring, int fame, int rank)
+	{
+		Game.Start();
+		PlayerPrefs.SetInt("i_StartMain", 2);
+		PlayerPrefs.SetInt("i_playerdata_language", 1);
+		PlayerPrefs.SetInt("i_playerdata_ring", ring);
+		PlayerPrefs.SetInt("i_playerdata_fame", fame);
+		PlayerPrefs.SetInt("i_playerdata_quest", -1);
+		PlayerPrefs.SetInt("i_playerdata_maxarmy", 10);
+		PlayerPrefs.SetInt("i_playerdata_heal", 1);
+		PlayerPrefs.SetInt("i_playerdata_incity", 3);
+		PlayerPrefs.SetInt("i_basedata3_BaseOwner", 2);
+		PlayerPrefs.SetInt("i_unitdata2_UnitFaction", 1);
+		PlayerPrefs.SetString("i_unitdata0_UnitName", "Alto");
+		PlayerPrefs.SetInt("i_unitdata0_UnitRank", rank);
+		PlayerPrefs.SetInt("i_unitdata0_Army", 2);
+		string[] names = { "Mercenary", "Dardanian Empire", "Kingdom of Freesian", "Republic of Elysion", "Holy Empire of Crete", "PC", "Bandits", "Mercenaries", "Deserters" };
+		for(int i = 0; i < 9; i++)
+		{
+			PlayerPrefs.SetString("i_factiondata" + i + "_FactionName", names[i]);
+			PlayerPrefs.SetInt("i_factiondata" + i + "_Conquest", -1);
+			PlayerPrefs.SetInt("i_factiondata" + i + "_Defend", -1);
+			for(int j = 0; j < 9; j++) PlayerPrefs.SetInt("i_factiondata" + i + "_FactionRelation" + j, (i == 6) != (j == 6) ? 2 : 1);
+		}
+		PlayerPrefs.SetInt("i_flag0", flag0);
+		foreach(int f in new int[] { 9, 10, 11, 13, 18, 19, 21 }) PlayerPrefs.SetInt("i_flag" + f, 1);
+	}
+
+	static string Load()
+	{
+		Engine.Load("City");
+		return Game.Do("wait 0.2");
+	}
+
+	static string Enter(int flag0, int ring = 0, int fame = 0, int rank = 2)
+	{
+		Keys(flag0, ring, fame, rank);
+		return Load();
+	}
+
+	// Stands just before the person and presses Talk.
+	static string TalkTo(string who)
+	{
+		GameObject p = GameObject.Find("Player_City");
+		p.transform.position = Scenes.CityPlace(who) * 0.85f;
+		p.transform.rotation = Quaternion.LookRotation(Scenes.CityPlace(who));
+		return Game.Do("wait 0.1", "click TalkBtn");
+	}
+
+	static PlayerManager Player { get { return Game.Managers<PlayerManager>(); } }
+	static int Flag(int id) { return Game.Managers<FlagManager>().GetFlag(id); }
+
+	[Fact]
+	public void TheOpeningStepsByItsClipAndStartsANewGame()
+	{
+		Game.Start();
+		string screen = Game.Do("click startgame", "click English", "click Yes", "click Normal", "click Yes", "wait 1.5");
+		Assert.Equal("Opening", Engine.SceneName);
+		Assert.Contains("four nations", screen);
+		Assert.DoesNotContain("NextBtn", screen);
+		Assert.Contains("nameless mercenary", Game.Do("wait 8"));
+		Game.Do("wait 9");
+		Assert.Equal("Main", Engine.RequestedLevel);
+		Assert.Equal(0, PlayerPrefs.GetInt("i_StartMain"));
+	}
+
+	[Fact]
+	public void WalkingUpToSomeoneShowsTalkAndTalkStartsTheirEvent()
+	{
+		Keys(1, 0, 0, 2);
+		PlayerPrefs.SetInt("i_flag13", 0);
+		Assert.DoesNotContain("TalkBtn", Load());
+		string screen = Game.Do("hold w 2.2");
+		Assert.Contains("Talk Button", screen);
+		Assert.Equal(1, Flag(13));
+		Assert.Contains("button TalkBtn", Game.Do("click NextBtn"));
+		Assert.Contains("Welcome!", Game.Do("click TalkBtn"));
+		Assert.Equal(2, Flag(0));
+		Assert.Contains("button ItemBtn", Game.Do("click NextBtn"));
+	}
+
+	[Fact]
+	public void TheShopsRaiseAStatForItsPrice()
+	{
+		Enter(13, 100);
+		Assert.Contains("Fame 0  Ring 100  Army 2/10", Game.Do("click ItemBtn"));
+		Assert.Contains("Goal: ", Game.Do("click NextBtn", "click NextBtn", "click NextBtn", "click NextBtn"));
+		Game.Do("click NextBtn");
+		TalkTo("Midia");
+		Game.Do("click Bunny suit", "click NextBtn");
+		Assert.Equal(3, Player.GetMidia());
+		TalkTo("Weapon");
+		Assert.Contains("Improved! (101)", Game.Do("click Attack (1 ring)"));
+		Assert.Equal(1, Player.GetAttack());
+		Assert.Equal(99, Player.GetRing());
+		Game.Do("click NextBtn");
+		TalkTo("Armor");
+		Game.Do("click Medea's armor", "click Medea's HP", "click NextBtn");
+		Assert.Equal(1, Player.GetMHP());
+		TalkTo("Horse");
+		Game.Do("click Speed", "click NextBtn");
+		Assert.Equal(1, Player.GetSpeed());
+		TalkTo("School");
+		Game.Do("click Heal (10 ring)", "click NextBtn");
+		Assert.Equal(2, Player.GetHeal());
+		Assert.Equal(87, Player.GetRing());
+	}
+
+	[Fact]
+	public void ABuyWithTooLittleRingIsRefused()
+	{
+		Enter(13, 5);
+		TalkTo("School");
+		Assert.Contains("Not enough ring (10 ring)", Game.Do("click Heal"));
+		Assert.Equal(1, Player.GetHeal());
+		Assert.Equal(5, Player.GetRing());
+	}
+
+	[Fact]
+	public void BarArmyMinisterDiplomatAndUltShopsDoTheirWork()
+	{
+		Keys(13, 1000, 0, 5);
+		PlayerPrefs.SetInt("i_unitdata0_UnitFaction", 2);
+		Load();
+		TalkTo("Bar");
+		Assert.Contains("army 10/10", Game.Do("click Up to the max (80 ring)"));
+		Assert.Equal(10, PlayerPrefs.GetInt("i_unitdata0_Army"));
+		Game.Do("click NextBtn");
+		TalkTo("Army");
+		Game.Do("click Max army +10 (100 ring)", "click NextBtn");
+		Assert.Equal(20, Player.GetMaxArmyStatus());
+		Assert.Equal(20, PlayerPrefs.GetInt("i_unitdata0_MaxArmy"));
+		TalkTo("Minister");
+		Assert.Contains("Defeat some Bandits", Game.Do("click Defeat enemies"));
+		Assert.Equal(0, PlayerPrefs.GetInt("i_playerdata_quest"));
+		Assert.Equal(6, PlayerPrefs.GetInt("i_playerdata_questtarget"));
+		Assert.Equal(10, PlayerPrefs.GetInt("i_playerdata_questorder"));
+		Game.Do("click NextBtn");
+		Assert.Contains("Finish your current quest first", TalkTo("Minister"));
+		Game.Do("click NextBtn");
+		Assert.Contains("Kingdom of Freesian : Peace", TalkTo("Diplomat"));
+		Assert.Contains("Dardanian Empire : War", Game.Do("click Declare war"));
+		Assert.Equal(2, PlayerPrefs.GetInt("i_factiondata2_FactionRelation1"));
+		Assert.Equal(2, PlayerPrefs.GetInt("i_factiondata1_FactionRelation2"));
+		Game.Do("click NextBtn");
+		TalkTo("UltHol");
+		Game.Do("click Sentinel", "click NextBtn");
+		TalkTo("UltHol");
+		Assert.Contains("Ult: Sentinel  ×  2", Game.Do("click Sentinel"));
+		Assert.Equal(8, Player.GetUlt());
+		Assert.Equal(1000 - 80 - 100 - 100 - 100, Player.GetRing());
+	}
+
+	[Fact]
+	public void TheCastleKnightsAMercenaryWithFameAtItsStep()
+	{
+		Enter(14, 0, 120);
+		Game.Do("click NextBtn");
+		Assert.Contains("knighted by\n    the Dardanian Empire", TalkTo("Castle"));
+		Assert.Equal(3, PlayerPrefs.GetInt("i_unitdata0_UnitRank"));
+		Assert.Equal(1, PlayerPrefs.GetInt("i_unitdata0_UnitFaction"));
+		Assert.Equal(120, Player.GetPay());
+		Assert.Equal((int)ProgressType.ReadyForWar, Player.GetProgress());
+		Assert.Equal(16, Flag(0));
+		Assert.Contains("Congratulations", Game.Do("click NextBtn", "wait 0.1"));
+		Assert.Equal(17, Flag(0));
+	}
+
+	[Fact]
+	public void TheCastleRefusesARankBelowItsFameOrStep()
+	{
+		Enter(14, 0, 99);
+		Game.Do("click NextBtn");
+		Assert.Contains("more fame", TalkTo("Castle"));
+		Enter(21, 0, 500, 3);
+		Game.Do("click NextBtn");
+		Assert.Contains("made a Lord", TalkTo("Castle"));
+		Assert.Equal(4, PlayerPrefs.GetInt("i_unitdata0_UnitRank"));
+		Enter(23, 0, 2000, 4);
+		Assert.Contains("more fame", TalkTo("Castle"));
+		Assert.Equal(4, PlayerPrefs.GetInt("i_unitdata0_UnitRank"));
+	}
+
+	[Fact]
+	public void OutWritesTheCityChangesAndLoadsMain()
+	{
+		Enter(13, 100);
+		TalkTo("Weapon");
+		Game.Do("click Attack", "click NextBtn", "click ExitBtn", "click Stay");
+		Assert.Equal("City", Engine.SceneName);
+		Game.Do("click ExitBtn", "click Leave", "wait 1.2");
+		Assert.Equal("Main", Engine.RequestedLevel);
+		Assert.Equal(2, PlayerPrefs.GetInt("i_StartMain"));
+		Assert.Equal(99, PlayerPrefs.GetInt("i_playerdata_ring"));
+		Assert.Equal(1, PlayerPrefs.GetInt("i_playerdata_attack"));
+		Assert.Equal(13, PlayerPrefs.GetInt("i_flag0"));
+	}
+
+	[Fact]
+	public void TheCityTutorialMovesTheStepByTalks()
+	{
+		Enter(2);
+		TalkTo("Guide");
+		Assert.Equal(3, Flag(0));
+		Assert.Contains("talk to me", Game.Do("click NextBtn", "wait 0.1"));
+		Assert.Equal(4, Flag(0));
+		Game.Do("click NextBtn");
+		Assert.Contains("hire some at the bar", TalkTo("Midia"));
+		Game.Do("click NextBtn");
+		Assert.Equal(4, Flag(0));
+		Assert.Contains("Soldiers from the bar joined you", TalkTo("Bar"));
+		Assert.Equal(10, PlayerPrefs.GetInt("i_unitdata0_Army"));
+		Game.Do("click NextBtn");
+		Assert.Contains("Let's go out", TalkTo("Midia"));
+		Assert.Equal(6, Flag(0));
+		Assert.Contains("button ExitBtn", Game.Do("click NextBtn"));
+	}
+
+	[Fact]
+	public void EachStoryStepOfTheCityFiresOnceAndMovesTheStepOn()
+	{
+		int[,] steps = { { 3, 4 }, { 10, 11 }, { 12, 13 }, { 16, 17 }, { 20, 21 }, { 22, 23 }, { 24, 25 }, { 27, 28 } };
+		for(int i = 0; i < steps.GetLength(0); i++)
+		{
+			Assert.DoesNotContain("ItemBtn", Enter(steps[i, 0], 0, 0, 3));
+			Assert.Equal(steps[i, 1], Flag(0));
+			Game.Managers<FlagManager>().SetFlag(12, 1);
+			Assert.Contains("button ItemBtn", Game.Do("click NextBtn", "wait 0.5"));
+		}
+	}
+
+	[Fact]
+	public void TheRankHintsComeOncePerVisit()
+	{
+		Keys(21, 0, 0, 3);
+		PlayerPrefs.SetInt("i_flag12", 1);
+		Assert.Contains("fame reaches 500", Load());
+		Assert.Equal(1, Flag(12));
+		Assert.Contains("button ItemBtn", Game.Do("click NextBtn", "wait 0.5"));
+		Game.Do("click ExitBtn", "click Leave", "wait 1.2");
+		Assert.Contains("fame reaches 500", Load());
+	}
+
+	[Fact]
+	public void TheSideTutorialsComeOnceEach()
+	{
+		Keys(24, 0, 0, 4);
+		foreach(int f in new int[] { 9, 10, 11, 21 }) PlayerPrefs.SetInt("i_flag" + f, 0);
+		PlayerPrefs.SetInt("i_basedata3_BaseOwner", 0);
+		Assert.Contains("your own city", Load());
+		Assert.Equal(1, Flag(9));
+		Game.Do("click NextBtn");
+		Assert.Contains("I give quests", TalkTo("Minister"));
+		Game.Do("click NextBtn");
+		Assert.Contains("Will you take a quest", TalkTo("Minister"));
+		Game.Do("click Leave");
+		Assert.Contains("Pay ring to raise", TalkTo("Army"));
+		Assert.Equal(1, Flag(11));
+		Keys(14, 0, 0, 2);
+		PlayerPrefs.SetInt("i_flag21", 0);
+		Assert.Contains("Ult shops sell", Load());
+		Assert.Contains("fame reaches 100", Game.Do("click NextBtn", "wait 0.1"));
+		Assert.Contains("button ItemBtn", Game.Do("click NextBtn", "wait 0.1"));
+		Assert.Equal(1, Flag(21));
+	}
+
+	[Fact]
+	public void TheEndingShowsAndGoesBackToTheTitle()
+	{
+		Assert.Contains("continent is united", Enter(30, 0, 0, 5));
+		Game.Do("click NextBtn", "click NextBtn", "wait 1.2");
+		Assert.Equal("Title", Engine.RequestedLevel);
+	}
+}
