@@ -3,34 +3,22 @@ using Xunit;
 
 public class CityTests
 {
-	// The keys DataManager.InstanceMainData leaves before the city loads: a mercenary in city 3,
-	// held by lord 2 of the Empire; the bandits at war with all; the side tutorials seen.
+	// A new game's map, changed as the test needs, then entered as event 2 enters a base: city 3,
+	// held by the Emperor; the side tutorials seen.
 	static void Keys(int flag0, int ring, int fame, int rank)
 	{
 		Game.Start();
-		PlayerPrefs.SetInt("i_StartMain", 2);
-		PlayerPrefs.SetInt("i_playerdata_language", 1);
-		PlayerPrefs.SetInt("i_playerdata_ring", ring);
-		PlayerPrefs.SetInt("i_playerdata_fame", fame);
-		PlayerPrefs.SetInt("i_playerdata_quest", -1);
-		PlayerPrefs.SetInt("i_playerdata_maxarmy", 10);
-		PlayerPrefs.SetInt("i_playerdata_heal", 1);
-		PlayerPrefs.SetInt("i_playerdata_incity", 3);
-		PlayerPrefs.SetInt("i_basedata3_BaseOwner", 2);
-		PlayerPrefs.SetInt("i_unitdata2_UnitFaction", 1);
-		PlayerPrefs.SetString("i_unitdata0_UnitName", "Alto");
-		PlayerPrefs.SetInt("i_unitdata0_UnitRank", rank);
-		PlayerPrefs.SetInt("i_unitdata0_Army", 2);
-		string[] names = { "Mercenary", "Dardanian Empire", "Kingdom of Freesian", "Republic of Elysion", "Holy Empire of Crete", "PC", "Bandits", "Mercenaries", "Deserters" };
-		for(int i = 0; i < 9; i++)
-		{
-			PlayerPrefs.SetString("i_factiondata" + i + "_FactionName", names[i]);
-			PlayerPrefs.SetInt("i_factiondata" + i + "_Conquest", -1);
-			PlayerPrefs.SetInt("i_factiondata" + i + "_Defend", -1);
-			for(int j = 0; j < 9; j++) PlayerPrefs.SetInt("i_factiondata" + i + "_FactionRelation" + j, (i == 6) != (j == 6) ? 2 : 1);
-		}
-		PlayerPrefs.SetInt("i_flag0", flag0);
-		foreach(int f in new int[] { 9, 10, 11, 13, 18, 19, 21 }) PlayerPrefs.SetInt("i_flag" + f, 1);
+		PlayerPrefs.SetInt("language", 1);
+		Engine.Load("Main");
+		Game.Do("wait 0.2");
+		Player.SetRing(ring);
+		Player.SetFame(fame);
+		UnitManager.unitdata[0].SetUnitRank((RankType)rank);
+		FlagManager flag = Game.Managers<FlagManager>();
+		flag.SetFlag(0, flag0);
+		foreach(int f in new int[] { 9, 10, 11, 13, 18, 19, 21 }) flag.SetFlag(f, 1);
+		Player.SetInCity(3);
+		Game.Managers<DataManager>().InstanceMainData();
 	}
 
 	static string Load()
@@ -67,8 +55,8 @@ public class CityTests
 		Assert.DoesNotContain("NextBtn", screen);
 		Assert.Contains("nameless mercenary", Game.Do("wait 8"));
 		Game.Do("wait 9");
-		Assert.Equal("Main", Engine.RequestedLevel);
-		Assert.Equal(0, PlayerPrefs.GetInt("i_StartMain"));
+		Assert.Equal("Main", Engine.SceneName);
+		Assert.Equal(0, Game.Managers<FlagManager>().nowgame);
 	}
 
 	[Fact]
@@ -189,18 +177,31 @@ public class CityTests
 	}
 
 	[Fact]
-	public void OutWritesTheCityChangesAndLoadsMain()
+	public void OutRebuildsMainWithWhatTheCityChanged()
 	{
-		Enter(13, 100);
+		Keys(14, 100, 150, 2);
+		Vector3 left = GameObject.FindGameObjectWithTag("Player").transform.position;
+		Load();
+		Game.Do("click NextBtn");
 		TalkTo("Weapon");
 		Game.Do("click Attack", "click NextBtn", "click ExitBtn", "click Stay");
 		Assert.Equal("City", Engine.SceneName);
-		Game.Do("click ExitBtn", "click Leave", "wait 1.2");
-		Assert.Equal("Main", Engine.RequestedLevel);
+		TalkTo("Castle");
+		Game.Do("click NextBtn", "wait 0.1", "click NextBtn");
+		TalkTo("Bar");
+		Game.Do("click Up to the max", "click NextBtn");
+		TalkTo("Minister");
+		Game.Do("click Defeat enemies", "click NextBtn", "click ExitBtn", "click Leave", "wait 1.2");
+		Assert.Equal("Main", Engine.SceneName);
 		Assert.Equal(2, PlayerPrefs.GetInt("i_StartMain"));
-		Assert.Equal(99, PlayerPrefs.GetInt("i_playerdata_ring"));
-		Assert.Equal(1, PlayerPrefs.GetInt("i_playerdata_attack"));
-		Assert.Equal(13, PlayerPrefs.GetInt("i_flag0"));
+		Assert.Equal(100 - 1 - 80, Player.GetRing());
+		Assert.Equal(1, Player.GetAttack());
+		Assert.Equal(0, Player.GetQuest());
+		Assert.Equal(RankType.Knight, UnitManager.unitdata[0].GetUnitRank());
+		Assert.Equal(FactionType.Empire, UnitManager.unitdata[0].GetUnitFaction());
+		Assert.Equal(10, UnitManager.unitdata[0].GetArmy());
+		Assert.Equal(17, Game.Managers<FlagManager>().GetFlag(0));
+		Assert.Equal(left, GameObject.FindGameObjectWithTag("Player").transform.position);
 	}
 
 	[Fact]
