@@ -9,7 +9,7 @@ public partial class CityScript
 		int army = PlayerPrefs.GetInt("i_unitdata0_Army");
 		int pf = PlayerPrefs.GetInt("i_unitdata0_UnitFaction");
 		int cf = @event.GetCityFaction();
-		int cost = 0;
+		int num = 0;
 		if (1 == Current) {
 			//ステータス
 			if (progress == 0) {
@@ -260,16 +260,16 @@ public partial class CityScript
 					gui.ShowText("This is the bar. Hire soldiers?\nArmy " + army + "/" + player.GetMaxArmyStatus());
 				}
 			} else if (1 == progress && selection < 2) {
-				cost = player.GetMaxArmyStatus() - army;
-				if (0 == selection && cost > 1) cost = 1;
-				if (cost <= 0) {
+				num = player.GetMaxArmyStatus() - army;
+				if (0 == selection && num > 1) num = 1;
+				if (num <= 0) {
 					if(player.GetLanguage()==0) gui.ShowText("これ以上は雇えません");
 					else if(player.GetLanguage()==2) gui.ShowText("已經不能再僱用了");
 					else if(player.GetLanguage()==3) gui.ShowText("不能再雇佣了");
 					else gui.ShowText("You cannot hire any more");
-				} else if (Pay(cost)) {
-					PlayerPrefs.SetInt("i_unitdata0_Army", army + cost);
-					Hired(army + cost);
+				} else if (Pay(num)) {
+					PlayerPrefs.SetInt("i_unitdata0_Army", army + num);
+					Hired(army + num);
 				}
 			} else {
 				@event.EndEvent();
@@ -396,26 +396,26 @@ public partial class CityScript
 			}
 		} else if (13 <= Current && Current <= 16) {
 			//奥義の店（共和国 1-2、王国 3-4、帝国 5-6、皇国 7-8）
-			cost = (Current - 13) * 2 + 1;
+			num = (Current - 13) * 2 + 1;
 			if (progress == 0) {
 				if(player.GetLanguage()==0) {
-					gui.ShowSelection(UltName(cost) + "（" + player.GetNeedMoney(10) + "リング）", UltName(cost + 1) + "（" + player.GetNeedMoney(10) + "リング）", "やめる");
+					gui.ShowSelection(UltName(num) + "（" + player.GetNeedMoney(10) + "リング）", UltName(num + 1) + "（" + player.GetNeedMoney(10) + "リング）", "やめる");
 					gui.ShowText("奥義の店です。\n今の奥義：" + player.GetUltName());
 				} else if(player.GetLanguage()==2) {
-					gui.ShowSelection(UltName(cost) + "（" + player.GetNeedMoney(10) + "金幣）", UltName(cost + 1) + "（" + player.GetNeedMoney(10) + "金幣）", "離開");
+					gui.ShowSelection(UltName(num) + "（" + player.GetNeedMoney(10) + "金幣）", UltName(num + 1) + "（" + player.GetNeedMoney(10) + "金幣）", "離開");
 					gui.ShowText("這裡是奧義店。\n現在的奧義：" + player.GetUltName());
 				} else if(player.GetLanguage()==3) {
-					gui.ShowSelection(UltName(cost) + "（" + player.GetNeedMoney(10) + "金币）", UltName(cost + 1) + "（" + player.GetNeedMoney(10) + "金币）", "放弃");
+					gui.ShowSelection(UltName(num) + "（" + player.GetNeedMoney(10) + "金币）", UltName(num + 1) + "（" + player.GetNeedMoney(10) + "金币）", "放弃");
 					gui.ShowText("这里是奥义店。\n现在的奥义：" + player.GetUltName());
 				} else {
-					gui.ShowSelection(UltName(cost) + " (" + player.GetNeedMoney(10) + " ring)", UltName(cost + 1) + " (" + player.GetNeedMoney(10) + " ring)", "Leave");
+					gui.ShowSelection(UltName(num) + " (" + player.GetNeedMoney(10) + " ring)", UltName(num + 1) + " (" + player.GetNeedMoney(10) + " ring)", "Leave");
 					gui.ShowText("This is the ult shop.\nYour ult: " + player.GetUltName());
 				}
 			} else if (1 == progress && selection < 2) {
 				if (Pay(10)) {
 					//別の奥義に替えるときは数を数え直す
-					if (player.GetUlt() != cost + selection) player.SetUltNum(0);
-					player.SetUlt(cost + selection);
+					if (player.GetUlt() != num + selection) player.SetUltNum(0);
+					player.SetUlt(num + selection);
 					player.AddUltNum(1);
 					if(player.GetLanguage()==0) gui.ShowText("奥義：" + player.GetUltName());
 					else if(player.GetLanguage()==2) gui.ShowText("奧義：" + player.GetUltName());
@@ -577,11 +577,11 @@ public partial class CityScript
 		} else if (28 == Current || 31 == Current || 37 == Current) {
 			//次の階級に必要なもの（訪れるたび）
 			if (progress == 0) {
-				cost = 28 == Current ? 100 : (31 == Current ? 500 : 1000);
-				if(player.GetLanguage()==0) gui.ShowTalkWithName(21, "ミディア", "名声が" + cost + "になったら、\n城の衛兵に話しかけましょう！");
-				else if(player.GetLanguage()==2) gui.ShowTalkWithName(21, "米狄亞", "名聲達到" + cost + "之後，\n去跟城堡的衛兵說話吧！");
-				else if(player.GetLanguage()==3) gui.ShowTalkWithName(21, "美狄亚", "名声达到" + cost + "之后，\n去跟城堡的卫兵说话吧！");
-				else gui.ShowTalkWithName(21, "Medea", "Once your fame reaches " + cost + ",\nlet's talk to the castle guard!");
+				num = 28 == Current ? 100 : (31 == Current ? 500 : 1000);
+				if(player.GetLanguage()==0) gui.ShowTalkWithName(21, "ミディア", "名声が" + num + "になったら、\n城の衛兵に話しかけましょう！");
+				else if(player.GetLanguage()==2) gui.ShowTalkWithName(21, "米狄亞", "名聲達到" + num + "之後，\n去跟城堡的衛兵說話吧！");
+				else if(player.GetLanguage()==3) gui.ShowTalkWithName(21, "美狄亚", "名声达到" + num + "之后，\n去跟城堡的卫兵说话吧！");
+				else gui.ShowTalkWithName(21, "Medea", "Once your fame reaches " + num + ",\nlet's talk to the castle guard!");
 				@event.SetFlag(12, 1);
 			} else {
 				@event.EndEvent();
