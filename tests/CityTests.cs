@@ -71,6 +71,9 @@ public class CityTests
 		Assert.Contains("button TalkBtn", Game.Do("click NextBtn"));
 		Assert.Contains("Welcome!", Game.Do("click TalkBtn"));
 		Assert.Equal(2, Flag(0));
+		Game.Do("click NextBtn");
+		Assert.Contains("【Townsman】\n    Nice weather", TalkTo("Townsman"));
+		Assert.Contains("knights\n    those who have fame", Game.Do("click NextBtn"));
 		Assert.Contains("button ItemBtn", Game.Do("click NextBtn"));
 	}
 
