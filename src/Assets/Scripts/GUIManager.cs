@@ -507,7 +507,7 @@ public class GUIManager : MonoBehaviour
 								nearBase = n;
 							}
 						}
-						if (nearBase == FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetDefend())
+						if (nearBase >= 0 && BaseManager.basedata[nearBase].GetBaseOwner() == 0)
 						{
 							@event.StartEvent(22);
 						}
