@@ -55,7 +55,7 @@ public static class Host
 		if(target == null) return "no such button: " + arg + "\n" + Screen();
 		GUI.Click(target.text, target.ordinal);
 		Engine.Step();
-		Engine.Run(0.1f);
+		Engine.Run(0.15f);
 		return Screen();
 	}
 
