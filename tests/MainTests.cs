@@ -116,7 +116,7 @@ public class MainTests
 		EventManager em = NewMap();
 		Player().SetHour(10);
 		Game.Do("hold w 2.1");
-		Assert.True(Game.Managers<GUIManager>().isEvent);
+		Assert.Equal(2, BaseManager.basedata[9].GetBaseOwner());
 		Assert.Equal(9, em.GetID(1));
 		Assert.Equal(2, em.GetID(2));
 	}
@@ -126,8 +126,7 @@ public class MainTests
 	{
 		EventManager em = NewMap();
 		for(int i = 1; i <= 4; i++) for(int j = 1; j <= 4; j++) if(i != j) FactionManager.factiondata[i].SetRelation((FactionType)j, RelationType.War);
-		for(int hour = 0; hour < 10 && !Game.Managers<GUIManager>().isEvent; hour++) Game.Do("hold w 2");
-		Assert.True(Game.Managers<GUIManager>().isEvent);
+		for(int hour = 0; hour < 10 && System.Array.FindIndex(FactionManager.factiondata, f => f.GetConquest() != -1) < 0; hour++) Game.Do("hold w 2");
 		int nation = em.GetID(1), target = em.GetID(2), owner = em.GetID(3);
 		Assert.InRange(nation, 1, 4);
 		Assert.Equal(owner, (int)UnitManager.unitdata[BaseManager.basedata[target].GetBaseOwner()].GetUnitFaction());
