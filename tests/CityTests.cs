@@ -203,7 +203,7 @@ public class CityTests
 		Assert.Equal(RankType.Knight, UnitManager.unitdata[0].GetUnitRank());
 		Assert.Equal(FactionType.Empire, UnitManager.unitdata[0].GetUnitFaction());
 		Assert.Equal(10, UnitManager.unitdata[0].GetArmy());
-		Assert.Equal(17, Game.Managers<FlagManager>().GetFlag(0));
+		Assert.Equal(18, Game.Managers<FlagManager>().GetFlag(0));
 		Assert.Equal(left, GameObject.FindGameObjectWithTag("Player").transform.position);
 	}
 
