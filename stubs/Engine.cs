@@ -194,14 +194,14 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			Component c = obj as Component;
 			if(c is Transform) go = c.gameObject;
-			else if(c != null) c.go.components.Remove(c);
-			if(go != null)
+			else if((object)c != null) c.go.components.RemoveAll(delegate(Component x) { return ReferenceEquals(x, c); });
+			if((object)go != null)
 			{
 				go.destroyed = true;
 				foreach(Component gc in go.components) gc.destroyed = true;
 				foreach(Transform t in go.transform.children.ToArray()) DestroyNow(t.gameObject);
-				if(go.transform.parentT != null) go.transform.parentT.children.Remove(go.transform);
-				objects.Remove(go);
+				if(go.transform.parentT != null) go.transform.parentT.children.RemoveAll(delegate(Transform x) { return ReferenceEquals(x, go.transform); });
+				objects.RemoveAll(delegate(GameObject x) { return ReferenceEquals(x, go); });
 			}
 		}
 

@@ -603,6 +603,7 @@ public class PlayerControll_Battle : MonoBehaviour {
 		soldierdata.AddHP(-damage);										// プレイヤー自身の体力にダメージを加算する
 		if(soldierdata.GetHP() == 0)
 			Die ();
+		byarrow = false;
 	}
 	#endregion
 	
