@@ -77,7 +77,10 @@ namespace UnityEngine
 				Type pt = m.GetParameters()[0].ParameterType;
 				args = new object[] { arg != null && !pt.IsInstanceOfType(arg) && arg is IConvertible ? Convert.ChangeType(arg, pt) : arg };
 			}
-			object r = m.Invoke(c, args);
+			object r;
+			// As in Unity, a script's exception is logged and the frame goes on.
+			try { r = m.Invoke(c, args); }
+			catch(TargetInvocationException ex) { Debug.LogError(ex.InnerException); return null; }
 			if(r is IEnumerator && c is MonoBehaviour) ((MonoBehaviour)c).StartCoroutine((IEnumerator)r);
 			return r;
 		}
@@ -130,7 +133,10 @@ namespace UnityEngine
 			{
 				if(r.owner.destroyed || r.owner.go == null || r.owner.go.destroyed) { r.done = true; break; }
 				IEnumerator e = r.stack.Peek();
-				if(!e.MoveNext())
+				bool more;
+				try { more = e.MoveNext(); }
+				catch(Exception ex) { Debug.LogError(ex); r.done = true; break; }
+				if(!more)
 				{
 					r.stack.Pop();
 					if(r.stack.Count == 0) r.done = true;

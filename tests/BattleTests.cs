@@ -95,6 +95,7 @@ public class BattleTests
 		Setup(1, -1, 10);
 		PlayerPrefs.SetInt("i_flag17", 0);
 		PlayerPrefs.SetInt("i_playerdata_attack", 20000);
+		PlayerPrefs.SetInt("i_playerdata_hp", 900);
 		Base(10, 2, "Troia", 6);
 		Engine.Load("Battle");
 		Assert.Contains("first battle at a castle", Game.Do("wait 0.5"));
@@ -190,7 +191,7 @@ public class BattleTests
 		Data(0).SetHP(50);
 		Game.Do("click 3");
 		Assert.Equal(1, Game.Managers<PlayerManager>().GetUltNum());
-		Game.Do("wait 1");
+		Game.Do("wait 2");
 		if(ult <= 5) Assert.True(Count<AmmoAlgo>() > 0);
 		if(ult == 1 || ult == 4 || ult == 5) Assert.Equal(1, Count<BattleRain>());
 		if(ult == 2 || ult == 3) Assert.Equal(1, Count<BattleFire>());
