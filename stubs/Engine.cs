@@ -78,9 +78,9 @@ namespace UnityEngine
 				args = new object[] { arg != null && !pt.IsInstanceOfType(arg) && arg is IConvertible ? Convert.ChangeType(arg, pt) : arg };
 			}
 			object r;
-			// As in Unity, an exception in a script's message is logged and the frame goes on.
+			// As in Unity, a script's exception is logged and the frame goes on.
 			try { r = m.Invoke(c, args); }
-			catch(TargetInvocationException e) { Debug.LogError(e.InnerException); return null; }
+			catch(TargetInvocationException ex) { Debug.LogError(ex.InnerException); return null; }
 			if(r is IEnumerator && c is MonoBehaviour) ((MonoBehaviour)c).StartCoroutine((IEnumerator)r);
 			return r;
 		}
@@ -133,7 +133,10 @@ namespace UnityEngine
 			{
 				if(r.owner.destroyed || r.owner.go == null || r.owner.go.destroyed) { r.done = true; break; }
 				IEnumerator e = r.stack.Peek();
-				if(!e.MoveNext())
+				bool more;
+				try { more = e.MoveNext(); }
+				catch(Exception ex) { Debug.LogError(ex); r.done = true; break; }
+				if(!more)
 				{
 					r.stack.Pop();
 					if(r.stack.Count == 0) r.done = true;
@@ -197,14 +200,14 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			Component c = obj as Component;
 			if(c is Transform) go = c.gameObject;
-			else if((object)c != null) c.go.components.Remove(c);
+			else if((object)c != null) c.go.components.RemoveAll(delegate(Component x) { return ReferenceEquals(x, c); });
 			if((object)go != null)
 			{
 				go.destroyed = true;
 				foreach(Component gc in go.components) gc.destroyed = true;
 				foreach(Transform t in go.transform.children.ToArray()) DestroyNow(t.gameObject);
-				if(go.transform.parentT != null) go.transform.parentT.children.Remove(go.transform);
-				objects.Remove(go);
+				if(go.transform.parentT != null) go.transform.parentT.children.RemoveAll(delegate(Transform x) { return ReferenceEquals(x, go.transform); });
+				objects.RemoveAll(delegate(GameObject x) { return ReferenceEquals(x, go); });
 			}
 		}
 
