@@ -37,6 +37,9 @@ namespace UnityEngine
 		public static float GroundY;
 		public static Action<string> Print = Console.WriteLine;
 
+		// Game time back to 0, as when the program starts (the tests start each game so).
+		public static void ResetClock() { Time.Reset(); FrameCount = 0; }
+
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 		public static void RegisterResource(string name, Object obj) { resources[name] = obj; }
 		internal static Object Resource(string name) { Object o; resources.TryGetValue(name, out o); return o; }

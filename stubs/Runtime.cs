@@ -17,6 +17,7 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get { return Engine.FrameCount / (float)Application.targetFrameRate; } }
 		public static int frameCount { get { return Engine.FrameCount; } }
 		internal static void Advance() { now += deltaTime; }
+		internal static void Reset() { now = 0; scale = 1; }
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }

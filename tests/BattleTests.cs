@@ -76,6 +76,7 @@ public class BattleTests
 		Game.Do("hold d 1");
 		Assert.InRange(Player().eulerAngles.y, 260, 280);
 
+		PlayerBattleManager battle = Battle();
 		StandBefore(2);
 		Game.Do("hold s 4");
 		Assert.Equal(0, Data(2).GetHP());
@@ -85,8 +86,8 @@ public class BattleTests
 		Assert.True(PlayerPrefs.GetInt("i_kill") >= 1);
 		Assert.True(PlayerPrefs.GetInt("i_hit") > 0);
 		Assert.Equal(PlayerPrefs.GetInt("i_point"), PlayerPrefs.GetInt("i_hit") + 50 * (PlayerPrefs.GetInt("i_kill") + PlayerPrefs.GetInt("i_friendkill")));
-		Assert.Equal(Battle().enemy[0].GetArmy(), PlayerPrefs.GetInt("i_unitdata2_Army"));
-		Assert.Equal(Battle().friend[0].GetArmy(), PlayerPrefs.GetInt("i_unitdata0_Army"));
+		Assert.Equal(battle.enemy[0].GetArmy(), PlayerPrefs.GetInt("i_unitdata2_Army"));
+		Assert.Equal(battle.friend[0].GetArmy(), PlayerPrefs.GetInt("i_unitdata0_Army"));
 	}
 
 	[Fact]
@@ -107,13 +108,14 @@ public class BattleTests
 		Assert.Equal(1, PlayerPrefs.GetInt("i_flag17"));
 		Assert.Contains("button stopbtn", Host.Screen());
 
+		PlayerBattleManager battle = Battle();
 		int castle = 2;
 		Assert.True(PlayerBattleManager.soldieralgo[castle].isCastle);
 		StandBefore(castle);
 		Game.Do("hold s 3", "wait 10");
 		Assert.Equal("Main", Engine.RequestedLevel);
 		Assert.Equal(3, PlayerPrefs.GetInt("i_result"));
-		Assert.Equal(Battle().enemy[1].GetArmy(), PlayerPrefs.GetInt("i_basedata10_Army"));
+		Assert.Equal(battle.enemy[1].GetArmy(), PlayerPrefs.GetInt("i_basedata10_Army"));
 	}
 
 	[Fact]
@@ -131,10 +133,11 @@ public class BattleTests
 		for(int i = 3; i < 10; i++)
 			if(PlayerBattleManager.soldier[i] != null && !Data(i).GetIsFriend()) Assert.Equal("盗賊", Data(i).GetSoldierName());
 
+		PlayerBattleManager battle = Battle();
 		StandBefore(2);
 		Game.Do("hold s 4", "wait 9");
 		Assert.Equal(1, PlayerPrefs.GetInt("i_result"));
-		Assert.Equal(Battle().enemy[0].GetArmy(), PlayerPrefs.GetInt("i_IBdata3_Army"));
+		Assert.Equal(battle.enemy[0].GetArmy(), PlayerPrefs.GetInt("i_IBdata3_Army"));
 		Assert.Equal("Main", Engine.RequestedLevel);
 	}
 
@@ -300,12 +303,13 @@ public class BattleTests
 				Base(10, 7, "Troia", 6);
 				Engine.Load("Battle");
 				Game.Do("wait 0.2");
+				PlayerBattleManager battle = Battle();
 				if(end == 0) Data(0).SetHP(0);
-				else Battle().eknightsum = 0;
+				else battle.eknightsum = 0;
 				Game.Do("wait 5.5");
 				Assert.Equal(end == 0 ? lost[type] : won[type], PlayerPrefs.GetInt("i_result"));
 				Assert.Equal("Main", Engine.RequestedLevel);
-				if(type == 2) Assert.Equal(Battle().friend[1].GetArmy(), PlayerPrefs.GetInt("i_basedata10_Army"));
+				if(type == 2) Assert.Equal(battle.friend[1].GetArmy(), PlayerPrefs.GetInt("i_basedata10_Army"));
 			}
 	}
 

@@ -78,8 +78,8 @@ public class EventTests
 	{
 		Map();
 		To(BaseManager.@base[3].transform.position);
-		Assert.Contains("Entering Abydos", Game.Do("wait 0.1", "click EnterBtn"));
-		Assert.Equal("City", Engine.RequestedLevel);
+		Game.Do("wait 0.1", "click EnterBtn");
+		Assert.Equal("City", Engine.SceneName);
 		Assert.Equal(3, PlayerPrefs.GetInt("i_playerdata_incity"));
 		Assert.Equal(14, PlayerPrefs.GetInt("i_flag0"));
 

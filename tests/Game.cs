@@ -15,7 +15,7 @@ public static class Game
 		UnityEngine.Random.seed = 1;
 		Engine.RequestedLevel = null;
 		Engine.QuitRequested = false;
-		Time.timeScale = 1;
+		Engine.ResetClock();
 		Host.Start();
 	}
 
