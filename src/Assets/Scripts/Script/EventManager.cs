@@ -49,6 +49,7 @@ public class EventManager : MonoBehaviour {
 	
 	public virtual void  StartEvent (int id){
 		gui.ShowNext();
+		gui.HideInfo();
 		gui.isEvent = true;
 		progress = 0;
 		script.StartEvent(id);
