@@ -5,9 +5,8 @@ using UnityEngine;
 public class Joystick : MonoBehaviour
 {
 	public Vector2 position;
-	bool enabledStick = true;
 
-	public void Enable() { enabledStick = true; }
-	public void Disable() { enabledStick = false; ResetJoystick(); }
+	public void Enable() { }
+	public void Disable() { ResetJoystick(); }
 	public void ResetJoystick() { position = Vector2.zero; }
 }
