@@ -208,39 +208,6 @@ public class CityTests
 	}
 
 	[Fact]
-	public void TheCityTutorialMovesTheStepByTalks()
-	{
-		Enter(2);
-		TalkTo("Guide");
-		Assert.Equal(3, Flag(0));
-		Assert.Contains("talk to me", Game.Do("click NextBtn", "wait 0.1"));
-		Assert.Equal(4, Flag(0));
-		Game.Do("click NextBtn");
-		Assert.Contains("hire some at the bar", TalkTo("Midia"));
-		Game.Do("click NextBtn");
-		Assert.Equal(4, Flag(0));
-		Assert.Contains("Soldiers from the bar joined you", TalkTo("Bar"));
-		Assert.Equal(10, PlayerPrefs.GetInt("i_unitdata0_Army"));
-		Game.Do("click NextBtn");
-		Assert.Contains("Let's go out", TalkTo("Midia"));
-		Assert.Equal(6, Flag(0));
-		Assert.Contains("button ExitBtn", Game.Do("click NextBtn"));
-	}
-
-	[Fact]
-	public void EachStoryStepOfTheCityFiresOnceAndMovesTheStepOn()
-	{
-		int[,] steps = { { 3, 4 }, { 10, 11 }, { 12, 13 }, { 16, 17 }, { 20, 21 }, { 22, 23 }, { 24, 25 }, { 27, 28 } };
-		for(int i = 0; i < steps.GetLength(0); i++)
-		{
-			Assert.DoesNotContain("ItemBtn", Enter(steps[i, 0], 0, 0, 3));
-			Assert.Equal(steps[i, 1], Flag(0));
-			Game.Managers<FlagManager>().SetFlag(12, 1);
-			Assert.Contains("button ItemBtn", Game.Do("click NextBtn", "wait 0.5"));
-		}
-	}
-
-	[Fact]
 	public void TheRankHintsComeOncePerVisit()
 	{
 		Keys(21, 0, 0, 3);

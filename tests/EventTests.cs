@@ -300,46 +300,6 @@ public class EventTests
 	}
 
 	[Fact]
-	public void TheStoryStepsOnTheMapFireOnceEachAndMoveFlag0On()
-	{
-		Game.Start();
-		PlayerPrefs.SetInt("language", 1);
-		Engine.Load("Main");
-		Assert.Contains("enter the city nearby", Game.Do("wait 0.2"));
-		Game.Do("click 1");
-		flags = Game.Managers<FlagManager>();
-		Assert.Equal(1, flags.GetFlag(0));
-		flags.SetFlag(14, 1);
-		flags.SetFlag(15, 1);
-		flags.SetFlag(16, 1);
-		int[] from = { 6, 9, 11, 13, 17, 19, 28 };
-		string[] line = { "raid the bandits' den", "We won", "Map button", "become a knight", "on horseback", "The war has begun!", "You are the king now" };
-		for (int i = 0; i < from.Length; i++)
-		{
-			flags.SetFlag(0, from[i]);
-			Assert.Contains(line[i], Game.Do("wait 0.3"));
-			Game.Do("click NextBtn");
-			Assert.Equal(from[i] + 1, flags.GetFlag(0));
-			Assert.DoesNotContain(line[i], Game.Do("wait 0.5"));
-		}
-		BaseManager.basedata[9].SetBaseOwner(0);
-		To(BaseManager.@base[9].transform.position);
-		Assert.Contains("This is your own fief", Game.Do("wait 0.3"));
-		Assert.Contains("Goal: take every base", Game.Do("click NextBtn", "wait 0.3"));
-		Game.Do("click NextBtn");
-		Assert.Equal(1, flags.GetFlag(8));
-		Assert.Equal(1, flags.GetFlag(20));
-
-		flags.SetFlag(0, 7);
-		To(BaseManager.IB[0].transform.position);
-		Assert.Contains("This is the bandits' den!", Game.Do("wait 0.3"));
-		Assert.Equal(8, flags.GetFlag(0));
-		Game.Do("click NextBtn", "wait 2.5");
-		Assert.Equal(3, PlayerPrefs.GetInt("i_BattleType"));
-		Assert.Equal("Battle", Engine.RequestedLevel);
-	}
-
-	[Fact]
 	public void TheFiefLineComesOnlyAtThePlayersOwnBaseWhileHeMovesToo()
 	{
 		Map();

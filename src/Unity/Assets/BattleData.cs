@@ -391,7 +391,7 @@ public class BattleData : MonoBehaviour
 				{
 					if (0 == BaseManager.basedata[GetDefenderID(i)].GetArmy())
 					{
-						ExitBattle(GetDefenderID(i));
+						DefenderOut(GetDefenderID(i));
 					}
 				}
 				else
