@@ -328,6 +328,7 @@ public IEnumerator Run(int progress, int selection) {
 		}
 		else if (Current == 3){
 			if (progress == 0){
+				GUI.HideNext();
 				int r = (int)UnitManager.unitdata[0].GetUnitRank();
 				string army = UnitManager.unitdata[0].GetArmy() + "/" + UnitManager.unitdata[0].GetMaxArmy();
 				string stat = player.GetNormalStatus(player.GetAttack()) + " / " + player.GetNormalStatus(player.GetNearDefence()) + " / " + player.GetNormalStatus(player.GetFarDefence()) + " / " + player.GetNormalStatus(player.GetCharge()) + " / " + player.GetNormalStatus(player.GetSpeed()) + " / " + player.GetNormalStatus(player.GetTravel()) + " / " + player.GetHPStatus() + " / " + player.GetHealStatus();
