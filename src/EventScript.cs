@@ -329,6 +329,7 @@ public IEnumerator Run(int progress, int selection) {
 		else if (Current == 3){
 			if (progress == 0){
 				GUI.HideNext();
+				datamanager.InstanceMainData();
 				int r = (int)UnitManager.unitdata[0].GetUnitRank();
 				string army = UnitManager.unitdata[0].GetArmy() + "/" + UnitManager.unitdata[0].GetMaxArmy();
 				string stat = player.GetNormalStatus(player.GetAttack()) + " / " + player.GetNormalStatus(player.GetNearDefence()) + " / " + player.GetNormalStatus(player.GetFarDefence()) + " / " + player.GetNormalStatus(player.GetCharge()) + " / " + player.GetNormalStatus(player.GetSpeed()) + " / " + player.GetNormalStatus(player.GetTravel()) + " / " + player.GetHPStatus() + " / " + player.GetHealStatus();
@@ -469,13 +470,13 @@ public IEnumerator Run(int progress, int selection) {
 		else if (Current == 11){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
-					GUI.ShowTalkWithName(21, "ミディア", "ここが盗賊のねぐらです！\n行きましょう、ご主人様！");
+					GUI.ShowTalkWithName(21, "ミディア", "一番近い盗賊のねぐらを襲撃します！\n行きましょう、ご主人様！");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowTalkWithName(21, "米狄亞", "這裡就是強盜巢穴！\n出發吧，主人！");
+					GUI.ShowTalkWithName(21, "米狄亞", "我們去突襲最近的強盜巢穴！\n出發吧，主人！");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowTalkWithName(21, "美狄亚", "这里就是强盗的基地！\n出发吧，主人！");
+					GUI.ShowTalkWithName(21, "美狄亚", "我们去袭击最近的强盗基地！\n出发吧，主人！");
 				}else{
-					GUI.ShowTalkWithName(21, "Medea", "This is the bandits' den!\nLet's go, master!");
+					GUI.ShowTalkWithName(21, "Medea", "We'll raid the nearest bandits' den!\nLet's go, master!");
 				}
 				eVENT.SetFlag(0, 8);
 			}else if (progress == 1){
@@ -493,14 +494,15 @@ public IEnumerator Run(int progress, int selection) {
 		}
 		else if (Current == 12){
 			if (progress == 0){
+				bool win = (eVENT.GetResult() == 1);
 				if (player.GetLanguage() == 0){
-					GUI.ShowTalkWithName(21, "ミディア", "勝ちましたね、ご主人様！\n都市に戻りましょう！");
+					GUI.ShowTalkWithName(21, "ミディア", (win ? "勝ちましたね、ご主人様！" : "負けてしまいました、ご主人様…") + "\n都市に戻りましょう！");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowTalkWithName(21, "米狄亞", "我們贏了，主人！\n回城市去吧！");
+					GUI.ShowTalkWithName(21, "米狄亞", (win ? "我們贏了，主人！" : "我們輸了，主人…") + "\n回城市去吧！");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowTalkWithName(21, "美狄亚", "我们赢了，主人！\n回城市去吧！");
+					GUI.ShowTalkWithName(21, "美狄亚", (win ? "我们赢了，主人！" : "我们输了，主人…") + "\n回城市去吧！");
 				}else{
-					GUI.ShowTalkWithName(21, "Medea", "We won, master!\nLet's go back to the city!");
+					GUI.ShowTalkWithName(21, "Medea", (win ? "We won, master!" : "We lost, master…") + "\nLet's go back to the city!");
 				}
 				eVENT.SetFlag(0, 10);
 			}else{
@@ -674,7 +676,7 @@ public IEnumerator Run(int progress, int selection) {
 		else if (Current == 24){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
-					GUI.ShowText("目標：" + player.GetTargetInfo());
+					GUI.ShowText("目標：すべての拠点を攻め落とし、世界を統一する");
 				}else if (player.GetLanguage() == 2){
 					GUI.ShowText("目標：攻下所有據點，統一世界");
 				}else if (player.GetLanguage() == 3){
@@ -702,13 +704,20 @@ public IEnumerator Run(int progress, int selection) {
 				}
 				player.AddRing(eVENT.GetPoint());
 				player.AddFame(eVENT.GetKill());
+				//拠点が落ちたら、次へでイベント34と同じく持ち主を替える
+				ID2 = -1;
 				if (res == 3){
-					BaseManager.basedata[PlayerPrefs.GetInt("i_BattleEnemy1")].SetBaseOwner(FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetKing());
+					ID1 = (int)UnitManager.unitdata[PlayerPrefs.GetInt("i_BattleFriend1")].GetUnitFaction();
+					ID2 = PlayerPrefs.GetInt("i_BattleEnemy1");
 				}else if (res == 6){
-					BaseManager.basedata[PlayerPrefs.GetInt("i_BattleFriend1")].SetBaseOwner(FactionManager.factiondata[(int)UnitManager.unitdata[PlayerPrefs.GetInt("i_BattleEnemy0")].GetUnitFaction()].GetKing());
+					ID1 = (int)UnitManager.unitdata[PlayerPrefs.GetInt("i_BattleEnemy0")].GetUnitFaction();
+					ID2 = PlayerPrefs.GetInt("i_BattleFriend1");
+				}else if (res == 5 && player.GetQuest() == (int)QuestType.Defend && player.GetQuestTarget() == PlayerPrefs.GetInt("i_BattleFriend1")){
+					player.AddQuestProgress(1);
 				}
 				eVENT.ResetResult();
 			}else{
+				if (ID2 != -1) WinSiege();
 				eVENT.EndEvent();
 			}
 		}
@@ -797,21 +806,7 @@ public IEnumerator Run(int progress, int selection) {
 		else if (Current == 34){
 			ID1 = eVENT.GetID(1);
 			ID2 = eVENT.GetID(2);
-			BaseManager.basedata[ID2].SetBaseOwner(FactionManager.factiondata[ID1].GetKing());
-			for (int j = 0; j < FactionManager.factiondata.Length; j++){
-				if (FactionManager.factiondata[j].GetConquest() == ID2) FactionManager.factiondata[j].SetConquest(-1);
-				if (FactionManager.factiondata[j].GetDefend() == ID2) FactionManager.factiondata[j].SetDefend(-1);
-			}
-			if (player.GetLanguage() == 0){
-				GUI.SetLog(BaseManager.basedata[ID2].GetBaseName() + "は" + FactionManager.factiondata[ID1].GetFactionName() + "に陥落しました！");
-			}else if (player.GetLanguage() == 2){
-				GUI.SetLog(BaseManager.basedata[ID2].GetBaseName() + "被" + FactionManager.factiondata[ID1].GetFactionName() + "攻陷了！");
-			}else if (player.GetLanguage() == 3){
-				GUI.SetLog(BaseManager.basedata[ID2].GetBaseName() + "被" + FactionManager.factiondata[ID1].GetFactionName() + "攻陷了！");
-			}else{
-				GUI.SetLog(BaseManager.basedata[ID2].GetBaseName() + " has fallen to " + FactionManager.factiondata[ID1].GetFactionName() + "!");
-			}
-			if (FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetBaseNum() == BaseManager.@base.Length) eVENT.SetFlag(0, 30);
+			WinSiege();
 			eVENT.EndEvent();
 		}
 		else if (Current == 35){
@@ -914,6 +909,26 @@ public IEnumerator Run(int progress, int selection) {
 		}
     }
     
+    
+	//拠点ID2が国ID1に落ちる（イベント34、プレイヤーの攻城戦の後のイベント26）
+	private void WinSiege() {
+		BaseManager.basedata[ID2].SetBaseOwner(FactionManager.factiondata[ID1].GetKing());
+		for (int j = 0; j < FactionManager.factiondata.Length; j++){
+			if (FactionManager.factiondata[j].GetConquest() == ID2) FactionManager.factiondata[j].SetConquest(-1);
+			if (FactionManager.factiondata[j].GetDefend() == ID2) FactionManager.factiondata[j].SetDefend(-1);
+		}
+		if (player.GetLanguage() == 0){
+			GUI.SetLog(BaseManager.basedata[ID2].GetBaseName() + "は" + FactionManager.factiondata[ID1].GetFactionName() + "に陥落しました！");
+		}else if (player.GetLanguage() == 2){
+			GUI.SetLog(BaseManager.basedata[ID2].GetBaseName() + "被" + FactionManager.factiondata[ID1].GetFactionName() + "攻陷了！");
+		}else if (player.GetLanguage() == 3){
+			GUI.SetLog(BaseManager.basedata[ID2].GetBaseName() + "被" + FactionManager.factiondata[ID1].GetFactionName() + "攻陷了！");
+		}else{
+			GUI.SetLog(BaseManager.basedata[ID2].GetBaseName() + " has fallen to " + FactionManager.factiondata[ID1].GetFactionName() + "!");
+		}
+		if (player.GetQuest() == (int)QuestType.Conquest && player.GetQuestTarget() == ID2 && ID1 == (int)UnitManager.unitdata[0].GetUnitFaction()) player.AddQuestProgress(1);
+		if (FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetBaseNum() == BaseManager.@base.Length) eVENT.SetFlag(0, 30);
+	}
     
     public void Main () {
 	

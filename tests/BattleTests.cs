@@ -276,6 +276,9 @@ public class BattleTests
 		Assert.Equal(hp - 5 - 9, Data(2).GetHP());
 		leader.Attacked(0);
 		Assert.Equal(hp - 5 - 9 - 5, Data(2).GetHP());
+		// 突撃は突撃ステータス（100 + レベル）で当たる
+		leader.ChargeAttacked();
+		Assert.Equal(hp - 5 - 9 - 5 - 10 - 5, Data(2).GetHP());
 
 		PlayerControll_Battle player = (PlayerControll_Battle)PlayerBattleManager.soldier[0].GetComponent(typeof(PlayerControll_Battle));
 		Data(2).SetAtk(200);

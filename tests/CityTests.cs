@@ -119,6 +119,8 @@ public class CityTests
 	{
 		Keys(13, 1000, 0, 5);
 		PlayerPrefs.SetInt("i_unitdata0_UnitFaction", 2);
+		PlayerPrefs.SetInt("i_factiondata1_FactionRelation2", 2);
+		PlayerPrefs.SetInt("i_factiondata2_FactionRelation1", 2);
 		Load();
 		TalkTo("Bar");
 		Assert.Contains("army 10/10", Game.Do("click Up to the max (80 ring)"));
@@ -129,24 +131,46 @@ public class CityTests
 		Assert.Equal(20, Player.GetMaxArmyStatus());
 		Assert.Equal(20, PlayerPrefs.GetInt("i_unitdata0_MaxArmy"));
 		TalkTo("Minister");
-		Assert.Contains("Defeat some Bandits", Game.Do("click Defeat enemies"));
+		Assert.Contains("Defeat some Dardanian Empire", Game.Do("click Defeat enemies"));
 		Assert.Equal(0, PlayerPrefs.GetInt("i_playerdata_quest"));
-		Assert.Equal(6, PlayerPrefs.GetInt("i_playerdata_questtarget"));
+		Assert.Equal(1, PlayerPrefs.GetInt("i_playerdata_questtarget"));
 		Assert.Equal(10, PlayerPrefs.GetInt("i_playerdata_questorder"));
 		Game.Do("click NextBtn");
 		Assert.Contains("Finish your current quest first", TalkTo("Minister"));
 		Game.Do("click NextBtn");
-		Assert.Contains("Kingdom of Freesian : Peace", TalkTo("Diplomat"));
-		Assert.Contains("Dardanian Empire : War", Game.Do("click Declare war"));
-		Assert.Equal(2, PlayerPrefs.GetInt("i_factiondata2_FactionRelation1"));
-		Assert.Equal(2, PlayerPrefs.GetInt("i_factiondata1_FactionRelation2"));
+		Assert.Contains("Kingdom of Freesian : War", TalkTo("Diplomat"));
+		Assert.Contains("Dardanian Empire : Peace", Game.Do("click Make peace"));
+		Assert.Equal(1, PlayerPrefs.GetInt("i_factiondata2_FactionRelation1"));
+		Assert.Equal(1, PlayerPrefs.GetInt("i_factiondata1_FactionRelation2"));
 		Game.Do("click NextBtn");
 		TalkTo("UltHol");
 		Game.Do("click Sentinel", "click NextBtn");
 		TalkTo("UltHol");
 		Assert.Contains("Ult: Sentinel  ×  2", Game.Do("click Sentinel"));
 		Assert.Equal(8, Player.GetUlt());
+		Game.Do("click NextBtn");
+		Player.SetUltNum(5);
+		TalkTo("UltHol");
+		Assert.Contains("cannot carry any more", Game.Do("click Sentinel"));
 		Assert.Equal(1000 - 80 - 100 - 100 - 100, Player.GetRing());
+	}
+
+	// A King of the Empire who holds Abydos names a lord at a minister, then grants it at its own.
+	[Fact]
+	public void AKingGrantsACastleToALordThroughTheMinister()
+	{
+		Keys(29, 0, 0, 5);
+		PlayerPrefs.SetInt("i_unitdata0_UnitFaction", 1);
+		PlayerPrefs.SetInt("i_basedata3_BaseOwner", 0);
+		Load();
+		TalkTo("Minister");
+		Assert.Contains("[4] button Anchises", Game.Do("click Grant a castle"));
+		Assert.Contains("castle you want to grant Assarakos", Game.Do("click Assarakos"));
+		Game.Do("click NextBtn");
+		Assert.Contains("Abydos is granted\n    to Assarakos", TalkTo("Minister"));
+		Assert.Equal(-1, Player.GetQuest());
+		Game.Do("click NextBtn", "click ExitBtn", "click Leave", "wait 1.2");
+		Assert.Equal(3, BaseManager.basedata[3].GetBaseOwner());
 	}
 
 	[Fact]

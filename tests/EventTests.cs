@@ -112,6 +112,7 @@ public class EventTests
 		Assert.Contains("100 / 100 / 100 / 100 / 100 / 100 / 100 / 1", screen);
 		Assert.Contains("Ult: None", screen);
 		Assert.Contains("Quest: You have not accepted any quests", screen);
+		Assert.Contains("Goal: 騎士となるため", screen);
 		Assert.Contains("ItemBtn", Game.Do("click NextBtn"));
 	}
 
@@ -147,19 +148,35 @@ public class EventTests
 		Assert.Equal(14, Game.Managers<FlagManager>().GetFlag(0));
 	}
 
+	// A mercenary who took Freesia with the Empire's attackers: the base goes to the Emperor and the
+	// war on it ends; the last base that way brings the ending.
 	[Fact]
-	public void AfterAWonSiegeTheResultPaysAndTheBaseGoesToTheNationsKing()
+	public void AfterAWonSiegeTheResultPaysAndTheBaseFallsToTheNationFoughtFor()
 	{
 		Map();
-		Join(3, 1);
+		FactionManager.factiondata[1].SetConquest(4);
+		FactionManager.factiondata[2].SetDefend(4);
 		JoinSiege("Attackers");
 		string screen = BackFromBattle(3, 4, 30);
 		Assert.Contains("You won the battle!\n    Hits 7  Kills 4  Points 30", screen);
-		Assert.Equal(1, BaseManager.basedata[4].GetBaseOwner());
 		Assert.DoesNotContain("You won", Game.Do("click NextBtn", "wait 0.5"));
+		Assert.Equal(1, BaseManager.basedata[4].GetBaseOwner());
+		Assert.Equal(-1, FactionManager.factiondata[1].GetConquest());
+		Assert.Equal(-1, FactionManager.factiondata[2].GetDefend());
+		Assert.Contains("Freesia has fallen to Dardanian Empire!", Game.Managers<GUIManager>().GetLog());
 		Assert.Equal(30, Player().GetRing());
 		Assert.Equal(4, Player().GetFame());
 		Assert.Equal(-1, PlayerPrefs.GetInt("i_result"));
+
+		Map();
+		Join(5, 1);
+		foreach (int f in new int[] { 4, 5, 6, 7, 8, 20 }) flags.SetFlag(f, 1);
+		flags.SetFlag(0, 29);
+		for (int b = 0; b < BaseManager.@base.Length; b++) if (b != 4) BaseManager.basedata[b].SetBaseOwner(0);
+		JoinSiege("Attackers");
+		BackFromBattle(3, 0, 0);
+		Game.Do("click NextBtn", "wait 0.3");
+		Assert.Equal(30, Game.Managers<FlagManager>().GetFlag(0));
 	}
 
 	[Fact]
@@ -179,6 +196,44 @@ public class EventTests
 		Assert.Contains("ItemBtn", Game.Do("click NextBtn", "wait 0.5"));
 		Assert.Equal(150, Player().GetRing());
 		Assert.Equal(-1, Player().GetQuest());
+	}
+
+	// A lord of the Empire: Freesia, to conquer, falls to the Empire; Abydos, to defend, is held
+	// when its siege ends with the attacker's army gone.
+	[Fact]
+	public void ConquestAndDefendQuestsPayWhenTheirBaseFallsOrIsHeld()
+	{
+		Map();
+		Join(4, 1);
+		Player().NewQuest((int)QuestType.Conquest, 4, 300, 1);
+		Battles().WinSiege(1, 4);
+		Assert.Contains("Quest complete!\n    You received a reward of 300 ring.", Game.Do("wait 0.3"));
+		Game.Do("click NextBtn", "wait 0.3");
+		Assert.Equal(-1, Player().GetQuest());
+
+		Player().NewQuest((int)QuestType.Defend, 3, 200, 1);
+		UnitManager.unitdata[7].SetArmy(1);
+		Battles().StartBattle(7, 3, true);
+		Until(delegate { return BattleManager.battle[0] == null; });
+		Assert.Contains("Quest complete!\n    You received a reward of 200 ring.", Game.Do("wait 0.3"));
+		Assert.Equal(500, Player().GetRing());
+	}
+
+	// At a den, where no base is near, and with no attack or defence of the nation.
+	[Fact]
+	public void TheSiegeLinesStartOnlyAtABase()
+	{
+		Map();
+		Join(3, 1);
+		flags.SetFlag(0, 20);
+		flags.SetFlag(4, 1);
+		flags.SetFlag(5, 1);
+		To(BaseManager.IB[0].transform.position);
+		Assert.Contains("EnterBtn", Game.Do("wait 0.3"));
+		Assert.Equal(0, flags.GetFlag(6));
+		flags.SetFlag(6, 1);
+		Assert.Contains("EnterBtn", Game.Do("wait 0.3"));
+		Assert.Equal(0, flags.GetFlag(7));
 	}
 
 	[Fact]
@@ -240,8 +295,8 @@ public class EventTests
 		Join(3, 2);
 		JoinSiege("Defenders");
 		Assert.Contains("You lost the battle", BackFromBattle(6, 0, 5));
-		Assert.Equal(1, BaseManager.basedata[4].GetBaseOwner());
 		Assert.DoesNotContain("You lost the battle", Game.Do("click NextBtn", "wait 1"));
+		Assert.Equal(1, BaseManager.basedata[4].GetBaseOwner());
 		Assert.Equal(-1, Game.Managers<EventManager>().GetResult());
 	}
 
@@ -260,6 +315,35 @@ public class EventTests
 		Assert.Equal(3, PlayerPrefs.GetInt("i_BattleEnemy0"));
 		Assert.Equal(0, PlayerPrefs.GetInt("i_BattleType"));
 		Assert.Equal("Battle", Engine.RequestedLevel);
+	}
+
+	// Sigrun of the Kingdom, at war with the Empire, guards near a knight of the Empire walking up.
+	[Fact]
+	public void AnEnemyLordWithALargerArmyNearThePlayerAttacksHim()
+	{
+		Map();
+		Join(3, 1);
+		FactionManager.factiondata[2].SetRelation(FactionType.Empire, RelationType.War);
+		UnitManager.unit[7].transform.position = UnitManager.unit[0].transform.position + UnitManager.unit[0].transform.forward * 1.5f;
+		UnitManager.unitdata[7].SetTargetType(TargetType.Pos);
+		UnitManager.unitdata[7].SetTargetPos(new Vector3(30, 0, 30));
+		UnitManager.unitdata[7].SetAlgo(AlgoType.Secure);
+		Assert.Contains("Sigrun has attacked you!", Game.Do("wait 0.1", "hold w 0.5"));
+		Game.Do("click Fight", "wait 2.5");
+		Assert.Equal(7, PlayerPrefs.GetInt("i_BattleEnemy0"));
+		Assert.Equal("Battle", Engine.RequestedLevel);
+	}
+
+	// A siege of Zakros (a base id past the units') whose base changes to the attacker's nation.
+	[Fact]
+	public void ASiegeWhoseTwoSidesEndUpInOneNationIsRemoved()
+	{
+		Map();
+		Battles().StartBattle(2, 24, true);
+		BaseManager.basedata[24].SetBaseOwner(1);
+		Game.Do("wait 0.2");
+		Assert.True(BattleManager.battle[0] == null);
+		Assert.DoesNotContain("vs", Host.Look());
 	}
 
 	[Fact]

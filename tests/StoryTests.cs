@@ -90,7 +90,7 @@ public class StoryTests
 		// The raid: still at the city's gate, where Enter shows, event 11 comes at once and raids the
 		// nearest den; the battle's tutorial; won, back to the city and the map's lessons.
 		screen = Once(Out(), "raid the bandits' den", 7);
-		Assert.Contains("This is the bandits' den!", screen);
+		Assert.Contains("We'll raid the nearest bandits' den!", screen);
 		Assert.Equal(8, Step());
 		Game.Do("click NextBtn");
 		Assert.Equal(3, PlayerPrefs.GetInt("i_BattleType"));

@@ -370,7 +370,7 @@ public class GUIManager : MonoBehaviour
 								nearBase = n;
 							}
 						}
-						if (nearBase == FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetConquest())
+						if (nearBase >= 0 && nearBase == FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetConquest())
 						{
 							@event.StartEvent(19);
 						}
@@ -386,7 +386,7 @@ public class GUIManager : MonoBehaviour
 								nearBase = n;
 							}
 						}
-						if (nearBase == FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetDefend())
+						if (nearBase >= 0 && nearBase == FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetDefend())
 						{
 							@event.StartEvent(20);
 						}
@@ -475,7 +475,7 @@ public class GUIManager : MonoBehaviour
 								nearBase = n;
 							}
 						}
-						if (nearBase == FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetConquest())
+						if (nearBase >= 0 && nearBase == FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetConquest())
 						{
 							@event.StartEvent(19);
 						}
@@ -491,7 +491,7 @@ public class GUIManager : MonoBehaviour
 								nearBase = n;
 							}
 						}
-						if (nearBase == FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetDefend())
+						if (nearBase >= 0 && nearBase == FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetDefend())
 						{
 							@event.StartEvent(20);
 						}

@@ -745,11 +745,11 @@ public class SoldierAlgo : MonoBehaviour
 		}
 		if (!byarrow)
 		{
-			a = (playermanager.GetCharge() - soldierdata.GetDef() / 2) / 10;
+			a = (playermanager.GetNormalStatus(playermanager.GetCharge()) - soldierdata.GetDef() / 2) / 10;
 		}
 		else
 		{
-			a = (playermanager.GetCharge() - soldierdata.GetFarDef() / 2) / 10;
+			a = (playermanager.GetNormalStatus(playermanager.GetCharge()) - soldierdata.GetFarDef() / 2) / 10;
 		}
 		int b = Random.Range(0, 10);
 		if (b < a && !isCastle)

@@ -264,6 +264,7 @@ public class BattleManager : MonoBehaviour {
 	public virtual void WinBattle(int id, bool sige) {
 		bool Siege = true;
 		if ((Siege == sige)) {
+			if (playermanager.GetQuest() == (int)QuestType.Defend && playermanager.GetQuestTarget() == id) playermanager.AddQuestProgress(1);
 			if (playermanager.GetLanguage() == 0) {
 				gui.SetLog((BaseManager.basedata[id].GetBaseName() + "は防衛に成功しました！"));
 			}

@@ -37,6 +37,7 @@ public class UnitManager : MonoBehaviour {
 			LoadGame();
 		if(unitdata[0].GetArmy() < 2)
 			unitdata[0].SetArmy(2);
+		unitdata[0].SetIsAlive(unitdefs.GetIsAlive(0));
 		if(unitdata[0].GetUnitRank() == RankType.Lord || unitdata[0].GetUnitRank() == RankType.King){
 			if(FactionManager.factiondata[0].GetRelation(FactionType.Empire) != RelationType.War){
 				for(int j=0;j < FactionManager.faction.Length;++j){

@@ -529,7 +529,8 @@ public class BattleData : MonoBehaviour
 			}
 			if (-1 != GetDefenderID(i))
 			{
-				ExitBattle(GetDefenderID(i));
+				if ((true == isSiege) && (0 == i)) DefenderOut(GetDefenderID(i));
+				else ExitBattle(GetDefenderID(i));
 			}
 		}
 

@@ -302,8 +302,16 @@ public partial class CityScript
 				@event.EndEvent();
 			}
 		} else if (10 == Current) {
-			//大臣：クエスト
-			if (progress == 0 && player.GetQuest() != -1) {
+			//大臣：クエスト（城を与える任務は、自分の拠点の大臣で果たす）
+			if (progress == 0 && (int)QuestType.GiveCastle == player.GetQuest() && 0 == @event.GetCityOwner()) {
+				PlayerPrefs.SetInt("i_basedata" + player.GetInCity() + "_BaseOwner", player.GetQuestTarget());
+				if(player.GetLanguage()==0) gui.ShowText("大臣「" + PlayerPrefs.GetString("i_basedata" + player.GetInCity() + "_BaseName") + "を" + UnitName(player.GetQuestTarget()) + "に与えました」");
+				else if(player.GetLanguage()==2) gui.ShowText("大臣「已把" + PlayerPrefs.GetString("i_basedata" + player.GetInCity() + "_BaseName") + "賜給" + UnitName(player.GetQuestTarget()) + "」");
+				else if(player.GetLanguage()==3) gui.ShowText("大臣「已把" + PlayerPrefs.GetString("i_basedata" + player.GetInCity() + "_BaseName") + "赐给" + UnitName(player.GetQuestTarget()) + "」");
+				else gui.ShowText("Minister: \"" + PlayerPrefs.GetString("i_basedata" + player.GetInCity() + "_BaseName") + " is granted\nto " + UnitName(player.GetQuestTarget()) + ".\"");
+				player.EndQuest();
+				@event.SetProgress(100);
+			} else if (progress == 0 && player.GetQuest() != -1) {
 				if(player.GetLanguage()==0) gui.ShowText("大臣「今の任務を先に果たしてください」\n" + player.GetQuestInfo());
 				else if(player.GetLanguage()==2) gui.ShowText("大臣「請先完成現在的任務」\n" + player.GetQuestInfo());
 				else if(player.GetLanguage()==3) gui.ShowText("大臣「请先完成现在的任务」\n" + player.GetQuestInfo());
@@ -314,7 +322,12 @@ public partial class CityScript
 				else if(player.GetLanguage()==2) gui.ShowText("大臣「要接受任務嗎？」");
 				else if(player.GetLanguage()==3) gui.ShowText("大臣「要接受任务吗？」");
 				else gui.ShowText("Minister: \"Will you take a quest?\"");
-				if (rank >= (int)RankType.Lord) {
+				if ((int)RankType.King == rank) {
+					if(player.GetLanguage()==0) gui.ShowSelection("敵兵の撃破", "拠点の攻略", "拠点の防衛", "城を与える");
+					else if(player.GetLanguage()==2) gui.ShowSelection("擊敗敵兵", "攻略據點", "防衛據點", "賜予城堡");
+					else if(player.GetLanguage()==3) gui.ShowSelection("击溃敌兵", "攻略据点", "防卫据点", "赐予城堡");
+					else gui.ShowSelection("Defeat enemies", "Conquer a base", "Defend a base", "Grant a castle");
+				} else if (rank >= (int)RankType.Lord) {
 					if(player.GetLanguage()==0) gui.ShowSelection("敵兵の撃破", "拠点の攻略", "拠点の防衛", "やめる");
 					else if(player.GetLanguage()==2) gui.ShowSelection("擊敗敵兵", "攻略據點", "防衛據點", "離開");
 					else if(player.GetLanguage()==3) gui.ShowSelection("击溃敌兵", "攻略据点", "防卫据点", "放弃");
@@ -325,10 +338,27 @@ public partial class CityScript
 					else if(player.GetLanguage()==3) gui.ShowSelection("击溃敌兵", "放弃");
 					else gui.ShowSelection("Defeat enemies", "Leave");
 				}
-			} else if (1 == progress && (selection == 0 || (rank >= (int)RankType.Lord && selection < 3))) {
-				if (selection == 0) {
+			} else if (1 == progress && 3 == selection && (int)RankType.King == rank) {
+				//自国の生きている領主から、城を与える相手を選ぶ
+				Target1 = -1; Target2 = -1; Target3 = -1; Target4 = -1;
+				for (i = unitdefs.GetMaxUnit() - 1; i > 0; i--) if (pf == PlayerPrefs.GetInt("i_unitdata" + i + "_UnitFaction") && (int)RankType.Lord == PlayerPrefs.GetInt("i_unitdata" + i + "_UnitRank") && 0 != PlayerPrefs.GetInt("i_unitdata" + i + "_IsAlive")) {
+					Target4 = Target3; Target3 = Target2; Target2 = Target1; Target1 = i;
+				}
+				if(player.GetLanguage()==0) gui.ShowText("大臣「どの領主に城を与えますか？」");
+				else if(player.GetLanguage()==2) gui.ShowText("大臣「要把城堡賜給哪位領主？」");
+				else if(player.GetLanguage()==3) gui.ShowText("大臣「要把城堡赐给哪位领主？」");
+				else gui.ShowText("Minister: \"To which lord will you\ngrant a castle?\"");
+				if (-1 == Target2) gui.ShowSelection(UnitName(Target1));
+				else if (-1 == Target3) gui.ShowSelection(UnitName(Target1), UnitName(Target2));
+				else if (-1 == Target4) gui.ShowSelection(UnitName(Target1), UnitName(Target2), UnitName(Target3));
+				else gui.ShowSelection(UnitName(Target1), UnitName(Target2), UnitName(Target3), UnitName(Target4));
+				@event.SetProgress(20);
+			} else if ((1 == progress && (selection == 0 || (rank >= (int)RankType.Lord && selection < 3))) || 20 == progress) {
+				if (20 == progress) {
+					player.NewQuest((int)QuestType.GiveCastle, 0 == selection ? Target1 : (1 == selection ? Target2 : (2 == selection ? Target3 : Target4)), 0, 1);
+				} else if (selection == 0) {
 					Target1 = 0;
-					for (i = 6; i > 0; i--) if (i != cf && (int)RelationType.War == PlayerPrefs.GetInt("i_factiondata" + cf + "_FactionRelation" + i)) Target1 = i;
+					for (i = 6; i > 0; i--) if (i != pf && (int)RelationType.War == PlayerPrefs.GetInt("i_factiondata" + pf + "_FactionRelation" + i)) Target1 = i;
 					if (Target1 > 0) player.NewQuest((int)QuestType.Defeat, Target1, 100, 10);
 				} else if (1 == selection && PlayerPrefs.GetInt("i_factiondata" + pf + "_Conquest") != -1) {
 					player.NewQuest((int)QuestType.Conquest, PlayerPrefs.GetInt("i_factiondata" + pf + "_Conquest"), 300, 1);
@@ -411,6 +441,11 @@ public partial class CityScript
 					gui.ShowSelection(UltName(num) + " (" + player.GetNeedMoney(10) + " ring)", UltName(num + 1) + " (" + player.GetNeedMoney(10) + " ring)", "Leave");
 					gui.ShowText("This is the ult shop.\nYour ult: " + player.GetUltName());
 				}
+			} else if (1 == progress && selection < 2 && player.GetUlt() == num + selection && player.GetUltNum() >= 5) {
+				if(player.GetLanguage()==0) gui.ShowText("この奥義はもう持てません（" + player.GetUltName() + "）");
+				else if(player.GetLanguage()==2) gui.ShowText("這個奧義已經帶不了更多了（" + player.GetUltName() + "）");
+				else if(player.GetLanguage()==3) gui.ShowText("这个奥义已经带不了更多了（" + player.GetUltName() + "）");
+				else gui.ShowText("You cannot carry any more of this ult (" + player.GetUltName() + ")");
 			} else if (1 == progress && selection < 2) {
 				if (Pay(10)) {
 					//別の奥義に替えるときは数を数え直す
@@ -731,8 +766,8 @@ public partial class CityScript
 	private string RankName(int rank)
 	{
 		string[] jp = { "市民", "盗賊", "流れ者", "騎士", "領主", "国王" };
-		string[] tc = { "市民", "盜賊", "流浪者", "騎士", "領主", "國王" };
-		string[] sc = { "市民", "盗贼", "流浪者", "骑士", "领主", "国王" };
+		string[] tc = { "市民", "強盜", "流浪者", "騎士", "領主", "國王" };
+		string[] sc = { "市民", "强盗", "流浪者", "骑士", "领主", "国王" };
 		string[] en = { "Citizen", "Bandit", "Mercenary", "Knight", "Lord", "King" };
 		if(player.GetLanguage()==0) return jp[rank];
 		else if(player.GetLanguage()==2) return tc[rank];
@@ -750,6 +785,11 @@ public partial class CityScript
 		else if(player.GetLanguage()==2) return tc[ult];
 		else if(player.GetLanguage()==3) return sc[ult];
 		else return en[ult];
+	}
+
+	private string UnitName(int id)
+	{
+		return PlayerPrefs.GetString("i_unitdata" + id + "_UnitName");
 	}
 
 	private string RelationName(int relation)
