@@ -1,14 +1,12 @@
 // Stand-in for Unity's built-in components and assets (UnityEngine): cameras, the character
 // controller on the scene's ground, animations with clip events, text meshes, renderers, and art
-// (textures, fonts, materials, meshes) as empty named objects.
+// (textures, fonts, materials) as empty named objects.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60;
-		public Color backgroundColor;
 		public static Camera main
 		{
 			get
@@ -20,21 +18,16 @@ namespace UnityEngine
 		public static Camera mainCamera { get { return main; } }
 	}
 
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+	public enum CollisionFlags { None = 0, Below = 4 }
 
 	public class Collider : Component
 	{
-		public bool enabled = true;
-		public bool isTrigger;
 		public bool detectCollisions = true;
 	}
 
 	// Moves its transform; grounded at or below the scene's ground (Engine.GroundY).
 	public class CharacterController : Collider
 	{
-		public float height = 2, radius = 0.5f, slopeLimit = 45, stepOffset = 0.3f;
-		public Vector3 center;
-		public Vector3 velocity;
 		bool grounded;
 		float fall;
 
@@ -45,7 +38,6 @@ namespace UnityEngine
 			Vector3 p = transform.position + motion;
 			grounded = p.y <= Engine.GroundY;
 			if(grounded) p.y = Engine.GroundY;
-			velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
 			transform.position = p;
 			return grounded ? CollisionFlags.Below : CollisionFlags.None;
 		}
@@ -58,14 +50,13 @@ namespace UnityEngine
 		}
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
 
 	public class AnimationEvent
 	{
 		public float time;
 		public string functionName;
 		public string stringParameter;
-		public int intParameter;
 	}
 
 	public class AnimationClip : Object
@@ -80,7 +71,7 @@ namespace UnityEngine
 	{
 		public string name;
 		public AnimationClip clip;
-		public float speed = 1, time, weight;
+		public float speed = 1, time;
 		public WrapMode wrapMode;
 		public bool enabled;
 		public float length { get { return clip.length; } }
@@ -125,7 +116,6 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public bool isPlaying { get { return playing != null && playing.enabled; } }
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string name)
 		{
@@ -136,13 +126,8 @@ namespace UnityEngine
 			s.enabled = true;
 			return true;
 		}
-		public bool Play(string name, PlayMode mode) { return Play(name); }
 		public void CrossFade(string name) { if(playing == null || playing.name != name || !playing.enabled) Play(name); }
 		public void CrossFade(string name, float fade) { CrossFade(name); }
-		public void CrossFade(string name, float fade, PlayMode mode) { CrossFade(name); }
-		public bool IsPlaying(string name) { return playing != null && playing.enabled && playing.name == name; }
-		public void Stop() { if(playing != null) playing.enabled = false; }
-		public void Stop(string name) { if(IsPlaying(name)) Stop(); }
 
 		void Start() { if(playAutomatically && clip != null && playing == null) Play(); }
 
@@ -167,58 +152,43 @@ namespace UnityEngine
 		}
 	}
 
-	public enum PlayMode { StopSameLayer, StopAll }
 
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public Color color = Color.white;
 		public Font font;
 		public int fontSize;
-		public float characterSize = 1;
 	}
 
-	public class Texture : Object
-	{
-		public int width, height;
-	}
+	public class Texture : Object { }
 
-	public class Texture2D : Texture
-	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
+	public class Texture2D : Texture { }
 
 	public class Font : Object
 	{
 		public Material material;
 	}
 
-	public class Mesh : Object { }
 
 	public class Material : Object
 	{
 		public Color color = Color.white;
 		public Texture mainTexture;
-		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
+		public Vector2 mainTextureOffset;
 		public Material() { }
 		public Material(Material other) { name = other.name; color = other.color; mainTexture = other.mainTexture; }
-		public void SetColor(string prop, Color c) { color = c; }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public bool castShadows, receiveShadows;
 		public Material sharedMaterial = new Material();
-		public Material[] materials = new Material[0];
 		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
 		internal void CopyMaterial() { if(sharedMaterial != null) sharedMaterial = new Material(sharedMaterial); }
 	}
 
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
-	public class MeshFilter : Component { public Mesh mesh; }
 
 	public class GUIElement : Behaviour { }
 
@@ -226,52 +196,18 @@ namespace UnityEngine
 	{
 		public Texture texture;
 		public Rect pixelInset;
-		public Color color = Color.gray;
 	}
 
-	public class GUIText : GUIElement
-	{
-		public string text = "";
-		public Font font;
-		public Material material = new Material();
-		public int fontSize;
-	}
+	public class GUIText : GUIElement { }
 
 	public class ParticleEmitter : Component
 	{
-		public bool emit, enabled = true;
-		public float minSize, maxSize, minEnergy, maxEnergy, minEmission, maxEmission;
-		public void Emit() { }
-		public void Emit(int count) { }
-		public void ClearParticles() { }
+		public bool emit;
 	}
 
-	public class AudioClip : Object
-	{
-		public float length;
-	}
 
-	public class AudioSource : Behaviour
-	{
-		public AudioClip clip;
-		public float volume = 1, pitch = 1;
-		public bool loop, isPlaying;
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { }
-	}
+	public class AudioSource : Behaviour { }
 
-	public class Light : Behaviour
-	{
-		public float intensity = 1;
-		public Color color = Color.white;
-	}
+	public class WWW { }
 
-	public class WWW
-	{
-		public string url, error = "offline", text = "";
-		public bool isDone = true;
-		public Texture2D texture;
-		public WWW(string url) { this.url = url; }
-	}
 }

@@ -31,14 +31,12 @@ namespace UnityEngine
 
 		public static bool MakingPrefab;
 		public static string SceneName = "";
-		public static string RequestedLevel;
 		public static bool QuitRequested;
-		public static int FrameCount;
 		public static float GroundY;
 		public static Action<string> Print = Console.WriteLine;
 
 		// Game time back to 0, as when the program starts (the tests start each game so).
-		public static void ResetClock() { Time.Reset(); FrameCount = 0; }
+		public static void ResetClock() { Time.Reset(); }
 
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 		public static void RegisterResource(string name, Object obj) { resources[name] = obj; }
@@ -47,15 +45,6 @@ namespace UnityEngine
 		internal static void Add(GameObject go) { if(!objects.Contains(go)) objects.Add(go); }
 		public static GameObject[] Objects() { return objects.ToArray(); }
 
-		public static Type FindType(string name)
-		{
-			foreach(Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = a.GetType(name);
-				if(t != null) return t;
-			}
-			return null;
-		}
 
 		internal static MethodInfo FindMethod(Type type, string name, bool withArg)
 		{
@@ -115,11 +104,6 @@ namespace UnityEngine
 			return new Coroutine(r);
 		}
 
-		internal static IEnumerator InvokeLater(MonoBehaviour owner, string name, float t)
-		{
-			yield return new WaitForSeconds(t);
-			Call(owner, name, null, false);
-		}
 
 		static bool Ready(Routine r, bool endOfFrame)
 		{
@@ -175,14 +159,12 @@ namespace UnityEngine
 		// One frame of the player loop.
 		public static void Step()
 		{
-			FrameCount++;
 			Time.Advance();
 			foreach(Component c in LiveComponents())
 				if(!c.started && Enabled(c)) { c.started = true; Call(c, "Start", null, false); }
 			foreach(Component c in LiveComponents()) if(c.started && Enabled(c)) Call(c, "FixedUpdate", null, false);
 			foreach(Component c in LiveComponents()) if(c.started && Enabled(c)) Call(c, "Update", null, false);
 			RunRoutines(false);
-			foreach(Component c in LiveComponents()) if(c.started && Enabled(c)) Call(c, "LateUpdate", null, false);
 			GUI.BeginFrame();
 			foreach(Component c in LiveComponents()) if(c.started && Enabled(c)) Call(c, "OnGUI", null, false);
 			GUI.EndFrame();
@@ -228,7 +210,6 @@ namespace UnityEngine
 
 		internal static void RequestLevel(string name)
 		{
-			RequestedLevel = name;
 			pendingLevel = name;
 		}
 

@@ -21,7 +21,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : (o == null && destroyed); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
@@ -75,17 +74,6 @@ namespace UnityEngine
 		}
 
 		public static void Destroy(Object obj) { Engine.DestroyLater(obj, 0); }
-		public static void Destroy(Object obj, float t) { Engine.DestroyLater(obj, t); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object obj) { }
-
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach(GameObject go in Engine.Objects())
-				foreach(Component c in go.components)
-					if(type.IsInstanceOfType(c)) return c;
-			return null;
-		}
 	}
 
 	public class GameObject : Object
@@ -94,9 +82,7 @@ namespace UnityEngine
 		internal bool inScene;
 		bool selfActive = true;
 		public string tag = "Untagged";
-		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -107,19 +93,10 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return (Transform)components[0]; } }
-		public bool activeSelf { get { return selfActive; } }
 		public bool activeInHierarchy { get { return selfActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public void SetActive(bool value) { selfActive = value; }
-		public void SetActiveRecursively(bool value) { selfActive = value; foreach(Transform t in transform) t.gameObject.SetActiveRecursively(value); }
 
 		public Renderer renderer { get { return (Renderer)GetComponent(typeof(Renderer)); } }
 		public Animation animation { get { return (Animation)GetComponent(typeof(Animation)); } }
-		public Camera camera { get { return (Camera)GetComponent(typeof(Camera)); } }
-		public GUITexture guiTexture { get { return (GUITexture)GetComponent(typeof(GUITexture)); } }
-		public GUIText guiText { get { return (GUIText)GetComponent(typeof(GUIText)); } }
-		public ParticleEmitter particleEmitter { get { return (ParticleEmitter)GetComponent(typeof(ParticleEmitter)); } }
-		public AudioSource audio { get { return (AudioSource)GetComponent(typeof(AudioSource)); } }
 
 		public Component AddComponent(Type type)
 		{
@@ -130,8 +107,6 @@ namespace UnityEngine
 			if(inScene) Engine.Awake(c);
 			return c;
 		}
-		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 
 		public Component GetComponent(Type type)
 		{
@@ -140,13 +115,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() where T : class { return GetComponent(typeof(T)) as T; }
-		public Component GetComponent(string type) { return GetComponent(Engine.FindType(type)); }
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> found = new List<Component>();
-			foreach(Component c in components) if(type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
-			return found.ToArray();
-		}
 		public Component GetComponentInChildren(Type type)
 		{
 			if(!activeInHierarchy) return null;
@@ -159,42 +127,23 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public T GetComponentInChildren<T>() where T : class { return GetComponentInChildren(typeof(T)) as T; }
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			List<Component> found = new List<Component>(GetComponents(type));
-			foreach(Transform t in transform) found.AddRange(t.gameObject.GetComponentsInChildren(type));
-			return found.ToArray();
-		}
 
 		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false, false); }
 		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true, false); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, true, false); }
 		public void BroadcastMessage(string methodName) { Engine.Send(this, methodName, null, false, true); }
 		public void BroadcastMessage(string methodName, object value) { Engine.Send(this, methodName, value, true, true); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, true, true); }
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public static GameObject Find(string name)
 		{
-			string[] path = name.TrimStart('/').Split('/');
 			foreach(GameObject go in Engine.Objects())
-				if(go.name == path[path.Length - 1] && go.activeInHierarchy && PathMatches(go.transform, path)) return go;
+				if(go.name == name && go.activeInHierarchy) return go;
 			return null;
-		}
-		static bool PathMatches(Transform t, string[] path)
-		{
-			for(int i = path.Length - 1; i >= 0; i--, t = t.parent)
-				if(t == null || t.name != path[i]) return false;
-			return path.Length == 1 || t == null;
 		}
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			GameObject[] all = FindGameObjectsWithTag(tag);
 			return all.Length > 0 ? all[0] : null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> found = new List<GameObject>();
@@ -236,7 +185,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Component : Object
 	{
@@ -246,29 +194,16 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public override string name { get { return go != null ? go.name : base.name; } set { if(go != null) go.name = value; else base.name = value; } }
 		public Renderer renderer { get { return go.renderer; } }
 		public Animation animation { get { return go.animation; } }
-		public Camera camera { get { return go.camera; } }
-		public GUITexture guiTexture { get { return go.guiTexture; } }
-		public GUIText guiText { get { return go.guiText; } }
-		public ParticleEmitter particleEmitter { get { return go.particleEmitter; } }
-		public AudioSource audio { get { return go.audio; } }
 
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() where T : class { return go.GetComponent<T>(); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
 		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
-		public T GetComponentInChildren<T>() where T : class { return go.GetComponentInChildren<T>(); }
-		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
-		public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value); }
 		public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
 		public void BroadcastMessage(string methodName, object value) { go.BroadcastMessage(methodName, value); }
-		public bool CompareTag(string t) { return go.tag == t; }
 	}
 
 	public class Behaviour : Component
@@ -280,23 +215,13 @@ namespace UnityEngine
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Engine.StartRoutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Engine.FindMethod(GetType(), methodName, value != null);
-			return StartCoroutine((IEnumerator)m.Invoke(this, value != null ? new object[] { value } : new object[0]));
-		}
-		public void StopAllCoroutines() { foreach(Engine.Routine r in routines) r.done = true; routines.Clear(); }
-		public void StopCoroutine(string methodName) { StopAllCoroutines(); }
-		public void Invoke(string methodName, float time) { StartCoroutine(Engine.InvokeLater(this, methodName, time)); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform parentT;
 		internal List<Transform> children = new List<Transform>();
-		Vector3 localPos = Vector3.zero, scale = Vector3.one;
+		Vector3 localPos = Vector3.zero;
 		Quaternion localRot = Quaternion.identity;
 
 		public Transform parent
@@ -311,22 +236,10 @@ namespace UnityEngine
 				position = p; rotation = r;
 			}
 		}
-		public Transform root { get { return parentT == null ? this : parentT.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-		public Transform Find(string name)
-		{
-			foreach(Transform t in children) if(t.name == name) return t;
-			return null;
-		}
-		public Transform FindChild(string name) { return Find(name); }
-		public void DetachChildren() { foreach(Transform t in children.ToArray()) t.parent = null; }
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
-		public Vector3 localScale { get { return scale; } set { scale = value; } }
-		public Vector3 lossyScale { get { return scale; } }
 
 		public Vector3 position
 		{
@@ -338,20 +251,12 @@ namespace UnityEngine
 			get { return parentT == null ? localRot : parentT.rotation * localRot; }
 			set { localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return rotation * new Vector3(x, y, z); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(localScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p) { return Quaternion.Inverse(rotation) * (p - position); }
 
 		public void Translate(Vector3 d) { Translate(d, Space.Self); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
 		public void Translate(Vector3 d, Space space) { position += space == Space.World ? d : rotation * d; }
 		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
@@ -362,15 +267,6 @@ namespace UnityEngine
 			if(space == Space.Self) localRotation = localRot * q;
 			else rotation = q * rotation;
 		}
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis * angle, Space.Self); }
-		public void Rotate(Vector3 axis, float angle, Space space) { Rotate(axis * angle, space); }
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 target)
 		{
 			Vector3 d = target - position;
@@ -387,7 +283,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{
-		public Type m_Type0;
-		public RequireComponent(Type type) { m_Type0 = type; }
+		public RequireComponent(Type type) { }
 	}
 }

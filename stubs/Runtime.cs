@@ -13,15 +13,12 @@ namespace UnityEngine
 		public static float time { get { return now; } }
 		public static float timeScale { get { return scale; } set { scale = value; } }
 		public static float deltaTime { get { return scale / Application.targetFrameRate; } }
-		public static float fixedDeltaTime { get { return deltaTime; } }
-		public static float realtimeSinceStartup { get { return Engine.FrameCount / (float)Application.targetFrameRate; } }
-		public static int frameCount { get { return Engine.FrameCount; } }
 		internal static void Advance() { now += deltaTime; }
 		internal static void Reset() { now = 0; scale = 1; }
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
-	public enum SystemLanguage { Chinese, English, Japanese, Unknown }
+	public enum RuntimePlatform { Android, LinuxPlayer }
+	public enum SystemLanguage { Chinese, English }
 
 	public static class Application
 	{
@@ -29,13 +26,12 @@ namespace UnityEngine
 		public static int targetFrameRate { get { return frameRate; } set { frameRate = value > 0 ? value : 30; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-		public static string loadedLevelName { get { return Engine.SceneName; } }
 		public static void LoadLevel(string name) { Engine.RequestLevel(name); }
 		public static void Quit() { Engine.QuitRequested = true; }
 		public static void OpenURL(string url) { Engine.Print("[open " + url + "]"); }
 	}
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+	public enum ScreenOrientation { AutoRotation }
 
 	public static class Screen
 	{
@@ -43,7 +39,6 @@ namespace UnityEngine
 		public static int height { get { return 480; } }
 		public static bool autorotateToLandscapeLeft, autorotateToLandscapeRight, autorotateToPortrait, autorotateToPortraitUpsideDown;
 		public static ScreenOrientation orientation;
-		public static int sleepTimeout;
 	}
 
 	public static class iPhoneSettings
@@ -65,14 +60,12 @@ namespace UnityEngine
 	{
 		public static List<string> log = new List<string>();
 		public static void Log(object message) { log.Add("" + message); if(log.Count > 1000) log.RemoveAt(0); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
 	}
 
 	public static class Resources
 	{
 		public static Object Load(string path) { return Engine.Resource(path); }
-		public static Object Load(string path, Type type) { return Engine.Resource(path); }
 		public static void UnloadUnusedAssets() { }
 	}
 
@@ -104,7 +97,6 @@ namespace UnityEngine
 				return store;
 			}
 		}
-		public static void Reload() { store = null; }
 		public static void Save()
 		{
 			string dir = System.IO.Path.GetDirectoryName(Path);
@@ -112,8 +104,6 @@ namespace UnityEngine
 			File.WriteAllText(Path, JsonSerializer.Serialize(Data));
 		}
 		public static void DeleteAll() { store = new Store(); }
-		public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
-		public static void DeleteKey(string key) { Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int d) { int v; return Data.ints.TryGetValue(key, out v) ? v : d; }
 		public static void SetInt(string key, int v) { Data.ints[key] = v; }
@@ -125,15 +115,13 @@ namespace UnityEngine
 		public static void SetString(string key, string v) { Data.strings[key] = v; }
 	}
 
-	public enum KeyCode { None, Escape, Return, Space, A, D, S, W, UpArrow, DownArrow, LeftArrow, RightArrow, Menu }
+	public enum KeyCode { Escape, A, D, S, W }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position, deltaPosition;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	// Keys are held by the host (the front end's "hold"); there is no touch screen.
@@ -146,14 +134,8 @@ namespace UnityEngine
 		public static bool GetKey(string key) { return held.Contains(key.ToLower()); }
 		public static bool GetKey(KeyCode key) { return GetKey(key.ToString()); }
 		public static bool GetKeyDown(string key) { return down.Contains(key.ToLower()); }
-		public static bool GetKeyDown(KeyCode key) { return GetKeyDown(key.ToString()); }
-		public static bool GetKeyUp(string key) { return false; }
-		public static bool GetMouseButton(int b) { return false; }
-		public static bool GetMouseButtonDown(int b) { return false; }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
 		public static int touchCount { get { return 0; } }
 		public static Touch[] touches { get { return new Touch[0]; } }
 		public static Touch GetTouch(int i) { return touches[i]; }
-		public static float GetAxis(string axis) { return 0; }
 	}
 }

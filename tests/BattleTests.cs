@@ -74,14 +74,14 @@ public class BattleTests
 		Game.Do("hold w 1");
 		Assert.True(Player().position.z < 15);
 		Game.Do("hold d 1");
-		Assert.InRange(Player().eulerAngles.y, 260, 280);
+		Assert.InRange(Player().localEulerAngles.y, 260, 280);
 
 		PlayerBattleManager battle = Battle();
 		StandBefore(2);
 		Game.Do("hold s 4");
 		Assert.Equal(0, Data(2).GetHP());
 		Game.Do("wait 9");
-		Assert.Equal("Main", Engine.RequestedLevel);
+		Assert.Equal("Main", Engine.SceneName);
 		Assert.Equal(1, PlayerPrefs.GetInt("i_result"));
 		Assert.True(PlayerPrefs.GetInt("i_kill") >= 1);
 		Assert.True(PlayerPrefs.GetInt("i_hit") > 0);
@@ -113,7 +113,7 @@ public class BattleTests
 		Assert.True(PlayerBattleManager.soldieralgo[castle].isCastle);
 		StandBefore(castle);
 		Game.Do("hold s 3", "wait 10");
-		Assert.Equal("Main", Engine.RequestedLevel);
+		Assert.Equal("Main", Engine.SceneName);
 		Assert.Equal(3, PlayerPrefs.GetInt("i_result"));
 		Assert.Equal(battle.enemy[1].GetArmy(), PlayerPrefs.GetInt("i_basedata10_Army"));
 	}
@@ -138,7 +138,7 @@ public class BattleTests
 		Game.Do("hold s 4", "wait 9");
 		Assert.Equal(1, PlayerPrefs.GetInt("i_result"));
 		Assert.Equal(battle.enemy[0].GetArmy(), PlayerPrefs.GetInt("i_IBdata3_Army"));
-		Assert.Equal("Main", Engine.RequestedLevel);
+		Assert.Equal("Main", Engine.SceneName);
 	}
 
 	[Fact]
@@ -214,7 +214,7 @@ public class BattleTests
 		Assert.Contains("Retreat from battle?", Game.Do("hold w 2"));
 		Game.Do("click Yes", "wait 5.5");
 		Assert.Equal(2, PlayerPrefs.GetInt("i_result"));
-		Assert.Equal("Main", Engine.RequestedLevel);
+		Assert.Equal("Main", Engine.SceneName);
 	}
 
 	[Fact]
@@ -308,7 +308,7 @@ public class BattleTests
 				else battle.eknightsum = 0;
 				Game.Do("wait 5.5");
 				Assert.Equal(end == 0 ? lost[type] : won[type], PlayerPrefs.GetInt("i_result"));
-				Assert.Equal("Main", Engine.RequestedLevel);
+				Assert.Equal("Main", Engine.SceneName);
 				if(type == 2) Assert.Equal(battle.friend[1].GetArmy(), PlayerPrefs.GetInt("i_basedata10_Army"));
 			}
 	}

@@ -247,6 +247,6 @@ public class CityTests
 	{
 		Assert.Contains("continent is united", Enter(30, 0, 0, 5));
 		Game.Do("click NextBtn", "click NextBtn", "wait 1.2");
-		Assert.Equal("Title", Engine.RequestedLevel);
+		Assert.Equal("Title", Engine.SceneName);
 	}
 }

@@ -70,7 +70,7 @@ public class EventTests
 		Assert.Equal(7, PlayerPrefs.GetInt("i_BattleFriend1"));
 		Assert.Equal(2, PlayerPrefs.GetInt("i_BattleEnemy0"));
 		Assert.Equal(0, PlayerPrefs.GetInt("i_BattleType"));
-		Assert.Equal("Battle", Engine.RequestedLevel);
+		Assert.Equal("Battle", Engine.SceneName);
 	}
 
 	[Fact]
@@ -91,14 +91,14 @@ public class EventTests
 		Assert.Equal(0, PlayerPrefs.GetInt("i_BattleIBID"));
 		Assert.Equal(0, PlayerPrefs.GetInt("i_BattleEnemy0"));
 		Assert.Equal(-1, PlayerPrefs.GetInt("i_BattleEnemy1"));
-		Assert.Equal("Battle", Engine.RequestedLevel);
+		Assert.Equal("Battle", Engine.SceneName);
 
 		Map();
 		JoinSiege("Attackers");
 		Assert.Equal(1, PlayerPrefs.GetInt("i_BattleType"));
 		Assert.Equal(4, PlayerPrefs.GetInt("i_BattleEnemy1"));
 		Assert.Equal(2, PlayerPrefs.GetInt("i_BattleFriend1"));
-		Assert.Equal("Battle", Engine.RequestedLevel);
+		Assert.Equal("Battle", Engine.SceneName);
 	}
 
 	[Fact]
@@ -138,7 +138,7 @@ public class EventTests
 		Assert.Equal(321, PlayerPrefs.GetInt("s_playerdata_ring"));
 		Assert.Contains("SetBtn", Game.Do("click NextBtn", "click SetBtn", "click Cancel"));
 		Game.Do("click SetBtn", "click Back to title");
-		Assert.Equal("Title", Engine.RequestedLevel);
+		Assert.Equal("Title", Engine.SceneName);
 
 		Engine.Load("Title");
 		Game.Do("wait 0.1", "click continue", "wait 1.5", "wait 0.5");
@@ -230,7 +230,7 @@ public class EventTests
 		UnitManager.unit[7].transform.position = UnitManager.unit[0].transform.position;
 		Battles().StartBattle(2, 7, false);
 		Assert.Contains("TalkBtn", Game.Do("wait 0.1", "click TalkBtn", "click Leave", "wait 2.5"));
-		Assert.NotEqual("Battle", Engine.RequestedLevel);
+		Assert.NotEqual("Battle", Engine.SceneName);
 	}
 
 	[Fact]
@@ -259,7 +259,7 @@ public class EventTests
 		Game.Do("click Fight", "wait 2.5");
 		Assert.Equal(3, PlayerPrefs.GetInt("i_BattleEnemy0"));
 		Assert.Equal(0, PlayerPrefs.GetInt("i_BattleType"));
-		Assert.Equal("Battle", Engine.RequestedLevel);
+		Assert.Equal("Battle", Engine.SceneName);
 	}
 
 	[Fact]

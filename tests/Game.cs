@@ -13,7 +13,6 @@ public static class Game
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "oredestiny-tests.json"));
 		PlayerPrefs.DeleteAll();
 		UnityEngine.Random.seed = 1;
-		Engine.RequestedLevel = null;
 		Engine.QuitRequested = false;
 		Engine.ResetClock();
 		Host.Start();

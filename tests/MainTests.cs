@@ -89,7 +89,7 @@ public class MainTests
 		Game.Do("hold w 2.1");
 		Assert.Equal(army + 1, city.GetArmy());
 		Assert.Equal(200, castle.GetArmy());
-		Assert.Equal("＜Holy Empire of Crete＞\nLindos（" + (army + 1) + "）", city.GetComponentInChildren<TextMesh>().text);
+		Assert.Equal("＜Holy Empire of Crete＞\nLindos（" + (army + 1) + "）", ((TextMesh)city.GetComponentInChildren(typeof(TextMesh))).text);
 		Assert.Equal("Bandits' Den", BaseManager.IBdata[5].GetBaseName());
 		Assert.InRange(BaseManager.IBdata[5].GetArmy(), 5, 9);
 		Assert.Equal(2, BaseManager.IB[5].transform.position.y);
@@ -183,7 +183,7 @@ public class MainTests
 		Assert.Equal(10, player.GetArmy());
 		lord.AddArmy(-1000);
 		Assert.Equal(0, lord.GetArmy());
-		Assert.Equal("＜Dardanian Empire＞\nAssarakos（0）", lord.GetComponentInChildren<TextMesh>().text);
+		Assert.Equal("＜Dardanian Empire＞\nAssarakos（0）", ((TextMesh)lord.GetComponentInChildren(typeof(TextMesh))).text);
 	}
 
 	[Fact]

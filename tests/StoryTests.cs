@@ -153,6 +153,6 @@ public class StoryTests
 		Assert.Equal(30, Step());
 		Assert.Contains("continent is united", City(3));
 		Game.Do("click NextBtn", "click NextBtn", "wait 1.2");
-		Assert.Equal("Title", Engine.RequestedLevel);
+		Assert.Equal("Title", Engine.SceneName);
 	}
 }

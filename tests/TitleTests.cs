@@ -12,7 +12,7 @@ public class TitleTests
 		Assert.Equal(1, PlayerPrefs.GetInt("language"));
 		Assert.Equal(2, PlayerPrefs.GetInt("difficulty"));
 		Assert.Equal(0, PlayerPrefs.GetInt("i_StartMain"));
-		Assert.Equal("Opening", Engine.RequestedLevel);
+		Assert.Equal("Opening", Engine.SceneName);
 	}
 
 	[Fact]
@@ -38,11 +38,11 @@ public class TitleTests
 	{
 		Game.Start();
 		Assert.Contains("button startgame", Game.Do("click continue", "wait 1.5"));
-		Assert.Equal("Title", Engine.RequestedLevel);
+		Assert.Equal("Title", Engine.SceneName);
 		PlayerPrefs.SetInt("Saved", 1);
 		Game.Do("click continue", "wait 1.5");
 		Assert.Equal("Main", Engine.SceneName);
-		Assert.Equal("Main", Engine.RequestedLevel);
+		Assert.Equal("Main", Engine.SceneName);
 	}
 
 	[Fact]
