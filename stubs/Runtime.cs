@@ -1,5 +1,6 @@
 // Stand-in for Unity's runtime services (UnityEngine): Time, Application, Screen, PlayerPrefs (kept in
-// a file), Input (set by the host), Resources (what the host registered), Debug, SystemInfo.
+// a file), Input (set by the host), Resources (what the host registered), Debug (errors also to
+// standard error, as in the player log), SystemInfo.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,7 +61,7 @@ namespace UnityEngine
 	{
 		public static List<string> log = new List<string>();
 		public static void Log(object message) { log.Add("" + message); if(log.Count > 1000) log.RemoveAt(0); }
-		public static void LogError(object message) { Log(message); }
+		public static void LogError(object message) { Log(message); Console.Error.WriteLine(message); }
 	}
 
 	public static class Resources
