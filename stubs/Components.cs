@@ -152,7 +152,6 @@ namespace UnityEngine
 		}
 	}
 
-
 	public class TextMesh : Component
 	{
 		public string text = "";
@@ -168,7 +167,6 @@ namespace UnityEngine
 	{
 		public Material material;
 	}
-
 
 	public class Material : Object
 	{
@@ -204,7 +202,6 @@ namespace UnityEngine
 	{
 		public bool emit;
 	}
-
 
 	public class AudioSource : Behaviour { }
 

@@ -45,7 +45,6 @@ namespace UnityEngine
 		internal static void Add(GameObject go) { if(!objects.Contains(go)) objects.Add(go); }
 		public static GameObject[] Objects() { return objects.ToArray(); }
 
-
 		internal static MethodInfo FindMethod(Type type, string name, bool withArg)
 		{
 			string key = type.FullName + "." + name + withArg;
@@ -103,7 +102,6 @@ namespace UnityEngine
 			Advance(r);
 			return new Coroutine(r);
 		}
-
 
 		static bool Ready(Routine r, bool endOfFrame)
 		{

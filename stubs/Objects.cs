@@ -185,7 +185,6 @@ namespace UnityEngine
 		}
 	}
 
-
 	public class Component : Object
 	{
 		internal GameObject go;

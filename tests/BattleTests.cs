@@ -175,16 +175,17 @@ public class BattleTests
 		Assert.Equal(1, Time.timeScale);
 	}
 
+	// Each ult's button makes that ult's prefab, which does its effect.
 	[Theory]
-	[InlineData(1)]
-	[InlineData(2)]
-	[InlineData(3)]
-	[InlineData(4)]
-	[InlineData(5)]
-	[InlineData(6)]
-	[InlineData(7)]
-	[InlineData(8)]
-	public void EachUltDoesItsEffectThroughItsPrefabAndUsesOne(int ult)
+	[InlineData(1, "ArrowRain")]
+	[InlineData(2, "ArrowShot")]
+	[InlineData(3, "ChargeShot")]
+	[InlineData(4, "Mine")]
+	[InlineData(5, "Canon")]
+	[InlineData(6, "HealWind")]
+	[InlineData(7, "Guard")]
+	[InlineData(8, "turret")]
+	public void EachUltDoesItsEffectThroughItsPrefabAndUsesOne(int ult, string prefab)
 	{
 		Setup(0, 2, -1);
 		PlayerPrefs.SetInt("i_playerdata_ult", ult);
@@ -193,13 +194,11 @@ public class BattleTests
 		Game.Do("wait 0.5");
 		Data(0).SetHP(50);
 		Game.Do("click 3");
+		Assert.NotNull(GameObject.Find(prefab + "(Clone)"));
 		Assert.Equal(1, Game.Managers<PlayerManager>().GetUltNum());
 		Game.Do("wait 2");
 		if(ult <= 5) Assert.True(Count<AmmoAlgo>() > 0);
-		if(ult == 1 || ult == 4 || ult == 5) Assert.Equal(1, Count<BattleRain>());
-		if(ult == 2 || ult == 3) Assert.Equal(1, Count<BattleFire>());
 		if(ult == 6 || ult == 7) Assert.Equal(Data(0).GetMaxHP(), Data(0).GetHP());
-		if(ult == 8) Assert.Equal(1, Count<TurretAlgo>());
 	}
 
 	[Fact]

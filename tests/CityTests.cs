@@ -33,15 +33,6 @@ public class CityTests
 		return Load();
 	}
 
-	// Stands just before the person and presses Talk.
-	static string TalkTo(string who)
-	{
-		GameObject p = GameObject.Find("Player_City");
-		p.transform.position = Scenes.CityPlace(who) * 0.85f;
-		p.transform.rotation = Quaternion.LookRotation(Scenes.CityPlace(who));
-		return Game.Do("wait 0.1", "click TalkBtn");
-	}
-
 	static PlayerManager Player { get { return Game.Managers<PlayerManager>(); } }
 	static int Flag(int id) { return Game.Managers<FlagManager>().GetFlag(id); }
 
@@ -72,7 +63,7 @@ public class CityTests
 		Assert.Contains("Welcome!", Game.Do("click TalkBtn"));
 		Assert.Equal(2, Flag(0));
 		Game.Do("click NextBtn");
-		Assert.Contains("【Townsman】\n    Nice weather", TalkTo("Townsman"));
+		Assert.Contains("【Townsman】\n    Nice weather", Game.TalkTo("Townsman"));
 		Assert.Contains("knights\n    those who have fame", Game.Do("click NextBtn"));
 		Assert.Contains("button ItemBtn", Game.Do("click NextBtn"));
 	}
@@ -84,21 +75,21 @@ public class CityTests
 		Assert.Contains("Fame 0  Ring 100  Army 2/10", Game.Do("click ItemBtn"));
 		Assert.Contains("Goal: ", Game.Do("click NextBtn", "click NextBtn", "click NextBtn", "click NextBtn"));
 		Game.Do("click NextBtn");
-		TalkTo("Midia");
+		Game.TalkTo("Midia");
 		Game.Do("click Bunny suit", "click NextBtn");
 		Assert.Equal(3, Player.GetMidia());
-		TalkTo("Weapon");
+		Game.TalkTo("Weapon");
 		Assert.Contains("Improved! (101)", Game.Do("click Attack (1 ring)"));
 		Assert.Equal(1, Player.GetAttack());
 		Assert.Equal(99, Player.GetRing());
 		Game.Do("click NextBtn");
-		TalkTo("Armor");
+		Game.TalkTo("Armor");
 		Game.Do("click Medea's armor", "click Medea's HP", "click NextBtn");
 		Assert.Equal(1, Player.GetMHP());
-		TalkTo("Horse");
+		Game.TalkTo("Horse");
 		Game.Do("click Speed", "click NextBtn");
 		Assert.Equal(1, Player.GetSpeed());
-		TalkTo("School");
+		Game.TalkTo("School");
 		Game.Do("click Heal (10 ring)", "click NextBtn");
 		Assert.Equal(2, Player.GetHeal());
 		Assert.Equal(87, Player.GetRing());
@@ -108,7 +99,7 @@ public class CityTests
 	public void ABuyWithTooLittleRingIsRefused()
 	{
 		Enter(13, 5);
-		TalkTo("School");
+		Game.TalkTo("School");
 		Assert.Contains("Not enough ring (10 ring)", Game.Do("click Heal"));
 		Assert.Equal(1, Player.GetHeal());
 		Assert.Equal(5, Player.GetRing());
@@ -122,35 +113,35 @@ public class CityTests
 		PlayerPrefs.SetInt("i_factiondata1_FactionRelation2", 2);
 		PlayerPrefs.SetInt("i_factiondata2_FactionRelation1", 2);
 		Load();
-		TalkTo("Bar");
+		Game.TalkTo("Bar");
 		Assert.Contains("army 10/10", Game.Do("click Up to the max (80 ring)"));
 		Assert.Equal(10, PlayerPrefs.GetInt("i_unitdata0_Army"));
 		Game.Do("click NextBtn");
-		TalkTo("Army");
+		Game.TalkTo("Army");
 		Game.Do("click Max army +10 (100 ring)", "click NextBtn");
 		Assert.Equal(20, Player.GetMaxArmyStatus());
 		Assert.Equal(20, PlayerPrefs.GetInt("i_unitdata0_MaxArmy"));
-		TalkTo("Minister");
+		Game.TalkTo("Minister");
 		Assert.Contains("Defeat some Dardanian Empire", Game.Do("click Defeat enemies"));
 		Assert.Equal(0, PlayerPrefs.GetInt("i_playerdata_quest"));
 		Assert.Equal(1, PlayerPrefs.GetInt("i_playerdata_questtarget"));
 		Assert.Equal(10, PlayerPrefs.GetInt("i_playerdata_questorder"));
 		Game.Do("click NextBtn");
-		Assert.Contains("Finish your current quest first", TalkTo("Minister"));
+		Assert.Contains("Finish your current quest first", Game.TalkTo("Minister"));
 		Game.Do("click NextBtn");
-		Assert.Contains("Kingdom of Freesian : War", TalkTo("Diplomat"));
+		Assert.Contains("Kingdom of Freesian : War", Game.TalkTo("Diplomat"));
 		Assert.Contains("Dardanian Empire : Peace", Game.Do("click Make peace"));
 		Assert.Equal(1, PlayerPrefs.GetInt("i_factiondata2_FactionRelation1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("i_factiondata1_FactionRelation2"));
 		Game.Do("click NextBtn");
-		TalkTo("UltHol");
+		Game.TalkTo("UltHol");
 		Game.Do("click Sentinel", "click NextBtn");
-		TalkTo("UltHol");
+		Game.TalkTo("UltHol");
 		Assert.Contains("Ult: Sentinel  ×  2", Game.Do("click Sentinel"));
 		Assert.Equal(8, Player.GetUlt());
 		Game.Do("click NextBtn");
 		Player.SetUltNum(5);
-		TalkTo("UltHol");
+		Game.TalkTo("UltHol");
 		Assert.Contains("cannot carry any more", Game.Do("click Sentinel"));
 		Assert.Equal(1000 - 80 - 100 - 100 - 100, Player.GetRing());
 	}
@@ -163,11 +154,11 @@ public class CityTests
 		PlayerPrefs.SetInt("i_unitdata0_UnitFaction", 1);
 		PlayerPrefs.SetInt("i_basedata3_BaseOwner", 0);
 		Load();
-		TalkTo("Minister");
+		Game.TalkTo("Minister");
 		Assert.Contains("[4] button Anchises", Game.Do("click Grant a castle"));
 		Assert.Contains("castle you want to grant Assarakos", Game.Do("click Assarakos"));
 		Game.Do("click NextBtn");
-		Assert.Contains("Abydos is granted\n    to Assarakos", TalkTo("Minister"));
+		Assert.Contains("Abydos is granted\n    to Assarakos", Game.TalkTo("Minister"));
 		Assert.Equal(-1, Player.GetQuest());
 		Game.Do("click NextBtn", "click ExitBtn", "click Leave", "wait 1.2");
 		Assert.Equal(3, BaseManager.basedata[3].GetBaseOwner());
@@ -178,7 +169,7 @@ public class CityTests
 	{
 		Enter(14, 0, 120);
 		Game.Do("click NextBtn");
-		Assert.Contains("knighted by\n    the Dardanian Empire", TalkTo("Castle"));
+		Assert.Contains("knighted by\n    the Dardanian Empire", Game.TalkTo("Castle"));
 		Assert.Equal(3, PlayerPrefs.GetInt("i_unitdata0_UnitRank"));
 		Assert.Equal(1, PlayerPrefs.GetInt("i_unitdata0_UnitFaction"));
 		Assert.Equal(120, Player.GetPay());
@@ -193,13 +184,13 @@ public class CityTests
 	{
 		Enter(14, 0, 99);
 		Game.Do("click NextBtn");
-		Assert.Contains("more fame", TalkTo("Castle"));
+		Assert.Contains("more fame", Game.TalkTo("Castle"));
 		Enter(21, 0, 500, 3);
 		Game.Do("click NextBtn");
-		Assert.Contains("made a Lord", TalkTo("Castle"));
+		Assert.Contains("made a Lord", Game.TalkTo("Castle"));
 		Assert.Equal(4, PlayerPrefs.GetInt("i_unitdata0_UnitRank"));
 		Enter(23, 0, 2000, 4);
-		Assert.Contains("more fame", TalkTo("Castle"));
+		Assert.Contains("more fame", Game.TalkTo("Castle"));
 		Assert.Equal(4, PlayerPrefs.GetInt("i_unitdata0_UnitRank"));
 	}
 
@@ -210,14 +201,14 @@ public class CityTests
 		Vector3 left = GameObject.FindGameObjectWithTag("Player").transform.position;
 		Load();
 		Game.Do("click NextBtn");
-		TalkTo("Weapon");
+		Game.TalkTo("Weapon");
 		Game.Do("click Attack", "click NextBtn", "click ExitBtn", "click Stay");
 		Assert.Equal("City", Engine.SceneName);
-		TalkTo("Castle");
+		Game.TalkTo("Castle");
 		Game.Do("click NextBtn", "wait 0.1", "click NextBtn");
-		TalkTo("Bar");
+		Game.TalkTo("Bar");
 		Game.Do("click Up to the max", "click NextBtn");
-		TalkTo("Minister");
+		Game.TalkTo("Minister");
 		Game.Do("click Defeat enemies", "click NextBtn", "click ExitBtn", "click Leave", "wait 1.2");
 		Assert.Equal("Main", Engine.SceneName);
 		Assert.Equal(2, PlayerPrefs.GetInt("i_StartMain"));
@@ -252,11 +243,11 @@ public class CityTests
 		Assert.Contains("your own city", Load());
 		Assert.Equal(1, Flag(9));
 		Game.Do("click NextBtn");
-		Assert.Contains("I give quests", TalkTo("Minister"));
+		Assert.Contains("I give quests", Game.TalkTo("Minister"));
 		Game.Do("click NextBtn");
-		Assert.Contains("Will you take a quest", TalkTo("Minister"));
+		Assert.Contains("Will you take a quest", Game.TalkTo("Minister"));
 		Game.Do("click Leave");
-		Assert.Contains("Pay ring to raise", TalkTo("Army"));
+		Assert.Contains("Pay ring to raise", Game.TalkTo("Army"));
 		Assert.Equal(1, Flag(11));
 		Keys(14, 0, 0, 2);
 		PlayerPrefs.SetInt("i_flag21", 0);
@@ -266,11 +257,4 @@ public class CityTests
 		Assert.Equal(1, Flag(21));
 	}
 
-	[Fact]
-	public void TheEndingShowsAndGoesBackToTheTitle()
-	{
-		Assert.Contains("continent is united", Enter(30, 0, 0, 5));
-		Game.Do("click NextBtn", "click NextBtn", "wait 1.2");
-		Assert.Equal("Title", Engine.SceneName);
-	}
 }

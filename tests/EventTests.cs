@@ -253,6 +253,8 @@ public class EventTests
 		Until(delegate { for (int i = 1; i < 5; i++) if (i != 3 && FactionManager.factiondata[i].GetConquest() != -1) attacker = i; return attacker != -1; });
 		int target = FactionManager.factiondata[attacker].GetConquest();
 		int owner = (int)UnitManager.unitdata[BaseManager.basedata[target].GetBaseOwner()].GetUnitFaction();
+		Assert.NotEqual(attacker, owner);
+		Assert.False(BaseManager.basedata[target].GetIsCity());
 		Assert.Equal(target, FactionManager.factiondata[owner].GetDefend());
 		Assert.Contains("has begun to attack " + BaseManager.basedata[target].GetBaseName(), gui.GetLog());
 
@@ -324,14 +326,14 @@ public class EventTests
 		Map();
 		Join(3, 1);
 		FactionManager.factiondata[2].SetRelation(FactionType.Empire, RelationType.War);
-		UnitManager.unit[7].transform.position = UnitManager.unit[0].transform.position + UnitManager.unit[0].transform.forward * 1.5f;
+		UnitManager.unit[7].transform.position = UnitManager.unit[0].transform.position + new Vector3(0, 0, 1.5f);
 		UnitManager.unitdata[7].SetTargetType(TargetType.Pos);
 		UnitManager.unitdata[7].SetTargetPos(new Vector3(30, 0, 30));
 		UnitManager.unitdata[7].SetAlgo(AlgoType.Secure);
 		Assert.Contains("Sigrun has attacked you!", Game.Do("wait 0.1", "hold w 0.5"));
 		Game.Do("click Fight", "wait 2.5");
 		Assert.Equal(7, PlayerPrefs.GetInt("i_BattleEnemy0"));
-		Assert.Equal("Battle", Engine.RequestedLevel);
+		Assert.Equal("Battle", Engine.SceneName);
 	}
 
 	// A siege of Zakros (a base id past the units') whose base changes to the attacker's nation.

@@ -26,5 +26,14 @@ public static class Game
 		return screen;
 	}
 
+	// Stands just before the person in the city and presses Talk.
+	public static string TalkTo(string who)
+	{
+		GameObject p = GameObject.Find("Player_City");
+		p.transform.position = Scenes.CityPlace(who) * 0.85f;
+		p.transform.rotation = Quaternion.LookRotation(Scenes.CityPlace(who));
+		return Do("wait 0.1", "click TalkBtn");
+	}
+
 	public static T Managers<T>() where T : Component { return (T)GameObject.Find("Managers").GetComponent(typeof(T)); }
 }

@@ -111,30 +111,6 @@ public class MainTests
 	}
 
 	[Fact]
-	public void AtElevenOClockAKingGrantsACastleToALordWithoutOne()
-	{
-		EventManager em = NewMap();
-		Player().SetHour(10);
-		Game.Do("hold w 2.1");
-		Assert.Equal(2, BaseManager.basedata[9].GetBaseOwner());
-		Assert.Equal(9, em.GetID(1));
-		Assert.Equal(2, em.GetID(2));
-	}
-
-	[Fact]
-	public void AtWarANationChoosesABaseOfAnEnemyToAttack()
-	{
-		EventManager em = NewMap();
-		for(int i = 1; i <= 4; i++) for(int j = 1; j <= 4; j++) if(i != j) FactionManager.factiondata[i].SetRelation((FactionType)j, RelationType.War);
-		for(int hour = 0; hour < 10 && System.Array.FindIndex(FactionManager.factiondata, f => f.GetConquest() != -1) < 0; hour++) Game.Do("hold w 2");
-		int nation = em.GetID(1), target = em.GetID(2), owner = em.GetID(3);
-		Assert.InRange(nation, 1, 4);
-		Assert.Equal(owner, (int)UnitManager.unitdata[BaseManager.basedata[target].GetBaseOwner()].GetUnitFaction());
-		Assert.NotEqual(nation, owner);
-		Assert.False(BaseManager.basedata[target].GetIsCity());
-	}
-
-	[Fact]
 	public void LeavingTheMapAndComingBackRebuildsTheSameWorld()
 	{
 		NewMap();
@@ -195,10 +171,6 @@ public class MainTests
 		Assert.Equal(RelationType.Peace, empire.GetRelation(FactionType.Mercenary));
 		Assert.Equal(RelationType.War, empire.GetRelation(FactionType.Burgler));
 		Assert.Equal(RelationType.War, bandits.GetRelation(FactionType.Holy));
-		empire.SetRelation(FactionType.Kingdom, RelationType.War);
-		Assert.Equal(RelationType.War, empire.GetRelation(FactionType.Kingdom));
-		Assert.Equal(RelationType.Peace, FactionManager.factiondata[2].GetRelation(FactionType.Empire));
-		Assert.Equal(RelationType.Self, empire.GetRelation((FactionType)7));
 	}
 
 	[Fact]

@@ -35,15 +35,6 @@ public class StoryTests
 		return Game.Do("wait 0.3");
 	}
 
-	// Stands just before the person and presses Talk.
-	static string TalkTo(string who)
-	{
-		GameObject p = GameObject.Find("Player_City");
-		p.transform.position = Scenes.CityPlace(who) * 0.85f;
-		p.transform.rotation = Quaternion.LookRotation(Scenes.CityPlace(who));
-		return Game.Do("wait 0.1", "click TalkBtn");
-	}
-
 	// The battle of a raid: its tutorial (the step) read through, then won; back on the map.
 	static string Battle(string line, int clicks, int next)
 	{
@@ -77,15 +68,15 @@ public class StoryTests
 		Assert.Contains("Talk Button", Game.Do("wait 0.1"));
 		Game.Do("click NextBtn");
 		Assert.Equal(1, Game.Managers<FlagManager>().GetFlag(13));
-		Once(TalkTo("Guide"), "Welcome!", 2);
-		string screen = Once(TalkTo("Guide"), "The bar hires soldiers", 3);
+		Once(Game.TalkTo("Guide"), "Welcome!", 2);
+		string screen = Once(Game.TalkTo("Guide"), "The bar hires soldiers", 3);
 		Once(screen, "talk to me", 4);
-		Assert.Contains("hire some at the bar", TalkTo("Midia"));
+		Assert.Contains("hire some at the bar", Game.TalkTo("Midia"));
 		Game.Do("click NextBtn");
 		Assert.Equal(4, Step());
-		Once(TalkTo("Bar"), "Soldiers from the bar joined you", 5);
+		Once(Game.TalkTo("Bar"), "Soldiers from the bar joined you", 5);
 		Assert.Equal(10, PlayerPrefs.GetInt("i_unitdata0_Army"));
-		Once(TalkTo("Midia"), "Let's go out", 6);
+		Once(Game.TalkTo("Midia"), "Let's go out", 6);
 
 		// The raid: still at the city's gate, where Enter shows, event 11 comes at once and raids the
 		// nearest den; the battle's tutorial; won, back to the city and the map's lessons.
@@ -107,7 +98,7 @@ public class StoryTests
 		Player().SetFame(120);
 		Assert.Contains("fame reaches 100", City(3));
 		Game.Do("click NextBtn");
-		Once(Once(TalkTo("Castle"), "knighted by", 16), "Congratulations,\n    my Knight", 17);
+		Once(Once(Game.TalkTo("Castle"), "knighted by", 16), "Congratulations,\n    my Knight", 17);
 		Once(Out(), "on horseback", 18);
 		To(BaseManager.IB[0].transform.position);
 		Assert.Contains("You raid the", Game.Do("wait 0.1", "click EnterBtn"));
@@ -122,7 +113,7 @@ public class StoryTests
 		screen = Once(City(3), "win glory and become a Lord", 21);
 		Assert.Contains("fame reaches 500", screen);
 		Game.Do("click NextBtn");
-		Once(Once(TalkTo("Castle"), "made a Lord", 22), "Congratulations,\n    my Lord", 23);
+		Once(Once(Game.TalkTo("Castle"), "made a Lord", 22), "Congratulations,\n    my Lord", 23);
 		Out();
 		Player().SetHour(11);
 		Assert.Contains("I grant you a castle", Game.Do("wait 0.3"));
@@ -137,7 +128,7 @@ public class StoryTests
 		screen = Once(City(3), "Lord with a castle now", 25);
 		Assert.Contains("fame reaches 1000", screen);
 		Game.Do("click NextBtn");
-		Once(Once(TalkTo("Castle"), "crowned King", 27), "Congratulations,\n    my King", 28);
+		Once(Once(Game.TalkTo("Castle"), "crowned King", 27), "Congratulations,\n    my King", 28);
 		Assert.Contains("Goal: take every base", Once(Out(), "You are the king now", 29));
 		Assert.DoesNotContain("Goal", Game.Do("click NextBtn", "wait 0.3"));
 		Assert.Equal(1, Game.Managers<FlagManager>().GetFlag(20));
