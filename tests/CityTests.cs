@@ -160,8 +160,27 @@ public class CityTests
 		Game.Do("click NextBtn");
 		Assert.Contains("Abydos is granted\n    to Assarakos", Game.TalkTo("Minister"));
 		Assert.Equal(-1, Player.GetQuest());
+		Game.Do("click NextBtn");
+		Game.TalkTo("Minister");
+		Game.Do("click Grant a castle", "click Kapys", "click NextBtn");
+		Assert.Contains("Finish your current quest first", Game.TalkTo("Minister"));
 		Game.Do("click NextBtn", "click ExitBtn", "click Leave", "wait 1.2");
 		Assert.Equal(3, BaseManager.basedata[3].GetBaseOwner());
+	}
+
+	// With every lord of his nation dead, a King is offered no lord and takes no quest.
+	[Fact]
+	public void AKingWithNoLivingLordGrantsNoCastle()
+	{
+		Keys(29, 0, 0, 5);
+		PlayerPrefs.SetInt("i_unitdata0_UnitFaction", 1);
+		PlayerPrefs.SetInt("i_basedata3_BaseOwner", 0);
+		for (int i = 2; i < 6; i++) PlayerPrefs.SetInt("i_unitdata" + i + "_IsAlive", 0);
+		Load();
+		Game.TalkTo("Minister");
+		Assert.Contains("There is no such quest now", Game.Do("click Grant a castle"));
+		Assert.Equal(-1, Player.GetQuest());
+		Assert.Equal(0, PlayerPrefs.GetInt("i_basedata3_BaseOwner"));
 	}
 
 	[Fact]

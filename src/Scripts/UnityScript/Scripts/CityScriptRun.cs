@@ -305,6 +305,7 @@ public partial class CityScript
 			//大臣：クエスト（城を与える任務は、自分の拠点の大臣で果たす）
 			if (progress == 0 && (int)QuestType.GiveCastle == player.GetQuest() && 0 == @event.GetCityOwner()) {
 				PlayerPrefs.SetInt("i_basedata" + player.GetInCity() + "_BaseOwner", player.GetQuestTarget());
+				@event.uid = player.GetQuestTarget();
 				if(player.GetLanguage()==0) gui.ShowText("大臣「" + PlayerPrefs.GetString("i_basedata" + player.GetInCity() + "_BaseName") + "を" + UnitName(player.GetQuestTarget()) + "に与えました」");
 				else if(player.GetLanguage()==2) gui.ShowText("大臣「已把" + PlayerPrefs.GetString("i_basedata" + player.GetInCity() + "_BaseName") + "賜給" + UnitName(player.GetQuestTarget()) + "」");
 				else if(player.GetLanguage()==3) gui.ShowText("大臣「已把" + PlayerPrefs.GetString("i_basedata" + player.GetInCity() + "_BaseName") + "赐给" + UnitName(player.GetQuestTarget()) + "」");
@@ -323,6 +324,11 @@ public partial class CityScript
 				else if(player.GetLanguage()==3) gui.ShowText("大臣「要接受任务吗？」");
 				else gui.ShowText("Minister: \"Will you take a quest?\"");
 				if ((int)RankType.King == rank) {
+					//自国の生きている領主から、城を与える相手を選ぶ
+					Target1 = -1; Target2 = -1; Target3 = -1; Target4 = -1;
+					for (i = unitdefs.GetMaxUnit() - 1; i > 0; i--) if (pf == PlayerPrefs.GetInt("i_unitdata" + i + "_UnitFaction") && (int)RankType.Lord == PlayerPrefs.GetInt("i_unitdata" + i + "_UnitRank") && 0 != PlayerPrefs.GetInt("i_unitdata" + i + "_IsAlive")) {
+						Target4 = Target3; Target3 = Target2; Target2 = Target1; Target1 = i;
+					}
 					if(player.GetLanguage()==0) gui.ShowSelection("敵兵の撃破", "拠点の攻略", "拠点の防衛", "城を与える");
 					else if(player.GetLanguage()==2) gui.ShowSelection("擊敗敵兵", "攻略據點", "防衛據點", "賜予城堡");
 					else if(player.GetLanguage()==3) gui.ShowSelection("击溃敌兵", "攻略据点", "防卫据点", "赐予城堡");
@@ -338,12 +344,7 @@ public partial class CityScript
 					else if(player.GetLanguage()==3) gui.ShowSelection("击溃敌兵", "放弃");
 					else gui.ShowSelection("Defeat enemies", "Leave");
 				}
-			} else if (1 == progress && 3 == selection && (int)RankType.King == rank) {
-				//自国の生きている領主から、城を与える相手を選ぶ
-				Target1 = -1; Target2 = -1; Target3 = -1; Target4 = -1;
-				for (i = unitdefs.GetMaxUnit() - 1; i > 0; i--) if (pf == PlayerPrefs.GetInt("i_unitdata" + i + "_UnitFaction") && (int)RankType.Lord == PlayerPrefs.GetInt("i_unitdata" + i + "_UnitRank") && 0 != PlayerPrefs.GetInt("i_unitdata" + i + "_IsAlive")) {
-					Target4 = Target3; Target3 = Target2; Target2 = Target1; Target1 = i;
-				}
+			} else if (1 == progress && 3 == selection && (int)RankType.King == rank && -1 != Target1) {
 				if(player.GetLanguage()==0) gui.ShowText("大臣「どの領主に城を与えますか？」");
 				else if(player.GetLanguage()==2) gui.ShowText("大臣「要把城堡賜給哪位領主？」");
 				else if(player.GetLanguage()==3) gui.ShowText("大臣「要把城堡赐给哪位领主？」");
@@ -353,7 +354,7 @@ public partial class CityScript
 				else if (-1 == Target4) gui.ShowSelection(UnitName(Target1), UnitName(Target2), UnitName(Target3));
 				else gui.ShowSelection(UnitName(Target1), UnitName(Target2), UnitName(Target3), UnitName(Target4));
 				@event.SetProgress(20);
-			} else if ((1 == progress && (selection == 0 || (rank >= (int)RankType.Lord && selection < 3))) || 20 == progress) {
+			} else if ((1 == progress && (selection == 0 || (rank >= (int)RankType.Lord && selection < 3) || (int)RankType.King == rank)) || 20 == progress) {
 				if (20 == progress) {
 					player.NewQuest((int)QuestType.GiveCastle, 0 == selection ? Target1 : (1 == selection ? Target2 : (2 == selection ? Target3 : Target4)), 0, 1);
 				} else if (selection == 0) {
