@@ -90,6 +90,18 @@ public class BattleTests
 		Assert.Equal(battle.friend[0].GetArmy(), PlayerPrefs.GetInt("i_unitdata0_Army"));
 	}
 
+	// 難しいほど兵の体力の上限は上がり、兵はその上限まで満ちて出てくる
+	[Fact]
+	public void SoldiersOfAHarderLevelStartWithTheirWholeHP()
+	{
+		Setup(0, 2, -1);
+		PlayerPrefs.SetInt("difficulty", 2);
+		Engine.Load("Battle");
+		Game.Do("wait 0.5");
+		for(int i = 3; i < 10; i++)
+			if(PlayerBattleManager.soldier[i] != null) Assert.Equal(Data(i).GetMaxHP(), Data(i).GetHP());
+	}
+
 	[Fact]
 	public void AttackSiegeShowsItsTutorialAndTakingTheCastleWritesTheBaseArmy()
 	{
@@ -173,6 +185,48 @@ public class BattleTests
 		Assert.Equal(leader, PlayerBattleManager.soldier[2].transform.position);
 		Assert.DoesNotContain("BattleBG3", Game.Do("click stopbtn"));
 		Assert.Equal(1, Time.timeScale);
+
+		// 突撃に入ったその時に固い敵にはじき返されても（まだエフェクトが無い）、突撃の解除はエラーにならない
+		Data(2).SetDef(50000);
+		Debug.log.Clear();
+		Input.Hold("w");
+		for(int f = 0; f < 150 && !horse.currentCharge; f++)
+		{
+			PlayerBattleManager.soldier[2].transform.position = Data(0).AttackPos.position;
+			Engine.Step();
+		}
+		Vector3 knocked = Player().position;
+		Game.Do("wait 0.5");
+		Input.Release("w");
+		Assert.Equal(knocked, Player().position);
+		Assert.DoesNotContain(Debug.log, l => l.Contains("Exception"));
+	}
+
+	// 構えてから攻撃が当たるまで: 徒歩は1.2秒、騎乗は攻撃の動きの長さ（1秒）。構え始めた時刻の端数によらない。
+	[Fact]
+	public void TheAttackLandsWhenItsSwingEndsOnFootAndOnHorse()
+	{
+		Setup(0, 2, -1);
+		PlayerPrefs.SetInt("i_playerdata_progress", (int)ProgressType.ReadyForWar);
+		Engine.Load("Battle");
+		Game.Do("wait 0.5");
+		StandBefore(2);
+		Assert.InRange(TimeToHit(), 1.2f, 1.35f);
+		Game.Do("wait 0.2", "click HorseOnBtn", "wait 0.2");
+		StandBefore(2);
+		Assert.InRange(TimeToHit(), 1.0f, 1.15f);
+	}
+
+	// 時刻の端数が半ばの時に攻撃を構え始め、プレイヤーの一撃が当たるまでの秒数
+	static float TimeToHit()
+	{
+		while(Time.time % 1 < 0.5f || Time.time % 1 > 0.55f) Engine.Step();
+		int hit = Battle().hit;
+		float start = Time.time;
+		Input.Hold("s");
+		while(Battle().hit == hit && Time.time < start + 3) Engine.Step();
+		Input.Release("s");
+		return Time.time - start;
 	}
 
 	// Each ult's button makes that ult's prefab, which does its effect.
@@ -278,6 +332,12 @@ public class BattleTests
 		// 突撃は突撃ステータス（100 + レベル）で当たる
 		leader.ChargeAttacked();
 		Assert.Equal(hp - 5 - 9 - 5 - 10 - 5, Data(2).GetHP());
+		// 突撃より固い守りでも突撃は最低の1（二倍）で当たり、回復はさせない。突撃を受けた時も一撃は当たる
+		Data(2).SetDef(1000);
+		leader.ChargeAttacked();
+		Assert.Equal(hp - 34 - 2 - 1, Data(2).GetHP());
+		leader.Charged();
+		Assert.Equal(hp - 34 - 3 - 1, Data(2).GetHP());
 
 		PlayerControll_Battle player = (PlayerControll_Battle)PlayerBattleManager.soldier[0].GetComponent(typeof(PlayerControll_Battle));
 		Data(2).SetAtk(200);

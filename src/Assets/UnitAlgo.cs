@@ -181,7 +181,7 @@ public void Update()
 		{
 				SetVisibility();
 				MoveUnit();
-				if(UnitManager.unitdata[unitdata.GetTargetUnit()].GetAlgo() == AlgoType.Battle || UnitManager.unitdata[unitdata.GetTargetUnit()].GetAlgo() == AlgoType.Recover ||  GetDistanceToUnit(unitdata.GetTargetUnit()) > 2)
+				if(UnitManager.unitdata[unitdata.GetTargetUnit()].GetAlgo() == AlgoType.Battle || UnitManager.unitdata[unitdata.GetTargetUnit()].GetAlgo() == AlgoType.Recover ||  GetDistanceToUnit(unitdata.GetTargetUnit()) > serchrange)
 				{
 						unitdata.SetAlgo(AlgoType.Idle);
 				}

@@ -30,7 +30,7 @@ public class PlayerControll_Battle : MonoBehaviour {
 	public GameObject 	ChargedPos4;
 	public GameObject 	ChargedPos5;
 	public int Chargingnum;
-	private int timetoAttack;
+	private float timetoAttack;
 	private GameObject	ChargeEffect;				// エフェクト用オブジェクト格納変数
 	// スクリプト・オブジェクト格納用
 	private PlayerBattleManager 	battlemanager;
@@ -508,10 +508,10 @@ public class PlayerControll_Battle : MonoBehaviour {
 				character.animation.CrossFade("attack2", 0.5f );
 				atk = 0;
 			}
-			timetoAttack = (int)(Time.time + character.animation.clip.length);			// 移動から次の行動までの｢時間｣管理
+			timetoAttack = Time.time + character.animation[atk == 1 ? "attack1" : "attack2"].length;			// 移動から次の行動までの｢時間｣管理
 		}else{						// 歩兵
 			character.animation.CrossFade("attack_sword_onehand", 0.5f );
-			timetoAttack = (int)(Time.time + 1.2f);			// 移動から次の行動までの｢時間｣管理
+			timetoAttack = Time.time + 1.2f;			// 移動から次の行動までの｢時間｣管理
 		}
 	}
 	#endregion
@@ -621,17 +621,19 @@ public class PlayerControll_Battle : MonoBehaviour {
 		ResetCount();												// カウントを初期化
 		isKnockBacked = true;										// ノックバックを起こしていることを報告する
 		character.animation.CrossFade("knockback");					// ノックバックモーション
-		yield return new WaitForSeconds(character.animation.clip.length);// モーション時間
+		yield return new WaitForSeconds(character.animation["knockback"].length);// モーション時間
 		isKnockBacked = false;										// ノックバック状態でないことを報告する
 	}
 	#endregion
 	
 	#region IEnumerator EraseEffect コルーチンエフェクトが消える処理
 	IEnumerator EraseEffect () {
+		GameObject effect = ChargeEffect;					// 待つ間に次の突撃で差し替わってもこのエフェクトを消す
 		((ParticleEmitter)ChargeBoltPrefab.GetComponentInChildren(typeof (ParticleEmitter))).emit = false;
-		((ParticleEmitter)ChargeEffect.GetComponentInChildren(typeof (ParticleEmitter))).emit = false;
+		if(effect != null)									// 突撃の最初のフレームでノックバックした時はまだ無い
+			((ParticleEmitter)effect.GetComponentInChildren(typeof (ParticleEmitter))).emit = false;
 		yield return new WaitForSeconds(1.0f);
-		Destroy (ChargeEffect);
+		Destroy (effect);
 	}
 	#endregion
 }

@@ -28,7 +28,7 @@ public class SoldierAlgo : MonoBehaviour
 
 	private GameObject HealEffect;
 
-	private int timetoAttack = -1;
+	private float timetoAttack = -1;
 
 	private PlayerBattleManager battlemanager;
 
@@ -560,11 +560,11 @@ public class SoldierAlgo : MonoBehaviour
 		bool a = true;
 		if (soldierdata.GetIsArcher() == a)
 		{
-			timetoAttack = (int)(Time.time + 2);
+			timetoAttack = Time.time + 2;
 		}
 		else
 		{
-			timetoAttack = (int)(Time.time + 0.7f);
+			timetoAttack = Time.time + 0.7f;
 		}
 	}
 
@@ -714,8 +714,8 @@ public class SoldierAlgo : MonoBehaviour
 		{
 			return;
 		}
-		StartCoroutine(WaitCharged());
 		Attacked(0);
+		StartCoroutine(WaitCharged());
 	}
 
 	public virtual  IEnumerator WaitCharged()
@@ -750,6 +750,10 @@ public class SoldierAlgo : MonoBehaviour
 		else
 		{
 			a = (playermanager.GetNormalStatus(playermanager.GetCharge()) - soldierdata.GetFarDef() / 2) / 10;
+		}
+		if (a < 1)
+		{
+			a = 1;
 		}
 		int b = Random.Range(0, 10);
 		if (b < a && !isCastle)
@@ -857,7 +861,7 @@ public class SoldierAlgo : MonoBehaviour
 			if (id == 0)
 			{
 				battlemanager.KillCount();
-				battlemanager.HitCount(PlayerBattleManager.soldierdata[id].GetScore());
+				battlemanager.HitCount(soldierdata.GetScore());
 				if (playermanager.GetLanguage() == 0)
 				{
 					gui.SetLog("あなたが敵を撃破しました！×" + battlemanager.kill);

@@ -418,7 +418,7 @@ public class BattleEventScript : MonoBehaviour
         } else if (this.player.GetLanguage() == 3) {
           this.gui.ShowText("攻城战，全歼军团长并\n破坏城门前的军旗就能胜利");
         } else {
-          this.gui.ShowTalkWithName(21, "Medea", "The objective is to defeat \nall enemy leaders and destroy the flag");
+          this.gui.ShowText("The objective is to defeat \nall enemy leaders and destroy the flag");
         }
       } else if (3 == progress) {
         if (this.player.GetLanguage() == 0) {

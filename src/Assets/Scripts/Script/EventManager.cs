@@ -114,6 +114,8 @@ public class EventManager : MonoBehaviour {
 		this.result = -1;
 		this.hit = 0;
 		this.kill = 0;
+		this.friendkill = 0;
+		this.point = 0;
 	}
 	
 	public virtual int  GetResult (){

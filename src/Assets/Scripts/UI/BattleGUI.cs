@@ -715,6 +715,7 @@ public class BattleGUI : MonoBehaviour
 			isPause = false;
 			Time.timeScale = 1;	
 			BackGround.enabled = false;
+			HideBackGround();
 		}
 		else
 		{

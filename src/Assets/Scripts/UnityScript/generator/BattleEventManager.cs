@@ -68,6 +68,7 @@ public class BattleEventManager : MonoBehaviour {
 		else if(GetFlag(0)==18) StartEvent(4);
 		else if(GetFlag(17)!=1 && battle.IsSiege() == true) StartEvent(7);
 		else if(GetFlag(22)!=1 && player.GetUlt() != 0 && player.GetUltNum() > 0) StartEvent(8);
+		if(gui.isEvent == true) return;
 
 		if(GetFlag(0)>8 && GetFlag(1)!=1){
 			for(var ii=1;ii<UnityScript.Lang.Extensions.get_length(PlayerBattleManager.soldier);ii++){
@@ -76,11 +77,11 @@ public class BattleEventManager : MonoBehaviour {
 					continue;
 				}
 				var x = Vector3.Distance(PlayerBattleManager.soldier[0].transform.position,PlayerBattleManager.soldier[ii].transform.position); 
-				if(x<1) StartEvent(2);
+				if(x<1) { StartEvent(2); return; }
 			}	
 		}
-		if(GetFlag(0)>8 && GetFlag(2)!=1 && PlayerBattleManager.soldier[0]!=null && PlayerBattleManager.soldierdata[0].GetHP()<90) StartEvent(3);
-		if(GetFlag(0)>18 && GetFlag(3)!=1 && gui.IsOnHorse()==i) StartEvent(5);
+		if(GetFlag(0)>8 && GetFlag(2)!=1 && PlayerBattleManager.soldier[0]!=null && PlayerBattleManager.soldierdata[0].GetHP()<90) { StartEvent(3); return; }
+		if(GetFlag(0)>18 && GetFlag(3)!=1 && gui.IsOnHorse()==i) { StartEvent(5); return; }
 		if(!RetreatTry && PlayerBattleManager.soldier[0].transform.position.z > 19) {
 			StartEvent(9);
 			return;

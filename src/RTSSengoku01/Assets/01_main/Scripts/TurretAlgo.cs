@@ -80,7 +80,7 @@ public class TurretAlgo : MonoBehaviour {
 	public virtual void Update () {
 		bool 	RunON=true;
 		if( RunON == battlemanager.GetEnd() ) Running = false;
-		if( RunON == GUI.isEvent || RunON == GUI.isPause ) return;
+		if( RunON == GUI.isEvent || RunON == GUI.isPause || !Running ) return;
 		
 		//範囲内の一番近い敵ユニットを検知
 		e = FindNearEnemy(serchrange);

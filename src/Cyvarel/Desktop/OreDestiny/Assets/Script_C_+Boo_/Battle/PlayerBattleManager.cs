@@ -456,10 +456,10 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 		UnityEngine.MeshRenderer msr;
 		if(fs==isFriend) {
 			int angle = 180;
-			UnityEngine.Quaternion r = soldier[id].transform.rotation;
+			UnityEngine.Vector3 r = soldier[id].transform.eulerAngles;
 
 			float y = r.y = (float)angle;
-			UnityEngine.Quaternion q = soldier[id].transform.rotation = r;
+			UnityEngine.Vector3 q = soldier[id].transform.eulerAngles = r;
 
 			soldierdata[id].SetIsFriend(true);
 			soldierdata[id].SetMaster(-1);
@@ -907,7 +907,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 		}
 		soldierdata[id].SetMaxHP((int)(soldierdefs.GetHP(RuntimeServices.UnboxInt32(st))*lvRate));
 		soldierdata[id].SetScore((int)soldierdefs.GetScore(RuntimeServices.UnboxInt32(st)));
-		soldierdata[id].SetHP(soldierdefs.GetHP(RuntimeServices.UnboxInt32(st)));
+		soldierdata[id].SetHP(soldierdata[id].GetMaxHP());
 		soldierdata[id].SetAtk((int)(soldierdefs.GetAtk(RuntimeServices.UnboxInt32(st))*lvRate));
 		soldierdata[id].SetDef((int)(soldierdefs.GetDef(RuntimeServices.UnboxInt32(st))*lvRate));
 		soldierdata[id].SetFarDef((int)(soldierdefs.GetDef(RuntimeServices.UnboxInt32(st))*lvRate));
@@ -1065,8 +1065,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 			}
 			StartCoroutine_Auto(EndBattle());
 		}
-
-		if(0 == eknightsum) {//敵の武将がいなくなった時
+		else if(0 == eknightsum) {//敵の武将がいなくなった時
 			if(fs==AttackSiege) {
 				if(player.GetLanguage()==0)
 					gui.SetLog("城は陥落し、攻城戦に勝利した！");
