@@ -24,13 +24,18 @@ public static class Host
 			case "type": GUI.Type(arg); Engine.Run(0.1f); return Screen();
 			case "hold":
 				string[] hold = arg.Split(' ');
-				float seconds = hold.Length > 1 ? float.Parse(hold[1], CultureInfo.InvariantCulture) : 1;
+				float seconds = 1;
+				if(hold.Length > 1 && !float.TryParse(hold[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out seconds)) break;
 				Input.Hold(hold[0]);
 				Engine.Run(seconds);
 				Input.Release(hold[0]);
 				Engine.Run(0.1f);
 				return Screen();
-			case "wait": Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture)); return Screen();
+			case "wait":
+				float wait;
+				if(!float.TryParse(arg, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out wait)) break;
+				Engine.Run(wait);
+				return Screen();
 			case "look": return Look();
 			case "quit": Engine.QuitRequested = true; return "";
 		}

@@ -34,6 +34,15 @@ public class TitleTests
 	}
 
 	[Fact]
+	public void AWaitOrHoldWithoutANumberShowsTheCommands()
+	{
+		Game.Start();
+		Assert.StartsWith("commands:", Game.Do("wait"));
+		Assert.StartsWith("commands:", Game.Do("hold w x"));
+		Assert.Contains("button startgame", Game.Do("wait 0.1"));
+	}
+
+	[Fact]
 	public void ContinueWithoutASaveStaysOnTheTitle()
 	{
 		Game.Start();
