@@ -34,6 +34,9 @@ public static partial class Scenes
 		go.tag = "CityNPC";
 		CityAlgo algo = Get<CityAlgo>(go);
 		algo.WalkPoint = new GameObject[0];
+		// The talk lines the inspector leaves empty.
+		foreach(System.Reflection.FieldInfo f in typeof(CityAlgo).GetFields())
+			if(f.FieldType == typeof(string[])) f.SetValue(algo, new string[0]);
 		GameObject text = Child(go, "Label", typeof(TextMesh));
 		text.transform.localPosition = new Vector3(0, 0.3f, 0);
 		Get<TextMesh>(text).text = label;

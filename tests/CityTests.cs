@@ -68,6 +68,28 @@ public class CityTests
 		Assert.Contains("button ItemBtn", Game.Do("click NextBtn"));
 	}
 
+	// A person who speaks by rank, with no lines written for a Knight.
+	[Fact]
+	public void SomeoneWithNoLinesForTheRankStillAnswers()
+	{
+		Enter(18, 0, 0, 3);
+		Scenes.Get<CityAlgo>(GameObject.Find("Townsman")).isSimple = false;
+		Assert.Contains("【Townsman】\n    …", Game.TalkTo("Townsman"));
+	}
+
+	[Fact]
+	public void EasingTheStickBackFromARunStandsStill()
+	{
+		Enter(18);
+		PlayerControll_City control = Scenes.Get<PlayerControll_City>(GameObject.Find("Player_City"));
+		control.moveJoystick.position = new Vector2(0, 1);
+		Game.Do("wait 0.2");
+		Assert.True(control.animation["run"].enabled);
+		control.moveJoystick.position = new Vector2(0, 0.5f);
+		Game.Do("wait 0.2");
+		Assert.True(control.animation["idle"].enabled);
+	}
+
 	[Fact]
 	public void TheShopsRaiseAStatForItsPrice()
 	{

@@ -80,8 +80,7 @@ public class CityAlgo : MonoBehaviour {
 		player = GameObject.Find("Managers").GetComponent<PlayerManager>();
 		character = GetComponent<CharacterController>();
 		character.detectCollisions = false;
-		if(WalkPoint.Length < 2) return;
-		targetpos = WalkPoint[NowWalkingTo].transform.position;
+		if(WalkPoint.Length >= 2) targetpos = WalkPoint[NowWalkingTo].transform.position;
 		//########## if blank talk ###########
 		if(TalkStr_Mercenary.Length == 0) {
 			TalkStr_Mercenary = new string[1];
@@ -123,6 +122,48 @@ public class CityAlgo : MonoBehaviour {
 		if(E_TalkStr_ThisKing.Length == 0) {
 			E_TalkStr_ThisKing = new string[1];
 			E_TalkStr_ThisKing[0] = "…";
+		}
+		//==============
+		if(TC_TalkStr_Mercenary.Length == 0) {
+			TC_TalkStr_Mercenary = new string[1];
+			TC_TalkStr_Mercenary[0] = "…";
+		}
+		if(TC_TalkStr_Knight.Length == 0) {
+			TC_TalkStr_Knight = new string[1];
+			TC_TalkStr_Knight[0] = "…";
+		}
+		if(TC_TalkStr_Lord.Length == 0) {
+			TC_TalkStr_Lord = new string[1];
+			TC_TalkStr_Lord[0] = "…";
+		}
+		if(TC_TalkStr_King.Length == 0) {
+			TC_TalkStr_King = new string[1];
+			TC_TalkStr_King[0] = "…";
+		}
+		if(TC_TalkStr_ThisKing.Length == 0) {
+			TC_TalkStr_ThisKing = new string[1];
+			TC_TalkStr_ThisKing[0] = "…";
+		}
+		//==============
+		if(SC_TalkStr_Mercenary.Length == 0) {
+			SC_TalkStr_Mercenary = new string[1];
+			SC_TalkStr_Mercenary[0] = "…";
+		}
+		if(SC_TalkStr_Knight.Length == 0) {
+			SC_TalkStr_Knight = new string[1];
+			SC_TalkStr_Knight[0] = "…";
+		}
+		if(SC_TalkStr_Lord.Length == 0) {
+			SC_TalkStr_Lord = new string[1];
+			SC_TalkStr_Lord[0] = "…";
+		}
+		if(SC_TalkStr_King.Length == 0) {
+			SC_TalkStr_King = new string[1];
+			SC_TalkStr_King[0] = "…";
+		}
+		if(SC_TalkStr_ThisKing.Length == 0) {
+			SC_TalkStr_ThisKing = new string[1];
+			SC_TalkStr_ThisKing[0] = "…";
 		}
 	}
 

@@ -161,6 +161,8 @@ public class PlayerControll_City : MonoBehaviour {
 					character.Move (move);
 					animation.Play("walk");
 					isMoving = true;
+				}else{
+					isMoving = false;
 				}
 			}else{
 				isMoving = false;
