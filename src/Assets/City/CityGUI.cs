@@ -374,7 +374,7 @@ public class CityGUI : MonoBehaviour {
 				
 				talkrect = new Rect(sh/4 + h,
 				                             sh/4*3 + h,
-				                            sw - h,
+				                            sw - sh/4 - h,
 												    sh/4 - h);
 				GUI.Box(talkrect,talkStr,TalkStyle);
 			}

@@ -182,7 +182,7 @@ public class TitleGUI : MonoBehaviour {
 	            TalkStyle = GUI.skin.GetStyle("TalkText");
 	            TalkStyle.font = font;
 	            TalkStyle.fontSize = fontsize;
-	            talkrect = new Rect(sh/4+butsize,sh/4*3+butsize,sw-butsize,sh/4-butsize);
+	            talkrect = new Rect(sh/4+butsize,sh/4*3+butsize,sw-sh/4-butsize,sh/4-butsize);
 	            GUI.Box(talkrect,talkStr, TalkStyle);
 	        }
 	        if(isFGVisible == true)

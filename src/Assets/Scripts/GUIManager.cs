@@ -612,7 +612,7 @@ public class GUIManager : MonoBehaviour
 				TalkStyle = GUI.skin.GetStyle("TalkText");
 				TalkStyle.font = font;
 				TalkStyle.fontSize = fontsize;
-				talkrect = new Rect(sh / (float)4 + (float)margin, sh / (float)4 * (float)3 + (float)margin, sw - (float)margin, sh / (float)4 - (float)margin);
+				talkrect = new Rect(sh / (float)4 + (float)margin, sh / (float)4 * (float)3 + (float)margin, sw - sh / (float)4 - (float)margin, sh / (float)4 - (float)margin);
 				GUI.Box(talkrect, talkStr, TalkStyle);
 			}
 			if (isFGVisible)

@@ -656,7 +656,7 @@ public class BattleGUI : MonoBehaviour
 				TalkStyle = GUI.skin.GetStyle("TalkText");
 				TalkStyle.font = font;
 				TalkStyle.fontSize = fontsize;
-				talkrect  = new Rect(sh/4+wari, sh/4*3+wari, sw-wari, sh/4-wari);
+				talkrect  = new Rect(sh/4+wari, sh/4*3+wari, sw-sh/4-wari, sh/4-wari);
 				GUI.Box(talkrect, talkStr, TalkStyle);
 			}
 			if(isFGVisible)
