@@ -48,10 +48,10 @@ public class EventTests
 	// Lets the hours pass (the world acts once an hour) until done, stopping at the frame it is.
 	static void Until(System.Func<bool> done)
 	{
-		for (int h = 13; h < 23 && !done(); h++)
+		for (int h = 0; h < 300 && !done(); h++)
 		{
-			Player().SetHour(h);
-			for (int f = 0; f < 40 && !done(); f++) Game.Do("wait 0.05");
+			Player().SetHour(13 + h % 10);
+			for (int f = 0; f < 6 && !done(); f++) Game.Do("wait 0.05");
 		}
 	}
 
@@ -272,6 +272,37 @@ public class EventTests
 		Assert.Contains("Republic of Elysion gave up the attack on Lampsakos.", gui.GetFullLog());
 	}
 
+	// The nations roll once an hour: an hour whose first frame starts no castle grant (at eleven,
+	// three nations without a king) or no attack or defence (at war) starts none later on.
+	[Fact]
+	public void TheNationsRollForTheHourOnce()
+	{
+		for (int war = 0; war < 2; war++)
+		{
+			Map();
+			if (war == 0) foreach (int king in new int[] { 1, 6, 11 }) UnitManager.unitdata[king].SetUnitRank(RankType.Lord);
+			else for (int j = 1; j < 5; j++) for (int k = 1; k < 5; k++) if (j != k) FactionManager.factiondata[j].SetRelation((FactionType)k, RelationType.War);
+			for (int h = 0; h < 8; h++)
+			{
+				Player().SetHour(war == 0 ? 11 - h % 2 : 13 + h);
+				Engine.Step();
+				int rolled = Rolled();
+				bool started = Game.Managers<GUIManager>().isEvent;
+				Game.Do("wait 1");
+				if (!started) Assert.True(Rolled() <= rolled);
+			}
+		}
+	}
+
+	// The log lines of what the roll starts: a castle granted, an attack or a defence.
+	static int Rolled()
+	{
+		int n = 0;
+		foreach (string line in Game.Managers<GUIManager>().GetFullLog().Split('\n'))
+			if (line.Contains(" became the lord of ") || line.Contains(" has begun to attack ") || line.Contains(" moves to defend ")) n++;
+		return n;
+	}
+
 	[Fact]
 	public void ATalkedBattleSideMapsToItsKeysAndLeaveJoinsNothing()
 	{
@@ -356,6 +387,13 @@ public class EventTests
 		Game.Do("wait 0.3");
 		Assert.Equal(2, BaseManager.basedata[9].GetBaseOwner());
 		Assert.Contains("Ilos became the lord of Ilion.", Game.Managers<GUIManager>().GetLog());
+
+		// With the Empire fallen, the next nation's lord has his castle
+		Map();
+		FactionManager.factiondata[1].SetIsDead(1);
+		Player().SetHour(11);
+		Game.Do("wait 0.3");
+		Assert.Equal(7, BaseManager.basedata[13].GetBaseOwner());
 
 		Map();
 		Join(4, 1);

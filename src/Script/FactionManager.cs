@@ -137,7 +137,7 @@ public class FactionManager : MonoBehaviour {
 			if(!(Faction>0 && Faction<5 && factiondata[Faction].GetKing()==0)){
 				bool AddArmy=off;
 				for(int i=1;i<5;i++){
-					if(factiondata[i].GetKing()==0 || 1==factiondata[i].GetIsDead()) return;
+					if(factiondata[i].GetKing()==0 || 1==factiondata[i].GetIsDead()) continue;
 					eventmanager.SetID(1,-1);
 					eventmanager.SetID(2,-1);
 					eventmanager.SetID(3,-1);
@@ -164,8 +164,8 @@ public class FactionManager : MonoBehaviour {
 						break;
 					}
 				}
-				Updated=player.GetHour();
 			}
+			Updated=player.GetHour();
 		}
 		else if(player.GetHour()!=Updated && player.GetHour()!=0 && player.GetHour()!=11){
 			// -1防衛軍確認
@@ -210,11 +210,11 @@ public class FactionManager : MonoBehaviour {
 								eventmanager.SetID(3, WarIsland);
 								eventmanager.StartEvent(32);
 							}
-							Updated=player.GetHour();
 						}
 					}
 				}
 			}
+			Updated=player.GetHour();
 		}
 		else if(player.GetHour()==0) Updated=0;
 	}
