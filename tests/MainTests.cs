@@ -108,6 +108,7 @@ public class MainTests
 		Assert.Contains("box: Ilos has won the battle!", Game.Do("hold w 2"));
 		Assert.DoesNotContain("vs", Host.Look());
 		Assert.Equal(0, UnitManager.unitdata[7].GetArmy());
+		Assert.Equal("Empire has won the Battle!", Debug.log.FindLast(delegate(string line) { return line.EndsWith(" has won the Battle!"); }));
 	}
 
 	[Fact]
@@ -183,7 +184,7 @@ public class MainTests
 		Engine.Step();
 		BattleData field = BattleManager.battledata[0];
 		field.RunBattle();
-		// 120 attack: the defenders lose 12 shared by army (3 of 120, then 8 of the 417 left); 409 defend: the attacker loses 40
+		// 120 attack: the defenders lose 12 shared by army (3 of 120 and 8 of 300, out of 420); 409 defend: the attacker loses 40
 		Assert.Equal(120 - 3, UnitManager.unitdata[7].GetArmy());
 		Assert.Equal(300 - 8, UnitManager.unitdata[6].GetArmy());
 		Assert.Equal(120 - 40, UnitManager.unitdata[2].GetArmy());
@@ -200,5 +201,30 @@ public class MainTests
 		Assert.Equal(9, em.GetID(2));
 		Engine.Step();
 		Assert.True(BattleManager.battledata[1] == null);
+	}
+
+	// Brynja (unit 9) of the Kingdom defends Ilion (base 9), given to the Kingdom, against Ilos: out
+	// of soldiers she leaves the siege and the castle stays in it; back in, with Ilos spent, she wins.
+	[Fact]
+	public void ADefenderNumberedAsTheBesiegedBaseLeavesAndWinsInHerOwnPlace()
+	{
+		NewMap();
+		BattleManager bm = Game.Managers<BattleManager>();
+		BaseManager.basedata[9].SetBaseOwner(6);
+		bm.StartBattle(2, 9, true);
+		bm.JoinBattle(0, 9);
+		UnitManager.unitdata[9].SetArmy(1);
+		Engine.Step();
+		BattleData siege = BattleManager.battledata[0];
+		siege.RunBattle();
+		Assert.Equal(9, siege.GetDefenderID(0));
+		Assert.Equal(-1, siege.GetDefenderID(1));
+		Assert.False(Game.Managers<GUIManager>().isEvent);
+		UnitManager.unitdata[9].SetArmy(160);
+		bm.JoinBattle(0, 9);
+		UnitManager.unitdata[2].SetArmy(1);
+		siege.RunBattle();
+		Assert.Equal(AlgoType.Winner, UnitManager.unitdata[9].GetAlgo());
+		Assert.Equal("Brynja has won the battle!", Game.Managers<GUIManager>().GetLog());
 	}
 }

@@ -353,14 +353,13 @@ public class BattleData : MonoBehaviour
 
 		acc =GetAttackerSum() / 10;
 		if (1 > acc) acc =1;
+		set =GetDefenderSum();
+		if (1 > set) set =1;
 
 		for (var i =0;i < MaxAttend;++i)
 		{
 			if (-1 != GetDefenderID(i))
 			{
-				set =GetDefenderSum();
-				if (1 > set) set =1;
-
 				if ((true == flag) && (true == isSiege) && (0 == i))
 				{
 					dac =acc * BaseManager.basedata[GetDefenderID(i)].GetArmy() / set;
@@ -407,6 +406,7 @@ public class BattleData : MonoBehaviour
 		if (0 == DefenderNum)
 		{
 			EndBattle((FactionType)AttackerFactionID);
+			return;
 		}
 
 		if (true == isSiege)
@@ -419,13 +419,13 @@ public class BattleData : MonoBehaviour
 		}
 
 		if (1 > acc) acc =1;
+		set =GetAttackerSum();
+		if (1 > set) set =1;
 
 		for (var i =0;i < MaxAttend;++i)
 		{
 			if (-1 != GetAttackerID(i))
 			{
-				set =GetAttackerSum();
-				if (1 > set) set =1;
 				dac =acc * UnitManager.unitdata[GetAttackerID(i)].GetArmy() / set;
 				if (1 > dac) dac =1;
 				UnitManager.unitdata[GetAttackerID(i)].AddArmy(-dac);
@@ -453,6 +453,10 @@ public class BattleData : MonoBehaviour
 
 	public virtual void ExitBattle(int id)
 	{
+		var baseid =Defender0;
+
+		// 攻城戦の0番は拠点なので、同じ番号のユニットが退出しても外さない
+		if (true == isSiege) Defender0 =-1;
 		for (var i =0;i < MaxAttend;++i)
 		{
 			if (id == GetAttackerID(i))
@@ -464,6 +468,7 @@ public class BattleData : MonoBehaviour
 				DefenderOut(id);
 			}
 		}
+		if (true == isSiege) Defender0 =baseid;
 		battlemanager.ExitBattle(id);
 	}
 
@@ -479,7 +484,8 @@ public class BattleData : MonoBehaviour
 				AttackerOut(id);
 			}
 
-			if (id == GetDefenderID(i))
+			// 拠点と同じ番号のユニットは、自分の枠の番で勝利する
+			if ((id == GetDefenderID(i)) && (false == siege))
 			{
 				DefenderOut(id);
 				if ((flag == isSiege) && (0 == i)) siege =true;
