@@ -124,7 +124,7 @@ public IEnumerator Run(int progress, int selection) {
 												if (direction == 0){
           									facingdir = 0;  
 												}
-          									if (direction +1 == 7){
+          									if (direction +1 == 6){
 											  direction = 0;
 											  facingdir = 1;
 											  }else{
@@ -136,7 +136,7 @@ public IEnumerator Run(int progress, int selection) {
         									if (direction == 0){
         									facingdir = 0;
         									}
-        									if (direction + 1 == 7){
+        									if (direction + 1 == 6){
 		   									direction = 0;
 		   									facingdir = 1;
         									}else{

@@ -285,6 +285,7 @@ public class BaseManager : MonoBehaviour {
 			((Billboard)@base[i].GetComponentInChildren(typeof(Billboard))).SetCamera(Camera.main);
 		}
 		for(var i=0;i<MaxIB;++i){
+			if(0==PlayerPrefs.GetInt("s_IBdata" + i + "_Army")) continue;	// 空き（兵0）で保存された枠
 			BasePos = new Vector3(PlayerPrefs.GetFloat("s_IBdata" + i + "_BasePosX"),PlayerPrefs.GetFloat("s_IBdata" + i + "_BasePosY"),PlayerPrefs.GetFloat("s_IBdata" + i + "_BasePosZ"));
 			BaseRot = new Quaternion(PlayerPrefs.GetFloat("s_IBdata" + i + "_BaseRotX"),PlayerPrefs.GetFloat("s_IBdata" + i + "_BaseRotY"),PlayerPrefs.GetFloat("s_IBdata" + i + "_BaseRotZ"),PlayerPrefs.GetFloat("s_IBdata" + i + "_BaseRotW"));
 			IB[i] = (GameObject)Instantiate(IBPrefab, BasePos , BaseRot);
@@ -331,6 +332,7 @@ public class BaseManager : MonoBehaviour {
 			((Billboard)@base[i].GetComponentInChildren(typeof(Billboard))).SetCamera(Camera.main);
 		}
 		for(var i=0;i<MaxIB;++i){
+			if(0==PlayerPrefs.GetInt("i_IBdata" + i + "_Army")) continue;	// 空き（兵0）で保存された枠
 			BasePos = new Vector3(PlayerPrefs.GetFloat("i_IBdata" + i + "_BasePosX"),PlayerPrefs.GetFloat("i_IBdata" + i + "_BasePosY"),PlayerPrefs.GetFloat("i_IBdata" + i + "_BasePosZ"));
 			BaseRot = new Quaternion(PlayerPrefs.GetFloat("i_IBdata" + i + "_BaseRotX"),PlayerPrefs.GetFloat("i_IBdata" + i + "_BaseRotY"),PlayerPrefs.GetFloat("i_IBdata" + i + "_BaseRotZ"),PlayerPrefs.GetFloat("i_IBdata" + i + "_BaseRotW"));
 			IB[i] = (GameObject)Instantiate(IBPrefab, BasePos , BaseRot);
@@ -377,6 +379,7 @@ public class BaseManager : MonoBehaviour {
 				PlayerPrefs.SetInt("i_IBdata" + i + "_Army",IBdata[i].GetArmy());
 				PlayerPrefs.SetInt("i_IBdata" + i + "_IBType",IBdata[i].GetIBType());
 			}
+			else PlayerPrefs.SetInt("i_IBdata" + i + "_Army",0);
 		}
 		
 	}
@@ -413,6 +416,7 @@ public class BaseManager : MonoBehaviour {
 				PlayerPrefs.SetInt("s_IBdata" + i + "_Army",IBdata[i].GetArmy());
 				PlayerPrefs.SetInt("s_IBdata" + i + "_IBType",IBdata[i].GetIBType());
 			}
+			else PlayerPrefs.SetInt("s_IBdata" + i + "_Army",0);
 		}
 	}
 	public virtual void Update(){
