@@ -92,6 +92,22 @@ public class BattleTests
 
 	// 難しいほど兵の体力の上限は上がり、兵はその上限まで満ちて出てくる
 	[Fact]
+	public void EasingTheStickBackFromARunLetsThePlayerHeal()
+	{
+		Setup(0, 2, -1);
+		Engine.Load("Battle");
+		Game.Do("wait 0.5");
+		PlayerControll_Battle control = (PlayerControll_Battle)Player().GetComponent(typeof(PlayerControll_Battle));
+		Data(0).SetHP(Data(0).GetMaxHP() / 2);
+		control.moveJoystick.position = new Vector2(0, 1);
+		Game.Do("wait 0.2");
+		control.moveJoystick.position = new Vector2(0, 0.5f);
+		int hp = Data(0).GetHP();
+		Game.Do("wait 5");
+		Assert.True(Data(0).GetHP() > hp);
+	}
+
+	[Fact]
 	public void SoldiersOfAHarderLevelStartWithTheirWholeHP()
 	{
 		Setup(0, 2, -1);

@@ -73,6 +73,18 @@ public class MainTests
 	}
 
 	[Fact]
+	public void EasingTheStickBackFromARunStopsTheHours()
+	{
+		NewMap();
+		PlayerControll control = Scenes.Get<PlayerControll>(UnitManager.unit[0]);
+		control.moveJoystick.position = new Vector2(0, 1);
+		Game.Do("wait 0.2");
+		control.moveJoystick.position = new Vector2(0, 0.5f);
+		Game.Do("wait 4");
+		Assert.Equal(12, Player().GetHour());
+	}
+
+	[Fact]
 	public void AnHourGrowsTheCitiesAndCapsTheCastlesAndGoneInstantBasesComeBack()
 	{
 		NewMap();
@@ -109,6 +121,20 @@ public class MainTests
 		Assert.DoesNotContain("vs", Host.Look());
 		Assert.Equal(0, UnitManager.unitdata[7].GetArmy());
 		Assert.Equal("Empire has won the Battle!", Debug.log.FindLast(delegate(string line) { return line.EndsWith(" has won the Battle!"); }));
+	}
+
+	[Fact]
+	public void AWorldBattleGoesOnWhenItsFirstAttackerHasLeft()
+	{
+		NewMap();
+		UnitManager.unitdata[2].SetArmy(1);
+		Game.Managers<BattleManager>().StartBattle(2, 7, false);
+		Game.Managers<BattleManager>().JoinBattle(0, 3);
+		Debug.log.Clear();
+		Game.Do("hold w 2.1", "hold w 2.1");
+		Assert.Equal(-1, BattleManager.battledata[0].GetAttackerID(0));
+		Assert.Contains("Dardanian Empire（", Host.Look());
+		Assert.DoesNotContain(Debug.log, l => l.Contains("Exception"));
 	}
 
 	[Fact]

@@ -254,6 +254,11 @@ public void Update()
 						{
 								isMoving = true;
 						}
+						else
+						{
+								animation.CrossFade("idle");
+								isMoving = false;
+						}
 
 				}
 

@@ -407,6 +407,12 @@ public class PlayerControll_Battle : MonoBehaviour {
 					}else if(timetoAttack == -1)
 						ReadyAttack();														// 構える
 					isMoving = true;
+				}else{																// 浅い傾きでは待機
+					if(gui.IsOnHorse())
+						character.animation.CrossFade("idle");
+					else
+						character.animation.CrossFade("idle_twohand");
+					isMoving = false;
 				}
 			}else{																	// 待機
 					if(gui.IsOnHorse())

@@ -332,6 +332,7 @@ public class BattleManager : MonoBehaviour {
 		i < (BattleManager.battle).Length; i++) {
 			if ((battledata[i] != null)) {
 				battledata[i].SetBattleText();
+				if ((-1 == battledata[i].GetAttackerID(0)) || (-1 == battledata[i].GetDefenderID(0))) continue;
 				if ((Siege == battledata[i].GetIsSiege())) {
 					if (UnitManager.unitdata[battledata[i].GetAttackerID(0)].GetUnitFaction() == UnitManager.unitdata[BaseManager.basedata[battledata[i].GetDefenderID(0)].GetBaseOwner()].GetUnitFaction()) {
 						EndBattleByPlayer(i);
