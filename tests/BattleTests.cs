@@ -90,7 +90,6 @@ public class BattleTests
 		Assert.Equal(battle.friend[0].GetArmy(), PlayerPrefs.GetInt("i_unitdata0_Army"));
 	}
 
-	// 難しいほど兵の体力の上限は上がり、兵はその上限まで満ちて出てくる
 	[Fact]
 	public void EasingTheStickBackFromARunLetsThePlayerHeal()
 	{
@@ -107,6 +106,7 @@ public class BattleTests
 		Assert.True(Data(0).GetHP() > hp);
 	}
 
+	// 難しいほど兵の体力の上限は上がり、兵はその上限まで満ちて出てくる
 	[Fact]
 	public void SoldiersOfAHarderLevelStartWithTheirWholeHP()
 	{
