@@ -52,8 +52,7 @@ public class PlayerControll_City : MonoBehaviour {
 	}
 
 	public virtual void  DisableJoyStick (){
-		var t = true;
-		if(t == isJoyStickEnabled){
+		if(isJoyStickEnabled){
 			moveJoystick.Disable();
 	       	rotateJoystick.Disable();
 	       	isJoyStickEnabled = false;
@@ -74,17 +73,16 @@ public class PlayerControll_City : MonoBehaviour {
 
 	// Update is called once per frame
 	public virtual void  Update (){
-		var t = true;
-		if(gui.isEvent == t)return;
-		if(isButtonControll == t){
+		if(gui.isEvent)return;
+		if(isButtonControll){
 			var n = 0.0f;
 	        var rot = 0.0f;
 	        for(int i = 0; i < Input.touchCount; i++){
-	        	Touch t2 = Input.GetTouch(i);
+	        	Touch touch = Input.GetTouch(i);
 	        	Vector2 gpos = Vector2.zero;
-	        	gpos.y = sh - t2.position.y;
-	        	gpos.x = t2.position.x;
-		        if(t2.phase == TouchPhase.Stationary || t2.phase == TouchPhase.Began|| t2.phase == TouchPhase.Ended|| t2.phase == TouchPhase.Moved){
+	        	gpos.y = sh - touch.position.y;
+	        	gpos.x = touch.position.x;
+		        if(touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Began|| touch.phase == TouchPhase.Ended|| touch.phase == TouchPhase.Moved){
 		        	if(grect1.Contains(gpos)) n = 0.7f;
 		            else if(grect2.Contains(gpos)) n = -0.7f;
 		            else if(grect3.Contains(gpos)) rot = -1;
@@ -127,7 +125,7 @@ public class PlayerControll_City : MonoBehaviour {
 	        r *= Time.deltaTime;
 			thisTransform.Rotate(0,r.y,0, Space.World);
 			if(!isMoving)animation.CrossFade("idle",0.3f);
-	        if (t != character.isGrounded) {
+	        if (!character.isGrounded) {
 		        Vector3 grav = Vector3.zero;
 		        grav.y -= gravity * Time.deltaTime;
 		        character.Move (grav);
@@ -140,7 +138,7 @@ public class PlayerControll_City : MonoBehaviour {
 		    }else if(Input.GetKey(KeyCode.S)){
 		        moveJoystick.position.y = -1;
 		        PCMode = true;
-		    }else if(t == PCMode)moveJoystick.position.y = 0;
+		    }else if(PCMode)moveJoystick.position.y = 0;
 			var move = thisTransform.TransformDirection (new Vector3 (moveJoystick.position.x, 0.0f, moveJoystick.position.y));
 	        move.y = 0;
 	        move.Normalize();
@@ -173,7 +171,7 @@ public class PlayerControll_City : MonoBehaviour {
 		    }else if(Input.GetKey(KeyCode.D)){
 		        rotateJoystick.position.x = 1;
 		        PCMode = true;
-		    }else if(t == PCMode)rotateJoystick.position.x = 0;
+		    }else if(PCMode)rotateJoystick.position.x = 0;
 		    var ver = new Vector2(Mathf.Abs(rotateJoystick.position.x),Mathf.Abs(rotateJoystick.position.y));
 			if(ver.x != 0){
 				isRightStickTouched = true;
@@ -184,13 +182,13 @@ public class PlayerControll_City : MonoBehaviour {
 			direction.x = direction.x * rotationSpeed;
 	        direction *= Time.deltaTime;
 			thisTransform.Rotate(0,direction.x,0, Space.World);
-	        if(t == isLeftStickTouched || t == isRightStickTouched){
+	        if(isLeftStickTouched || isRightStickTouched){
 				isStickTouched = true;
 			}else{
 				isStickTouched = false;
 			}
 			if(!isMoving)animation.CrossFade("idle",0.3f);
-	        if (t != character.isGrounded) {
+	        if (!character.isGrounded) {
 		        Vector3 grav = Vector3.zero;
 		        grav.y -= gravity * Time.deltaTime;
 		        character.Move (grav);
