@@ -694,32 +694,32 @@ public class CityGUI : MonoBehaviour {
 	//とくべつNPC用
 	public void  GetTalk (){
 		float dist =0;
-		float old=100;
-		float sel=0;
+		float minDist=100;
+		int sel=0;
 		NPC = GameObject.FindGameObjectsWithTag("CityNPC");
 		for (int i = 0; i < NPC.Length; i+= 1) {
 			dist = Vector3.Distance(NPC[i].transform.position,TalkTarget.transform.position);
-			if(old > dist) { //以下大小を比較して最小の物を見つける
-				old=dist;
+			if(minDist > dist) { //以下大小を比較して最小の物を見つける
+				minDist=dist;
 				sel=i;
 			}
 		}
-		NPC[(int)sel].SendMessage("GetTalk");
+		NPC[sel].SendMessage("GetTalk");
 	}
 	
 	//とくべつNPC用
 	public void  Talk (){
 		float dist =0;
-		float old=100;
-		float sel=0;
+		float minDist=100;
+		int sel=0;
 		for (int i = 0; i < NPC.Length; i+= 1) {
 			dist = Vector3.Distance(NPC[i].transform.position,TalkTarget.transform.position);
-			if(old > dist) { //以下大小を比較して最小の物を見つける
-				old=dist;
+			if(minDist > dist) { //以下大小を比較して最小の物を見つける
+				minDist=dist;
 				sel=i;
 			}
 		}
-		NPC[(int)sel].SendMessage("Talk");
+		NPC[sel].SendMessage("Talk");
 	}
 	
 	
