@@ -78,24 +78,24 @@ public class CityGUI : MonoBehaviour {
 	public float SEWidth=512;
 	public float SEHeight=64;
 	private Rect selectrect;
-	private System.String selectStr0;
-	private System.String selectStr1;
-	private System.String selectStr2;
-	private System.String selectStr3;
-	private System.String selectStr4;
+	private string selectStr0;
+	private string selectStr1;
+	private string selectStr2;
+	private string selectStr3;
+	private string selectStr4;
 	
 	private int selectnum=0;
 
 	
 	//テキスト用
 	private Rect textrect;
-	private System.String textStr;
+	private string textStr;
 	private bool isTextVisible=false;
 	
 	//トーク用
 	private GUIStyle TalkStyle;
 	private Rect talkrect;
-	private System.String talkStr;
+	private string talkStr;
 	private bool isTalkVisible=false;
 	
 	//Next用
@@ -125,7 +125,7 @@ public class CityGUI : MonoBehaviour {
 	public GameObject[] NPC;
 	
 	//エディットフォーム
-	private System.String EditedText="Enter Text";
+	private string EditedText="Enter Text";
 	private bool isEditTextVisible=false;
 	private Rect edittextrect;
 	private GUIStyle edittextstyle;
@@ -516,7 +516,7 @@ public class CityGUI : MonoBehaviour {
 	
 	
 	public string  GetSelectStr ( int id){
-		System.String Str = null;
+		string Str = null;
 		if(id == 0){
 			Str = selectStr0;
 		}else if(1 == id){
@@ -573,7 +573,7 @@ public class CityGUI : MonoBehaviour {
 		return this.LogStr;
 	}
 	public string GetFullLog(){
-		System.String str = null;
+		string str = null;
 		str = this.LogStr +
 		"\n" + this.LogStr1 +
 		"\n" + this.LogStr2 +
