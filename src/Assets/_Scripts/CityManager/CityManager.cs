@@ -30,9 +30,8 @@ public class CityManager : MonoBehaviour {
 	// Use this for initialization
 	public void Start () {
 		player = (PlayerManager)GameObject.Find("Managers").GetComponent(typeof(PlayerManager));
-		GameObject a = null;
-		a = GameObject.FindGameObjectWithTag("MidiaPos");
-		if (a != null) {
+		GameObject midiaPos = GameObject.FindGameObjectWithTag("MidiaPos");
+		if (midiaPos != null) {
 			GameObject MidiaModel = null;
 			if (player.GetMidia() == 0){
 				MidiaModel = (GameObject) Resources.Load ("Midia");
@@ -43,8 +42,8 @@ public class CityManager : MonoBehaviour {
 			}else if (player.GetMidia() == 3){
 				MidiaModel = (GameObject) Resources.Load ("Midia_Bunny");
 			}
-			Midia_Base = Instantiate(MidiaModel, a.transform.position, a.transform.rotation) as GameObject;
-			Destroy (a.gameObject);
+			Midia_Base = Instantiate(MidiaModel, midiaPos.transform.position, midiaPos.transform.rotation) as GameObject;
+			Destroy (midiaPos.gameObject);
 		}
 		gui = (CityGUI) GameObject.Find("Managers").GetComponent(typeof(CityGUI));
 		script = (CityScript) GameObject.Find("Managers").GetComponent(typeof(CityScript));
