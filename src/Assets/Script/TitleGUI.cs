@@ -79,7 +79,6 @@ public class TitleGUI : MonoBehaviour {
 	}
 	
     public virtual void OnGUI () {
-		bool str = true;
 		GUI.skin = Skin;
         
 		if(isBGVisible == true)
@@ -90,7 +89,7 @@ public class TitleGUI : MonoBehaviour {
         {
 			int mainbuttonsize;
 			mainbuttonsize = (int)(sw*3/5);
-			if(str == _event.isEvvinia_CH)
+			if(_event.isEvvinia_CH == true)
 			{
 				mainrect3 = new Rect(sw-mainbuttonsize,sh-mainbuttonsize/5*1-mainbuttonsize/4, mainbuttonsize, mainbuttonsize/5);
 				GUI.DrawTexture(mainrect3, CHLogo);
