@@ -37,13 +37,13 @@ public partial class CityScript : MonoBehaviour
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "i_basedata", 
-                    (object)this.player.GetInCity()), 
+                    player.GetInCity()), 
                 "_BaseOwner"));
         fid = PlayerPrefs.GetInt(
             RuntimeServices.op_Addition(
                 RuntimeServices.op_Addition(
                     "i_unitdata", 
-                    (object)this.uid), 
+                    uid), 
                 "_UnitFaction"));
     }
 
