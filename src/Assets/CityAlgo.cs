@@ -194,43 +194,43 @@ public class CityAlgo : MonoBehaviour {
 			talking = true;
 			gui.SetCamTalk();
 			if(true==isMidia) {
-				if(4==flag.GetFlag(0)) city.StartEvent(22);
-				else if(5==flag.GetFlag(0)) city.StartEvent(24);
-				else city.StartEvent(2);
+				if(4==flag.GetFlag(0)) city.StartEvent((int)CityEventID.Tutoreal2Sub);
+				else if(5==flag.GetFlag(0)) city.StartEvent((int)CityEventID.Tutoreal4);
+				else city.StartEvent((int)CityEventID.Midia);
 			} else if(true==isCastle) {
-				city.StartEvent(7);
+				city.StartEvent((int)CityEventID.Castle);
 			} else if(true==isWeapon) {
-				city.StartEvent(3);
+				city.StartEvent((int)CityEventID.Weapon);
 			} else if(true==isArmor) {
-				city.StartEvent(4);
+				city.StartEvent((int)CityEventID.Armor);
 			} else if(true==isSchool) {
-				city.StartEvent(6);
+				city.StartEvent((int)CityEventID.School);
 			} else if(true==isHorse) {
-				city.StartEvent(5);
+				city.StartEvent((int)CityEventID.Horse);
 			} else if(true==isBar) {
-				if(4==flag.GetFlag(0)) city.StartEvent(23);
-				else city.StartEvent(8);
+				if(4==flag.GetFlag(0)) city.StartEvent((int)CityEventID.Tutoreal3);
+				else city.StartEvent((int)CityEventID.Bar);
 			} else if(true==isMinister) {
-				if(flag.GetFlag(10)!=1) {city.StartEvent(34);}
-				else if(flag.GetFlag(0)>28&&flag.GetFlag(18)!=1) {city.StartEvent(39);}
-				else city.StartEvent(10);
+				if(flag.GetFlag(10)!=1) {city.StartEvent((int)CityEventID.MyMinister);}
+				else if(flag.GetFlag(0)>28&&flag.GetFlag(18)!=1) {city.StartEvent((int)CityEventID.GiveTutoreal);}
+				else city.StartEvent((int)CityEventID.Minister);
 			} else if(true==isArmy) {
-				if(flag.GetFlag(11)!=1) {city.StartEvent(35);}
-				else if(flag.GetFlag(0)>28&&flag.GetFlag(19)!=1) {city.StartEvent(40);}
-				else city.StartEvent(11);
+				if(flag.GetFlag(11)!=1) {city.StartEvent((int)CityEventID.MyArmy);}
+				else if(flag.GetFlag(0)>28&&flag.GetFlag(19)!=1) {city.StartEvent((int)CityEventID.SQTutoreal);}
+				else city.StartEvent((int)CityEventID.Army);
 			} else if(true==isUltRep) {
-				city.StartEvent(13);
+				city.StartEvent((int)CityEventID.UltRep);
 			} else if(true==isUltKng) {
-				city.StartEvent(14);
+				city.StartEvent((int)CityEventID.UltKng);
 			} else if(true==isUltEmp) {
-				city.StartEvent(15);
+				city.StartEvent((int)CityEventID.UltEmp);
 			} else if(true==isUltHol) {
-				city.StartEvent(16);
+				city.StartEvent((int)CityEventID.UltHol);
 			} else if(true==isDiplomat) {
-				city.StartEvent(12);
+				city.StartEvent((int)CityEventID.Diplomat);
 			} else if(true==isTutoreal) {
 				city.targetid = ID;
-				city.StartEvent(20);
+				city.StartEvent((int)CityEventID.Tutoreal);
 			}else {
 				int cur_owner = city.GetCityOwner();
 				int cur_faction = city.GetCityFaction();
@@ -266,7 +266,7 @@ public class CityAlgo : MonoBehaviour {
 				else if(player.GetLanguage()==2) city.SetName(TC_TalkName);
 				else if(player.GetLanguage()==3) city.SetName(SC_TalkName);
 				else city.SetName(E_TalkName);
-				city.StartEvent(17);
+				city.StartEvent((int)CityEventID.NPC);
 			}
 		}
 	}

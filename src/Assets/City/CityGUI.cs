@@ -242,7 +242,7 @@ public class CityGUI : MonoBehaviour {
 					mainstyle1.font=font;
 					mainstyle1.fontSize=fontsize;
 					if(GUI.Button(mainrect1,"",mainstyle1)){
-						Event.StartEvent(1);
+						Event.StartEvent((int)CityEventID.Status);
 					}
 				}
 				
@@ -250,7 +250,7 @@ public class CityGUI : MonoBehaviour {
 				{
 					//初お呼ばれイベント
 					if(Event.GetFlag(13) !=1){
-						Event.StartEvent(19);
+						Event.StartEvent((int)CityEventID.TalkTutoreal);
 					}
 					
 					mainstyle1 = GUI.skin.GetStyle("TalkBtn");
@@ -277,7 +277,7 @@ public class CityGUI : MonoBehaviour {
                     mainstyle4.fontSize = fontsize;
                     if (GUI.Button(mainrect4, "", mainstyle4))
                     {
-                        Event.StartEvent(9);
+                        Event.StartEvent((int)CityEventID.Out);
                     }
                 }
             }else{
@@ -291,7 +291,7 @@ public class CityGUI : MonoBehaviour {
 				if(isTalk==true)
 				{
 					if(Event.GetFlag(13) !=1){
-						Event.StartEvent(19);
+						Event.StartEvent((int)CityEventID.TalkTutoreal);
 					}
 					
 					mainstyle1 = GUI.skin.GetStyle("TalkOffBtn");

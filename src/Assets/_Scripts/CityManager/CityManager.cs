@@ -161,40 +161,40 @@ public class CityManager : MonoBehaviour {
 	public void Update () {
 		if (gui.isEvent == true) return;
         if (isEnding == true) {
-            StartEvent(41);
+            StartEvent((int)CityEventID.Ending);
         } else if (GetFlag(0) == 0) {
 			if (PlayerPrefs.GetInt("i_opening") == 1)
-				StartEvent(21);
+				StartEvent((int)CityEventID.Tutoreal2);
 			else
-		        StartEvent(18);
+		        StartEvent((int)CityEventID.Opening);
         } else if (GetFlag(0) == 3) {
-	        StartEvent(21);
+	        StartEvent((int)CityEventID.Tutoreal2);
         } else if (GetFlag(0) == 10) {
-            StartEvent(25);
+            StartEvent((int)CityEventID.Tutoreal5);
         } else if (GetFlag(0) == 12) {
-            StartEvent(26);
+            StartEvent((int)CityEventID.Event1);
         } else if ((GetFlag(0) == 14) && (GetFlag(21) != 1)) {
-            StartEvent(27);
+            StartEvent((int)CityEventID.UltTutoreal);
         } else if ((GetFlag(0) == 14) && (GetFlag(12) != 1)) {
-            StartEvent(28);
+            StartEvent((int)CityEventID.PreKnight);
         } else if (GetFlag(0) == 16) {
-            StartEvent(29);
+            StartEvent((int)CityEventID.AftKnight);
         } else if (GetFlag(0) == 20) {
-            StartEvent(30);
+            StartEvent((int)CityEventID.Event2);
         } else if ((GetFlag(0) == 21) && (GetFlag(12) != 1)) {
-            StartEvent(31);
+            StartEvent((int)CityEventID.PreLord);
         } else if (GetFlag(0) == 22) {
-            StartEvent(32);
+            StartEvent((int)CityEventID.AftLord);
         } else if ((GetFlag(0) >= 24) && (GetFlag(9) != 1) && (GetCityOwner() == 0)) {
-            StartEvent(33);
+            StartEvent((int)CityEventID.MyCastle);
         } else if ((GetFlag(0) == 24) && (GetCityOwner() != 0)) {
-            StartEvent(36);
+            StartEvent((int)CityEventID.Event3);
         } else if ((GetFlag(0) == 25) && (GetFlag(12) != 1)) {
-            StartEvent(37);
+            StartEvent((int)CityEventID.PreKing);
         } else if (GetFlag(0) == 27) {
-            StartEvent(38);
+            StartEvent((int)CityEventID.AftKing);
         } else if (GetFlag(0) == 30) {
-            StartEvent(41);
+            StartEvent((int)CityEventID.Ending);
 		}
 	}
 }
