@@ -235,22 +235,22 @@ public class CityAlgo : MonoBehaviour {
 				int cur_owner = city.GetCityOwner();
 				int cur_faction = city.GetCityFaction();
 				int unit_rank = PlayerPrefs.GetInt("i_unitdata0_UnitRank");
-				if(2==unit_rank||true==isSimple) {
+				if((int)RankType.Mercenary==unit_rank||true==isSimple) {
 					if(player.GetLanguage()==0) city.SetTalkString(TalkStr_Mercenary);
 					else if(player.GetLanguage()==2) city.SetTalkString(TC_TalkStr_Mercenary);
 					else if(player.GetLanguage()==3) city.SetTalkString(SC_TalkStr_Mercenary);
 					else city.SetTalkString(E_TalkStr_Mercenary);
-				} else if(5==unit_rank&&0==cur_owner) {
+				} else if((int)RankType.King==unit_rank&&0==cur_owner) {
 					if(player.GetLanguage()==0) city.SetTalkString(TalkStr_ThisKing);
 					else if(player.GetLanguage()==2) city.SetTalkString(TC_TalkStr_ThisKing);
 					else if(player.GetLanguage()==3) city.SetTalkString(SC_TalkStr_ThisKing);
 					else city.SetTalkString(E_TalkStr_ThisKing);
-				} else if(3==unit_rank) {
+				} else if((int)RankType.Knight==unit_rank) {
 					if(player.GetLanguage()==0) city.SetTalkString(TalkStr_Knight);
 					else if(player.GetLanguage()==2) city.SetTalkString(TC_TalkStr_Knight);
 					else if(player.GetLanguage()==3) city.SetTalkString(SC_TalkStr_Knight);
 					else city.SetTalkString(E_TalkStr_Knight);
-				} else if(4==unit_rank) {
+				} else if((int)RankType.Lord==unit_rank) {
 					if(player.GetLanguage()==0) city.SetTalkString(TalkStr_Lord);
 					else if(player.GetLanguage()==2) city.SetTalkString(TC_TalkStr_Lord);
 					else if(player.GetLanguage()==3) city.SetTalkString(SC_TalkStr_Lord);

@@ -33,13 +33,13 @@ public class CityManager : MonoBehaviour {
 		GameObject midiaPos = GameObject.FindGameObjectWithTag("MidiaPos");
 		if (midiaPos != null) {
 			GameObject MidiaModel = null;
-			if (player.GetMidia() == 0){
+			if (player.GetMidia() == (int)MidiaType.Default){
 				MidiaModel = (GameObject) Resources.Load ("Midia");
-			}else if (player.GetMidia() == 1){
+			}else if (player.GetMidia() == (int)MidiaType.Normal){
 				MidiaModel = (GameObject) Resources.Load ("Midia_Normal");
-			}else if (player.GetMidia() == 2){
+			}else if (player.GetMidia() == (int)MidiaType.Armor){
 				MidiaModel = (GameObject) Resources.Load ("Midia_Armor");
-			}else if (player.GetMidia() == 3){
+			}else if (player.GetMidia() == (int)MidiaType.Bunny){
 				MidiaModel = (GameObject) Resources.Load ("Midia_Bunny");
 			}
 			Midia_Base = Instantiate(MidiaModel, midiaPos.transform.position, midiaPos.transform.rotation) as GameObject;
