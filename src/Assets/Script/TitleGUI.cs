@@ -123,13 +123,13 @@ public class TitleGUI : MonoBehaviour {
 				        mainstyle4 = GUI.skin.GetStyle("exit");
 				    }
 			        if(GUI.Button(mainrect1,string.Empty,mainstyle1))
-					    _event.StartEvent(1);
+					    _event.StartEvent((int)TitleEventID.Continue);
 					if(GUI.Button(mainrect2,string.Empty,mainstyle2))
-					    _event.StartEvent(0);
+					    _event.StartEvent((int)TitleEventID.NewGame);
 					if(GUI.Button(mainrect3,string.Empty,mainstyle3))
-					    _event.StartEvent(2);
+					    _event.StartEvent((int)TitleEventID.Option);
 					if(SystemInfo.operatingSystem.Contains("Android") == true && GUI.Button(mainrect4,string.Empty,mainstyle4))
-					    _event.StartEvent(3);
+					    _event.StartEvent((int)TitleEventID.Exit);
 							
 						int bannersize;
 						if(_event.isEvvinia_CH == true)
@@ -148,7 +148,7 @@ public class TitleGUI : MonoBehaviour {
 							mainrect1 = new Rect(bannersize/4, bannersize/4*6, bannersize, bannersize);
 							mainstyle1 = GUI.skin.GetStyle("evvinia");
 							if(GUI.Button(mainrect1,string.Empty,mainstyle1))
-							    _event.StartEvent(6);
+							    _event.StartEvent((int)TitleEventID.DebugMode);
 						}
         } else {
 	        

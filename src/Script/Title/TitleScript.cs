@@ -22,7 +22,7 @@ public class TitleScript : MonoBehaviour {
     }
 
     public IEnumerator Run(int progress, int selection) {
-        if (1 == Current) {
+        if ((int)TitleEventID.Continue == Current) {
             if (progress == 0) {
                 gui.HideNext();
                 if (@event.GetLang() == 2) {
@@ -38,7 +38,7 @@ public class TitleScript : MonoBehaviour {
             } else {
                 @event.EndEvent();
             }
-        } else if (0 == Current) {
+        } else if ((int)TitleEventID.NewGame == Current) {
             if (progress == 0) {
                 if (@event.GetLang() == 2) {
                     gui.ShowText("開始遊戲…");
@@ -163,7 +163,7 @@ public class TitleScript : MonoBehaviour {
                 yield return new WaitForSeconds(1);
                 Application.LoadLevel("Opening");
             }
-        } else if (2 == Current) {
+        } else if ((int)TitleEventID.Option == Current) {
             if (progress == 0) if (@event.GetLang() == 2) {
                 gui.ShowSelection("震動和音效", "遊戲設定", "畫面", "離開");
                 gui.ShowText("點擊設定更改");
@@ -556,14 +556,14 @@ public class TitleScript : MonoBehaviour {
                 }
                 @event.SetProgress(0);
             } else if (1000 == progress) @event.EndEvent();
-        } else if (3 == Current) {
+        } else if ((int)TitleEventID.Exit == Current) {
             if (progress == 0) {
                 gui.HideNext();
                 gui.FadeOut();
                 yield return new WaitForSeconds(2);
                 Application.Quit();
             }
-        } else if (5 == Current) {
+        } else if ((int)TitleEventID.TwitterPost == Current) {
             if (progress == 0) {
                 gui.ShowSelection("はい/Yes", "いいえ/No");
                 gui.ShowText("Twitter?");
@@ -571,7 +571,7 @@ public class TitleScript : MonoBehaviour {
                 BroadcastMessage("PostTwitter");
                 gui.ShowText("投稿しました！");
             } else if (1 == progress && 1 == selection) @event.EndEvent(); else if (2 == progress) @event.EndEvent();
-        } else if (6 == Current) if (progress == 0) {
+        } else if ((int)TitleEventID.DebugMode == Current) if (progress == 0) {
             gui.ShowSelection("Yes", "No");
             gui.ShowText("Turn on Debug Mode?");
         } else if (1 == progress && selection == 0) {
