@@ -18,7 +18,7 @@ public class TitleScript : MonoBehaviour {
 
     public void StartEvent(int id) {
         Current = id;
-        this.StartCoroutine(Run(0, 0));
+        StartCoroutine(Run(0, 0));
     }
 
     public IEnumerator Run(int progress, int selection) {
