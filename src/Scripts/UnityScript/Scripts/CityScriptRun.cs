@@ -10,7 +10,7 @@ public partial class CityScript
 		int pf = PlayerPrefs.GetInt("i_unitdata0_UnitFaction");
 		int cf = @event.GetCityFaction();
 		int num = 0;
-		if (1 == Current) {
+		if ((int)CityEventID.Status == Current) {
 			//ステータス
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowText(PlayerPrefs.GetString("i_unitdata0_UnitName") + "（" + RankName(rank) + "）\n名声 " + player.GetFame() + "　リング " + player.GetRing() + "　兵 " + army + "/" + player.GetMaxArmyStatus());
@@ -40,7 +40,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (2 == Current) {
+		} else if ((int)CityEventID.Midia == Current) {
 			//ミディアの衣装
 			if (progress == 0) {
 				if(player.GetLanguage()==0) {
@@ -65,7 +65,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (3 == Current) {
+		} else if ((int)CityEventID.Weapon == Current) {
 			//武器屋
 			if (progress == 0) {
 				if(player.GetLanguage()==0) {
@@ -94,7 +94,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (4 == Current) {
+		} else if ((int)CityEventID.Armor == Current) {
 			//防具屋
 			if (progress == 0) {
 				if(player.GetLanguage()==0) {
@@ -149,7 +149,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (5 == Current) {
+		} else if ((int)CityEventID.Horse == Current) {
 			//馬屋
 			if (progress == 0) {
 				if(player.GetLanguage()==0) {
@@ -183,7 +183,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (6 == Current) {
+		} else if ((int)CityEventID.School == Current) {
 			//学校
 			if (progress == 0) {
 				if(player.GetLanguage()==0) {
@@ -207,7 +207,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (7 == Current) {
+		} else if ((int)CityEventID.Castle == Current) {
 			//城：叙任
 			if (progress == 0) {
 				if ((int)RankType.Mercenary == rank && player.GetFame() >= 100 && @event.GetFlag(0) == 14) {
@@ -243,7 +243,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (8 == Current) {
+		} else if ((int)CityEventID.Bar == Current) {
 			//酒場
 			if (progress == 0) {
 				if(player.GetLanguage()==0) {
@@ -274,7 +274,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (9 == Current) {
+		} else if ((int)CityEventID.Out == Current) {
 			//街を出る
 			if (progress == 0) {
 				if(player.GetLanguage()==0) {
@@ -301,7 +301,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (10 == Current) {
+		} else if ((int)CityEventID.Minister == Current) {
 			//大臣：クエスト（城を与える任務は、自分の拠点の大臣で果たす）
 			if (progress == 0 && (int)QuestType.GiveCastle == player.GetQuest() && 0 == @event.GetCityOwner()) {
 				PlayerPrefs.SetInt("i_basedata" + player.GetInCity() + "_BaseOwner", player.GetQuestTarget());
@@ -380,7 +380,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (11 == Current) {
+		} else if ((int)CityEventID.Army == Current) {
 			//軍備
 			if (progress == 0) {
 				if(player.GetLanguage()==0) {
@@ -405,7 +405,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (12 == Current) {
+		} else if ((int)CityEventID.Diplomat == Current) {
 			//外交官
 			if (progress == 0) {
 				string str = PlayerPrefs.GetString("i_factiondata" + cf + "_FactionName");
@@ -425,9 +425,9 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (13 <= Current && Current <= 16) {
+		} else if ((int)CityEventID.UltRep <= Current && Current <= (int)CityEventID.UltHol) {
 			//奥義の店（共和国 1-2、王国 3-4、帝国 5-6、皇国 7-8）
-			num = (Current - 13) * 2 + 1;
+			num = (Current - (int)CityEventID.UltRep) * 2 + 1;
 			if (progress == 0) {
 				if(player.GetLanguage()==0) {
 					gui.ShowSelection(UltName(num) + "（" + player.GetNeedMoney(10) + "リング）", UltName(num + 1) + "（" + player.GetNeedMoney(10) + "リング）", "やめる");
@@ -461,14 +461,14 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (17 == Current) {
+		} else if ((int)CityEventID.NPC == Current) {
 			//町の人
 			if (progress < @event.GetTalkStringLength()) {
 				gui.ShowTalkWithName(@event.GetFaceID(), @event.GetName(), @event.GetTalkString(progress));
 			} else {
 				@event.EndEvent();
 			}
-		} else if (18 == Current) {
+		} else if ((int)CityEventID.Opening == Current) {
 			//オープニング（OpeningMovie.StartPlayが進める）
 			if (progress == 0) {
 				gui.HideNext();
@@ -498,7 +498,7 @@ public partial class CityScript
 				yield return new WaitForSeconds(1);
 				Application.LoadLevel("Main");
 			}
-		} else if (19 == Current) {
+		} else if ((int)CityEventID.TalkTutoreal == Current) {
 			//初めての会話
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowTalkWithName(25, string.Empty, "人の前で【会話ボタン】を押すと\n話をすることができます");
@@ -509,7 +509,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (20 == Current) {
+		} else if ((int)CityEventID.Tutoreal == Current) {
 			//案内人
 			if (progress == 0) {
 				if (@event.GetFlag(0) == 1) {
@@ -533,7 +533,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (21 == Current) {
+		} else if ((int)CityEventID.Tutoreal2 == Current) {
 			//ミディアに話しかける
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowTalkWithName(21, "ミディア", "ご主人様、こちらです！\n私に話しかけてください！");
@@ -544,7 +544,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (22 == Current) {
+		} else if ((int)CityEventID.Tutoreal2Sub == Current) {
 			//酒場へ
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowTalkWithName(21, "ミディア", "私達の兵はわずかです。\n酒場で兵を雇いましょう！");
@@ -554,7 +554,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (23 == Current) {
+		} else if ((int)CityEventID.Tutoreal3 == Current) {
 			//酒場：最初の兵
 			if (progress == 0) {
 				PlayerPrefs.SetInt("i_unitdata0_Army", player.GetMaxArmyStatus());
@@ -566,7 +566,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (24 == Current) {
+		} else if ((int)CityEventID.Tutoreal4 == Current) {
 			//出発
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowTalkWithName(21, "ミディア", "準備は整いました！\n街の外へ出ましょう！");
@@ -577,7 +577,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (25 == Current) {
+		} else if ((int)CityEventID.Tutoreal5 == Current) {
 			//店の案内
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowTalkWithName(21, "ミディア", "勝利で得たリングで、\n店で私達を鍛えましょう！");
@@ -588,7 +588,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (26 == Current) {
+		} else if ((int)CityEventID.Event1 == Current) {
 			//噂
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowTalkWithName(21, "ミディア", "ご主人様の噂が広まっています！\nもっと名声を高めましょう！");
@@ -599,7 +599,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (27 == Current) {
+		} else if ((int)CityEventID.UltTutoreal == Current) {
 			//奥義の店の案内
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowTalkWithName(25, string.Empty, "奥義の店では、戦闘で使える\n奥義を買うことができます");
@@ -610,10 +610,10 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (28 == Current || 31 == Current || 37 == Current) {
+		} else if ((int)CityEventID.PreKnight == Current || (int)CityEventID.PreLord == Current || (int)CityEventID.PreKing == Current) {
 			//次の階級に必要なもの（訪れるたび）
 			if (progress == 0) {
-				num = 28 == Current ? 100 : (31 == Current ? 500 : 1000);
+				num = (int)CityEventID.PreKnight == Current ? 100 : ((int)CityEventID.PreLord == Current ? 500 : 1000);
 				if(player.GetLanguage()==0) gui.ShowTalkWithName(21, "ミディア", "名声が" + num + "になったら、\n城の衛兵に話しかけましょう！");
 				else if(player.GetLanguage()==2) gui.ShowTalkWithName(21, "米狄亞", "名聲達到" + num + "之後，\n去跟城堡的衛兵說話吧！");
 				else if(player.GetLanguage()==3) gui.ShowTalkWithName(21, "美狄亚", "名声达到" + num + "之后，\n去跟城堡的卫兵说话吧！");
@@ -622,7 +622,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (29 == Current || 32 == Current || 38 == Current) {
+		} else if ((int)CityEventID.AftKnight == Current || (int)CityEventID.AftLord == Current || (int)CityEventID.AftKing == Current) {
 			//叙任のお祝い
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowTalkWithName(21, "ミディア", "おめでとうございます、\n" + RankName(rank) + "様！");
@@ -633,7 +633,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (30 == Current) {
+		} else if ((int)CityEventID.Event2 == Current) {
 			//戦争
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowTalkWithName(21, "ミディア", "戦争が始まりました！\n手柄を立てて領主を目指しましょう！");
@@ -644,7 +644,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (33 == Current) {
+		} else if ((int)CityEventID.MyCastle == Current) {
 			//自分の街
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowTalkWithName(21, "ミディア", "ここはご主人様の街です！\n大臣と軍備に話しかけてみましょう！");
@@ -655,7 +655,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (34 == Current) {
+		} else if ((int)CityEventID.MyMinister == Current) {
 			//大臣の初訪問
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowText("大臣「任務を与えます。\n果たせば報酬を払いましょう」");
@@ -666,7 +666,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (35 == Current) {
+		} else if ((int)CityEventID.MyArmy == Current) {
 			//軍備の初訪問
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowText("軍備「リングを払えば、\n率いる兵の上限を増やせます」");
@@ -677,7 +677,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (36 == Current) {
+		} else if ((int)CityEventID.Event3 == Current) {
 			//領主として
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowTalkWithName(21, "ミディア", "ご主人様も城持ちの領主です！\n次は国王を目指しましょう！");
@@ -688,7 +688,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (39 == Current) {
+		} else if ((int)CityEventID.GiveTutoreal == Current) {
 			//城を与える
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowText("大臣「国王は大臣を通じて、\n配下に城を与えることができます」");
@@ -699,7 +699,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (40 == Current) {
+		} else if ((int)CityEventID.SQTutoreal == Current) {
 			//国王の軍備
 			if (progress == 0) {
 				if(player.GetLanguage()==0) gui.ShowText("軍備「国王陛下、大軍を率いるため\n兵の上限をお増やしください」");
@@ -710,7 +710,7 @@ public partial class CityScript
 			} else {
 				@event.EndEvent();
 			}
-		} else if (41 == Current) {
+		} else if ((int)CityEventID.Ending == Current) {
 			//エンディング
 			if (progress == 0) {
 				gui.ShowBackGround(1);
