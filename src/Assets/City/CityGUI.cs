@@ -4,7 +4,7 @@ using UnityEngine;
 	
 public class CityGUI : MonoBehaviour {
 	
-	private CityManager Event;
+	private CityManager @event;
 	public bool ScreenShotMode=false;
 	public bool TutorealMode=false;
 	public bool TutorealMode2=false;
@@ -143,7 +143,7 @@ public class CityGUI : MonoBehaviour {
 	public void  Start (){
 		cam = (CameraControll)Camera.main.GetComponent(typeof(CameraControll));
 		NPC = GameObject.FindGameObjectsWithTag("CityNPC");
-		Event = (CityManager)GameObject.Find("Managers").GetComponent(typeof(CityManager));
+		@event = (CityManager)GameObject.Find("Managers").GetComponent(typeof(CityManager));
 		playermanager	= (PlayerManager)GameObject.Find("Managers").GetComponent(typeof(PlayerManager));
 		player      = (PlayerControll_City)GameObject.Find("Player_City").GetComponent(typeof(PlayerControll_City));
 		sw = Screen.width;
@@ -242,15 +242,15 @@ public class CityGUI : MonoBehaviour {
 					mainstyle1.font=font;
 					mainstyle1.fontSize=fontsize;
 					if(GUI.Button(mainrect1,"",mainstyle1)){
-						Event.StartEvent((int)CityEventID.Status);
+						@event.StartEvent((int)CityEventID.Status);
 					}
 				}
 				
 				if(isTalk==true)
 				{
 					//初お呼ばれイベント
-					if(Event.GetFlag(13) !=1){
-						Event.StartEvent((int)CityEventID.TalkTutoreal);
+					if(@event.GetFlag(13) !=1){
+						@event.StartEvent((int)CityEventID.TalkTutoreal);
 					}
 					
 					mainstyle1 = GUI.skin.GetStyle("TalkBtn");
@@ -277,7 +277,7 @@ public class CityGUI : MonoBehaviour {
                     mainstyle4.fontSize = fontsize;
                     if (GUI.Button(mainrect4, "", mainstyle4))
                     {
-                        Event.StartEvent((int)CityEventID.Out);
+                        @event.StartEvent((int)CityEventID.Out);
                     }
                 }
             }else{
@@ -290,8 +290,8 @@ public class CityGUI : MonoBehaviour {
 				
 				if(isTalk==true)
 				{
-					if(Event.GetFlag(13) !=1){
-						Event.StartEvent((int)CityEventID.TalkTutoreal);
+					if(@event.GetFlag(13) !=1){
+						@event.StartEvent((int)CityEventID.TalkTutoreal);
 					}
 					
 					mainstyle1 = GUI.skin.GetStyle("TalkOffBtn");
@@ -319,14 +319,14 @@ public class CityGUI : MonoBehaviour {
 						                 sw , sh);
 			GUI.Box(InfoRect,InfoStr,InfoStyle);
 			
-			if(InfoStr!=string.Empty && Event.isMovie==false){
+			if(InfoStr!=string.Empty && @event.isMovie==false){
 				//Nextボタン表示
 				NextStyle = GUI.skin.GetStyle("NextBtn");
 				NextStyle.font=font;
 				NextStyle.fontSize=fontsize;
 				nextrect = new Rect(sw - sh/6,sh-sh/6, sh/6,sh/6);
 				if(GUI.Button(nextrect,"",NextStyle)){
-					Event.RunEvent(0);
+					@event.RunEvent(0);
 				}
 			}
 
@@ -339,7 +339,7 @@ public class CityGUI : MonoBehaviour {
 						                    sw/1.2f,sh/10);
 				if(GUI.Button (selectrect, GetSelectStr(i),InfoStyle))
 				{
-					Event.RunEvent(i);
+					@event.RunEvent(i);
 				}
 			}
 			
@@ -394,7 +394,7 @@ public class CityGUI : MonoBehaviour {
 				NextStyle.fontSize=fontsize;
 				nextrect = new Rect(sw - sh/6, sh/4*3 - sh/6, sh/6,sh/6);
 				if(GUI.Button(nextrect,"",NextStyle)){
-					Event.RunEvent(0);
+					@event.RunEvent(0);
 				}
 			}
 			
