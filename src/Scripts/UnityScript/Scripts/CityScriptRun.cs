@@ -7,8 +7,8 @@ public partial class CityScript
 	{
 		int rank = PlayerPrefs.GetInt("i_unitdata0_UnitRank");
 		int army = PlayerPrefs.GetInt("i_unitdata0_Army");
-		int pf = PlayerPrefs.GetInt("i_unitdata0_UnitFaction");
-		int cf = @event.GetCityFaction();
+		int playerFaction = PlayerPrefs.GetInt("i_unitdata0_UnitFaction");
+		int cityFaction = @event.GetCityFaction();
 		int num = 0;
 		if ((int)CityEventID.Status == Current) {
 			//ステータス
@@ -212,14 +212,14 @@ public partial class CityScript
 			if (progress == 0) {
 				if ((int)RankType.Mercenary == rank && player.GetFame() >= 100 && @event.GetFlag(0) == 14) {
 					PlayerPrefs.SetInt("i_unitdata0_UnitRank", (int)RankType.Knight);
-					PlayerPrefs.SetInt("i_unitdata0_UnitFaction", cf);
+					PlayerPrefs.SetInt("i_unitdata0_UnitFaction", cityFaction);
 					player.SetProgress(ProgressType.ReadyForWar);
 					player.SetPay(player.GetFame());
 					@event.SetFlag(0, 16);
-					if(player.GetLanguage()==0) gui.ShowText(PlayerPrefs.GetString("i_factiondata" + cf + "_FactionName") + "の騎士に\n叙任されました！");
-					else if(player.GetLanguage()==2) gui.ShowText("你被冊封為" + PlayerPrefs.GetString("i_factiondata" + cf + "_FactionName") + "的騎士！");
-					else if(player.GetLanguage()==3) gui.ShowText("你被册封为" + PlayerPrefs.GetString("i_factiondata" + cf + "_FactionName") + "的骑士！");
-					else gui.ShowText("You have been knighted by\nthe " + PlayerPrefs.GetString("i_factiondata" + cf + "_FactionName") + "!");
+					if(player.GetLanguage()==0) gui.ShowText(PlayerPrefs.GetString("i_factiondata" + cityFaction + "_FactionName") + "の騎士に\n叙任されました！");
+					else if(player.GetLanguage()==2) gui.ShowText("你被冊封為" + PlayerPrefs.GetString("i_factiondata" + cityFaction + "_FactionName") + "的騎士！");
+					else if(player.GetLanguage()==3) gui.ShowText("你被册封为" + PlayerPrefs.GetString("i_factiondata" + cityFaction + "_FactionName") + "的骑士！");
+					else gui.ShowText("You have been knighted by\nthe " + PlayerPrefs.GetString("i_factiondata" + cityFaction + "_FactionName") + "!");
 				} else if ((int)RankType.Knight == rank && player.GetFame() >= 500 && @event.GetFlag(0) == 21) {
 					PlayerPrefs.SetInt("i_unitdata0_UnitRank", (int)RankType.Lord);
 					@event.SetFlag(0, 22);
@@ -326,7 +326,7 @@ public partial class CityScript
 				if ((int)RankType.King == rank) {
 					//自国の生きている領主から、城を与える相手を選ぶ
 					Target1 = -1; Target2 = -1; Target3 = -1; Target4 = -1;
-					for (i = unitdefs.GetMaxUnit() - 1; i > 0; i--) if (pf == PlayerPrefs.GetInt("i_unitdata" + i + "_UnitFaction") && (int)RankType.Lord == PlayerPrefs.GetInt("i_unitdata" + i + "_UnitRank") && 0 != PlayerPrefs.GetInt("i_unitdata" + i + "_IsAlive")) {
+					for (i = unitdefs.GetMaxUnit() - 1; i > 0; i--) if (playerFaction == PlayerPrefs.GetInt("i_unitdata" + i + "_UnitFaction") && (int)RankType.Lord == PlayerPrefs.GetInt("i_unitdata" + i + "_UnitRank") && 0 != PlayerPrefs.GetInt("i_unitdata" + i + "_IsAlive")) {
 						Target4 = Target3; Target3 = Target2; Target2 = Target1; Target1 = i;
 					}
 					if(player.GetLanguage()==0) gui.ShowSelection("敵兵の撃破", "拠点の攻略", "拠点の防衛", "城を与える");
@@ -359,12 +359,12 @@ public partial class CityScript
 					player.NewQuest((int)QuestType.GiveCastle, 0 == selection ? Target1 : (1 == selection ? Target2 : (2 == selection ? Target3 : Target4)), 0, 1);
 				} else if (selection == 0) {
 					Target1 = 0;
-					for (i = 6; i > 0; i--) if (i != pf && (int)RelationType.War == PlayerPrefs.GetInt("i_factiondata" + pf + "_FactionRelation" + i)) Target1 = i;
+					for (i = 6; i > 0; i--) if (i != playerFaction && (int)RelationType.War == PlayerPrefs.GetInt("i_factiondata" + playerFaction + "_FactionRelation" + i)) Target1 = i;
 					if (Target1 > 0) player.NewQuest((int)QuestType.Defeat, Target1, 100, 10);
-				} else if (1 == selection && PlayerPrefs.GetInt("i_factiondata" + pf + "_Conquest") != -1) {
-					player.NewQuest((int)QuestType.Conquest, PlayerPrefs.GetInt("i_factiondata" + pf + "_Conquest"), 300, 1);
-				} else if (2 == selection && PlayerPrefs.GetInt("i_factiondata" + pf + "_Defend") != -1) {
-					player.NewQuest((int)QuestType.Defend, PlayerPrefs.GetInt("i_factiondata" + pf + "_Defend"), 300, 1);
+				} else if (1 == selection && PlayerPrefs.GetInt("i_factiondata" + playerFaction + "_Conquest") != -1) {
+					player.NewQuest((int)QuestType.Conquest, PlayerPrefs.GetInt("i_factiondata" + playerFaction + "_Conquest"), 300, 1);
+				} else if (2 == selection && PlayerPrefs.GetInt("i_factiondata" + playerFaction + "_Defend") != -1) {
+					player.NewQuest((int)QuestType.Defend, PlayerPrefs.GetInt("i_factiondata" + playerFaction + "_Defend"), 300, 1);
 				}
 				if (player.GetQuest() != -1) {
 					if(player.GetLanguage()==0) gui.ShowText("任務を受けました：\n" + player.GetQuestInfo());
@@ -408,20 +408,20 @@ public partial class CityScript
 		} else if ((int)CityEventID.Diplomat == Current) {
 			//外交官
 			if (progress == 0) {
-				string str = PlayerPrefs.GetString("i_factiondata" + cf + "_FactionName");
-				for (i = 1; i < 5; i++) if (i != cf) str = str + "\n" + PlayerPrefs.GetString("i_factiondata" + i + "_FactionName") + " : " + RelationName(PlayerPrefs.GetInt("i_factiondata" + cf + "_FactionRelation" + i));
+				string str = PlayerPrefs.GetString("i_factiondata" + cityFaction + "_FactionName");
+				for (i = 1; i < 5; i++) if (i != cityFaction) str = str + "\n" + PlayerPrefs.GetString("i_factiondata" + i + "_FactionName") + " : " + RelationName(PlayerPrefs.GetInt("i_factiondata" + cityFaction + "_FactionRelation" + i));
 				gui.ShowText(str);
-				if ((int)RankType.King == rank && pf != cf) {
-					if(player.GetLanguage()==0) gui.ShowSelection((int)RelationType.War == PlayerPrefs.GetInt("i_factiondata" + pf + "_FactionRelation" + cf) ? "和平を結ぶ" : "宣戦する", "やめる");
-					else if(player.GetLanguage()==2) gui.ShowSelection((int)RelationType.War == PlayerPrefs.GetInt("i_factiondata" + pf + "_FactionRelation" + cf) ? "締結和平" : "宣戰", "離開");
-					else if(player.GetLanguage()==3) gui.ShowSelection((int)RelationType.War == PlayerPrefs.GetInt("i_factiondata" + pf + "_FactionRelation" + cf) ? "缔结和平" : "宣战", "放弃");
-					else gui.ShowSelection((int)RelationType.War == PlayerPrefs.GetInt("i_factiondata" + pf + "_FactionRelation" + cf) ? "Make peace" : "Declare war", "Leave");
+				if ((int)RankType.King == rank && playerFaction != cityFaction) {
+					if(player.GetLanguage()==0) gui.ShowSelection((int)RelationType.War == PlayerPrefs.GetInt("i_factiondata" + playerFaction + "_FactionRelation" + cityFaction) ? "和平を結ぶ" : "宣戦する", "やめる");
+					else if(player.GetLanguage()==2) gui.ShowSelection((int)RelationType.War == PlayerPrefs.GetInt("i_factiondata" + playerFaction + "_FactionRelation" + cityFaction) ? "締結和平" : "宣戰", "離開");
+					else if(player.GetLanguage()==3) gui.ShowSelection((int)RelationType.War == PlayerPrefs.GetInt("i_factiondata" + playerFaction + "_FactionRelation" + cityFaction) ? "缔结和平" : "宣战", "放弃");
+					else gui.ShowSelection((int)RelationType.War == PlayerPrefs.GetInt("i_factiondata" + playerFaction + "_FactionRelation" + cityFaction) ? "Make peace" : "Declare war", "Leave");
 				}
-			} else if (1 == progress && selection == 0 && (int)RankType.King == rank && pf != cf) {
-				i = (int)RelationType.War == PlayerPrefs.GetInt("i_factiondata" + pf + "_FactionRelation" + cf) ? (int)RelationType.Peace : (int)RelationType.War;
-				PlayerPrefs.SetInt("i_factiondata" + pf + "_FactionRelation" + cf, i);
-				PlayerPrefs.SetInt("i_factiondata" + cf + "_FactionRelation" + pf, i);
-				gui.ShowText(PlayerPrefs.GetString("i_factiondata" + cf + "_FactionName") + " : " + RelationName(i));
+			} else if (1 == progress && selection == 0 && (int)RankType.King == rank && playerFaction != cityFaction) {
+				i = (int)RelationType.War == PlayerPrefs.GetInt("i_factiondata" + playerFaction + "_FactionRelation" + cityFaction) ? (int)RelationType.Peace : (int)RelationType.War;
+				PlayerPrefs.SetInt("i_factiondata" + playerFaction + "_FactionRelation" + cityFaction, i);
+				PlayerPrefs.SetInt("i_factiondata" + cityFaction + "_FactionRelation" + playerFaction, i);
+				gui.ShowText(PlayerPrefs.GetString("i_factiondata" + cityFaction + "_FactionName") + " : " + RelationName(i));
 			} else {
 				@event.EndEvent();
 			}
