@@ -75,7 +75,7 @@ public class PlayerControll_City : MonoBehaviour {
 	public virtual void  Update (){
 		if(gui.isEvent)return;
 		if(isButtonControll){
-			var n = 0.0f;
+			var forward = 0.0f;
 	        var rot = 0.0f;
 	        for(int i = 0; i < Input.touchCount; i++){
 	        	Touch touch = Input.GetTouch(i);
@@ -83,20 +83,20 @@ public class PlayerControll_City : MonoBehaviour {
 	        	gpos.y = sh - touch.position.y;
 	        	gpos.x = touch.position.x;
 		        if(touch.phase == TouchPhase.Stationary || touch.phase == TouchPhase.Began|| touch.phase == TouchPhase.Ended|| touch.phase == TouchPhase.Moved){
-		        	if(grect1.Contains(gpos)) n = 0.7f;
-		            else if(grect2.Contains(gpos)) n = -0.7f;
+		        	if(grect1.Contains(gpos)) forward = 0.7f;
+		            else if(grect2.Contains(gpos)) forward = -0.7f;
 		            else if(grect3.Contains(gpos)) rot = -1;
 		            else if(grect4.Contains(gpos)) rot = 1;
 		        }
 	        }
-			var move = thisTransform.TransformDirection (new Vector3 (0.0f, 0.0f, n));
-			if(n == 0.7f){
+			var move = thisTransform.TransformDirection (new Vector3 (0.0f, 0.0f, forward));
+			if(forward == 0.7f){
 				move = move * Time.deltaTime * runSpeed;
 				character.Move (move);
 				animation.Play("run");
 				isMoving = true;
 				isStickTouched = true;
-			}else if(n == -0.7f){
+			}else if(forward == -0.7f){
 				move = move * Time.deltaTime * walkSpeed;
 				character.Move (move);
 				animation.Play("walk");
@@ -109,7 +109,7 @@ public class PlayerControll_City : MonoBehaviour {
 				isMoving = false;
 				isStickTouched = false;
 			}
-			if(n == -0.7f || n == 0.7f){
+			if(forward == -0.7f || forward == 0.7f){
 				isLeftStickTouched = true;
 			}else{
 				isLeftStickTouched = false;
@@ -142,13 +142,13 @@ public class PlayerControll_City : MonoBehaviour {
 			var move = thisTransform.TransformDirection (new Vector3 (moveJoystick.position.x, 0.0f, moveJoystick.position.y));
 	        move.y = 0;
 	        move.Normalize();
-	        var vec = new Vector2(Mathf.Abs(moveJoystick.position.x),Mathf.Abs(moveJoystick.position.y));
-	        if(vec.y !=0){
+	        var moveAbs = new Vector2(Mathf.Abs(moveJoystick.position.x),Mathf.Abs(moveJoystick.position.y));
+	        if(moveAbs.y !=0){
 	        	isLeftStickTouched = true;
 	        }else{
 	        	isLeftStickTouched = false;
 	        }
-	        if(vec.y > vec.x){
+	        if(moveAbs.y > moveAbs.x){
 				if(moveJoystick.position.y > 0.7f){
 					move = move * Time.deltaTime * runSpeed;
 					character.Move (move);
@@ -172,8 +172,8 @@ public class PlayerControll_City : MonoBehaviour {
 		        rotateJoystick.position.x = 1;
 		        PCMode = true;
 		    }else if(PCMode)rotateJoystick.position.x = 0;
-		    var ver = new Vector2(Mathf.Abs(rotateJoystick.position.x),Mathf.Abs(rotateJoystick.position.y));
-			if(ver.x != 0){
+		    var rotateAbs = new Vector2(Mathf.Abs(rotateJoystick.position.x),Mathf.Abs(rotateJoystick.position.y));
+			if(rotateAbs.x != 0){
 				isRightStickTouched = true;
 			}else{
 				isRightStickTouched = false;
