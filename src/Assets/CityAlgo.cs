@@ -299,8 +299,8 @@ public class CityAlgo : MonoBehaviour {
 		float targetAngle;
 		float turnAngle;
 		float rotateAngle;
-		GameObject tempGo = GameObject.FindGameObjectWithTag("Player");
-		targetdir = transform.InverseTransformPoint(tempGo.transform.position);
+		GameObject playerObject = GameObject.FindGameObjectWithTag("Player");
+		targetdir = transform.InverseTransformPoint(playerObject.transform.position);
 		targetAngle = Mathf.Atan2(targetdir.x,targetdir.z) * Mathf.Rad2Deg;
 
 		turnAngle = rotateSpeedOnTalk*Time.deltaTime;
