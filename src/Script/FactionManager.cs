@@ -13,7 +13,7 @@ public class FactionManager : MonoBehaviour {
 	private PlayerManager player;			// @GM参照
 	private FactionDefs factiondefs;		// @GM参照
 	private int MaxFaction;	// 軍最大数
-	public int[] factionturn;	// 手番（イベント0）
+	public int[] factionturn;	// 手番
 	//---更新日時
 	private int Updated;
 

@@ -14,7 +14,7 @@ public class PlayerManager : MonoBehaviour
 	public float GameSpeed = (float)5 / 10;
 	private PlayerControll player = null;
 	public int fame = 0;
-	// ユニット一覧（イベント0）
+	// ユニット一覧
 	public UnitData[] Player { get { return UnitManager.unitdata; } }
 	private int MaxFame = (int)9999;
 	private int bad = 0;

@@ -35,8 +35,8 @@ public class UnitData : MonoBehaviour {
 	private int friendship;
 
 	private int isAlive;
-	public int Action;	// 行動（イベント0）
-	public int MapFace;	// 向き（イベント0）
+	public int Action;	// 行動
+	public int MapFace;	// 向き
 
 	// Use this for initialization
 	public virtual void Start(){

@@ -11,7 +11,7 @@ public class UnitManager : MonoBehaviour {
 	UnitDefs unitdefs;
 	public int dropHeight = 4;
 	int MaxUnit;
-	// 手番の管理（イベント0）
+	// 手番の管理
 	public bool[] pendingunits;	// 行動待ちのユニット
 	public bool[] doneunits;	// 行動済みのユニット
 	public int[] checkunit = new int[3];	// 選択中のユニット

@@ -22,8 +22,8 @@ public class EventManager : MonoBehaviour {
 	private int ID1;
 	private int ID2;
 	private int ID3;
-	public int CameraTarget;	// カメラが追うユニット（イベント0）
-	public bool TalkBubble;		// 吹き出しの表示（イベント0）
+	public int CameraTarget;	// カメラが追うユニット
+	public bool TalkBubble;		// 吹き出しの表示
 	
 	// Use this for initialization
 	public virtual void  Start (){
