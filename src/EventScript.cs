@@ -4,14 +4,14 @@ using System.Collections;
 [System.Serializable]
 public class EventScript : MonoBehaviour {
 
-	private EventManager eVENT;
+	private EventManager eventmanager;
 	private UnitManager unitmanager;
 	private FactionManager factionmanager;
 	private BattleManager battlemanager;
 	private DataManager datamanager;
 	private BaseManager basemanager;
 	private PlayerManager player;
-	private GUIManager GUI;
+	private GUIManager gui;
 	private UnitDefs unitdefs;
 	private int Current;
 	private int i;
@@ -37,14 +37,14 @@ public class EventScript : MonoBehaviour {
 	private bool isCity;
 	private int PlayerSide;
 public void Start () {
-		eVENT = GameObject.Find("Managers").GetComponent<EventManager>();
+		eventmanager = GameObject.Find("Managers").GetComponent<EventManager>();
 		unitmanager = GameObject.Find("Managers").GetComponent<UnitManager>();
 		unitdefs = GameObject.Find("Managers").GetComponent<UnitDefs>();
 		basemanager = GameObject.Find("Managers").GetComponent<BaseManager>();
 		datamanager = GameObject.Find("Managers").GetComponent<DataManager>();
 		factionmanager = GameObject.Find("Managers").GetComponent<FactionManager>();
 		battlemanager = GameObject.Find("Managers").GetComponent<BattleManager>();
-		GUI = GameObject.Find("Managers").GetComponent<GUIManager>();
+		gui = GameObject.Find("Managers").GetComponent<GUIManager>();
 		player = GameObject.Find("Managers").GetComponent<PlayerManager>();
 		}
  
@@ -57,8 +57,6 @@ public IEnumerator Run(int progress, int selection) {
     	bool istarget;
     	bool VPointer;
     	bool arrived;
-    	string YourTurn;
-    	bool VTurnDone;
     	int direction;
     	int facingdir;
     	yield return new WaitForSeconds(0.1f);
@@ -78,16 +76,15 @@ public IEnumerator Run(int progress, int selection) {
 											}
 											if (istarget == true){
 												if (target1 == 0){
-													eVENT.CameraTarget = target1;
+													eventmanager.CameraTarget = target1;
 													unitmanager.pendingunits[target1] = false;
 													unitmanager.doneunits[target1] = true;
 													factionmanager.factionturn[0] = 1;
 													progress = 1;
-													VTurnDone = false;
 													istarget = false;
 													break;
 												}else{
-												eVENT.CameraTarget = target1;
+												eventmanager.CameraTarget = target1;
 												unitmanager.pendingunits[target1] = false;
 												unitmanager.doneunits[target1] = true;
 												}
@@ -103,14 +100,12 @@ public IEnumerator Run(int progress, int selection) {
 										}
 										} 
 										if (progress == 1){
-											VTurnDone = false;
 											VPointer = true;
 											arrived = false;
-											YourTurn = "Player Phase";
-											eVENT.TalkBubble = true;
+											eventmanager.TalkBubble = true;
 											while (true){
 			                				yield return new WaitForEndOfFrame();
-													eVENT.CameraTarget = 51;
+													eventmanager.CameraTarget = 51;
 											if (VPointer == true){		
 											unitmanager.LightMap(5, true);
 											direction = 0;
@@ -189,7 +184,7 @@ public IEnumerator Run(int progress, int selection) {
     										var numunit = unitmanager.checkunit[2];
     										player.Player[numunit].Action = 2;
     										unitmanager.decisionlevel = 2;
-    										eVENT.CameraTarget = unitmanager.checkunit[2];
+    										eventmanager.CameraTarget = unitmanager.checkunit[2];
     										player.Player[unitmanager.checkunit[2]].MapFace = direction;
 											if (arrived == true){
             									if (unitmanager.factionID == 0){
@@ -214,42 +209,42 @@ public IEnumerator Run(int progress, int selection) {
 					string atk = FactionManager.factiondata[BattleManager.battledata[target1].GetAttackerFactionID()].GetFactionName();
 					string def = FactionManager.factiondata[BattleManager.battledata[target1].GetDefenderFactionID()].GetFactionName();
 					if (player.GetLanguage() == 0){
-						GUI.ShowSelection("攻撃側（" + atk + "）", "防衛側（" + def + "）", "立ち去る");
-						GUI.ShowText("戦闘中です。どちらに加勢しますか？");
+						gui.ShowSelection("攻撃側（" + atk + "）", "防衛側（" + def + "）", "立ち去る");
+						gui.ShowText("戦闘中です。どちらに加勢しますか？");
 					}else if (player.GetLanguage() == 2){
-						GUI.ShowSelection("進攻方（" + atk + "）", "防守方（" + def + "）", "離開");
-						GUI.ShowText("戰鬥正在進行。要加入哪一方？");
+						gui.ShowSelection("進攻方（" + atk + "）", "防守方（" + def + "）", "離開");
+						gui.ShowText("戰鬥正在進行。要加入哪一方？");
 					}else if (player.GetLanguage() == 3){
-						GUI.ShowSelection("进攻方（" + atk + "）", "防守方（" + def + "）", "离开");
-						GUI.ShowText("战斗正在进行。要加入哪一方？");
+						gui.ShowSelection("进攻方（" + atk + "）", "防守方（" + def + "）", "离开");
+						gui.ShowText("战斗正在进行。要加入哪一方？");
 					}else{
-						GUI.ShowSelection("Attackers (" + atk + ")", "Defenders (" + def + ")", "Leave");
-						GUI.ShowText("A battle is going on. Which side will you join?");
+						gui.ShowSelection("Attackers (" + atk + ")", "Defenders (" + def + ")", "Leave");
+						gui.ShowText("A battle is going on. Which side will you join?");
 					}
 				}else if (Talktarget != -1){
 					UnitManager.unitdata[Talktarget].AddFriendShip(1);
 					string fac = FactionManager.factiondata[(int)UnitManager.unitdata[Talktarget].GetUnitFaction()].GetFactionName();
 					if (player.GetLanguage() == 0){
-						GUI.ShowTalk(Talktarget, "所属：" + fac + "\n兵数：" + UnitManager.unitdata[Talktarget].GetArmy());
+						gui.ShowTalk(Talktarget, "所属：" + fac + "\n兵数：" + UnitManager.unitdata[Talktarget].GetArmy());
 					}else if (player.GetLanguage() == 2){
-						GUI.ShowTalk(Talktarget, "所屬：" + fac + "\n兵數：" + UnitManager.unitdata[Talktarget].GetArmy());
+						gui.ShowTalk(Talktarget, "所屬：" + fac + "\n兵數：" + UnitManager.unitdata[Talktarget].GetArmy());
 					}else if (player.GetLanguage() == 3){
-						GUI.ShowTalk(Talktarget, "所属：" + fac + "\n兵数：" + UnitManager.unitdata[Talktarget].GetArmy());
+						gui.ShowTalk(Talktarget, "所属：" + fac + "\n兵数：" + UnitManager.unitdata[Talktarget].GetArmy());
 					}else{
-						GUI.ShowTalk(Talktarget, "Nation: " + fac + "\nArmy: " + UnitManager.unitdata[Talktarget].GetArmy());
+						gui.ShowTalk(Talktarget, "Nation: " + fac + "\nArmy: " + UnitManager.unitdata[Talktarget].GetArmy());
 					}
 				}else{
-					eVENT.EndEvent();
+					eventmanager.EndEvent();
 				}
 			}else if (progress == 1 && target1 != -1 && selection < 2){
-				GUI.HideNext();
+				gui.HideNext();
 				if (selection == 0){
 					StartCoroutine(battlemanager.PlayerJoinBattle(target1, 1));
 				}else{
 					StartCoroutine(battlemanager.PlayerJoinBattle(target1, 0));
 				}
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 2){
@@ -267,15 +262,15 @@ public IEnumerator Run(int progress, int selection) {
 					if (Vector3.Distance(UnitManager.unit[0].transform.position, BaseManager.@base[j].transform.position) < 1f) baseTarget = j;
 				}
 				if (IBTarget != -1){
-					GUI.HideNext();
+					gui.HideNext();
 					if (player.GetLanguage() == 0){
-						GUI.ShowText(BaseManager.IBdata[IBTarget].GetBaseName() + "を襲撃します！");
+						gui.ShowText(BaseManager.IBdata[IBTarget].GetBaseName() + "を襲撃します！");
 					}else if (player.GetLanguage() == 2){
-						GUI.ShowText("突襲" + BaseManager.IBdata[IBTarget].GetBaseName() + "！");
+						gui.ShowText("突襲" + BaseManager.IBdata[IBTarget].GetBaseName() + "！");
 					}else if (player.GetLanguage() == 3){
-						GUI.ShowText("袭击" + BaseManager.IBdata[IBTarget].GetBaseName() + "！");
+						gui.ShowText("袭击" + BaseManager.IBdata[IBTarget].GetBaseName() + "！");
 					}else{
-						GUI.ShowText("You raid the " + BaseManager.IBdata[IBTarget].GetBaseName() + "!");
+						gui.ShowText("You raid the " + BaseManager.IBdata[IBTarget].GetBaseName() + "!");
 					}
 					battlemanager.ResetBattleMember();
 					battlemanager.SetBattleFriend(0, 0);
@@ -286,205 +281,205 @@ public IEnumerator Run(int progress, int selection) {
 					string atk = FactionManager.factiondata[BattleManager.battledata[target1].GetAttackerFactionID()].GetFactionName();
 					string def = FactionManager.factiondata[BattleManager.battledata[target1].GetDefenderFactionID()].GetFactionName();
 					if (player.GetLanguage() == 0){
-						GUI.ShowSelection("攻撃側（" + atk + "）", "防衛側（" + def + "）", "立ち去る");
-						GUI.ShowText(BaseManager.basedata[BattleManager.battledata[target1].GetDefenderID(0)].GetBaseName() + "の攻城戦です。\nどちらに加勢しますか？");
+						gui.ShowSelection("攻撃側（" + atk + "）", "防衛側（" + def + "）", "立ち去る");
+						gui.ShowText(BaseManager.basedata[BattleManager.battledata[target1].GetDefenderID(0)].GetBaseName() + "の攻城戦です。\nどちらに加勢しますか？");
 					}else if (player.GetLanguage() == 2){
-						GUI.ShowSelection("進攻方（" + atk + "）", "防守方（" + def + "）", "離開");
-						GUI.ShowText(BaseManager.basedata[BattleManager.battledata[target1].GetDefenderID(0)].GetBaseName() + "正在被圍攻。\n要加入哪一方？");
+						gui.ShowSelection("進攻方（" + atk + "）", "防守方（" + def + "）", "離開");
+						gui.ShowText(BaseManager.basedata[BattleManager.battledata[target1].GetDefenderID(0)].GetBaseName() + "正在被圍攻。\n要加入哪一方？");
 					}else if (player.GetLanguage() == 3){
-						GUI.ShowSelection("进攻方（" + atk + "）", "防守方（" + def + "）", "离开");
-						GUI.ShowText(BaseManager.basedata[BattleManager.battledata[target1].GetDefenderID(0)].GetBaseName() + "正在被围攻。\n要加入哪一方？");
+						gui.ShowSelection("进攻方（" + atk + "）", "防守方（" + def + "）", "离开");
+						gui.ShowText(BaseManager.basedata[BattleManager.battledata[target1].GetDefenderID(0)].GetBaseName() + "正在被围攻。\n要加入哪一方？");
 					}else{
-						GUI.ShowSelection("Attackers (" + atk + ")", "Defenders (" + def + ")", "Leave");
-						GUI.ShowText(BaseManager.basedata[BattleManager.battledata[target1].GetDefenderID(0)].GetBaseName() + " is under siege.\nWhich side will you join?");
+						gui.ShowSelection("Attackers (" + atk + ")", "Defenders (" + def + ")", "Leave");
+						gui.ShowText(BaseManager.basedata[BattleManager.battledata[target1].GetDefenderID(0)].GetBaseName() + " is under siege.\nWhich side will you join?");
 					}
 				}else if (baseTarget != -1){
-					GUI.HideNext();
+					gui.HideNext();
 					if (player.GetLanguage() == 0){
-						GUI.ShowText(BaseManager.basedata[baseTarget].GetBaseName() + "に入ります");
+						gui.ShowText(BaseManager.basedata[baseTarget].GetBaseName() + "に入ります");
 					}else if (player.GetLanguage() == 2){
-						GUI.ShowText("進入" + BaseManager.basedata[baseTarget].GetBaseName());
+						gui.ShowText("進入" + BaseManager.basedata[baseTarget].GetBaseName());
 					}else if (player.GetLanguage() == 3){
-						GUI.ShowText("进入" + BaseManager.basedata[baseTarget].GetBaseName());
+						gui.ShowText("进入" + BaseManager.basedata[baseTarget].GetBaseName());
 					}else{
-						GUI.ShowText("Entering " + BaseManager.basedata[baseTarget].GetBaseName());
+						gui.ShowText("Entering " + BaseManager.basedata[baseTarget].GetBaseName());
 					}
 					player.SetInCity(baseTarget);
 					datamanager.InstanceMainData();
 					Application.LoadLevel("City");
 				}else{
-					eVENT.EndEvent();
+					eventmanager.EndEvent();
 				}
 			}else if (progress == 1 && target1 != -1 && selection < 2){
-				GUI.HideNext();
+				gui.HideNext();
 				if (selection == 0){
 					StartCoroutine(battlemanager.PlayerJoinSiege(target1, 1));
 				}else{
 					StartCoroutine(battlemanager.PlayerJoinSiege(target1, 0));
 				}
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 3){
 			if (progress == 0){
-				GUI.HideNext();
+				gui.HideNext();
 				datamanager.InstanceMainData();
 				int r = (int)UnitManager.unitdata[0].GetUnitRank();
 				string army = UnitManager.unitdata[0].GetArmy() + "/" + UnitManager.unitdata[0].GetMaxArmy();
 				string stat = player.GetNormalStatus(player.GetAttack()) + " / " + player.GetNormalStatus(player.GetNearDefence()) + " / " + player.GetNormalStatus(player.GetFarDefence()) + " / " + player.GetNormalStatus(player.GetCharge()) + " / " + player.GetNormalStatus(player.GetSpeed()) + " / " + player.GetNormalStatus(player.GetTravel()) + " / " + player.GetHPStatus() + " / " + player.GetHealStatus();
 				if (player.GetLanguage() == 0){
 					string[] rank = {"市民", "盗賊", "流れ者", "騎士", "領主", "国王"};
-					GUI.ShowInfo("階級：" + rank[r] + "　名声：" + player.GetFame() + "　リング：" + player.GetRing() + "　兵数：" + army + "\n攻撃/近防/遠防/突撃/速度/移動/HP/回復：\n" + stat + "\n必殺技：" + player.GetUltName() + "\nクエスト：" + player.GetQuestInfo() + "\n目標：" + player.GetTargetInfo());
+					gui.ShowInfo("階級：" + rank[r] + "　名声：" + player.GetFame() + "　リング：" + player.GetRing() + "　兵数：" + army + "\n攻撃/近防/遠防/突撃/速度/移動/HP/回復：\n" + stat + "\n必殺技：" + player.GetUltName() + "\nクエスト：" + player.GetQuestInfo() + "\n目標：" + player.GetTargetInfo());
 				}else if (player.GetLanguage() == 2){
 					string[] rank = {"市民", "強盜", "流浪者", "騎士", "領主", "國王"};
-					GUI.ShowInfo("階級：" + rank[r] + "　名聲：" + player.GetFame() + "　金幣：" + player.GetRing() + "　兵數：" + army + "\n攻擊/近防/遠防/衝鋒/速度/移動/HP/回復：\n" + stat + "\n必殺技：" + player.GetUltName() + "\n任務：" + player.GetQuestInfo() + "\n目標：" + player.GetTargetInfo());
+					gui.ShowInfo("階級：" + rank[r] + "　名聲：" + player.GetFame() + "　金幣：" + player.GetRing() + "　兵數：" + army + "\n攻擊/近防/遠防/衝鋒/速度/移動/HP/回復：\n" + stat + "\n必殺技：" + player.GetUltName() + "\n任務：" + player.GetQuestInfo() + "\n目標：" + player.GetTargetInfo());
 				}else if (player.GetLanguage() == 3){
 					string[] rank = {"市民", "强盗", "流浪者", "骑士", "领主", "国王"};
-					GUI.ShowInfo("阶级：" + rank[r] + "　名声：" + player.GetFame() + "　金币：" + player.GetRing() + "　兵数：" + army + "\n攻击/近防/远防/冲锋/速度/移动/HP/回复：\n" + stat + "\n必杀技：" + player.GetUltName() + "\n任务：" + player.GetQuestInfo() + "\n目标：" + player.GetTargetInfo());
+					gui.ShowInfo("阶级：" + rank[r] + "　名声：" + player.GetFame() + "　金币：" + player.GetRing() + "　兵数：" + army + "\n攻击/近防/远防/冲锋/速度/移动/HP/回复：\n" + stat + "\n必杀技：" + player.GetUltName() + "\n任务：" + player.GetQuestInfo() + "\n目标：" + player.GetTargetInfo());
 				}else{
 					string[] rank = {"Citizen", "Bandit", "Mercenary", "Knight", "Lord", "King"};
-					GUI.ShowInfo("Rank: " + rank[r] + "  Fame: " + player.GetFame() + "  Ring: " + player.GetRing() + "  Army: " + army + "\nAttack/Near def./Far def./Charge/Speed/Travel/HP/Heal:\n" + stat + "\nUlt: " + player.GetUltName() + "\nQuest: " + player.GetQuestInfo() + "\nGoal: " + player.GetTargetInfo());
+					gui.ShowInfo("Rank: " + rank[r] + "  Fame: " + player.GetFame() + "  Ring: " + player.GetRing() + "  Army: " + army + "\nAttack/Near def./Far def./Charge/Speed/Travel/HP/Heal:\n" + stat + "\nUlt: " + player.GetUltName() + "\nQuest: " + player.GetQuestInfo() + "\nGoal: " + player.GetTargetInfo());
 				}
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 4){
 			if (progress == 0){
-				GUI.HideNext();
-				GUI.ShowMap();
+				gui.HideNext();
+				gui.ShowMap();
 			}else{
-				GUI.HideMap();
-				eVENT.EndEvent();
+				gui.HideMap();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 5){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
-					GUI.ShowSelection("セーブする", "タイトルに戻る", "やめる");
-					GUI.ShowText("どうしますか？");
+					gui.ShowSelection("セーブする", "タイトルに戻る", "やめる");
+					gui.ShowText("どうしますか？");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowSelection("儲存", "返回標題", "取消");
-					GUI.ShowText("要做什麼？");
+					gui.ShowSelection("儲存", "返回標題", "取消");
+					gui.ShowText("要做什麼？");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowSelection("保存", "返回标题", "取消");
-					GUI.ShowText("要做什么？");
+					gui.ShowSelection("保存", "返回标题", "取消");
+					gui.ShowText("要做什么？");
 				}else{
-					GUI.ShowSelection("Save", "Back to title", "Cancel");
-					GUI.ShowText("What will you do?");
+					gui.ShowSelection("Save", "Back to title", "Cancel");
+					gui.ShowText("What will you do?");
 				}
 			}else if (progress == 1 && selection == 0){
 				datamanager.SaveMainData();
 				if (player.GetLanguage() == 0){
-					GUI.ShowText("セーブしました");
+					gui.ShowText("セーブしました");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowText("已儲存");
+					gui.ShowText("已儲存");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowText("已保存");
+					gui.ShowText("已保存");
 				}else{
-					GUI.ShowText("Saved");
+					gui.ShowText("Saved");
 				}
 			}else if (progress == 1 && selection == 1){
-				GUI.HideNext();
+				gui.HideNext();
 				Application.LoadLevel("Title");
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 7){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
-					GUI.ShowText("近くで戦闘が起きています\n話すボタンで、どちらかに加勢できます");
+					gui.ShowText("近くで戦闘が起きています\n話すボタンで、どちらかに加勢できます");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowText("附近正在戰鬥。\n點擊對話按鈕，可以加入其中一方。");
+					gui.ShowText("附近正在戰鬥。\n點擊對話按鈕，可以加入其中一方。");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowText("附近正在战斗。\n点击对话按钮，可以加入其中一方。");
+					gui.ShowText("附近正在战斗。\n点击对话按钮，可以加入其中一方。");
 				}else{
-					GUI.ShowText("A battle is going on nearby.\nPress the Talk button to join a side.");
+					gui.ShowText("A battle is going on nearby.\nPress the Talk button to join a side.");
 				}
-				eVENT.SetFlag(14, 1);
+				eventmanager.SetFlag(14, 1);
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 8){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
-					GUI.ShowText("攻城戦が起きています\n入るボタンで、攻撃側か防衛側に加われます");
+					gui.ShowText("攻城戦が起きています\n入るボタンで、攻撃側か防衛側に加われます");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowText("這裡正在進行攻城戰。\n點擊進入按鈕，可以加入進攻方或防守方。");
+					gui.ShowText("這裡正在進行攻城戰。\n點擊進入按鈕，可以加入進攻方或防守方。");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowText("这里正在进行攻城战。\n点击进入按钮，可以加入进攻方或防守方。");
+					gui.ShowText("这里正在进行攻城战。\n点击进入按钮，可以加入进攻方或防守方。");
 				}else{
-					GUI.ShowText("A siege is going on here.\nPress the Enter button to join the attackers or defenders.");
+					gui.ShowText("A siege is going on here.\nPress the Enter button to join the attackers or defenders.");
 				}
-				eVENT.SetFlag(16, 1);
+				eventmanager.SetFlag(16, 1);
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 9){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
-					GUI.ShowText("近くに武将がいます\n話すボタンで、所属と兵数がわかります");
+					gui.ShowText("近くに武将がいます\n話すボタンで、所属と兵数がわかります");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowText("附近有一名武將。\n點擊對話按鈕，可以知道他的所屬和兵數。");
+					gui.ShowText("附近有一名武將。\n點擊對話按鈕，可以知道他的所屬和兵數。");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowText("附近有一名武将。\n点击对话按钮，可以知道他的所属和兵数。");
+					gui.ShowText("附近有一名武将。\n点击对话按钮，可以知道他的所属和兵数。");
 				}else{
-					GUI.ShowText("A leader is nearby.\nPress the Talk button to learn his nation and army.");
+					gui.ShowText("A leader is nearby.\nPress the Talk button to learn his nation and army.");
 				}
-				eVENT.SetFlag(15, 1);
+				eventmanager.SetFlag(15, 1);
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 10){
-			if (progress == 0 && eVENT.GetFlag(0) == 0){
+			if (progress == 0 && eventmanager.GetFlag(0) == 0){
 				if (player.GetLanguage() == 0){
-					GUI.ShowTalkWithName(21, "ミディア", "ご主人様、まずは近くの都市に入ってみましょう！");
+					gui.ShowTalkWithName(21, "ミディア", "ご主人様、まずは近くの都市に入ってみましょう！");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowTalkWithName(21, "米狄亞", "主人，我們先進入附近的城市看看吧！");
+					gui.ShowTalkWithName(21, "米狄亞", "主人，我們先進入附近的城市看看吧！");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowTalkWithName(21, "美狄亚", "主人，我们先进入附近的城市看看吧！");
+					gui.ShowTalkWithName(21, "美狄亚", "主人，我们先进入附近的城市看看吧！");
 				}else{
-					GUI.ShowTalkWithName(21, "Medea", "Master, let's enter the city nearby first!");
+					gui.ShowTalkWithName(21, "Medea", "Master, let's enter the city nearby first!");
 				}
-				eVENT.SetFlag(0, 1);
-			}else if (progress == 0 && eVENT.GetFlag(0) == 6){
+				eventmanager.SetFlag(0, 1);
+			}else if (progress == 0 && eventmanager.GetFlag(0) == 6){
 				if (player.GetLanguage() == 0){
-					GUI.ShowTalkWithName(21, "ミディア", "近くの盗賊のねぐらを襲撃しましょう！\n入るボタンで攻め込めます！");
+					gui.ShowTalkWithName(21, "ミディア", "近くの盗賊のねぐらを襲撃しましょう！\n入るボタンで攻め込めます！");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowTalkWithName(21, "米狄亞", "我們去突襲附近的強盜巢穴吧！\n點擊進入按鈕就能進攻！");
+					gui.ShowTalkWithName(21, "米狄亞", "我們去突襲附近的強盜巢穴吧！\n點擊進入按鈕就能進攻！");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowTalkWithName(21, "美狄亚", "我们去袭击附近的强盗基地吧！\n点击进入按钮就能进攻！");
+					gui.ShowTalkWithName(21, "美狄亚", "我们去袭击附近的强盗基地吧！\n点击进入按钮就能进攻！");
 				}else{
-					GUI.ShowTalkWithName(21, "Medea", "Let's raid the bandits' den nearby!\nPress the Enter button to attack!");
+					gui.ShowTalkWithName(21, "Medea", "Let's raid the bandits' den nearby!\nPress the Enter button to attack!");
 				}
-				eVENT.SetFlag(0, 7);
+				eventmanager.SetFlag(0, 7);
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 11){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
-					GUI.ShowTalkWithName(21, "ミディア", "一番近い盗賊のねぐらを襲撃します！\n行きましょう、ご主人様！");
+					gui.ShowTalkWithName(21, "ミディア", "一番近い盗賊のねぐらを襲撃します！\n行きましょう、ご主人様！");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowTalkWithName(21, "米狄亞", "我們去突襲最近的強盜巢穴！\n出發吧，主人！");
+					gui.ShowTalkWithName(21, "米狄亞", "我們去突襲最近的強盜巢穴！\n出發吧，主人！");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowTalkWithName(21, "美狄亚", "我们去袭击最近的强盗基地！\n出发吧，主人！");
+					gui.ShowTalkWithName(21, "美狄亚", "我们去袭击最近的强盗基地！\n出发吧，主人！");
 				}else{
-					GUI.ShowTalkWithName(21, "Medea", "We'll raid the nearest bandits' den!\nLet's go, master!");
+					gui.ShowTalkWithName(21, "Medea", "We'll raid the nearest bandits' den!\nLet's go, master!");
 				}
-				eVENT.SetFlag(0, 8);
+				eventmanager.SetFlag(0, 8);
 			}else if (progress == 1){
 				IBTarget = -1;
 				for (int j = 0; j < BaseManager.IB.Length; j++){
 					if (BaseManager.IB[j] != null && (IBTarget == -1 || Vector3.Distance(UnitManager.unit[0].transform.position, BaseManager.IB[j].transform.position) < Vector3.Distance(UnitManager.unit[0].transform.position, BaseManager.IB[IBTarget].transform.position))) IBTarget = j;
 				}
-				GUI.HideNext();
+				gui.HideNext();
 				battlemanager.ResetBattleMember();
 				battlemanager.SetBattleFriend(0, 0);
 				battlemanager.SetBattleEnemy(0, IBTarget);
@@ -494,67 +489,67 @@ public IEnumerator Run(int progress, int selection) {
 		}
 		else if (Current == 12){
 			if (progress == 0){
-				bool win = (eVENT.GetResult() == 1);
+				bool win = (eventmanager.GetResult() == 1);
 				if (player.GetLanguage() == 0){
-					GUI.ShowTalkWithName(21, "ミディア", (win ? "勝ちましたね、ご主人様！" : "負けてしまいました、ご主人様…") + "\n都市に戻りましょう！");
+					gui.ShowTalkWithName(21, "ミディア", (win ? "勝ちましたね、ご主人様！" : "負けてしまいました、ご主人様…") + "\n都市に戻りましょう！");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowTalkWithName(21, "米狄亞", (win ? "我們贏了，主人！" : "我們輸了，主人…") + "\n回城市去吧！");
+					gui.ShowTalkWithName(21, "米狄亞", (win ? "我們贏了，主人！" : "我們輸了，主人…") + "\n回城市去吧！");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowTalkWithName(21, "美狄亚", (win ? "我们赢了，主人！" : "我们输了，主人…") + "\n回城市去吧！");
+					gui.ShowTalkWithName(21, "美狄亚", (win ? "我们赢了，主人！" : "我们输了，主人…") + "\n回城市去吧！");
 				}else{
-					GUI.ShowTalkWithName(21, "Medea", (win ? "We won, master!" : "We lost, master…") + "\nLet's go back to the city!");
+					gui.ShowTalkWithName(21, "Medea", (win ? "We won, master!" : "We lost, master…") + "\nLet's go back to the city!");
 				}
-				eVENT.SetFlag(0, 10);
+				eventmanager.SetFlag(0, 10);
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 13){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
-					GUI.ShowTalkWithName(21, "ミディア", "マップボタンを押すと\n世界の地図が見られます！");
+					gui.ShowTalkWithName(21, "ミディア", "マップボタンを押すと\n世界の地図が見られます！");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowTalkWithName(21, "米狄亞", "點擊地圖按鈕，\n就能看到世界地圖！");
+					gui.ShowTalkWithName(21, "米狄亞", "點擊地圖按鈕，\n就能看到世界地圖！");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowTalkWithName(21, "美狄亚", "点击地图按钮，\n就能看到世界地图！");
+					gui.ShowTalkWithName(21, "美狄亚", "点击地图按钮，\n就能看到世界地图！");
 				}else{
-					GUI.ShowTalkWithName(21, "Medea", "Press the Map button\nto see the map of the world!");
+					gui.ShowTalkWithName(21, "Medea", "Press the Map button\nto see the map of the world!");
 				}
-				eVENT.SetFlag(0, 12);
+				eventmanager.SetFlag(0, 12);
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 14){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
-					GUI.ShowTalkWithName(21, "ミディア", "戦って名声を１００まで高めれば\n都市の城で騎士になれます！");
+					gui.ShowTalkWithName(21, "ミディア", "戦って名声を１００まで高めれば\n都市の城で騎士になれます！");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowTalkWithName(21, "米狄亞", "戰鬥使名聲達到100，\n就能在城市的城堡成為騎士！");
+					gui.ShowTalkWithName(21, "米狄亞", "戰鬥使名聲達到100，\n就能在城市的城堡成為騎士！");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowTalkWithName(21, "美狄亚", "战斗使名声达到100，\n就能在城市的城堡成为骑士！");
+					gui.ShowTalkWithName(21, "美狄亚", "战斗使名声达到100，\n就能在城市的城堡成为骑士！");
 				}else{
-					GUI.ShowTalkWithName(21, "Medea", "Fight to raise your fame to 100,\nand you can become a knight at a city's castle!");
+					gui.ShowTalkWithName(21, "Medea", "Fight to raise your fame to 100,\nand you can become a knight at a city's castle!");
 				}
-				eVENT.SetFlag(0, 14);
+				eventmanager.SetFlag(0, 14);
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 15){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
-					GUI.ShowTalkWithName(21, "ミディア", "騎士になったので\nこれからは馬に乗って戦えます！");
+					gui.ShowTalkWithName(21, "ミディア", "騎士になったので\nこれからは馬に乗って戦えます！");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowTalkWithName(21, "米狄亞", "成為騎士後，\n你可以騎馬作戰了！");
+					gui.ShowTalkWithName(21, "米狄亞", "成為騎士後，\n你可以騎馬作戰了！");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowTalkWithName(21, "美狄亚", "成为骑士后，\n就可以骑马作战了！");
+					gui.ShowTalkWithName(21, "美狄亚", "成为骑士后，\n就可以骑马作战了！");
 				}else{
-					GUI.ShowTalkWithName(21, "Medea", "Now that you are a knight,\nyou can fight on horseback!");
+					gui.ShowTalkWithName(21, "Medea", "Now that you are a knight,\nyou can fight on horseback!");
 				}
-				eVENT.SetFlag(0, 18);
+				eventmanager.SetFlag(0, 18);
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 16){
@@ -565,145 +560,145 @@ public IEnumerator Run(int progress, int selection) {
 					}
 				}
 				if (player.GetLanguage() == 0){
-					GUI.ShowText("四つの国が互いに宣戦を布告しました\n戦争の始まりです！");
+					gui.ShowText("四つの国が互いに宣戦を布告しました\n戦争の始まりです！");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowText("四個國家互相宣戰了！\n戰爭開始了！");
+					gui.ShowText("四個國家互相宣戰了！\n戰爭開始了！");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowText("四个国家互相宣战了！\n战争开始了！");
+					gui.ShowText("四个国家互相宣战了！\n战争开始了！");
 				}else{
-					GUI.ShowText("The four nations have declared war on one another!\nThe war has begun!");
+					gui.ShowText("The four nations have declared war on one another!\nThe war has begun!");
 				}
-				eVENT.SetFlag(0, 20);
+				eventmanager.SetFlag(0, 20);
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 17){
 			if (progress == 0){
 				baseTarget = FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetConquest();
 				if (player.GetLanguage() == 0){
-					GUI.ShowText("我が国が" + BaseManager.basedata[baseTarget].GetBaseName() + "への攻撃を始めました\nその拠点に行けば、攻城戦に加われます");
+					gui.ShowText("我が国が" + BaseManager.basedata[baseTarget].GetBaseName() + "への攻撃を始めました\nその拠点に行けば、攻城戦に加われます");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowText("我國開始進攻" + BaseManager.basedata[baseTarget].GetBaseName() + "了！\n前往該據點就能加入攻城戰。");
+					gui.ShowText("我國開始進攻" + BaseManager.basedata[baseTarget].GetBaseName() + "了！\n前往該據點就能加入攻城戰。");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowText("我国开始进攻" + BaseManager.basedata[baseTarget].GetBaseName() + "了！\n前往该据点就能加入攻城战。");
+					gui.ShowText("我国开始进攻" + BaseManager.basedata[baseTarget].GetBaseName() + "了！\n前往该据点就能加入攻城战。");
 				}else{
-					GUI.ShowText("Our nation attacks " + BaseManager.basedata[baseTarget].GetBaseName() + "!\nGo there to join the siege.");
+					gui.ShowText("Our nation attacks " + BaseManager.basedata[baseTarget].GetBaseName() + "!\nGo there to join the siege.");
 				}
-				eVENT.SetFlag(4, 1);
+				eventmanager.SetFlag(4, 1);
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 18){
 			if (progress == 0){
 				baseTarget = FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetDefend();
 				if (player.GetLanguage() == 0){
-					GUI.ShowText(BaseManager.basedata[baseTarget].GetBaseName() + "が攻撃を受けています\nその拠点に行けば、防衛に加われます");
+					gui.ShowText(BaseManager.basedata[baseTarget].GetBaseName() + "が攻撃を受けています\nその拠点に行けば、防衛に加われます");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowText(BaseManager.basedata[baseTarget].GetBaseName() + "正受到攻擊！\n前往該據點就能加入防守。");
+					gui.ShowText(BaseManager.basedata[baseTarget].GetBaseName() + "正受到攻擊！\n前往該據點就能加入防守。");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowText(BaseManager.basedata[baseTarget].GetBaseName() + "正受到攻击！\n前往该据点就能加入防守。");
+					gui.ShowText(BaseManager.basedata[baseTarget].GetBaseName() + "正受到攻击！\n前往该据点就能加入防守。");
 				}else{
-					GUI.ShowText(BaseManager.basedata[baseTarget].GetBaseName() + " is under attack!\nGo there to help defend it.");
+					gui.ShowText(BaseManager.basedata[baseTarget].GetBaseName() + " is under attack!\nGo there to help defend it.");
 				}
-				eVENT.SetFlag(5, 1);
+				eventmanager.SetFlag(5, 1);
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 19 || Current == 20){
 			if (progress == 0){
 				if (Current == 19){
 					baseTarget = FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetConquest();
-					eVENT.SetFlag(6, 1);
+					eventmanager.SetFlag(6, 1);
 				}else{
 					baseTarget = FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetDefend();
-					eVENT.SetFlag(7, 1);
+					eventmanager.SetFlag(7, 1);
 				}
 				if (player.GetLanguage() == 0){
-					GUI.ShowTalkWithName(21, "ミディア", BaseManager.basedata[baseTarget].GetBaseName() + "に着きました！\n味方と共に戦いましょう！");
+					gui.ShowTalkWithName(21, "ミディア", BaseManager.basedata[baseTarget].GetBaseName() + "に着きました！\n味方と共に戦いましょう！");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowTalkWithName(21, "米狄亞", "我們到達" + BaseManager.basedata[baseTarget].GetBaseName() + "了！\n和同伴一起作戰吧！");
+					gui.ShowTalkWithName(21, "米狄亞", "我們到達" + BaseManager.basedata[baseTarget].GetBaseName() + "了！\n和同伴一起作戰吧！");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowTalkWithName(21, "美狄亚", "我们到达" + BaseManager.basedata[baseTarget].GetBaseName() + "了！\n和伙伴一起战斗吧！");
+					gui.ShowTalkWithName(21, "美狄亚", "我们到达" + BaseManager.basedata[baseTarget].GetBaseName() + "了！\n和伙伴一起战斗吧！");
 				}else{
-					GUI.ShowTalkWithName(21, "Medea", "We have reached " + BaseManager.basedata[baseTarget].GetBaseName() + "!\nLet's fight alongside our allies!");
+					gui.ShowTalkWithName(21, "Medea", "We have reached " + BaseManager.basedata[baseTarget].GetBaseName() + "!\nLet's fight alongside our allies!");
 				}
 			}else if (progress == 1 && battlemanager.FindBattleByBase(baseTarget) != -1){
-				GUI.HideNext();
+				gui.HideNext();
 				if (Current == 19){
 					StartCoroutine(battlemanager.PlayerJoinSiege(battlemanager.FindBattleByBase(baseTarget), 1));
 				}else{
 					StartCoroutine(battlemanager.PlayerJoinSiege(battlemanager.FindBattleByBase(baseTarget), 0));
 				}
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 22){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
-					GUI.ShowTalkWithName(21, "ミディア", "ここはご主人様の領地です！\n入れば大臣や軍隊に会えます！");
+					gui.ShowTalkWithName(21, "ミディア", "ここはご主人様の領地です！\n入れば大臣や軍隊に会えます！");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowTalkWithName(21, "米狄亞", "這裡是主人的領地！\n進去就能見到大臣和軍隊！");
+					gui.ShowTalkWithName(21, "米狄亞", "這裡是主人的領地！\n進去就能見到大臣和軍隊！");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowTalkWithName(21, "美狄亚", "这里是主人的领地！\n进去就能见到大臣和军队！");
+					gui.ShowTalkWithName(21, "美狄亚", "这里是主人的领地！\n进去就能见到大臣和军队！");
 				}else{
-					GUI.ShowTalkWithName(21, "Medea", "This is your own fief, master!\nEnter it to meet your minister and army!");
+					gui.ShowTalkWithName(21, "Medea", "This is your own fief, master!\nEnter it to meet your minister and army!");
 				}
-				eVENT.SetFlag(8, 1);
+				eventmanager.SetFlag(8, 1);
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 23){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
-					GUI.ShowTalkWithName(21, "ミディア", "ご主人様が国王に！\nおめでとうございます！");
+					gui.ShowTalkWithName(21, "ミディア", "ご主人様が国王に！\nおめでとうございます！");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowTalkWithName(21, "米狄亞", "主人成為國王了！\n恭喜你！");
+					gui.ShowTalkWithName(21, "米狄亞", "主人成為國王了！\n恭喜你！");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowTalkWithName(21, "美狄亚", "主人成为国王了！\n恭喜您！");
+					gui.ShowTalkWithName(21, "美狄亚", "主人成为国王了！\n恭喜您！");
 				}else{
-					GUI.ShowTalkWithName(21, "Medea", "You are the king now, master!\nCongratulations!");
+					gui.ShowTalkWithName(21, "Medea", "You are the king now, master!\nCongratulations!");
 				}
-				eVENT.SetFlag(0, 29);
+				eventmanager.SetFlag(0, 29);
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 24){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
-					GUI.ShowText("目標：すべての拠点を攻め落とし、世界を統一する");
+					gui.ShowText("目標：すべての拠点を攻め落とし、世界を統一する");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowText("目標：攻下所有據點，統一世界");
+					gui.ShowText("目標：攻下所有據點，統一世界");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowText("目标：攻下所有据点，统一世界");
+					gui.ShowText("目标：攻下所有据点，统一世界");
 				}else{
-					GUI.ShowText("Goal: take every base and unite the world");
+					gui.ShowText("Goal: take every base and unite the world");
 				}
-				eVENT.SetFlag(20, 1);
+				eventmanager.SetFlag(20, 1);
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 26){
 			if (progress == 0){
-				int res = eVENT.GetResult();
+				int res = eventmanager.GetResult();
 				bool win = (res == 1 || res == 3 || res == 5);
 				if (player.GetLanguage() == 0){
-					GUI.ShowText((win ? "戦闘に勝利しました！" : "戦闘に敗れました…") + "\nヒット " + eVENT.GetHit() + "　撃破 " + eVENT.GetKill() + "　ポイント " + eVENT.GetPoint());
+					gui.ShowText((win ? "戦闘に勝利しました！" : "戦闘に敗れました…") + "\nヒット " + eventmanager.GetHit() + "　撃破 " + eventmanager.GetKill() + "　ポイント " + eventmanager.GetPoint());
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowText((win ? "戰鬥勝利！" : "戰鬥失敗…") + "\n命中 " + eVENT.GetHit() + "　擊殺 " + eVENT.GetKill() + "　點數 " + eVENT.GetPoint());
+					gui.ShowText((win ? "戰鬥勝利！" : "戰鬥失敗…") + "\n命中 " + eventmanager.GetHit() + "　擊殺 " + eventmanager.GetKill() + "　點數 " + eventmanager.GetPoint());
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowText((win ? "战斗胜利！" : "战斗失败…") + "\n命中 " + eVENT.GetHit() + "　击杀 " + eVENT.GetKill() + "　点数 " + eVENT.GetPoint());
+					gui.ShowText((win ? "战斗胜利！" : "战斗失败…") + "\n命中 " + eventmanager.GetHit() + "　击杀 " + eventmanager.GetKill() + "　点数 " + eventmanager.GetPoint());
 				}else{
-					GUI.ShowText((win ? "You won the battle!" : "You lost the battle…") + "\nHits " + eVENT.GetHit() + "  Kills " + eVENT.GetKill() + "  Points " + eVENT.GetPoint());
+					gui.ShowText((win ? "You won the battle!" : "You lost the battle…") + "\nHits " + eventmanager.GetHit() + "  Kills " + eventmanager.GetKill() + "  Points " + eventmanager.GetPoint());
 				}
-				player.AddRing(eVENT.GetPoint());
-				player.AddFame(eVENT.GetKill());
+				player.AddRing(eventmanager.GetPoint());
+				player.AddFame(eventmanager.GetKill());
 				//拠点が落ちたら、次へでイベント34と同じく持ち主を替える
 				ID2 = -1;
 				if (res == 3){
@@ -715,42 +710,42 @@ public IEnumerator Run(int progress, int selection) {
 				}else if (res == 5 && player.GetQuest() == (int)QuestType.Defend && player.GetQuestTarget() == PlayerPrefs.GetInt("i_BattleFriend1")){
 					player.AddQuestProgress(1);
 				}
-				eVENT.ResetResult();
+				eventmanager.ResetResult();
 			}else{
 				if (ID2 != -1) WinSiege();
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 27){
 			if (progress == 0){
 				player.AddRing(player.GetPay());
 				if (player.GetLanguage() == 0){
-					GUI.ShowText("給料として" + player.GetPay() + "リングを受け取りました");
+					gui.ShowText("給料として" + player.GetPay() + "リングを受け取りました");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowText("領取了" + player.GetPay() + "金幣的薪水。");
+					gui.ShowText("領取了" + player.GetPay() + "金幣的薪水。");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowText("领取了" + player.GetPay() + "金币的薪水。");
+					gui.ShowText("领取了" + player.GetPay() + "金币的薪水。");
 				}else{
-					GUI.ShowText("You received your salary of " + player.GetPay() + " ring.");
+					gui.ShowText("You received your salary of " + player.GetPay() + " ring.");
 				}
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 28){
 			if (progress == 0){
 				player.SetPay(player.GetFame());
 				if (player.GetLanguage() == 0){
-					GUI.ShowText("名声が高まり、給料が" + player.GetPay() + "リングになりました");
+					gui.ShowText("名声が高まり、給料が" + player.GetPay() + "リングになりました");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowText("名聲提高了，薪水變為" + player.GetPay() + "金幣。");
+					gui.ShowText("名聲提高了，薪水變為" + player.GetPay() + "金幣。");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowText("名声提高了，薪水变为" + player.GetPay() + "金币。");
+					gui.ShowText("名声提高了，薪水变为" + player.GetPay() + "金币。");
 				}else{
-					GUI.ShowText("Your fame has grown: your salary is now " + player.GetPay() + " ring.");
+					gui.ShowText("Your fame has grown: your salary is now " + player.GetPay() + " ring.");
 				}
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 29){
@@ -759,90 +754,90 @@ public IEnumerator Run(int progress, int selection) {
 				player.AddFame(player.GetQuestReward() / 10);
 				player.EndQuest();
 				if (player.GetLanguage() == 0){
-					GUI.ShowText("クエストを達成しました！\n報酬として" + player.GetQuestReward() + "リングを受け取りました");
+					gui.ShowText("クエストを達成しました！\n報酬として" + player.GetQuestReward() + "リングを受け取りました");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowText("任務完成！\n領取了" + player.GetQuestReward() + "金幣的報酬。");
+					gui.ShowText("任務完成！\n領取了" + player.GetQuestReward() + "金幣的報酬。");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowText("任务完成！\n领取了" + player.GetQuestReward() + "金币的报酬。");
+					gui.ShowText("任务完成！\n领取了" + player.GetQuestReward() + "金币的报酬。");
 				}else{
-					GUI.ShowText("Quest complete!\nYou received a reward of " + player.GetQuestReward() + " ring.");
+					gui.ShowText("Quest complete!\nYou received a reward of " + player.GetQuestReward() + " ring.");
 				}
 			}else{
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 32){
-			ID1 = eVENT.GetID(1);
-			ID2 = eVENT.GetID(2);
-			ID3 = eVENT.GetID(3);
+			ID1 = eventmanager.GetID(1);
+			ID2 = eventmanager.GetID(2);
+			ID3 = eventmanager.GetID(3);
 			FactionManager.factiondata[ID1].SetConquest(ID2);
 			FactionManager.factiondata[ID3].SetDefend(ID2);
 			if (player.GetLanguage() == 0){
-				GUI.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "が" + BaseManager.basedata[ID2].GetBaseName() + "への攻撃を開始しました！");
+				gui.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "が" + BaseManager.basedata[ID2].GetBaseName() + "への攻撃を開始しました！");
 			}else if (player.GetLanguage() == 2){
-				GUI.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "開始進攻" + BaseManager.basedata[ID2].GetBaseName() + "了！");
+				gui.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "開始進攻" + BaseManager.basedata[ID2].GetBaseName() + "了！");
 			}else if (player.GetLanguage() == 3){
-				GUI.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "开始进攻" + BaseManager.basedata[ID2].GetBaseName() + "了！");
+				gui.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "开始进攻" + BaseManager.basedata[ID2].GetBaseName() + "了！");
 			}else{
-				GUI.SetLog(FactionManager.factiondata[ID1].GetFactionName() + " has begun to attack " + BaseManager.basedata[ID2].GetBaseName() + "!");
+				gui.SetLog(FactionManager.factiondata[ID1].GetFactionName() + " has begun to attack " + BaseManager.basedata[ID2].GetBaseName() + "!");
 			}
-			eVENT.EndEvent();
+			eventmanager.EndEvent();
 		}
 		else if (Current == 33){
-			ID1 = eVENT.GetID(1);
-			ID2 = eVENT.GetID(2);
+			ID1 = eventmanager.GetID(1);
+			ID2 = eventmanager.GetID(2);
 			FactionManager.factiondata[ID1].SetDefend(ID2);
 			if (player.GetLanguage() == 0){
-				GUI.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "が" + BaseManager.basedata[ID2].GetBaseName() + "の防衛に向かいました！");
+				gui.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "が" + BaseManager.basedata[ID2].GetBaseName() + "の防衛に向かいました！");
 			}else if (player.GetLanguage() == 2){
-				GUI.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "前往防守" + BaseManager.basedata[ID2].GetBaseName() + "了！");
+				gui.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "前往防守" + BaseManager.basedata[ID2].GetBaseName() + "了！");
 			}else if (player.GetLanguage() == 3){
-				GUI.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "前往防守" + BaseManager.basedata[ID2].GetBaseName() + "了！");
+				gui.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "前往防守" + BaseManager.basedata[ID2].GetBaseName() + "了！");
 			}else{
-				GUI.SetLog(FactionManager.factiondata[ID1].GetFactionName() + " moves to defend " + BaseManager.basedata[ID2].GetBaseName() + "!");
+				gui.SetLog(FactionManager.factiondata[ID1].GetFactionName() + " moves to defend " + BaseManager.basedata[ID2].GetBaseName() + "!");
 			}
-			eVENT.EndEvent();
+			eventmanager.EndEvent();
 		}
 		else if (Current == 34){
-			ID1 = eVENT.GetID(1);
-			ID2 = eVENT.GetID(2);
+			ID1 = eventmanager.GetID(1);
+			ID2 = eventmanager.GetID(2);
 			WinSiege();
-			eVENT.EndEvent();
+			eventmanager.EndEvent();
 		}
 		else if (Current == 35){
-			ID1 = eVENT.GetID(1);
-			ID2 = eVENT.GetID(2);
+			ID1 = eventmanager.GetID(1);
+			ID2 = eventmanager.GetID(2);
 			FactionManager.factiondata[ID1].SetConquest(-1);
 			if (player.GetLanguage() == 0){
-				GUI.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "は" + BaseManager.basedata[ID2].GetBaseName() + "の攻略をあきらめました");
+				gui.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "は" + BaseManager.basedata[ID2].GetBaseName() + "の攻略をあきらめました");
 			}else if (player.GetLanguage() == 2){
-				GUI.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "放棄進攻" + BaseManager.basedata[ID2].GetBaseName() + "了。");
+				gui.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "放棄進攻" + BaseManager.basedata[ID2].GetBaseName() + "了。");
 			}else if (player.GetLanguage() == 3){
-				GUI.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "放弃进攻" + BaseManager.basedata[ID2].GetBaseName() + "了。");
+				gui.SetLog(FactionManager.factiondata[ID1].GetFactionName() + "放弃进攻" + BaseManager.basedata[ID2].GetBaseName() + "了。");
 			}else{
-				GUI.SetLog(FactionManager.factiondata[ID1].GetFactionName() + " gave up the attack on " + BaseManager.basedata[ID2].GetBaseName() + ".");
+				gui.SetLog(FactionManager.factiondata[ID1].GetFactionName() + " gave up the attack on " + BaseManager.basedata[ID2].GetBaseName() + ".");
 			}
-			eVENT.EndEvent();
+			eventmanager.EndEvent();
 		}
 		else if (Current == 36){
 			if (progress == 0){
-				ID1 = eVENT.GetID(1);
+				ID1 = eventmanager.GetID(1);
 				if (player.GetLanguage() == 0){
-					GUI.SetLog(UnitManager.unitdata[ID1].GetUnitName() + "が襲いかかってきました！");
-					GUI.ShowSelection("戦う");
+					gui.SetLog(UnitManager.unitdata[ID1].GetUnitName() + "が襲いかかってきました！");
+					gui.ShowSelection("戦う");
 				}else if (player.GetLanguage() == 2){
-					GUI.SetLog(UnitManager.unitdata[ID1].GetUnitName() + "向你發動攻擊了！");
-					GUI.ShowSelection("戰鬥");
+					gui.SetLog(UnitManager.unitdata[ID1].GetUnitName() + "向你發動攻擊了！");
+					gui.ShowSelection("戰鬥");
 				}else if (player.GetLanguage() == 3){
-					GUI.SetLog(UnitManager.unitdata[ID1].GetUnitName() + "向你发动攻击了！");
-					GUI.ShowSelection("战斗");
+					gui.SetLog(UnitManager.unitdata[ID1].GetUnitName() + "向你发动攻击了！");
+					gui.ShowSelection("战斗");
 				}else{
-					GUI.SetLog(UnitManager.unitdata[ID1].GetUnitName() + " has attacked you!");
-					GUI.ShowSelection("Fight");
+					gui.SetLog(UnitManager.unitdata[ID1].GetUnitName() + " has attacked you!");
+					gui.ShowSelection("Fight");
 				}
-				GUI.ShowText(GUI.GetLog());
+				gui.ShowText(gui.GetLog());
 			}else{
-				GUI.HideNext();
+				gui.HideNext();
 				battlemanager.ResetBattleMember();
 				battlemanager.SetBattleFriend(0, 0);
 				battlemanager.SetBattleEnemy(0, ID1);
@@ -851,24 +846,24 @@ public IEnumerator Run(int progress, int selection) {
 		}
 		else if (Current == 37){
 			if (progress == 0){
-				ID1 = eVENT.GetID(1);
-				ID2 = eVENT.GetID(2);
-				ID3 = eVENT.GetID(3);
+				ID1 = eventmanager.GetID(1);
+				ID2 = eventmanager.GetID(2);
+				ID3 = eventmanager.GetID(3);
 				if (ID2 == -1){
-					GUI.ShowSelection(BaseManager.basedata[ID1].GetBaseName());
+					gui.ShowSelection(BaseManager.basedata[ID1].GetBaseName());
 				}else if (ID3 == -1){
-					GUI.ShowSelection(BaseManager.basedata[ID1].GetBaseName(), BaseManager.basedata[ID2].GetBaseName());
+					gui.ShowSelection(BaseManager.basedata[ID1].GetBaseName(), BaseManager.basedata[ID2].GetBaseName());
 				}else{
-					GUI.ShowSelection(BaseManager.basedata[ID1].GetBaseName(), BaseManager.basedata[ID2].GetBaseName(), BaseManager.basedata[ID3].GetBaseName());
+					gui.ShowSelection(BaseManager.basedata[ID1].GetBaseName(), BaseManager.basedata[ID2].GetBaseName(), BaseManager.basedata[ID3].GetBaseName());
 				}
 				if (player.GetLanguage() == 0){
-					GUI.ShowTalk(FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetKing(), "そなたの働きに城を与えよう\nどの城を望む？");
+					gui.ShowTalk(FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetKing(), "そなたの働きに城を与えよう\nどの城を望む？");
 				}else if (player.GetLanguage() == 2){
-					GUI.ShowTalk(FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetKing(), "為了獎勵你的功勞，賜你一座城堡。\n你想要哪一座？");
+					gui.ShowTalk(FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetKing(), "為了獎勵你的功勞，賜你一座城堡。\n你想要哪一座？");
 				}else if (player.GetLanguage() == 3){
-					GUI.ShowTalk(FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetKing(), "为奖励你的功劳，赐你一座城堡。\n你想要哪一座？");
+					gui.ShowTalk(FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetKing(), "为奖励你的功劳，赐你一座城堡。\n你想要哪一座？");
 				}else{
-					GUI.ShowTalk(FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetKing(), "For your service, I grant you a castle.\nWhich one do you wish for?");
+					gui.ShowTalk(FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetKing(), "For your service, I grant you a castle.\nWhich one do you wish for?");
 				}
 			}else{
 				if (selection == 0){
@@ -879,33 +874,33 @@ public IEnumerator Run(int progress, int selection) {
 					baseTarget = ID3;
 				}
 				BaseManager.basedata[baseTarget].SetBaseOwner(0);
-				if (eVENT.GetFlag(0) == 23) eVENT.SetFlag(0, 24);
+				if (eventmanager.GetFlag(0) == 23) eventmanager.SetFlag(0, 24);
 				if (player.GetLanguage() == 0){
-					GUI.SetLog(BaseManager.basedata[baseTarget].GetBaseName() + "を領地として与えられました！");
+					gui.SetLog(BaseManager.basedata[baseTarget].GetBaseName() + "を領地として与えられました！");
 				}else if (player.GetLanguage() == 2){
-					GUI.SetLog("獲得了領地" + BaseManager.basedata[baseTarget].GetBaseName() + "！");
+					gui.SetLog("獲得了領地" + BaseManager.basedata[baseTarget].GetBaseName() + "！");
 				}else if (player.GetLanguage() == 3){
-					GUI.SetLog("获得了领地" + BaseManager.basedata[baseTarget].GetBaseName() + "！");
+					gui.SetLog("获得了领地" + BaseManager.basedata[baseTarget].GetBaseName() + "！");
 				}else{
-					GUI.SetLog("You were granted " + BaseManager.basedata[baseTarget].GetBaseName() + " as your fief!");
+					gui.SetLog("You were granted " + BaseManager.basedata[baseTarget].GetBaseName() + " as your fief!");
 				}
-				eVENT.EndEvent();
+				eventmanager.EndEvent();
 			}
 		}
 		else if (Current == 38){
-			ID1 = eVENT.GetID(1);
-			ID2 = eVENT.GetID(2);
+			ID1 = eventmanager.GetID(1);
+			ID2 = eventmanager.GetID(2);
 			BaseManager.basedata[ID1].SetBaseOwner(ID2);
 			if (player.GetLanguage() == 0){
-				GUI.SetLog(UnitManager.unitdata[ID2].GetUnitName() + "が" + BaseManager.basedata[ID1].GetBaseName() + "の領主になりました");
+				gui.SetLog(UnitManager.unitdata[ID2].GetUnitName() + "が" + BaseManager.basedata[ID1].GetBaseName() + "の領主になりました");
 			}else if (player.GetLanguage() == 2){
-				GUI.SetLog(UnitManager.unitdata[ID2].GetUnitName() + "成為" + BaseManager.basedata[ID1].GetBaseName() + "的領主了。");
+				gui.SetLog(UnitManager.unitdata[ID2].GetUnitName() + "成為" + BaseManager.basedata[ID1].GetBaseName() + "的領主了。");
 			}else if (player.GetLanguage() == 3){
-				GUI.SetLog(UnitManager.unitdata[ID2].GetUnitName() + "成为" + BaseManager.basedata[ID1].GetBaseName() + "的领主了。");
+				gui.SetLog(UnitManager.unitdata[ID2].GetUnitName() + "成为" + BaseManager.basedata[ID1].GetBaseName() + "的领主了。");
 			}else{
-				GUI.SetLog(UnitManager.unitdata[ID2].GetUnitName() + " became the lord of " + BaseManager.basedata[ID1].GetBaseName() + ".");
+				gui.SetLog(UnitManager.unitdata[ID2].GetUnitName() + " became the lord of " + BaseManager.basedata[ID1].GetBaseName() + ".");
 			}
-			eVENT.EndEvent();
+			eventmanager.EndEvent();
 		}
     }
     
@@ -918,16 +913,16 @@ public IEnumerator Run(int progress, int selection) {
 			if (FactionManager.factiondata[j].GetDefend() == ID2) FactionManager.factiondata[j].SetDefend(-1);
 		}
 		if (player.GetLanguage() == 0){
-			GUI.SetLog(BaseManager.basedata[ID2].GetBaseName() + "は" + FactionManager.factiondata[ID1].GetFactionName() + "に陥落しました！");
+			gui.SetLog(BaseManager.basedata[ID2].GetBaseName() + "は" + FactionManager.factiondata[ID1].GetFactionName() + "に陥落しました！");
 		}else if (player.GetLanguage() == 2){
-			GUI.SetLog(BaseManager.basedata[ID2].GetBaseName() + "被" + FactionManager.factiondata[ID1].GetFactionName() + "攻陷了！");
+			gui.SetLog(BaseManager.basedata[ID2].GetBaseName() + "被" + FactionManager.factiondata[ID1].GetFactionName() + "攻陷了！");
 		}else if (player.GetLanguage() == 3){
-			GUI.SetLog(BaseManager.basedata[ID2].GetBaseName() + "被" + FactionManager.factiondata[ID1].GetFactionName() + "攻陷了！");
+			gui.SetLog(BaseManager.basedata[ID2].GetBaseName() + "被" + FactionManager.factiondata[ID1].GetFactionName() + "攻陷了！");
 		}else{
-			GUI.SetLog(BaseManager.basedata[ID2].GetBaseName() + " has fallen to " + FactionManager.factiondata[ID1].GetFactionName() + "!");
+			gui.SetLog(BaseManager.basedata[ID2].GetBaseName() + " has fallen to " + FactionManager.factiondata[ID1].GetFactionName() + "!");
 		}
 		if (player.GetQuest() == (int)QuestType.Conquest && player.GetQuestTarget() == ID2 && ID1 == (int)UnitManager.unitdata[0].GetUnitFaction()) player.AddQuestProgress(1);
-		if (FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetBaseNum() == BaseManager.@base.Length) eVENT.SetFlag(0, 30);
+		if (FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetBaseNum() == BaseManager.@base.Length) eventmanager.SetFlag(0, 30);
 	}
     
     public void Main () {
