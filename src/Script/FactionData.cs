@@ -75,9 +75,9 @@ public class FactionData : MonoBehaviour {
 	}
 	// 勢力が王を持つ状態であるかどうか
 	public virtual int GetKing() {
-		int kingIsland=0;
-		for(int i=0; i<UnitManager.unitdata.Length; i++) if(UnitManager.unitdata[i].GetUnitRank()==RankType.King && UnitManager.unitdata[i].GetUnitFaction()==GetFactionType()) kingIsland=i;
-		return kingIsland;
+		int king=0;
+		for(int i=0; i<UnitManager.unitdata.Length; i++) if(UnitManager.unitdata[i].GetUnitRank()==RankType.King && UnitManager.unitdata[i].GetUnitFaction()==GetFactionType()) king=i;
+		return king;
 	}
 
 	// -------------------------処理--------------------------

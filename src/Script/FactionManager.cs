@@ -127,22 +127,20 @@ public class FactionManager : MonoBehaviour {
 	//		インターフェース
 	//----------------------------------
 	public virtual void Update() { // 毎フレーム
-		bool off=false;
-		bool end=true;
-		if(end==gui.isEvent) return;
+		if(gui.isEvent) return;
 		//----日付から処理
 		if(11==player.GetHour() && player.GetHour()!=Updated) {
 			//--->王召喚
 			int Faction=Random.Range(0,10);		// 10の確率
 			if(!(Faction>0 && Faction<5 && factiondata[Faction].GetKing()==0)){
-				bool AddArmy=off;
+				bool granted=false;
 				for(int i=1;i<5;i++){
 					if(factiondata[i].GetKing()==0 || 1==factiondata[i].GetIsDead()) continue;
 					eventmanager.SetID(1,-1);
 					eventmanager.SetID(2,-1);
 					eventmanager.SetID(3,-1);
 					int BaseNum=0;
-					for(int j=9;j<BaseManager.@base.Length;j++) if(factiondata[i].GetKing()==BaseManager.basedata[j].GetBaseOwner() && BaseManager.basedata[j].GetIsCity()==off){
+					for(int j=9;j<BaseManager.@base.Length;j++) if(factiondata[i].GetKing()==BaseManager.basedata[j].GetBaseOwner() && !BaseManager.basedata[j].GetIsCity()){
 						BaseNum++;
 						if(eventmanager.GetID(1)==-1)eventmanager.SetID(1, j);
 						else if(eventmanager.GetID(2)==-1)eventmanager.SetID(2, j);
@@ -156,11 +154,11 @@ public class FactionManager : MonoBehaviour {
 								eventmanager.SetID(2, j);
 								eventmanager.StartEvent(38);
 							}
-							AddArmy=end;
+							granted=true;
 							break;
 						}
 					}
-					if(end==AddArmy){
+					if(granted){
 						break;
 					}
 				}
@@ -170,44 +168,44 @@ public class FactionManager : MonoBehaviour {
 		else if(player.GetHour()!=Updated && player.GetHour()!=0 && player.GetHour()!=11){
 			// -1防衛軍確認
 			for(int i=0; i<factiondata.Length; i++){
-				int dondon=-1;
-				for(int j=0;j<factiondata.Length;j++) if(factiondata[j].GetConquest()!=-1 && factiondata[j].GetConquest()==factiondata[i].GetDefend()) dondon=1;
-				if(dondon==-1) factiondata[i].SetDefend(-1);
+				int attacked=-1;
+				for(int j=0;j<factiondata.Length;j++) if(factiondata[j].GetConquest()!=-1 && factiondata[j].GetConquest()==factiondata[i].GetDefend()) attacked=1;
+				if(attacked==-1) factiondata[i].SetDefend(-1);
 			}
 			//--->攻撃軍にその他軍が接近するか　生存してる　戦争中である　-1攻撃軍防衛軍 ユニット行動状態より  ☆適当に王軍のみ出現させる
 			int Faction=Random.Range(1,50);		// 10の確率から1~4軍を指定
 			if(!(Faction<1 || Faction>4)){
 				if(factiondata[Faction].GetKing()!=0 && 1!=factiondata[Faction].GetIsDead()){
-					int OwnerIsland;
-					int AtFilIsland=-1;
+					int conquestOwner;
+					int attackedBase=-1;
 					for(int i=1; i<5; i++) if(factiondata[i].GetConquest()!=-1 && factiondata[i].GetConquest()!=99){
-						OwnerIsland=(int)UnitManager.unitdata[BaseManager.basedata[factiondata[i].GetConquest()].GetBaseOwner()].GetUnitFaction();
-						if(OwnerIsland==Faction) AtFilIsland=factiondata[i].GetConquest();
+						conquestOwner=(int)UnitManager.unitdata[BaseManager.basedata[factiondata[i].GetConquest()].GetBaseOwner()].GetUnitFaction();
+						if(conquestOwner==Faction) attackedBase=factiondata[i].GetConquest();
 					}
 					// 攻撃拠点発生
-					if(-1==factiondata[Faction].GetConquest() && -1==factiondata[Faction].GetDefend() && 0!=factiondata[Faction].GetKing() && AtFilIsland!=-1){
+					if(-1==factiondata[Faction].GetConquest() && -1==factiondata[Faction].GetDefend() && 0!=factiondata[Faction].GetKing() && attackedBase!=-1){
 						eventmanager.SetID(1, Faction);
-						eventmanager.SetID(2, AtFilIsland);
+						eventmanager.SetID(2, attackedBase);
 						eventmanager.StartEvent(33);
 					}
 					// 防衛拠点発生
 					else{
-						int BaseIsland=Random.Range(0,BaseManager.@base.Length);		// 全体からランダム指定
-						if(BaseManager.basedata[BaseIsland].GetIsCity()!=end){
-							int War=BaseManager.basedata[BaseIsland].GetBaseOwner();
-							int WarIsland=(int)UnitManager.unitdata[War].GetUnitFaction();
+						int targetBase=Random.Range(0,BaseManager.@base.Length);		// 全体からランダム指定
+						if(!BaseManager.basedata[targetBase].GetIsCity()){
+							int owner=BaseManager.basedata[targetBase].GetBaseOwner();
+							int ownerFaction=(int)UnitManager.unitdata[owner].GetUnitFaction();
 							// 不利状態で防衛にならないよう王軍は戦力値２分の１以上で防衛発生
 							if(-1==factiondata[Faction].GetConquest() &&
 								-1==factiondata[Faction].GetDefend() &&
 								1!=factiondata[Faction].GetIsDead() &&
-								Faction!=WarIsland &&
-								factiondata[Faction].GetRelation((FactionType)WarIsland)==RelationType.War &&
+								Faction!=ownerFaction &&
+								factiondata[Faction].GetRelation((FactionType)ownerFaction)==RelationType.War &&
 								UnitManager.unitdata[factiondata[Faction].GetKing()].GetAlgo()!=AlgoType.Recover &&
 								UnitManager.unitdata[factiondata[Faction].GetKing()].GetArmy()>=UnitManager.unitdata[factiondata[Faction].GetKing()].GetMaxArmy()/2
 							){
 								eventmanager.SetID(1, Faction);
-								eventmanager.SetID(2, BaseIsland);
-								eventmanager.SetID(3, WarIsland);
+								eventmanager.SetID(2, targetBase);
+								eventmanager.SetID(3, ownerFaction);
 								eventmanager.StartEvent(32);
 							}
 						}
