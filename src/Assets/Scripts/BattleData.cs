@@ -12,8 +12,8 @@ public class BattleData : MonoBehaviour
 	private int BattleID;
 	private int AttackerFactionID;
 	private int DefenderFactionID;
-	private string Atk;
-	private string Def;
+	private string AttackerName;
+	private string DefenderName;
 	private int MaxAttend =6;
 	private int Attacker0 =-1;
 	private int Attacker1 =-1;
@@ -58,8 +58,8 @@ public class BattleData : MonoBehaviour
 
 	public virtual void SetBattleText()
 	{
-		BattleBillBoard.text =Atk + "（" + GetAttackerSum() + "）" + "vs"
-			+ Def + "（" + GetDefenderSum() + "）";
+		BattleBillBoard.text =AttackerName + "（" + GetAttackerSum() + "）" + "vs"
+			+ DefenderName + "（" + GetDefenderSum() + "）";
 	}
 
 	public virtual string GetBillBoardText()
@@ -84,14 +84,13 @@ public class BattleData : MonoBehaviour
 
 	public virtual int GetDefenderSum()
 	{
-		var flag =true;
 		var sum =0;
 
 		for (var i =0;i < MaxAttend;++i)
 		{
 			if (-1 != GetDefenderID(i))
 			{
-				if ((flag == isSiege) && (0 == i))
+				if ((true == isSiege) && (0 == i))
 				{
 					sum +=BaseManager.basedata[GetDefenderID(i)].GetArmy();
 				}
@@ -118,7 +117,7 @@ public class BattleData : MonoBehaviour
 	public virtual void SetAttackerFactionID(int id)
 	{
 		AttackerFactionID =id;
-		Atk =FactionManager.factiondata[id].GetFactionName();
+		AttackerName =FactionManager.factiondata[id].GetFactionName();
 	}
 
 	public virtual int GetAttackerFactionID()
@@ -129,7 +128,7 @@ public class BattleData : MonoBehaviour
 	public virtual void SetDefenderFactionID(int id)
 	{
 		DefenderFactionID =id;
-		Def =FactionManager.factiondata[id].GetFactionName();
+		DefenderName =FactionManager.factiondata[id].GetFactionName();
 	}
 
 	public virtual int GetDefenderFactionID()
@@ -139,7 +138,7 @@ public class BattleData : MonoBehaviour
 
 	public virtual bool SetAttackerID(int id)
 	{
-		var flag =true;
+		var joined =true;
 
 		if (-1 == Attacker0)
 		{
@@ -167,15 +166,15 @@ public class BattleData : MonoBehaviour
 		}
 		else
 		{
-			flag =false;
+			joined =false;
 		}
 
-		if (true == flag)
+		if (true == joined)
 		{
 			AttackerNum++;
 		}
 
-		return flag;
+		return joined;
 	}
 
 	public virtual int GetAttackerID(int id)
@@ -242,7 +241,7 @@ public class BattleData : MonoBehaviour
 
 	public virtual bool SetDefenderID(int id)
 	{
-		var flag =true;
+		var joined =true;
 
 		if (-1 == Defender0)
 		{
@@ -270,15 +269,15 @@ public class BattleData : MonoBehaviour
 		}
 		else
 		{
-			flag =false;
+			joined =false;
 		}
 
-		if (true == flag)
+		if (true == joined)
 		{
 			DefenderNum++;
 		}
 
-		return flag;
+		return joined;
 	}
 
 	public virtual int GetDefenderID(int id)
@@ -346,38 +345,37 @@ public class BattleData : MonoBehaviour
 
 	public virtual void RunBattle()
 	{
-		var flag =true;
-		var acc =0;
-		var dac =0;
-		var set =0;
+		var damage =0;
+		var loss =0;
+		var total =0;
 
-		acc =GetAttackerSum() / 10;
-		if (1 > acc) acc =1;
-		set =GetDefenderSum();
-		if (1 > set) set =1;
+		damage =GetAttackerSum() / 10;
+		if (1 > damage) damage =1;
+		total =GetDefenderSum();
+		if (1 > total) total =1;
 
 		for (var i =0;i < MaxAttend;++i)
 		{
 			if (-1 != GetDefenderID(i))
 			{
-				if ((true == flag) && (true == isSiege) && (0 == i))
+				if ((true == isSiege) && (0 == i))
 				{
-					dac =acc * BaseManager.basedata[GetDefenderID(i)].GetArmy() / set;
+					loss =damage * BaseManager.basedata[GetDefenderID(i)].GetArmy() / total;
 				}
 				else
 				{
-					dac =acc * UnitManager.unitdata[GetDefenderID(i)].GetArmy() / set;
+					loss =damage * UnitManager.unitdata[GetDefenderID(i)].GetArmy() / total;
 				}
 
-				if (1 > dac) dac =1;
+				if (1 > loss) loss =1;
 
-				if ((true == flag) && (true == isSiege) && (0 == i))
+				if ((true == isSiege) && (0 == i))
 				{
-					BaseManager.basedata[GetDefenderID(i)].AddArmy(-dac);
+					BaseManager.basedata[GetDefenderID(i)].AddArmy(-loss);
 				}
 				else
 				{
-					UnitManager.unitdata[GetDefenderID(i)].AddArmy(-dac);
+					UnitManager.unitdata[GetDefenderID(i)].AddArmy(-loss);
 				}
 			}
 		}
@@ -386,7 +384,7 @@ public class BattleData : MonoBehaviour
 		{
 			if (-1 != GetDefenderID(i))
 			{
-				if ((true == flag) && (true == isSiege) && (0 == i))
+				if ((true == isSiege) && (0 == i))
 				{
 					if (0 == BaseManager.basedata[GetDefenderID(i)].GetArmy())
 					{
@@ -411,24 +409,24 @@ public class BattleData : MonoBehaviour
 
 		if (true == isSiege)
 		{
-			acc =GetDefenderSum() / 30;
+			damage =GetDefenderSum() / 30;
 		}
 		else
 		{
-			acc =GetDefenderSum() / 10;
+			damage =GetDefenderSum() / 10;
 		}
 
-		if (1 > acc) acc =1;
-		set =GetAttackerSum();
-		if (1 > set) set =1;
+		if (1 > damage) damage =1;
+		total =GetAttackerSum();
+		if (1 > total) total =1;
 
 		for (var i =0;i < MaxAttend;++i)
 		{
 			if (-1 != GetAttackerID(i))
 			{
-				dac =acc * UnitManager.unitdata[GetAttackerID(i)].GetArmy() / set;
-				if (1 > dac) dac =1;
-				UnitManager.unitdata[GetAttackerID(i)].AddArmy(-dac);
+				loss =damage * UnitManager.unitdata[GetAttackerID(i)].GetArmy() / total;
+				if (1 > loss) loss =1;
+				UnitManager.unitdata[GetAttackerID(i)].AddArmy(-loss);
 			}
 		}
 
@@ -474,7 +472,6 @@ public class BattleData : MonoBehaviour
 
 	public virtual void WinBattle(int id)
 	{
-		var flag =true;
 		var siege =false;
 
 		for (var i =0;i < MaxAttend;++i)
@@ -488,7 +485,7 @@ public class BattleData : MonoBehaviour
 			if ((id == GetDefenderID(i)) && (false == siege))
 			{
 				DefenderOut(id);
-				if ((flag == isSiege) && (0 == i)) siege =true;
+				if ((true == isSiege) && (0 == i)) siege =true;
 			}
 		}
 
@@ -502,9 +499,8 @@ public class BattleData : MonoBehaviour
 
 	public virtual void EndBattle(FactionType id)
 	{
-		var flag =true;
 
-		if ((GetAttackerFactionID() == (int)id) && (flag == GetIsSiege()))
+		if ((GetAttackerFactionID() == (int)id) && (true == GetIsSiege()))
 		{
 			WinSiege();
 		}
