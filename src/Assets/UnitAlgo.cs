@@ -280,10 +280,10 @@ public void Update()
 				}
 				else if((UnitManager.unitdata[unitdata.GetTargetUnit()].GetAlgo() == AlgoType.Battle) && true == isUnitAtTarget())
 				{
-						int num = battlemanager.FindBattleByUnit(unitdata.GetTargetUnit());
-						if(num != -1)
+						int battle = battlemanager.FindBattleByUnit(unitdata.GetTargetUnit());
+						if(battle != -1)
 						{
-								battlemanager.JoinBattle(num, unitdata.GetUnitID());
+								battlemanager.JoinBattle(battle, unitdata.GetUnitID());
 						}
 						else
 						{
@@ -302,10 +302,10 @@ public void Update()
 				}
 				else if(true == isUnitAtTarget())
 				{
-				    int num3 = battlemanager.FindBattleByBase(unitdata.GetTargetBase());
-				    if(num3 != -1)
+				    int battle = battlemanager.FindBattleByBase(unitdata.GetTargetBase());
+				    if(battle != -1)
 				    {
-				        battlemanager.JoinBattle(num3, unitdata.GetUnitID());
+				        battlemanager.JoinBattle(battle, unitdata.GetUnitID());
 				    }
 				    else
 				    {
@@ -318,17 +318,17 @@ public void Update()
 		else if(unitdata.GetAlgo() == AlgoType.Defending)
 		{
 		    unitmanager.SetUnitVisibility(unitdata.GetUnitID(), false);
-		    int num2 = battlemanager.FindBattleByBase(unitdata.GetTargetBase());
-				bool boo = false;
+		    int battle = battlemanager.FindBattleByBase(unitdata.GetTargetBase());
+				bool attacked = false;
 
 			for(i = 0; i < FactionManager.factiondata.Length; i++)
 			{	//一つでも攻められていれば
 				if(FactionManager.factiondata[i].GetConquest() == unitdata.GetNowDefend())
 				{
-						boo = true;
+						attacked = true;
 				}
 			}
-			if(!boo)
+			if(!attacked)
 			{
 						//confrict終了
 						FactionManager.factiondata[(int)unitdata.GetUnitFaction()].SetDefend(-1);
@@ -343,10 +343,10 @@ public void Update()
 						unitdata.SetNowDefend(-1);
 		        unitdata.SetAlgo(AlgoType.Idle);
 		    }
-		    else if(num2 != -1)
+		    else if(battle != -1)
 		    {
 						unitdata.SetNowDefend(-1);
-		        battlemanager.JoinBattle(num2, unitdata.GetUnitID());
+		        battlemanager.JoinBattle(battle, unitdata.GetUnitID());
 		    }
 		    else if(unitdata.GetNowDefend() != defendid)	//防衛対象がほかに移った
 		    {
@@ -373,7 +373,7 @@ public void MoveUnit()
 				character.animation.Play("run");
 				Vector3 direction = Vector3.zero;
 
-				float dist;
+				float turn;
 				float angle;
 				float diff;
 				switch (unitdata.GetTargetType()) {
@@ -397,8 +397,8 @@ public void MoveUnit()
 
 				angle = Mathf.Atan2(direction.x,direction.z) * Mathf.Rad2Deg;
 				diff = rotateSpeed * Time.deltaTime;
-				dist = Mathf.Clamp(angle,-diff, diff);
-				transform.Rotate(0, dist, 0);
+				turn = Mathf.Clamp(angle,-diff, diff);
+				transform.Rotate(0, turn, 0);
 				Vector3 moveDirection = transform.TransformDirection(Vector3.forward);
 				character.SimpleMove(moveDirection * movespeed);
 		} 
@@ -429,10 +429,7 @@ public void DropUnit()
 
 public float GetDistanceToUnit(int id)
 {
-		float num;
-		num = Vector3.Distance(UnitManager.unit[id].transform.position, UnitManager.unit[unitdata.GetUnitID()].transform.position);
-
-	return num;
+		return Vector3.Distance(UnitManager.unit[id].transform.position, UnitManager.unit[unitdata.GetUnitID()].transform.position);
 }
 
 public void SetVisibility()
@@ -453,11 +450,11 @@ public void SetVisibility()
 public int FindNearestFriendBase(){
 
 		float friDist = 1000;
-		float empDist = 1000;
+		float facDist = 1000;
 		float friendDist = 1000;
-		float emptyDist = 1000;
+		float factionDist = 1000;
 		int friend = -1;
-		int empty = -1;
+		int factionBase = -1;
 		for(int i = 0; i < BaseManager.@base.Length; i++)
 		{
 				if(BaseManager.basedata[i].GetBaseOwner() == unitdata.GetUnitID())
@@ -471,17 +468,17 @@ public int FindNearestFriendBase(){
 				}
 				if(UnitManager.unitdata[BaseManager.basedata[i].GetBaseOwner()].GetUnitFaction() == unitdata.GetUnitFaction())
 				{
-						empDist = Vector3.Distance(BaseManager.@base[i].transform.position, UnitManager.unit[unitdata.GetUnitID()].transform.position);
-						if(empDist < emptyDist)
+						facDist = Vector3.Distance(BaseManager.@base[i].transform.position, UnitManager.unit[unitdata.GetUnitID()].transform.position);
+						if(facDist < factionDist)
 						{
-								emptyDist = empDist;
-								empty = i;
+								factionDist = facDist;
+								factionBase = i;
 						}
 
 				}
 		
 		}
-		if(-1 == friend)	friend = empty;
+		if(-1 == friend)	friend = factionBase;
 		return friend;
 
 }
@@ -509,7 +506,7 @@ public int FindNearEnemy(){
 
 public bool isUnitAtTarget()
 {
-		bool boo = false;
+		bool arrived = false;
 
 		Vector3 target = Vector3.zero;
 				switch (unitdata.GetTargetType()) {
@@ -533,8 +530,8 @@ public bool isUnitAtTarget()
     if(transform.position.z >= target.z)        z = transform.position.z - target.z;
     else    z = target.z - transform.position.z;
 
-		if(x < 0.5f && z < 0.5f)	boo = true;
+		if(x < 0.5f && z < 0.5f)	arrived = true;
 
-		return boo;
+		return arrived;
 }
 }
