@@ -118,42 +118,42 @@ public void Update()
     if(true == gui.isEvent)    return;
 		if(isButtonControll == true)
 		{
-				float a = 0;
-				float b = 0;
+				float forward = 0;
+				float turn = 0;
 				int c = 0;
 
 				for (; c < Input.touchCount; c++) 
 				{	// タッチされた個数/回数
-						Touch e = Input.GetTouch(c);
-						Vector2 i = new Vector2();
-						i.y = sh - e.position.y;
-						i.x = e.position.x;
+						Touch touch = Input.GetTouch(c);
+						Vector2 touchpos = new Vector2();
+						touchpos.y = sh - touch.position.y;
+						touchpos.x = touch.position.x;
 
-						if(e.phase == TouchPhase.Began || e.phase == TouchPhase.Moved || e.phase == TouchPhase.Ended|| e.phase == TouchPhase.Stationary)
+						if(touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Ended|| touch.phase == TouchPhase.Stationary)
 						{
-								if(grect1.Contains(i))
+								if(grect1.Contains(touchpos))
 								{
-										a = 0.7f;	
+										forward = 0.7f;	
 								}
-								else if(grect2.Contains(i))
+								else if(grect2.Contains(touchpos))
 								{
-										a = -0.7f;
+										forward = -0.7f;
 								}
-								else if(grect3.Contains(i))
+								else if(grect3.Contains(touchpos))
 								{
-										b = -1;
+										turn = -1;
 								}
-								else if(grect4.Contains(i))
+								else if(grect4.Contains(touchpos))
 								{
-										b = 1;
+										turn = 1;
 								}
 						}
 
 				}
 
-				Vector3 move1 = thisTransform.TransformDirection(new Vector3(0,0,a));
+				Vector3 move1 = thisTransform.TransformDirection(new Vector3(0,0,forward));
 
-				if(a == 0.7f)
+				if(forward == 0.7f)
 				{
 					move1 = move1 * Time.deltaTime * walkSpeed;
 					character.Move(move1);
@@ -161,12 +161,12 @@ public void Update()
 					isMoving = true;
 					isStickTouched = true;
 				}
-				else if(a == -0.7f)
+				else if(forward == -0.7f)
 				{
 					isMoving = true;
 					isStickTouched = true;
 				}
-				else if(b == -1 || b == 1)
+				else if(turn == -1 || turn == 1)
 				{
 					isMoving = false;
 					isStickTouched = true;
@@ -178,16 +178,16 @@ public void Update()
 				}
 
 
-				if(a == -0.7f || a == 0.7f) isLeftStickTouched = true;
+				if(forward == -0.7f || forward == 0.7f) isLeftStickTouched = true;
 				else   isLeftStickTouched = false;
-				if(b == -1 || b == 1) isRightStickTouched = true;
+				if(turn == -1 || turn == 1) isRightStickTouched = true;
 				else isRightStickTouched = false; 
 
 				if(isLeftStickTouched == false) moveJoystick.ResetJoystick();
 				if(isRightStickTouched == false) rotateJoystick.ResetJoystick();
 
 				Vector3 rotate = Vector3.zero;
-				rotate.x = b * rotationSpeed;
+				rotate.x = turn * rotationSpeed;
 				rotate *= Time.deltaTime;
 				thisTransform.Rotate(0,rotate.x,0,Space.World);
 
