@@ -61,8 +61,8 @@ public class BattleManager : MonoBehaviour {
 					BattleManager.battledata[i] = (BattleData)BattleManager.battle[i].GetComponent(typeof(BattleData));
 					BattleManager.battledata[i].SetBattleBillBoard((TextMesh)BattleManager.battle[i].GetComponentInChildren(typeof(TextMesh)));
 					BattleManager.battledata[i].SetBattleID(i);
-					BattleManager.battledata[i].SetAttackerFactionID((((int)UnitManager.unitdata[Attacker].GetUnitFaction())));
-					BattleManager.battledata[i].SetDefenderFactionID((((int)UnitManager.unitdata[Defender].GetUnitFaction())));
+					BattleManager.battledata[i].SetAttackerFactionID((int)UnitManager.unitdata[Attacker].GetUnitFaction());
+					BattleManager.battledata[i].SetDefenderFactionID((int)UnitManager.unitdata[Defender].GetUnitFaction());
 					BattleManager.battledata[i].SetAttackerID(Attacker);
 					BattleManager.battledata[i].SetDefenderID(Defender);
 					((Billboard)BattleManager.battle[i].GetComponentInChildren(typeof(Billboard))).SetCamera(Camera.main);
@@ -93,8 +93,8 @@ public class BattleManager : MonoBehaviour {
 					BattleManager.battledata[i] = (BattleData)BattleManager.battle[i].GetComponent(typeof(BattleData));
 					BattleManager.battledata[i].SetBattleBillBoard((TextMesh)BattleManager.battle[i].GetComponentInChildren(typeof(TextMesh)));
 					BattleManager.battledata[i].SetBattleID(i);
-					BattleManager.battledata[i].SetAttackerFactionID((((int)UnitManager.unitdata[Attacker].GetUnitFaction())));
-					BattleManager.battledata[i].SetDefenderFactionID((((int)UnitManager.unitdata[BaseManager.basedata[Defender].GetBaseOwner()].GetUnitFaction())));
+					BattleManager.battledata[i].SetAttackerFactionID((int)UnitManager.unitdata[Attacker].GetUnitFaction());
+					BattleManager.battledata[i].SetDefenderFactionID((int)UnitManager.unitdata[BaseManager.basedata[Defender].GetBaseOwner()].GetUnitFaction());
 					BattleManager.battledata[i].SetAttackerID(Attacker);
 					BattleManager.battledata[i].SetDefenderID(Defender);
 					((Billboard)BattleManager.battle[i].GetComponentInChildren(typeof(Billboard))).SetCamera(Camera.main);
@@ -113,18 +113,18 @@ public class BattleManager : MonoBehaviour {
 		}
 	}
 	public virtual void SetBattleFriend(int friendid, int unitid) {
-		PlayerPrefs.SetInt(("i_BattleFriend" + friendid), (unitid));
+		PlayerPrefs.SetInt("i_BattleFriend" + friendid, unitid);
 	}
 	public virtual void SetBattleEnemy(int enemyid, int unitid) {
-		PlayerPrefs.SetInt(("i_BattleEnemy" + enemyid), (unitid));
+		PlayerPrefs.SetInt("i_BattleEnemy" + enemyid, unitid);
 	}
 	public virtual void SetIBID(int id) {
-		PlayerPrefs.SetInt("i_BattleIBID", ((int)id));
+		PlayerPrefs.SetInt("i_BattleIBID", id);
 	}
 	public virtual IEnumerator StartPlayerBattle(BattleType type) {
-		PlayerPrefs.SetInt("i_BattleType", ((int)type));
+		PlayerPrefs.SetInt("i_BattleType", (int)type);
 		gui.FadeOut();
-		yield return new WaitForSeconds((float)(2));
+		yield return new WaitForSeconds(2);
 		datamanager.InstanceMainData();
 		Application.LoadLevel("Battle");
 	}
@@ -155,7 +155,7 @@ public class BattleManager : MonoBehaviour {
 		}
 		PlayerPrefs.SetInt("i_BattleType", 0);
 		gui.FadeOut();
-		yield return new WaitForSeconds((float)(2));
+		yield return new WaitForSeconds(2);
 		datamanager.InstanceMainData();
 		Application.LoadLevel("Battle");
 	}
@@ -187,12 +187,11 @@ public class BattleManager : MonoBehaviour {
 			PlayerPrefs.SetInt("i_BattleType", 2);
 		}
 		gui.FadeOut();
-		yield return new WaitForSeconds((float)(2));
+		yield return new WaitForSeconds(2);
 		datamanager.InstanceMainData();
 		Application.LoadLevel("Battle");
 	}
 	public virtual int FindBattleByUnit(int id) {
-		bool Siege = true;
 		int battlenum = -1;
 		for (int i = 0;
 		i < (BattleManager.battle).Length; i++) {
@@ -203,7 +202,7 @@ public class BattleManager : MonoBehaviour {
 						battlenum = i;
 					}
 					if (id == battledata[i].GetDefenderID(j)) {
-						if (((0 == j) && (Siege == battledata[i].GetIsSiege()))) {
+						if ((0 == j) && battledata[i].GetIsSiege()) {
 							continue;
 						}
 						battlenum = i;
@@ -214,12 +213,11 @@ public class BattleManager : MonoBehaviour {
 		return battlenum;
 	}
 	public virtual int FindBattleByBase(int id) {
-		bool Siege = true;
 		int battlenum = -1;
 		for (int i = 0;
 		i < (BattleManager.battle).Length; i++) {
 			if (((BattleManager.battle[i] != null) && (id == battledata[i].GetDefenderID(0)))) {
-				if ((Siege == battledata[i].GetIsSiege())) {
+				if (battledata[i].GetIsSiege()) {
 					battlenum = i;
 				}
 			}
@@ -227,7 +225,6 @@ public class BattleManager : MonoBehaviour {
 		return battlenum;
 	}
 	public virtual bool JoinBattle(int battle, int id) {
-		bool Siege = true;
 		bool result = false;
 		if (((int)UnitManager.unitdata[id].GetUnitFaction() == battledata[battle].GetAttackerFactionID())) {
 			result = battledata[battle].SetAttackerID(id);
@@ -237,7 +234,7 @@ public class BattleManager : MonoBehaviour {
 				result = battledata[battle].SetDefenderID(id);
 			}
 		}
-		if ((Siege == result)) {
+		if (result) {
 			UnitManager.unitdata[id].SetAlgo(AlgoType.Battle);
 		}
 		if (playermanager.GetLanguage() == 0) {
@@ -261,9 +258,8 @@ public class BattleManager : MonoBehaviour {
 	public virtual void ExitBattle(int id) {
 		UnitManager.unitdata[id].SetAlgo(AlgoType.Idle);
 	}
-	public virtual void WinBattle(int id, bool sige) {
-		bool Siege = true;
-		if ((Siege == sige)) {
+	public virtual void WinBattle(int id, bool isSiege) {
+		if (isSiege) {
 			if (playermanager.GetQuest() == (int)QuestType.Defend && playermanager.GetQuestTarget() == id) playermanager.AddQuestProgress(1);
 			if (playermanager.GetLanguage() == 0) {
 				gui.SetLog((BaseManager.basedata[id].GetBaseName() + "は防衛に成功しました！"));
@@ -318,7 +314,6 @@ public class BattleManager : MonoBehaviour {
 		eventmanager.StartEvent(36);
 	}
 	public virtual void Update() {
-		bool Siege = true;
 		if (playermanager.GetHour() != prehour) {
 			prehour = playermanager.GetHour();
 			for (int i2 = 0;
@@ -333,7 +328,7 @@ public class BattleManager : MonoBehaviour {
 			if ((battledata[i] != null)) {
 				battledata[i].SetBattleText();
 				if ((-1 == battledata[i].GetAttackerID(0)) || (-1 == battledata[i].GetDefenderID(0))) continue;
-				if ((Siege == battledata[i].GetIsSiege())) {
+				if (battledata[i].GetIsSiege()) {
 					if (UnitManager.unitdata[battledata[i].GetAttackerID(0)].GetUnitFaction() == UnitManager.unitdata[BaseManager.basedata[battledata[i].GetDefenderID(0)].GetBaseOwner()].GetUnitFaction()) {
 						EndBattleByPlayer(i);
 					}
