@@ -11,16 +11,16 @@ public class PlayerManager : MonoBehaviour
 	public bool isCity = false;
 	public bool isBattle = false;
 	public int fps = 20;
-	public float GameSpeed = (float)5 / 10;
+	public float GameSpeed = 0.5f;
 	private PlayerControll player = null;
 	public int fame = 0;
 	// ユニット一覧
 	public UnitData[] Player { get { return UnitManager.unitdata; } }
-	private int MaxFame = (int)9999;
+	private int MaxFame = 9999;
 	private int bad = 0;
-	private int MaxBad = (int)9999;
+	private int MaxBad = 9999;
 	private int ring = 0;
-	private int MaxRing = (int)9999999;
+	private int MaxRing = 9999999;
 	private int payment = 0;
 	private int inCity = 0;
 	private int year = 646;
@@ -33,9 +33,9 @@ public class PlayerManager : MonoBehaviour
 	public int questorder = 0;
 	public int questprogress = 0;
 	private string ToDo = null;
-	public int MaxQuest = (int)4;
-	public int MaxQuestForMercenary = (int)1;
-	private int Progress = (int)0;
+	public int MaxQuest = 4;
+	public int MaxQuestForMercenary = 1;
+	private int Progress = 0;
 	private int attack = 0;
 	private int neardefence = 0;
 	private int fardefence = 0;
@@ -43,8 +43,8 @@ public class PlayerManager : MonoBehaviour
 	private int speed = 0;
 	private int travel = 0;
 	private int hp = 0;
-	private int maxarmy = (int)10;
-	private int heal = (int)1;
+	private int maxarmy = 10;
+	private int heal = 1;
 	private int m_attack = 0;
 	private int m_defence = 0;
 	private int m_hp = 0;
@@ -54,14 +54,14 @@ public class PlayerManager : MonoBehaviour
 	private string Called = null;
 	public int Language = 0; //0:JAPAN,1:ENGLISH,2:TRADITIONAL,3:SIMPLE
 	private int FontSize = 0;
-	private global::UnityEngine.Font font = null;
-	private global::UnityEngine.Material fontmaterial = null;
+	private Font font = null;
+	private Material fontmaterial = null;
 	public int difficulty = 0;
 	private float sec = 0;
 
 	public virtual void Awake()
 	{
-		global::UnityEngine.Application.targetFrameRate = fps;
+		Application.targetFrameRate = fps;
 	}
 
 	public virtual int GetDifficulty()
@@ -71,15 +71,14 @@ public class PlayerManager : MonoBehaviour
 
 	public virtual void Start()
 	{
-		bool bTry1 = true;
-		global::UnityEngine.Resources.UnloadUnusedAssets();
-		FontSize = global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_font");
-		difficulty = global::UnityEngine.PlayerPrefs.GetInt("difficulty");
-		if (0 == global::UnityEngine.PlayerPrefs.GetInt("i_StartMain"))
+		Resources.UnloadUnusedAssets();
+		FontSize = PlayerPrefs.GetInt("i_playerdata_font");
+		difficulty = PlayerPrefs.GetInt("difficulty");
+		if (0 == PlayerPrefs.GetInt("i_StartMain"))
 		{
 			NewGame();
 		}
-		else if (1 == global::UnityEngine.PlayerPrefs.GetInt("i_StartMain"))
+		else if (1 == PlayerPrefs.GetInt("i_StartMain"))
 		{
 			LoadData();
 		}
@@ -89,62 +88,61 @@ public class PlayerManager : MonoBehaviour
 		}
 		if (GetLanguage() == 0)
 		{
-			font = (global::UnityEngine.Font)global::UnityEngine.Resources.Load("jpneng");
+			font = (Font)Resources.Load("jpneng");
 		}
 		else if (GetLanguage() == 2)
 		{
-			font = (global::UnityEngine.Font)global::UnityEngine.Resources.Load("traditional");
+			font = (Font)Resources.Load("traditional");
 		}
 		else if (GetLanguage() == 3)
 		{
-			font = (global::UnityEngine.Font)global::UnityEngine.Resources.Load("simple");
+			font = (Font)Resources.Load("simple");
 		}
 		else
 		{
-			font = (global::UnityEngine.Font)global::UnityEngine.Resources.Load("jpneng");
+			font = (Font)Resources.Load("jpneng");
 		}
 		fontmaterial = font.material;
-		if (isCity == bTry1 || isBattle == bTry1)
+		if (isCity || isBattle)
 		{
 			return;
 		}
-		player = (PlayerControll)global::UnityEngine.GameObject.Find("Player").GetComponent(typeof(PlayerControll));
+		player = (PlayerControll)GameObject.Find("Player").GetComponent(typeof(PlayerControll));
 	}
 
-	public virtual global::UnityEngine.Font GetGUIFont()
+	public virtual Font GetGUIFont()
 	{
 		return font;
 	}
 
-	public virtual global::UnityEngine.Material GetFontMaterial()
+	public virtual Material GetFontMaterial()
 	{
 		return fontmaterial;
 	}
 
-	public virtual global::System.Collections.IEnumerator RefreshTime()
+	public virtual System.Collections.IEnumerator RefreshTime()
 	{
-		yield return new global::UnityEngine.WaitForSeconds((float)1);
-		float waittime = (float)10;
+		yield return new WaitForSeconds(1);
+		float waittime = 10;
 		while (true)
 		{
-			yield return new global::UnityEngine.WaitForSeconds(waittime);
-			global::UnityEngine.Resources.UnloadUnusedAssets();
+			yield return new WaitForSeconds(waittime);
+			Resources.UnloadUnusedAssets();
 		}
 	}
 
 	public virtual void Update()
 	{
-		bool bTry1 = true;
-		if (isCity == bTry1 || isBattle == bTry1)
+		if (isCity || isBattle)
 		{
 			return;
 		}
-		if (bTry1 != player.isMoving)
+		if (!player.isMoving)
 		{
 			return;
 		}
-		sec = sec + GameSpeed * global::UnityEngine.Time.deltaTime;
-		if (!((double)sec < (double)1))
+		sec = sec + GameSpeed * Time.deltaTime;
+		if (!(sec < 1))
 		{
 			sec = 0;
 			AddHour();
@@ -188,7 +186,7 @@ public class PlayerManager : MonoBehaviour
 
 	public virtual string GetUltName()
 	{
-		string returnvalue = (string)null;
+		string returnvalue = null;
 		if (GetUltNum() > 0)
 		{
 			if (GetUlt() == 1)
@@ -343,7 +341,7 @@ public class PlayerManager : MonoBehaviour
 					returnvalue = "Sentinel";
 				}
 			}
-			returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(returnvalue, "  \u00d7  "), (object)GetUltNum());
+			returnvalue = RuntimeServices.op_Addition(RuntimeServices.op_Addition(returnvalue, "  \u00d7  "), GetUltNum());
 		}
 		else if (GetLanguage() == 0)
 		{
@@ -399,8 +397,8 @@ public class PlayerManager : MonoBehaviour
 
 	public virtual void NewGame()
 	{
-		ToDo = global::System.String.Empty;
-		SetLanguage(global::UnityEngine.PlayerPrefs.GetInt("language"));
+		ToDo = string.Empty;
+		SetLanguage(PlayerPrefs.GetInt("language"));
 	}
 
 	public virtual void SetToDo(string str)
@@ -415,144 +413,144 @@ public class PlayerManager : MonoBehaviour
 
 	public virtual void LoadData()
 	{
-		SetFame(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_fame"));
-		SetBad(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_bad"));
-		SetPay(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_pay"));
-		SetRing(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_ring"));
-		SetYear(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_year"));
-		SetMonth(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_month"));
-		SetDay(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_day"));
-		SetHour(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_hour"));
-		SetInCity(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_incity"));
-		SetQuest(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_quest"), global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_questtarget"), global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_questreward"), global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_questorder"));
-		SetQuestProgress(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_questprogress"));
-		SetAttack(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_attack"));
-		SetNearDefence(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_neardefence"));
-		SetFarDefence(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_fardefence"));
-		SetCharge(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_charge"));
-		SetSpeed(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_speed"));
-		SetTravel(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_travel"));
-		SetHP(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_hp"));
-		SetMaxArmy(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_maxarmy"));
-		SetHeal(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_heal"));
-		SetProgress((ProgressType)global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_progress"));
-		SetMAttack(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_m_attack"));
-		SetMDefence(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_m_defence"));
-		SetMHP(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_m_hp"));
-		SetCalled(global::UnityEngine.PlayerPrefs.GetString("s_playerdata_called"));
-		SetToDo(global::UnityEngine.PlayerPrefs.GetString("s_playerdata_todo"));
-		SetUlt(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_ult"));
-		SetUltNum(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_ultnum"));
-		SetMidia(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_midia"));
-		SetLanguage(global::UnityEngine.PlayerPrefs.GetInt("s_playerdata_language"));
+		SetFame(PlayerPrefs.GetInt("s_playerdata_fame"));
+		SetBad(PlayerPrefs.GetInt("s_playerdata_bad"));
+		SetPay(PlayerPrefs.GetInt("s_playerdata_pay"));
+		SetRing(PlayerPrefs.GetInt("s_playerdata_ring"));
+		SetYear(PlayerPrefs.GetInt("s_playerdata_year"));
+		SetMonth(PlayerPrefs.GetInt("s_playerdata_month"));
+		SetDay(PlayerPrefs.GetInt("s_playerdata_day"));
+		SetHour(PlayerPrefs.GetInt("s_playerdata_hour"));
+		SetInCity(PlayerPrefs.GetInt("s_playerdata_incity"));
+		SetQuest(PlayerPrefs.GetInt("s_playerdata_quest"), PlayerPrefs.GetInt("s_playerdata_questtarget"), PlayerPrefs.GetInt("s_playerdata_questreward"), PlayerPrefs.GetInt("s_playerdata_questorder"));
+		SetQuestProgress(PlayerPrefs.GetInt("s_playerdata_questprogress"));
+		SetAttack(PlayerPrefs.GetInt("s_playerdata_attack"));
+		SetNearDefence(PlayerPrefs.GetInt("s_playerdata_neardefence"));
+		SetFarDefence(PlayerPrefs.GetInt("s_playerdata_fardefence"));
+		SetCharge(PlayerPrefs.GetInt("s_playerdata_charge"));
+		SetSpeed(PlayerPrefs.GetInt("s_playerdata_speed"));
+		SetTravel(PlayerPrefs.GetInt("s_playerdata_travel"));
+		SetHP(PlayerPrefs.GetInt("s_playerdata_hp"));
+		SetMaxArmy(PlayerPrefs.GetInt("s_playerdata_maxarmy"));
+		SetHeal(PlayerPrefs.GetInt("s_playerdata_heal"));
+		SetProgress((ProgressType)PlayerPrefs.GetInt("s_playerdata_progress"));
+		SetMAttack(PlayerPrefs.GetInt("s_playerdata_m_attack"));
+		SetMDefence(PlayerPrefs.GetInt("s_playerdata_m_defence"));
+		SetMHP(PlayerPrefs.GetInt("s_playerdata_m_hp"));
+		SetCalled(PlayerPrefs.GetString("s_playerdata_called"));
+		SetToDo(PlayerPrefs.GetString("s_playerdata_todo"));
+		SetUlt(PlayerPrefs.GetInt("s_playerdata_ult"));
+		SetUltNum(PlayerPrefs.GetInt("s_playerdata_ultnum"));
+		SetMidia(PlayerPrefs.GetInt("s_playerdata_midia"));
+		SetLanguage(PlayerPrefs.GetInt("s_playerdata_language"));
 	}
 
 	public virtual void LoadGame()
 	{
-		SetFame(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_fame"));
-		SetBad(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_bad"));
-		SetPay(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_pay"));
-		SetRing(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_ring"));
-		SetYear(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_year"));
-		SetMonth(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_month"));
-		SetDay(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_day"));
-		SetHour(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_hour"));
-		SetInCity(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_incity"));
-		SetQuest(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_quest"), global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_questtarget"), global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_questreward"), global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_questorder"));
-		SetQuestProgress(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_questprogress"));
-		SetAttack(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_attack"));
-		SetNearDefence(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_neardefence"));
-		SetFarDefence(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_fardefence"));
-		SetCharge(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_charge"));
-		SetSpeed(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_speed"));
-		SetTravel(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_travel"));
-		SetHP(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_hp"));
-		SetMaxArmy(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_maxarmy"));
-		SetHeal(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_heal"));
-		SetProgress((ProgressType)global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_progress"));
-		SetMAttack(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_m_attack"));
-		SetMDefence(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_m_defence"));
-		SetMHP(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_m_hp"));
-		SetCalled(global::UnityEngine.PlayerPrefs.GetString("i_playerdata_called"));
-		SetToDo(global::UnityEngine.PlayerPrefs.GetString("i_playerdata_todo"));
-		SetUlt(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_ult"));
-		SetUltNum(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_ultnum"));
-		SetMidia(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_midia"));
-		SetLanguage(global::UnityEngine.PlayerPrefs.GetInt("i_playerdata_language"));
+		SetFame(PlayerPrefs.GetInt("i_playerdata_fame"));
+		SetBad(PlayerPrefs.GetInt("i_playerdata_bad"));
+		SetPay(PlayerPrefs.GetInt("i_playerdata_pay"));
+		SetRing(PlayerPrefs.GetInt("i_playerdata_ring"));
+		SetYear(PlayerPrefs.GetInt("i_playerdata_year"));
+		SetMonth(PlayerPrefs.GetInt("i_playerdata_month"));
+		SetDay(PlayerPrefs.GetInt("i_playerdata_day"));
+		SetHour(PlayerPrefs.GetInt("i_playerdata_hour"));
+		SetInCity(PlayerPrefs.GetInt("i_playerdata_incity"));
+		SetQuest(PlayerPrefs.GetInt("i_playerdata_quest"), PlayerPrefs.GetInt("i_playerdata_questtarget"), PlayerPrefs.GetInt("i_playerdata_questreward"), PlayerPrefs.GetInt("i_playerdata_questorder"));
+		SetQuestProgress(PlayerPrefs.GetInt("i_playerdata_questprogress"));
+		SetAttack(PlayerPrefs.GetInt("i_playerdata_attack"));
+		SetNearDefence(PlayerPrefs.GetInt("i_playerdata_neardefence"));
+		SetFarDefence(PlayerPrefs.GetInt("i_playerdata_fardefence"));
+		SetCharge(PlayerPrefs.GetInt("i_playerdata_charge"));
+		SetSpeed(PlayerPrefs.GetInt("i_playerdata_speed"));
+		SetTravel(PlayerPrefs.GetInt("i_playerdata_travel"));
+		SetHP(PlayerPrefs.GetInt("i_playerdata_hp"));
+		SetMaxArmy(PlayerPrefs.GetInt("i_playerdata_maxarmy"));
+		SetHeal(PlayerPrefs.GetInt("i_playerdata_heal"));
+		SetProgress((ProgressType)PlayerPrefs.GetInt("i_playerdata_progress"));
+		SetMAttack(PlayerPrefs.GetInt("i_playerdata_m_attack"));
+		SetMDefence(PlayerPrefs.GetInt("i_playerdata_m_defence"));
+		SetMHP(PlayerPrefs.GetInt("i_playerdata_m_hp"));
+		SetCalled(PlayerPrefs.GetString("i_playerdata_called"));
+		SetToDo(PlayerPrefs.GetString("i_playerdata_todo"));
+		SetUlt(PlayerPrefs.GetInt("i_playerdata_ult"));
+		SetUltNum(PlayerPrefs.GetInt("i_playerdata_ultnum"));
+		SetMidia(PlayerPrefs.GetInt("i_playerdata_midia"));
+		SetLanguage(PlayerPrefs.GetInt("i_playerdata_language"));
 	}
 
 	public virtual void InstanceData()
 	{
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_fame", GetFame());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_bad", GetBad());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_pay", GetPay());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_ring", GetRing());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_year", GetYear());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_month", GetMonth());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_day", GetDay());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_hour", GetHour());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_incity", GetInCity());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_quest", GetQuest());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_questtarget", GetQuestTarget());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_questreward", GetQuestReward());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_questorder", GetQuestOrder());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_questprogress", GetQuestProgress());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_attack", GetAttack());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_neardefence", GetNearDefence());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_fardefence", GetFarDefence());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_charge", GetCharge());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_speed", GetSpeed());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_travel", GetTravel());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_hp", GetHP());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_maxarmy", GetMaxArmy());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_heal", GetHeal());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_progress", GetProgress());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_m_attack", GetMAttack());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_m_defence", GetMDefence());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_m_hp", GetMHP());
-		global::UnityEngine.PlayerPrefs.SetString("i_playerdata_called", GetCalled());
-		global::UnityEngine.PlayerPrefs.SetString("i_playerdata_todo", GetToDo());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_ult", GetUlt());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_ultnum", GetUltNum());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_midia", GetMidia());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_language", GetLanguage());
+		PlayerPrefs.SetInt("i_playerdata_fame", GetFame());
+		PlayerPrefs.SetInt("i_playerdata_bad", GetBad());
+		PlayerPrefs.SetInt("i_playerdata_pay", GetPay());
+		PlayerPrefs.SetInt("i_playerdata_ring", GetRing());
+		PlayerPrefs.SetInt("i_playerdata_year", GetYear());
+		PlayerPrefs.SetInt("i_playerdata_month", GetMonth());
+		PlayerPrefs.SetInt("i_playerdata_day", GetDay());
+		PlayerPrefs.SetInt("i_playerdata_hour", GetHour());
+		PlayerPrefs.SetInt("i_playerdata_incity", GetInCity());
+		PlayerPrefs.SetInt("i_playerdata_quest", GetQuest());
+		PlayerPrefs.SetInt("i_playerdata_questtarget", GetQuestTarget());
+		PlayerPrefs.SetInt("i_playerdata_questreward", GetQuestReward());
+		PlayerPrefs.SetInt("i_playerdata_questorder", GetQuestOrder());
+		PlayerPrefs.SetInt("i_playerdata_questprogress", GetQuestProgress());
+		PlayerPrefs.SetInt("i_playerdata_attack", GetAttack());
+		PlayerPrefs.SetInt("i_playerdata_neardefence", GetNearDefence());
+		PlayerPrefs.SetInt("i_playerdata_fardefence", GetFarDefence());
+		PlayerPrefs.SetInt("i_playerdata_charge", GetCharge());
+		PlayerPrefs.SetInt("i_playerdata_speed", GetSpeed());
+		PlayerPrefs.SetInt("i_playerdata_travel", GetTravel());
+		PlayerPrefs.SetInt("i_playerdata_hp", GetHP());
+		PlayerPrefs.SetInt("i_playerdata_maxarmy", GetMaxArmy());
+		PlayerPrefs.SetInt("i_playerdata_heal", GetHeal());
+		PlayerPrefs.SetInt("i_playerdata_progress", GetProgress());
+		PlayerPrefs.SetInt("i_playerdata_m_attack", GetMAttack());
+		PlayerPrefs.SetInt("i_playerdata_m_defence", GetMDefence());
+		PlayerPrefs.SetInt("i_playerdata_m_hp", GetMHP());
+		PlayerPrefs.SetString("i_playerdata_called", GetCalled());
+		PlayerPrefs.SetString("i_playerdata_todo", GetToDo());
+		PlayerPrefs.SetInt("i_playerdata_ult", GetUlt());
+		PlayerPrefs.SetInt("i_playerdata_ultnum", GetUltNum());
+		PlayerPrefs.SetInt("i_playerdata_midia", GetMidia());
+		PlayerPrefs.SetInt("i_playerdata_language", GetLanguage());
 	}
 
 	public virtual void SaveData()
 	{
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_fame", GetFame());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_bad", GetBad());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_pay", GetPay());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_ring", GetRing());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_year", GetYear());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_month", GetMonth());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_day", GetDay());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_hour", GetHour());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_incity", GetInCity());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_quest", GetQuest());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_questtarget", GetQuestTarget());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_questreward", GetQuestReward());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_questorder", GetQuestOrder());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_questprogress", GetQuestProgress());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_attack", GetAttack());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_neardefence", GetNearDefence());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_fardefence", GetFarDefence());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_charge", GetCharge());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_speed", GetSpeed());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_travel", GetTravel());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_hp", GetHP());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_maxarmy", GetMaxArmy());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_heal", GetHeal());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_progress", GetProgress());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_m_attack", GetMAttack());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_m_defence", GetMDefence());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_m_hp", GetMHP());
-		global::UnityEngine.PlayerPrefs.SetString("s_playerdata_called", GetCalled());
-		global::UnityEngine.PlayerPrefs.SetString("s_playerdata_todo", GetToDo());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_ult", GetUlt());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_ultnum", GetUltNum());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_midia", GetMidia());
-		global::UnityEngine.PlayerPrefs.SetInt("s_playerdata_language", GetLanguage());
+		PlayerPrefs.SetInt("s_playerdata_fame", GetFame());
+		PlayerPrefs.SetInt("s_playerdata_bad", GetBad());
+		PlayerPrefs.SetInt("s_playerdata_pay", GetPay());
+		PlayerPrefs.SetInt("s_playerdata_ring", GetRing());
+		PlayerPrefs.SetInt("s_playerdata_year", GetYear());
+		PlayerPrefs.SetInt("s_playerdata_month", GetMonth());
+		PlayerPrefs.SetInt("s_playerdata_day", GetDay());
+		PlayerPrefs.SetInt("s_playerdata_hour", GetHour());
+		PlayerPrefs.SetInt("s_playerdata_incity", GetInCity());
+		PlayerPrefs.SetInt("s_playerdata_quest", GetQuest());
+		PlayerPrefs.SetInt("s_playerdata_questtarget", GetQuestTarget());
+		PlayerPrefs.SetInt("s_playerdata_questreward", GetQuestReward());
+		PlayerPrefs.SetInt("s_playerdata_questorder", GetQuestOrder());
+		PlayerPrefs.SetInt("s_playerdata_questprogress", GetQuestProgress());
+		PlayerPrefs.SetInt("s_playerdata_attack", GetAttack());
+		PlayerPrefs.SetInt("s_playerdata_neardefence", GetNearDefence());
+		PlayerPrefs.SetInt("s_playerdata_fardefence", GetFarDefence());
+		PlayerPrefs.SetInt("s_playerdata_charge", GetCharge());
+		PlayerPrefs.SetInt("s_playerdata_speed", GetSpeed());
+		PlayerPrefs.SetInt("s_playerdata_travel", GetTravel());
+		PlayerPrefs.SetInt("s_playerdata_hp", GetHP());
+		PlayerPrefs.SetInt("s_playerdata_maxarmy", GetMaxArmy());
+		PlayerPrefs.SetInt("s_playerdata_heal", GetHeal());
+		PlayerPrefs.SetInt("s_playerdata_progress", GetProgress());
+		PlayerPrefs.SetInt("s_playerdata_m_attack", GetMAttack());
+		PlayerPrefs.SetInt("s_playerdata_m_defence", GetMDefence());
+		PlayerPrefs.SetInt("s_playerdata_m_hp", GetMHP());
+		PlayerPrefs.SetString("s_playerdata_called", GetCalled());
+		PlayerPrefs.SetString("s_playerdata_todo", GetToDo());
+		PlayerPrefs.SetInt("s_playerdata_ult", GetUlt());
+		PlayerPrefs.SetInt("s_playerdata_ultnum", GetUltNum());
+		PlayerPrefs.SetInt("s_playerdata_midia", GetMidia());
+		PlayerPrefs.SetInt("s_playerdata_language", GetLanguage());
 	}
 
 	public virtual void SetName(string str)
@@ -578,9 +576,9 @@ public class PlayerManager : MonoBehaviour
 	public virtual void SetPay(int pay)
 	{
 		payment = pay;
-		if ((int)1000 < payment)
+		if (1000 < payment)
 		{
-			payment = (int)1000;
+			payment = 1000;
 		}
 	}
 
@@ -601,9 +599,9 @@ public class PlayerManager : MonoBehaviour
 		{
 			fame = MaxFame;
 		}
-		else if (fame < (int)0)
+		else if (fame < 0)
 		{
-			fame = (int)0;
+			fame = 0;
 		}
 	}
 
@@ -624,9 +622,9 @@ public class PlayerManager : MonoBehaviour
 		{
 			bad = MaxBad;
 		}
-		else if (bad < (int)0)
+		else if (bad < 0)
 		{
-			bad = (int)0;
+			bad = 0;
 		}
 	}
 
@@ -647,9 +645,9 @@ public class PlayerManager : MonoBehaviour
 		{
 			ring = MaxRing;
 		}
-		else if (ring < (int)0)
+		else if (ring < 0)
 		{
-			ring = (int)0;
+			ring = 0;
 		}
 	}
 
@@ -720,7 +718,7 @@ public class PlayerManager : MonoBehaviour
 
 	public virtual string GetDateString()
 	{
-		return global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::System.String.Empty, (object)((int)24 - hour));
+		return RuntimeServices.op_Addition(string.Empty, 24 - hour);
 	}
 
 	public virtual void SetInCity(int id)
@@ -739,12 +737,12 @@ public class PlayerManager : MonoBehaviour
 		questtarget = target;
 		questreward = reward;
 		questorder = order;
-		SetQuestProgress((int)0);
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_quest", GetQuest());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_questtarget", GetQuestTarget());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_questreward", GetQuestReward());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_questorder", GetQuestOrder());
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_questprogress", GetQuestProgress());
+		SetQuestProgress(0);
+		PlayerPrefs.SetInt("i_playerdata_quest", GetQuest());
+		PlayerPrefs.SetInt("i_playerdata_questtarget", GetQuestTarget());
+		PlayerPrefs.SetInt("i_playerdata_questreward", GetQuestReward());
+		PlayerPrefs.SetInt("i_playerdata_questorder", GetQuestOrder());
+		PlayerPrefs.SetInt("i_playerdata_questprogress", GetQuestProgress());
 	}
 
 	public virtual void SetQuest(int id, int target, int reward, int order)
@@ -767,7 +765,7 @@ public class PlayerManager : MonoBehaviour
 		{
 			questprogress = GetQuestOrder();
 		}
-		global::UnityEngine.PlayerPrefs.SetInt("i_playerdata_questprogress", GetQuestProgress());
+		PlayerPrefs.SetInt("i_playerdata_questprogress", GetQuestProgress());
 	}
 
 	public virtual int GetQuest()
@@ -797,8 +795,8 @@ public class PlayerManager : MonoBehaviour
 
 	public virtual string GetTargetInfo()
 	{
-		string returnvalue = (string)null;
-		if (GetFame() >= (int)1000 && 5 == global::UnityEngine.PlayerPrefs.GetInt("i_unitdata0_UnitRank"))
+		string returnvalue = null;
+		if (GetFame() >= 1000 && 5 == PlayerPrefs.GetInt("i_unitdata0_UnitRank"))
 		{
 			if (GetLanguage() == 0)
 			{
@@ -809,7 +807,7 @@ public class PlayerManager : MonoBehaviour
 				returnvalue = "\u3059\u3079\u3066\u306e\u62e0\u70b9\u3092\u5236\u5727\u3057\u3001\u4e16\u754c\u3092\u7d71\u4e00\u3059\u308b";
 			}
 		}
-		else if (GetFame() >= (int)1000 && 4 == global::UnityEngine.PlayerPrefs.GetInt("i_unitdata0_UnitRank"))
+		else if (GetFame() >= 1000 && 4 == PlayerPrefs.GetInt("i_unitdata0_UnitRank"))
 		{
 			if (GetLanguage() == 0)
 			{
@@ -820,7 +818,7 @@ public class PlayerManager : MonoBehaviour
 				returnvalue = "\u90fd\u5e02\u306e\u885b\u5175\u306b\u8a71\u3057\u304b\u3051\u3001\u652f\u914d\u8005\u3068\u306a\u308b";
 			}
 		}
-		else if (GetFame() < (int)1000 && 4 == global::UnityEngine.PlayerPrefs.GetInt("i_unitdata0_UnitRank"))
+		else if (GetFame() < 1000 && 4 == PlayerPrefs.GetInt("i_unitdata0_UnitRank"))
 		{
 			if (GetLanguage() == 0)
 			{
@@ -831,7 +829,7 @@ public class PlayerManager : MonoBehaviour
 				returnvalue = "\u652f\u914d\u8005\u3068\u306a\u308b\u305f\u3081\u3001\u540d\u58f0\u3092\uff11\uff10\uff10\uff10\u307e\u3067\u9ad8\u3081\u308b";
 			}
 		}
-		else if (GetFame() >= (int)500 && 3 == global::UnityEngine.PlayerPrefs.GetInt("i_unitdata0_UnitRank"))
+		else if (GetFame() >= 500 && 3 == PlayerPrefs.GetInt("i_unitdata0_UnitRank"))
 		{
 			if (GetLanguage() == 0)
 			{
@@ -842,7 +840,7 @@ public class PlayerManager : MonoBehaviour
 				returnvalue = "\u90fd\u5e02\u306e\u885b\u5175\u306b\u8a71\u3057\u304b\u3051\u3001\u9818\u4e3b\u3068\u306a\u308b";
 			}
 		}
-		else if (GetFame() < (int)500 && 3 == global::UnityEngine.PlayerPrefs.GetInt("i_unitdata0_UnitRank"))
+		else if (GetFame() < 500 && 3 == PlayerPrefs.GetInt("i_unitdata0_UnitRank"))
 		{
 			if (GetLanguage() == 0)
 			{
@@ -853,7 +851,7 @@ public class PlayerManager : MonoBehaviour
 				returnvalue = "\u9818\u4e3b\u3068\u306a\u308b\u305f\u3081\u3001\u540d\u58f0\u3092\uff15\uff10\uff10\u307e\u3067\u9ad8\u3081\u308b";
 			}
 		}
-		else if (GetFame() >= (int)100 && 2 == global::UnityEngine.PlayerPrefs.GetInt("i_unitdata0_UnitRank"))
+		else if (GetFame() >= 100 && 2 == PlayerPrefs.GetInt("i_unitdata0_UnitRank"))
 		{
 			if (GetLanguage() == 0)
 			{
@@ -864,7 +862,7 @@ public class PlayerManager : MonoBehaviour
 				returnvalue = "\u597d\u304d\u306a\u90fd\u5e02\u306e\u885b\u5175\u306b\u8a71\u3057\u304b\u3051\u3001\u9a0e\u58eb\u3068\u306a\u308b";
 			}
 		}
-		else if (GetFame() < (int)100 && 2 == global::UnityEngine.PlayerPrefs.GetInt("i_unitdata0_UnitRank"))
+		else if (GetFame() < 100 && 2 == PlayerPrefs.GetInt("i_unitdata0_UnitRank"))
 		{
 			if (GetLanguage() == 0)
 			{
@@ -880,81 +878,81 @@ public class PlayerManager : MonoBehaviour
 
 	public virtual string GetQuestInfo()
 	{
-		string returnvalue = (string)null;
+		string returnvalue = null;
 		if (0 == quest)
 		{
 			if (GetLanguage() == 0)
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_factiondata", (object)questtarget), "_FactionName")), "\u306e\u5175\u3092\u6483\u7834\u3059\u308b\uff08"), (object)questprogress), "/"), (object)questorder), "\uff09");
+				returnvalue = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_factiondata", questtarget), "_FactionName")), "\u306e\u5175\u3092\u6483\u7834\u3059\u308b\uff08"), questprogress), "/"), questorder), "\uff09");
 			}
 			else if (GetLanguage() == 2)
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("\u64ca\u6557", global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_factiondata", (object)questtarget), "_FactionName"))), "\u7684\u8ecd\u968a\uff08"), (object)questprogress), "/"), (object)questorder), "\uff09");
+				returnvalue = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u64ca\u6557", PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_factiondata", questtarget), "_FactionName"))), "\u7684\u8ecd\u968a\uff08"), questprogress), "/"), questorder), "\uff09");
 			}
 			else if (GetLanguage() == 3)
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("\u51fb\u6e83", global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_factiondata", (object)questtarget), "_FactionName"))), "\u5175\uff08"), (object)questprogress), "/"), (object)questorder), "\uff09");
+				returnvalue = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u51fb\u6e83", PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_factiondata", questtarget), "_FactionName"))), "\u5175\uff08"), questprogress), "/"), questorder), "\uff09");
 			}
 			else
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("Defeat some ", global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_factiondata", (object)questtarget), "_FactionName"))), "\uff08"), (object)questprogress), "/"), (object)questorder), "\uff09");
+				returnvalue = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Defeat some ", PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_factiondata", questtarget), "_FactionName"))), "\uff08"), questprogress), "/"), questorder), "\uff09");
 			}
 		}
 		else if (1 == quest)
 		{
 			if (GetLanguage() == 0)
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_basedata", (object)questtarget), "_BaseName")), "\u3092\u5473\u65b9\u3068\u5171\u306b\u653b\u7565\u3059\u308b");
+				returnvalue = RuntimeServices.op_Addition(PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_basedata", questtarget), "_BaseName")), "\u3092\u5473\u65b9\u3068\u5171\u306b\u653b\u7565\u3059\u308b");
 			}
 			else if (GetLanguage() == 2)
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("\u8207\u4f60\u7684\u76df\u53cb\u653b\u9677", global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_basedata", (object)questtarget), "_BaseName"))), string.Empty);
+				returnvalue = RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u8207\u4f60\u7684\u76df\u53cb\u653b\u9677", PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_basedata", questtarget), "_BaseName"))), string.Empty);
 			}
 			else if (GetLanguage() == 3)
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("\u4e0e\u6211\u65b9\u5171\u540c\u653b\u6253", global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_basedata", (object)questtarget), "_BaseName"))), string.Empty);
+				returnvalue = RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u4e0e\u6211\u65b9\u5171\u540c\u653b\u6253", PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_basedata", questtarget), "_BaseName"))), string.Empty);
 			}
 			else
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("Conquer ", global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_basedata", (object)questtarget), "_BaseName"))), " with your allies"), string.Empty);
+				returnvalue = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Conquer ", PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_basedata", questtarget), "_BaseName"))), " with your allies"), string.Empty);
 			}
 		}
 		else if (2 == quest)
 		{
 			if (GetLanguage() == 0)
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_basedata", (object)questtarget), "_BaseName")), "\u3092\u5473\u65b9\u3068\u5171\u306b\u9632\u885b\u3059\u308b");
+				returnvalue = RuntimeServices.op_Addition(PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_basedata", questtarget), "_BaseName")), "\u3092\u5473\u65b9\u3068\u5171\u306b\u9632\u885b\u3059\u308b");
 			}
 			else if (GetLanguage() == 2)
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("\u8207\u4f60\u7684\u76df\u53cb\u5b88\u885b", global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_basedata", (object)questtarget), "_BaseName"))), string.Empty);
+				returnvalue = RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u8207\u4f60\u7684\u76df\u53cb\u5b88\u885b", PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_basedata", questtarget), "_BaseName"))), string.Empty);
 			}
 			else if (GetLanguage() == 3)
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("\u4e0e\u6211\u65b9\u5171\u540c " + "\u9632\u5fa1", global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_basedata", (object)questtarget), "_BaseName"))), string.Empty);
+				returnvalue = RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u4e0e\u6211\u65b9\u5171\u540c " + "\u9632\u5fa1", PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_basedata", questtarget), "_BaseName"))), string.Empty);
 			}
 			else
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("Defend ", global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_basedata", (object)questtarget), "_BaseName"))), " with your allies"), string.Empty);
+				returnvalue = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Defend ", PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_basedata", questtarget), "_BaseName"))), " with your allies"), string.Empty);
 			}
 		}
 		else if (3 == quest)
 		{
 			if (GetLanguage() == 0)
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_unitdata", (object)questtarget), "_UnitName")), "\u306b\u4e0e\u3048\u308b\u57ce\u306e\u5927\u81e3\u3068\u8a71\u3092\u3059\u308b");
+				returnvalue = RuntimeServices.op_Addition(PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_unitdata", questtarget), "_UnitName")), "\u306b\u4e0e\u3048\u308b\u57ce\u306e\u5927\u81e3\u3068\u8a71\u3092\u3059\u308b");
 			}
 			else if (GetLanguage() == 2)
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("\u8207\u57ce\u5821\u5927\u81e3\u8aaa\u4f60\u60f3\u518a\u5c01", global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_unitdata", (object)questtarget), "_UnitName"))), string.Empty);
+				returnvalue = RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u8207\u57ce\u5821\u5927\u81e3\u8aaa\u4f60\u60f3\u518a\u5c01", PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_unitdata", questtarget), "_UnitName"))), string.Empty);
 			}
 			else if (GetLanguage() == 3)
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("\u4e0e\u8d50\u7ed9", global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_unitdata", (object)questtarget), "_UnitName"))), "\u7684\u57ce\u5821\u5927\u81e3\u8c08\u8bdd");
+				returnvalue = RuntimeServices.op_Addition(RuntimeServices.op_Addition("\u4e0e\u8d50\u7ed9", PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_unitdata", questtarget), "_UnitName"))), "\u7684\u57ce\u5821\u5927\u81e3\u8c08\u8bdd");
 			}
 			else
 			{
-				returnvalue = global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("Talk to the Minister of the castle you want to grant ", global::UnityEngine.PlayerPrefs.GetString(global::Boo.Lang.Runtime.RuntimeServices.op_Addition(global::Boo.Lang.Runtime.RuntimeServices.op_Addition("i_unitdata", (object)questtarget), "_UnitName"))), string.Empty);
+				returnvalue = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Talk to the Minister of the castle you want to grant ", PlayerPrefs.GetString(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_unitdata", questtarget), "_UnitName"))), string.Empty);
 			}
 		}
 		else if (GetLanguage() == 0)
@@ -1103,17 +1101,17 @@ public class PlayerManager : MonoBehaviour
 
 	public virtual int GetNormalStatus(int level)
 	{
-		return (int)100 + level * (int)1;
+		return 100 + level * 1;
 	}
 
 	public virtual int GetHPStatus()
 	{
-		return (int)100 + GetHP() * (int)1;
+		return 100 + GetHP() * 1;
 	}
 
 	public virtual int GetMidiaHPStatus()
 	{
-		return (int)100 + GetMHP() * (int)1;
+		return 100 + GetMHP() * 1;
 	}
 
 	public virtual int GetMaxArmyStatus()
@@ -1128,12 +1126,10 @@ public class PlayerManager : MonoBehaviour
 
 	public virtual int GetNeedMoney(int level)
 	{
-		int cost = default(int);
-		cost = (int)0;
-		cost = (int)(level * 10);
-		if ((int)1 > cost)
+		int cost = level * 10;
+		if (1 > cost)
 		{
-			cost = (int)1;
+			cost = 1;
 		}
 		return cost;
 	}
