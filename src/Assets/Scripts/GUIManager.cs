@@ -218,8 +218,8 @@ public class GUIManager : MonoBehaviour
 
 	public GUIManager()
 	{
-		BGWidth = (float)800;
-		BGHeight = (float)480;
+		BGWidth = 800;
+		BGHeight = 480;
 		BG = new Texture2D[10];
 		FG = new Texture2D[30];
 		EditedText = "Enter Text";
@@ -227,7 +227,7 @@ public class GUIManager : MonoBehaviour
 
 	public void Start()
 	{
-		cam = (CameraControll)((Component)Camera.main).GetComponent(typeof(CameraControll));
+		cam = (CameraControll)Camera.main.GetComponent(typeof(CameraControll));
 		@event = (EventManager)GameObject.Find("Managers").GetComponent(typeof(EventManager));
 		unitmanager = (UnitManager)GameObject.Find("Managers").GetComponent(typeof(UnitManager));
 		basemanager = (BaseManager)GameObject.Find("Managers").GetComponent(typeof(BaseManager));
@@ -235,8 +235,8 @@ public class GUIManager : MonoBehaviour
 		playermanager = (PlayerManager)GameObject.Find("Managers").GetComponent(typeof(PlayerManager));
 		factionmanager = (FactionManager)GameObject.Find("Managers").GetComponent(typeof(FactionManager));
 		player = (PlayerControll)GameObject.Find("Player").GetComponent(typeof(PlayerControll));
-		sw = (float)Screen.width;
-		sh = (float)Screen.height;
+		sw = Screen.width;
+		sh = Screen.height;
 		font = playermanager.GetGUIFont();
 		fontsize = PlayerPrefs.GetInt("fontsize");
 	}
@@ -244,14 +244,14 @@ public class GUIManager : MonoBehaviour
 	public void OnGUI()
 	{
 		GUI.skin = Skin;
-		toprect = new Rect((float)0, (float)0, sw, sh / (float)10);
-		GUI.DrawTexture(toprect, TopBar, ScaleMode.StretchToFill, true, (float)0);
+		toprect = new Rect(0, 0, sw, sh / 10);
+		GUI.DrawTexture(toprect, TopBar, ScaleMode.StretchToFill, true, 0);
 		TopUIStyle = GUI.skin.GetStyle("TopUI");
 		TopUIStyle.font = font;
 		TopUIStyle.fontSize = fontsize;
-		badiconrect = new Rect(sw - sh / (float)10 * (float)2, (float)0, sh / (float)10, sh / (float)10);
-		GUI.DrawTexture(badiconrect, TimeIcn, ScaleMode.StretchToFill, true, (float)0);
-		daterect = new Rect(sw, (float)0, (float)0, sh / (float)10);
+		badiconrect = new Rect(sw - sh / 10 * 2, 0, sh / 10, sh / 10);
+		GUI.DrawTexture(badiconrect, TimeIcn, ScaleMode.StretchToFill, true, 0);
+		daterect = new Rect(sw, 0, 0, sh / 10);
 		if (playermanager.GetLanguage() == 2)
 		{
 			DateStr = playermanager.GetDateString() + " .";
@@ -264,21 +264,21 @@ public class GUIManager : MonoBehaviour
 		TopUIStyle = GUI.skin.GetStyle("TopUILeft");
 		TopUIStyle.font = font;
 		TopUIStyle.fontSize = fontsize;
-		ringiconrect = new Rect((float)0, (float)0, sh / (float)10, sh / (float)10);
-		GUI.DrawTexture(ringiconrect, Ring, ScaleMode.StretchToFill, true, (float)0);
-		ringrect = new Rect(sh / (float)10, (float)0, (float)0, sh / (float)10);
+		ringiconrect = new Rect(0, 0, sh / 10, sh / 10);
+		GUI.DrawTexture(ringiconrect, Ring, ScaleMode.StretchToFill, true, 0);
+		ringrect = new Rect(sh / 10, 0, 0, sh / 10);
 		GUI.Box(ringrect, playermanager.GetRing() + string.Empty, TopUIStyle);
-		badiconrect = new Rect(sw / (float)2 - sh / (float)10 * (float)2, (float)0, sh / (float)10, sh / (float)10);
-		GUI.DrawTexture(badiconrect, Bad, ScaleMode.StretchToFill, true, (float)0);
-		badrect = new Rect(sw / (float)2 - sh / (float)10, (float)0, (float)0, sh / (float)10);
+		badiconrect = new Rect(sw / 2 - sh / 10 * 2, 0, sh / 10, sh / 10);
+		GUI.DrawTexture(badiconrect, Bad, ScaleMode.StretchToFill, true, 0);
+		badrect = new Rect(sw / 2 - sh / 10, 0, 0, sh / 10);
 		GUI.Box(badrect, UnitManager.unitdata[0].GetArmy() + "/" + UnitManager.unitdata[0].GetMaxArmy(), TopUIStyle);
 		if (isBGVisible)
 		{
-			((Behaviour)BackGround).enabled = true;
+			BackGround.enabled = true;
 		}
 		else
 		{
-			((Behaviour)BackGround).enabled = false;
+			BackGround.enabled = false;
 		}
 		if (!isEvent)
 		{
@@ -286,19 +286,19 @@ public class GUIManager : MonoBehaviour
 			LogStyle = GUI.skin.GetStyle("todo");
 			LogStyle.font = font;
 			LogStyle.fontSize = fontsize;
-			Todorect = new Rect((float)0, sh / (float)10 + sh / (float)15, sw, sh / (float)15);
+			Todorect = new Rect(0, sh / 10 + sh / 15, sw, sh / 15);
 			GUI.Box(Todorect, playermanager.GetToDo(), LogStyle);
 			LogStyle = GUI.skin.GetStyle("Log");
 			LogStyle.font = font;
 			LogStyle.fontSize = fontsize;
 			if (!isFullLog)
 			{
-				Logrect = new Rect((float)0, sh / (float)10, sw, sh / (float)15);
+				Logrect = new Rect(0, sh / 10, sw, sh / 15);
 				GUI.Box(Logrect, GetLog(), LogStyle);
 			}
 			else
 			{
-				Logrect = new Rect((float)0, sh / (float)10, sw, sh / (float)2);
+				Logrect = new Rect(0, sh / 10, sw, sh / 2);
 				GUI.Box(Logrect, GetFullLog(), LogStyle);
 			}
 			bool nearBattle = false;
@@ -334,7 +334,7 @@ public class GUIManager : MonoBehaviour
 			int k = 0;
 			for (int length = BaseManager.IB.Length; k < length; k++)
 			{
-				if (!((UnityEngine.Object)BaseManager.IB[k] == (UnityEngine.Object)null) && !(0.5f <= Vector3.Distance(UnitManager.unit[0].transform.position, BaseManager.IB[k].transform.position)))
+				if (!(BaseManager.IB[k] == null) && !(0.5f <= Vector3.Distance(UnitManager.unit[0].transform.position, BaseManager.IB[k].transform.position)))
 				{
 					canEnter = true;
 				}
@@ -347,10 +347,10 @@ public class GUIManager : MonoBehaviour
 					canEnter = true;
 				}
 			}
-			mainrect1 = new Rect(sw / (float)2 - sw / (float)8 / (float)2, sh - sw / (float)8 - sw / (float)100, sw / (float)8, sw / (float)8);
-			mainrect2 = new Rect(sw / (float)2 - sw / (float)8 / (float)2, sh - sw / (float)8 - sw / (float)100, sw / (float)8, sw / (float)8);
-			mainrect3 = new Rect(sw / (float)2 - sw / (float)8 * (float)2, sh - sw / (float)8 - sw / (float)100, sw / (float)8, sw / (float)8);
-			mainrect4 = new Rect(sw / (float)2 + sw / (float)8 * (float)1, sh - sw / (float)8 - sw / (float)100, sw / (float)8, sw / (float)8);
+			mainrect1 = new Rect(sw / 2 - sw / 8 / 2, sh - sw / 8 - sw / 100, sw / 8, sw / 8);
+			mainrect2 = new Rect(sw / 2 - sw / 8 / 2, sh - sw / 8 - sw / 100, sw / 8, sw / 8);
+			mainrect3 = new Rect(sw / 2 - sw / 8 * 2, sh - sw / 8 - sw / 100, sw / 8, sw / 8);
+			mainrect4 = new Rect(sw / 2 + sw / 8 * 1, sh - sw / 8 - sw / 100, sw / 8, sw / 8);
 			if (!player.isMoving && !player.isStickTouched)
 			{
 				if (canEnter)
@@ -557,7 +557,7 @@ public class GUIManager : MonoBehaviour
 				{
 				}
 			}
-			setrect = new Rect(sw - sh / (float)10, sh / (float)10, sh / (float)10, sh / (float)10);
+			setrect = new Rect(sw - sh / 10, sh / 10, sh / 10, sh / 10);
 			setstyle = GUI.skin.GetStyle("SetBtn");
 			setstyle.font = font;
 			setstyle.fontSize = fontsize;
@@ -572,14 +572,14 @@ public class GUIManager : MonoBehaviour
 			InfoStyle = GUI.skin.GetStyle("InfoStyle");
 			InfoStyle.font = font;
 			InfoStyle.fontSize = fontsize;
-			InfoRect = new Rect((float)0, (float)0, sw, sh);
+			InfoRect = new Rect(0, 0, sw, sh);
 			GUI.Box(InfoRect, InfoStr, InfoStyle);
 			if (InfoStr != string.Empty)
 			{
 				NextStyle = GUI.skin.GetStyle("NextBtn");
 				NextStyle.font = font;
 				NextStyle.fontSize = fontsize;
-				nextrect = new Rect(sw - sh / (float)6, sh - sh / (float)6, sh / (float)6, sh / (float)6);
+				nextrect = new Rect(sw - sh / 6, sh - sh / 6, sh / 6, sh / 6);
 				if (GUI.Button(nextrect, string.Empty, NextStyle))
 				{
 					@event.RunEvent(0);
@@ -590,21 +590,21 @@ public class GUIManager : MonoBehaviour
 				InfoStyle = GUI.skin.GetStyle("Button");
 				InfoStyle.font = font;
 				InfoStyle.fontSize = fontsize;
-				selectrect = new Rect(sw / (float)2 - sw / (float)1.2f / (float)2, sh / (float)2 / (float)selectnum + sh / (float)2 / (float)selectnum * (float)i, sw / (float)1.2f, sh / (float)10);
+				selectrect = new Rect(sw / 2 - sw / 1.2f / 2, sh / 2 / selectnum + sh / 2 / selectnum * i, sw / 1.2f, sh / 10);
 				if (GUI.Button(selectrect, GetSelectStr(i), InfoStyle))
 				{
 					@event.RunEvent(i);
 				}
 			}
-			int margin = (int)(sh / (float)4 / (float)8);
+			int margin = (int)(sh / 4 / 8);
 			if (isTextVisible)
 			{
-				textrect = new Rect((float)0, sh / (float)4 * (float)3, sw, sh / (float)4);
+				textrect = new Rect(0, sh / 4 * 3, sw, sh / 4);
 				GUI.Box(textrect, string.Empty);
 				NextStyle = GUI.skin.GetStyle("Label");
 				NextStyle.font = font;
 				NextStyle.fontSize = fontsize;
-				textrect = new Rect((float)margin, sh / (float)4 * (float)3 + (float)margin, sw - (float)margin, sh / (float)4 - (float)margin);
+				textrect = new Rect(margin, sh / 4 * 3 + margin, sw - margin, sh / 4 - margin);
 				GUI.Label(textrect, textStr, NextStyle);
 			}
 			if (isTalkVisible)
@@ -612,20 +612,20 @@ public class GUIManager : MonoBehaviour
 				TalkStyle = GUI.skin.GetStyle("TalkText");
 				TalkStyle.font = font;
 				TalkStyle.fontSize = fontsize;
-				talkrect = new Rect(sh / (float)4 + (float)margin, sh / (float)4 * (float)3 + (float)margin, sw - sh / (float)4 - (float)margin, sh / (float)4 - (float)margin);
+				talkrect = new Rect(sh / 4 + margin, sh / 4 * 3 + margin, sw - sh / 4 - margin, sh / 4 - margin);
 				GUI.Box(talkrect, talkStr, TalkStyle);
 			}
 			if (isFGVisible)
 			{
-				facerect = new Rect((float)(margin / 2), sh / (float)4 * (float)3 + (float)(margin / 2), sh / (float)4 - (float)(margin / 2 * 2), sh / (float)4 - (float)(margin / 2 * 2));
-				GUI.DrawTexture(facerect, FG[FaceID], ScaleMode.ScaleToFit, true, (float)0);
+				facerect = new Rect(margin / 2, sh / 4 * 3 + margin / 2, sh / 4 - margin / 2 * 2, sh / 4 - margin / 2 * 2);
+				GUI.DrawTexture(facerect, FG[FaceID], ScaleMode.ScaleToFit, true, 0);
 			}
 			if (selectnum == 0 && isNextVisible)
 			{
 				NextStyle = GUI.skin.GetStyle("NextBtn");
 				NextStyle.font = font;
 				NextStyle.fontSize = fontsize;
-				nextrect = new Rect(sw - sh / (float)6, sh / (float)4 * (float)3 - sh / (float)6, sh / (float)6, sh / (float)6);
+				nextrect = new Rect(sw - sh / 6, sh / 4 * 3 - sh / 6, sh / 6, sh / 6);
 				if (GUI.Button(nextrect, string.Empty, NextStyle))
 				{
 					@event.RunEvent(0);
@@ -636,12 +636,12 @@ public class GUIManager : MonoBehaviour
 				edittextstyle = GUI.skin.GetStyle("textfield");
 				edittextstyle.font = font;
 				edittextstyle.fontSize = fontsize;
-				edittextrect = new Rect(sw / (float)2 - sw / (float)4, sh / (float)3, sw / (float)2, sh / (float)10);
+				edittextrect = new Rect(sw / 2 - sw / 4, sh / 3, sw / 2, sh / 10);
 				EditedText = GUI.TextField(edittextrect, EditedText, 10, edittextstyle);
 			}
 			if (isMap)
 			{
-				MapRect = new Rect((float)MapX - sw / (float)2 / (float)2, (float)MapY - sw / (float)2 / (float)2, sw + sw / (float)2, sw + sw / (float)2);
+				MapRect = new Rect(MapX - sw / 2 / 2, MapY - sw / 2 / 2, sw + sw / 2, sw + sw / 2);
 				MapStyle = GUI.skin.GetStyle("MapStyle");
 				MapStyle.font = font;
 				MapStyle.fontSize = fontsize;
@@ -649,7 +649,7 @@ public class GUIManager : MonoBehaviour
 				TipStyle = GUI.skin.GetStyle("TipStyle");
 				TipStyle.font = font;
 				TipStyle.fontSize = fontsize;
-				float scale = sw / (float)30;
+				float scale = sw / 30;
 				Texture2D image = null;
 				int i = 0;
 				int faction;
@@ -657,11 +657,11 @@ public class GUIManager : MonoBehaviour
 				{
 					if (BaseManager.basedata[i].GetIsCity())
 					{
-						TipRect = new Rect(scale * BaseManager.@base[i].transform.position.x + (float)MapX - sw / (float)20 / (float)2, -scale * BaseManager.@base[i].transform.position.z + sw + (float)MapY + sw / (float)20 / (float)2, sw / (float)20, sw / (float)20);
+						TipRect = new Rect(scale * BaseManager.@base[i].transform.position.x + MapX - sw / 20 / 2, -scale * BaseManager.@base[i].transform.position.z + sw + MapY + sw / 20 / 2, sw / 20, sw / 20);
 					}
 					else
 					{
-						TipRect = new Rect(scale * BaseManager.@base[i].transform.position.x + (float)MapX - sw / (float)30 / (float)2, -scale * BaseManager.@base[i].transform.position.z + sw + (float)MapY + sw / (float)30 / (float)2, sw / (float)30, sw / (float)30);
+						TipRect = new Rect(scale * BaseManager.@base[i].transform.position.x + MapX - sw / 30 / 2, -scale * BaseManager.@base[i].transform.position.z + sw + MapY + sw / 30 / 2, sw / 30, sw / 30);
 					}
 					faction = (int)UnitManager.unitdata[BaseManager.basedata[i].GetBaseOwner()].GetUnitFaction();
 					if (BaseManager.basedata[i].GetBaseOwner() == 0)
@@ -700,8 +700,8 @@ public class GUIManager : MonoBehaviour
 					{
 						image = HolyTip_s;
 					}
-					GUI.DrawTexture(TipRect, image, ScaleMode.ScaleToFit, true, (float)0);
-					TipTextRect = new Rect(scale * BaseManager.@base[i].transform.position.x + (float)MapX - sw / (float)10 / (float)2, -scale * BaseManager.@base[i].transform.position.z + sw + (float)MapY - sw / (float)20, sw / (float)10, sw / (float)10);
+					GUI.DrawTexture(TipRect, image, ScaleMode.ScaleToFit, true, 0);
+					TipTextRect = new Rect(scale * BaseManager.@base[i].transform.position.x + MapX - sw / 10 / 2, -scale * BaseManager.@base[i].transform.position.z + sw + MapY - sw / 20, sw / 10, sw / 10);
 					if (BaseManager.basedata[i].GetIsCity())
 					{
 						GUI.Box(TipTextRect, "【" + BaseManager.basedata[i].GetBaseName() + "】", TipStyle);
@@ -714,19 +714,17 @@ public class GUIManager : MonoBehaviour
 				NextStyle = GUI.skin.GetStyle("NextBtn");
 				NextStyle.font = font;
 				NextStyle.fontSize = fontsize;
-				nextrect = new Rect(sw - sh / (float)6, sh - sh / (float)6, sh / (float)6, sh / (float)6);
+				nextrect = new Rect(sw - sh / 6, sh - sh / 6, sh / 6, sh / 6);
 				if (GUI.Button(nextrect, string.Empty, NextStyle))
 				{
 					@event.RunEvent(0);
 				}
-				TipRect = new Rect(scale * UnitManager.unit[0].transform.position.x + (float)MapX - sw / (float)20 / (float)2, -scale * UnitManager.unit[0].transform.position.z + sw + (float)MapY + sw / (float)20 / (float)2, sw / (float)20, sw / (float)20);
-				float x = scale * UnitManager.unit[0].transform.position.x + (float)MapX - sw / (float)20 / (float)2 + sw / (float)20 / (float)2;
-				float negScale = -scale;
-				Vector3 position = UnitManager.unit[0].transform.position;
-				Vector2 pivotPoint = new Vector2(x, negScale * position.z + sw + (float)MapY + sw / (float)20 / (float)2 + sw / (float)20 / (float)2);
+				TipRect = new Rect(scale * UnitManager.unit[0].transform.position.x + MapX - sw / 20 / 2, -scale * UnitManager.unit[0].transform.position.z + sw + MapY + sw / 20 / 2, sw / 20, sw / 20);
+				float x = scale * UnitManager.unit[0].transform.position.x + MapX - sw / 20 / 2 + sw / 20 / 2;
+				Vector2 pivotPoint = new Vector2(x, -scale * UnitManager.unit[0].transform.position.z + sw + MapY + sw / 20 / 2 + sw / 20 / 2);
 				float angle = UnitManager.unit[0].transform.localEulerAngles.y;
 				GUIUtility.RotateAroundPivot(angle, pivotPoint);
-				GUI.DrawTexture(TipRect, SelfTip, ScaleMode.ScaleToFit, true, (float)0);
+				GUI.DrawTexture(TipRect, SelfTip, ScaleMode.ScaleToFit, true, 0);
 			}
 		}
 	}
@@ -741,32 +739,32 @@ public class GUIManager : MonoBehaviour
 			{
 				if (touches[i].phase != TouchPhase.Ended && touches[i].phase != TouchPhase.Canceled)
 				{
-					MapX = (int)((float)MapX + touches[i].deltaPosition.x);
-					MapX = (int)Mathf.Clamp((float)MapX, -sw + sw - sw / (float)2 / (float)2, (float)0 + sw / (float)2 / (float)2);
-					MapY = (int)((float)MapY - touches[i].deltaPosition.y);
-					MapY = (int)Mathf.Clamp((float)MapY, -sw + sh - sw / (float)2 / (float)2, (float)0 + sw / (float)2 / (float)2);
+					MapX = (int)(MapX + touches[i].deltaPosition.x);
+					MapX = (int)Mathf.Clamp(MapX, -sw + sw - sw / 2 / 2, 0 + sw / 2 / 2);
+					MapY = (int)(MapY - touches[i].deltaPosition.y);
+					MapY = (int)Mathf.Clamp(MapY, -sw + sh - sw / 2 / 2, 0 + sw / 2 / 2);
 				}
 			}
 			int step = 10;
 			if (Input.GetKey("s"))
 			{
 				MapY -= step;
-				MapY = (int)Mathf.Clamp((float)MapY, -sw + sh - sw / (float)2 / (float)2, (float)0 + sw / (float)2 / (float)2);
+				MapY = (int)Mathf.Clamp(MapY, -sw + sh - sw / 2 / 2, 0 + sw / 2 / 2);
 			}
 			if (Input.GetKey("w"))
 			{
 				MapY += step;
-				MapY = (int)Mathf.Clamp((float)MapY, -sw + sh - sw / (float)2 / (float)2, (float)0 + sw / (float)2 / (float)2);
+				MapY = (int)Mathf.Clamp(MapY, -sw + sh - sw / 2 / 2, 0 + sw / 2 / 2);
 			}
 			if (Input.GetKey("a"))
 			{
 				MapX += step;
-				MapX = (int)Mathf.Clamp((float)MapX, -sw + sw - sw / (float)2 / (float)2, (float)0 + sw / (float)2 / (float)2);
+				MapX = (int)Mathf.Clamp(MapX, -sw + sw - sw / 2 / 2, 0 + sw / 2 / 2);
 			}
 			if (Input.GetKey("d"))
 			{
 				MapX -= step;
-				MapX = (int)Mathf.Clamp((float)MapX, -sw + sw - sw / (float)2 / (float)2, (float)0 + sw / (float)2 / (float)2);
+				MapX = (int)Mathf.Clamp(MapX, -sw + sw - sw / 2 / 2, 0 + sw / 2 / 2);
 			}
 		}
 	}
@@ -799,12 +797,12 @@ public class GUIManager : MonoBehaviour
 
 	public void FadeOut()
 	{
-		((Component)Camera.mainCamera).SendMessage("fadeOut");
+		Camera.mainCamera.SendMessage("fadeOut");
 	}
 
 	public void FadeIn()
 	{
-		((Component)Camera.mainCamera).SendMessage("fadeIn");
+		Camera.mainCamera.SendMessage("fadeIn");
 	}
 
 	public void ShowEditText(string str)
@@ -949,9 +947,7 @@ public class GUIManager : MonoBehaviour
 
 	public string GetFullLog()
 	{
-		string result = null;
-		result = LogStr + "\n" + LogStr1 + "\n" + LogStr2 + "\n" + LogStr3 + "\n" + LogStr4 + "\n" + LogStr5 + "\n" + LogStr6 + "\n" + LogStr7 + "\n" + LogStr8 + "\n" + LogStr9;
-		return result;
+		return LogStr + "\n" + LogStr1 + "\n" + LogStr2 + "\n" + LogStr3 + "\n" + LogStr4 + "\n" + LogStr5 + "\n" + LogStr6 + "\n" + LogStr7 + "\n" + LogStr8 + "\n" + LogStr9;
 	}
 
 	public void ShowText(string str)
