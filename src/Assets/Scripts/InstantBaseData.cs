@@ -19,11 +19,9 @@ public class InstantBaseData : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag =true;
-
 		if (null != character)
 		{
-			if (flag != character.isGrounded)
+			if (!character.isGrounded)
 			{
 				var addGravity =new Vector3(0,0,0);
 				addGravity.y -= gravity * Time.deltaTime;

@@ -140,8 +140,7 @@ public class EventManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	public virtual void  Update (){
-		var t = true;
-		if(gui.isEvent == t)return;
+		if(gui.isEvent)return;
 		if(GetFlag(0) == 0){
     		StartEvent(10);
     	}else if(GetFlag(0) == 6){
@@ -167,7 +166,7 @@ public class EventManager : MonoBehaviour {
     	}else if(player.GetProgress() == 1 && player.GetHour() == 0 && !HasPayed){
     		StartEvent(27);
     		HasPayed = true;
-    	}else if(player.GetHour() == 12 && HasPayed == t){
+    	}else if(player.GetHour() == 12 && HasPayed){
     		HasPayed = false;
     	}else if(player.GetQuest() == 0 && player.GetQuestProgress() >= player.GetQuestOrder()){
     		StartEvent(29);
