@@ -37,12 +37,12 @@ public class BaseManager : MonoBehaviour {
 		else{
 			LoadGame();
 		}
-		GameObject[] BasePosition;
-		BasePosition = GameObject.FindGameObjectsWithTag ("BaseSpawn");
+		GameObject[] spawnpoint;
+		spawnpoint = GameObject.FindGameObjectsWithTag ("BaseSpawn");
 		unitmanager=(UnitManager)GameObject.Find("Managers").GetComponent(typeof(UnitManager));
 		factionmanager=(FactionManager)GameObject.Find("Managers").GetComponent(typeof(FactionManager));
 		for(var i=0;i<MaxBase;++i){
-			Destroy(BasePosition[i]);
+			Destroy(spawnpoint[i]);
 		}
 	}
 	public virtual void NewGame () {
