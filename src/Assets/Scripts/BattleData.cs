@@ -34,9 +34,9 @@ public class BattleData : MonoBehaviour
 
 	public virtual void Start()
 	{
-		battlemanager =(BattleManager)(GameObject.Find("Managers").GetComponent(typeof(BattleManager)));
-		unitmanager =(UnitManager)(GameObject.Find("Managers").GetComponent(typeof(UnitManager)));
-		basemanager =(BaseManager)(GameObject.Find("Managers").GetComponent(typeof(BaseManager)));
+		battlemanager =(BattleManager)GameObject.Find("Managers").GetComponent(typeof(BattleManager));
+		unitmanager =(UnitManager)GameObject.Find("Managers").GetComponent(typeof(UnitManager));
+		basemanager =(BaseManager)GameObject.Find("Managers").GetComponent(typeof(BaseManager));
 		factionmanager =(FactionManager)GameObject.Find("Managers").GetComponent(typeof(FactionManager));
 	}
 

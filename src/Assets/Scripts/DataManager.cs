@@ -11,11 +11,11 @@ public class DataManager : MonoBehaviour {
 	// Use this for initialization
 	public virtual void Start () {
 		PlayerPrefs.SetInt("i_StartMain",2);
-		unitmanager = ((UnitManager)(GameObject.Find("Managers").GetComponent(typeof(UnitManager))));
-		playermanager = ((PlayerManager)(GameObject.Find("Managers").GetComponent(typeof(PlayerManager))));
-		factionmanager = ((FactionManager)(GameObject.Find("Managers").GetComponent(typeof(FactionManager))));
-		basemanager = ((BaseManager)(GameObject.Find("Managers").GetComponent(typeof(BaseManager))));
-		flagmanager = ((FlagManager)(GameObject.Find("Managers").GetComponent(typeof(FlagManager))));
+		unitmanager = (UnitManager)GameObject.Find("Managers").GetComponent(typeof(UnitManager));
+		playermanager = (PlayerManager)GameObject.Find("Managers").GetComponent(typeof(PlayerManager));
+		factionmanager = (FactionManager)GameObject.Find("Managers").GetComponent(typeof(FactionManager));
+		basemanager = (BaseManager)GameObject.Find("Managers").GetComponent(typeof(BaseManager));
+		flagmanager = (FlagManager)GameObject.Find("Managers").GetComponent(typeof(FlagManager));
 	}
 
 	//メインデータの初期化

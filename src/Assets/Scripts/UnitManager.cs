@@ -19,8 +19,8 @@ public class UnitManager : MonoBehaviour {
 	public int factionID;		// 手番の軍
 	public void Start()
 	{
-		factionmanager = UnityEngine.GameObject.Find("Managers").GetComponent(typeof(FactionManager)) as FactionManager;
-		player = UnityEngine.GameObject.Find("Managers").GetComponent(typeof(PlayerManager)) as PlayerManager;
+		factionmanager = GameObject.Find("Managers").GetComponent(typeof(FactionManager)) as FactionManager;
+		player = GameObject.Find("Managers").GetComponent(typeof(PlayerManager)) as PlayerManager;
 		unitdefs = GetComponent(typeof(UnitDefs)) as UnitDefs;
 		MaxUnit = unitdefs.GetMaxUnit();
 		pendingunits = new bool[MaxUnit];
@@ -52,7 +52,7 @@ public class UnitManager : MonoBehaviour {
 	public void NewGame()
 	{
 		// デフォルトで使用されるデータ
-		unit[0] = UnityEngine.GameObject.FindGameObjectWithTag("Player");			// プレイヤーユニット
+		unit[0] = GameObject.FindGameObjectWithTag("Player");			// プレイヤーユニット
 		unitdata[0] = unit[0].GetComponent(typeof(UnitData)) as UnitData;
 		unitdata[0].SetUnitBillBoard(unit[0].GetComponentInChildren(typeof(TextMesh)) as TextMesh);
 		unitdata[0].SetUnitID(0);
@@ -150,7 +150,7 @@ public class UnitManager : MonoBehaviour {
 		}
 	}
 	public void LoadData(){
-		unit[0] = UnityEngine.GameObject.FindGameObjectWithTag("Player");			// プレイヤーユニット
+		unit[0] = GameObject.FindGameObjectWithTag("Player");			// プレイヤーユニット
 		Vector3 pos = new Vector3(
 		                          PlayerPrefs.GetFloat("s_unitdata0_UnitPosX"),
 		                          PlayerPrefs.GetFloat("s_unitdata0_UnitPosY"),
@@ -206,7 +206,7 @@ public class UnitManager : MonoBehaviour {
 	}
 	public void LoadGame()
 	{
-		unit[0] = UnityEngine.GameObject.FindGameObjectWithTag("Player");			// プレイヤーユニット
+		unit[0] = GameObject.FindGameObjectWithTag("Player");			// プレイヤーユニット
 		Vector3 pos = new Vector3(
 		                          PlayerPrefs.GetFloat("i_unitdata0_UnitPosX"),
 		                          PlayerPrefs.GetFloat("i_unitdata0_UnitPosY"),
