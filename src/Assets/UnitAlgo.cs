@@ -78,7 +78,7 @@ public void Update()
 				{
 						eventmanager.SetID(1, (int)unitdata.GetUnitFaction());
 						eventmanager.SetID(2, conquestid);
-						eventmanager.StartEvent(35);
+						eventmanager.StartEvent((int)EventID.LoseSiege);
 						unitdata.SetAlgo(AlgoType.Idle);
 				}
 				else if(unitdata.GetArmy() == 0)
@@ -257,7 +257,7 @@ public void Update()
 				{
 						eventmanager.SetID(1, (int)unitdata.GetUnitFaction());
 						eventmanager.SetID(2, conquestid);
-						eventmanager.StartEvent(35);
+						eventmanager.StartEvent((int)EventID.LoseSiege);
 						unitdata.SetAlgo(AlgoType.Idle);
 				}
 				else if(-1 == conquestid)

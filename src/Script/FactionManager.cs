@@ -149,10 +149,10 @@ public class FactionManager : MonoBehaviour {
 					Debug.Log("faction "+i+"  open "+BaseNum);
 					if(BaseNum!=0){
 						for(int j=0;j<UnitManager.unit.Length;j++) if(i==(int)UnitManager.unitdata[j].GetUnitFaction() && RankType.Lord==UnitManager.unitdata[j].GetUnitRank() && 0==UnitManager.unitdata[j].GetBaseNum()){
-							if(0==j) eventmanager.StartEvent(37);
+							if(0==j) eventmanager.StartEvent((int)EventID.PlayerGetCastle);
 							else{
 								eventmanager.SetID(2, j);
-								eventmanager.StartEvent(38);
+								eventmanager.StartEvent((int)EventID.NPCGetCastle);
 							}
 							granted=true;
 							break;
@@ -186,7 +186,7 @@ public class FactionManager : MonoBehaviour {
 					if(-1==factiondata[Faction].GetConquest() && -1==factiondata[Faction].GetDefend() && 0!=factiondata[Faction].GetKing() && attackedBase!=-1){
 						eventmanager.SetID(1, Faction);
 						eventmanager.SetID(2, attackedBase);
-						eventmanager.StartEvent(33);
+						eventmanager.StartEvent((int)EventID.StartDefend);
 					}
 					// 防衛拠点発生
 					else{
@@ -206,7 +206,7 @@ public class FactionManager : MonoBehaviour {
 								eventmanager.SetID(1, Faction);
 								eventmanager.SetID(2, targetBase);
 								eventmanager.SetID(3, ownerFaction);
-								eventmanager.StartEvent(32);
+								eventmanager.StartEvent((int)EventID.StartConquest);
 							}
 						}
 					}

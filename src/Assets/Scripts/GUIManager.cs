@@ -357,7 +357,7 @@ public class GUIManager : MonoBehaviour
 				{
 					if (@event.GetFlag(0) == 7)
 					{
-						@event.StartEvent(11);
+						@event.StartEvent((int)EventID.EnterTutorealSub);
 					}
 					else if (@event.GetFlag(0) >= 20 && @event.GetFlag(4) == 1 && @event.GetFlag(6) != 1)
 					{
@@ -372,7 +372,7 @@ public class GUIManager : MonoBehaviour
 						}
 						if (nearBase >= 0 && nearBase == FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetConquest())
 						{
-							@event.StartEvent(19);
+							@event.StartEvent((int)EventID.ConquestSubTutoreal);
 						}
 					}
 					else if (@event.GetFlag(0) >= 20 && @event.GetFlag(5) == 1 && @event.GetFlag(7) != 1)
@@ -388,7 +388,7 @@ public class GUIManager : MonoBehaviour
 						}
 						if (nearBase >= 0 && nearBase == FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetDefend())
 						{
-							@event.StartEvent(20);
+							@event.StartEvent((int)EventID.DefendSubTutoreal);
 						}
 					}
 					else if (@event.GetFlag(0) >= 24 && @event.GetFlag(8) != 1)
@@ -404,41 +404,41 @@ public class GUIManager : MonoBehaviour
 						}
 						if (nearBase >= 0 && BaseManager.basedata[nearBase].GetBaseOwner() == 0)
 						{
-							@event.StartEvent(22);
+							@event.StartEvent((int)EventID.FiefSubTutoreal);
 						}
 					}
 					else if (@event.GetFlag(0) >= 29 && @event.GetFlag(20) != 1)
 					{
-						@event.StartEvent(24);
+						@event.StartEvent((int)EventID.KingTutoreal);
 					}
 					else if (@event.GetFlag(16) != 1 && nearSiege)
 					{
-						@event.StartEvent(8);
+						@event.StartEvent((int)EventID.JoinSiegeTutoreal);
 					}
 					mainstyle2 = GUI.skin.GetStyle("EnterBtn");
 					mainstyle2.font = font;
 					mainstyle2.fontSize = fontsize;
 					if (GUI.Button(mainrect2, string.Empty, mainstyle2))
 					{
-						@event.StartEvent(2);
+						@event.StartEvent((int)EventID.EnterEvent);
 					}
 				}
 				else if (canTalk)
 				{
 					if (@event.GetFlag(14) != 1 && nearBattle)
 					{
-						@event.StartEvent(7);
+						@event.StartEvent((int)EventID.JoinBattleTutoreal);
 					}
 					else if (@event.GetFlag(15) != 1)
 					{
-						@event.StartEvent(9);
+						@event.StartEvent((int)EventID.UnitTutoreal);
 					}
 					mainstyle1 = GUI.skin.GetStyle("TalkBtn");
 					mainstyle1.font = font;
 					mainstyle1.fontSize = fontsize;
 					if (GUI.Button(mainrect1, string.Empty, mainstyle1))
 					{
-						@event.StartEvent(1);
+						@event.StartEvent((int)EventID.TalkEvent);
 					}
 				}
 				mainstyle3 = GUI.skin.GetStyle("ItemBtn");
@@ -446,14 +446,14 @@ public class GUIManager : MonoBehaviour
 				mainstyle3.fontSize = fontsize;
 				if (GUI.Button(mainrect3, string.Empty, mainstyle3))
 				{
-					@event.StartEvent(3);
+					@event.StartEvent((int)EventID.StatusEvent);
 				}
 				mainstyle4 = GUI.skin.GetStyle("MapBtn");
 				mainstyle4.font = font;
 				mainstyle4.fontSize = fontsize;
 				if (GUI.Button(mainrect4, string.Empty, mainstyle4))
 				{
-					@event.StartEvent(4);
+					@event.StartEvent((int)EventID.MapEvent);
 				}
 			}
 			else
@@ -462,7 +462,7 @@ public class GUIManager : MonoBehaviour
 				{
 					if (@event.GetFlag(0) == 7)
 					{
-						@event.StartEvent(11);
+						@event.StartEvent((int)EventID.EnterTutorealSub);
 					}
 					else if (@event.GetFlag(0) >= 20 && @event.GetFlag(4) == 1 && @event.GetFlag(6) != 1)
 					{
@@ -477,7 +477,7 @@ public class GUIManager : MonoBehaviour
 						}
 						if (nearBase >= 0 && nearBase == FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetConquest())
 						{
-							@event.StartEvent(19);
+							@event.StartEvent((int)EventID.ConquestSubTutoreal);
 						}
 					}
 					else if (@event.GetFlag(0) >= 20 && @event.GetFlag(5) == 1 && @event.GetFlag(7) != 1)
@@ -493,7 +493,7 @@ public class GUIManager : MonoBehaviour
 						}
 						if (nearBase >= 0 && nearBase == FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetDefend())
 						{
-							@event.StartEvent(20);
+							@event.StartEvent((int)EventID.DefendSubTutoreal);
 						}
 					}
 					else if (@event.GetFlag(0) >= 24 && @event.GetFlag(8) != 1)
@@ -509,16 +509,16 @@ public class GUIManager : MonoBehaviour
 						}
 						if (nearBase >= 0 && BaseManager.basedata[nearBase].GetBaseOwner() == 0)
 						{
-							@event.StartEvent(22);
+							@event.StartEvent((int)EventID.FiefSubTutoreal);
 						}
 					}
 					else if (@event.GetFlag(0) >= 29 && @event.GetFlag(20) != 1)
 					{
-						@event.StartEvent(24);
+						@event.StartEvent((int)EventID.KingTutoreal);
 					}
 					else if (@event.GetFlag(16) != 1 && nearSiege)
 					{
-						@event.StartEvent(8);
+						@event.StartEvent((int)EventID.JoinSiegeTutoreal);
 					}
 					mainstyle2 = GUI.skin.GetStyle("EnterOffBtn");
 					mainstyle2.font = font;
@@ -531,11 +531,11 @@ public class GUIManager : MonoBehaviour
 				{
 					if (@event.GetFlag(14) != 1 && nearBattle)
 					{
-						@event.StartEvent(7);
+						@event.StartEvent((int)EventID.JoinBattleTutoreal);
 					}
 					else if (@event.GetFlag(15) != 1)
 					{
-						@event.StartEvent(9);
+						@event.StartEvent((int)EventID.UnitTutoreal);
 					}
 					mainstyle1 = GUI.skin.GetStyle("TalkOffBtn");
 					mainstyle1.font = font;
@@ -563,7 +563,7 @@ public class GUIManager : MonoBehaviour
 			setstyle.fontSize = fontsize;
 			if (GUI.Button(setrect, string.Empty, setstyle))
 			{
-				@event.StartEvent(5);
+				@event.StartEvent((int)EventID.SetEvent);
 			}
 		}
 		else

@@ -301,7 +301,7 @@ public class BattleManager : MonoBehaviour {
 	public virtual void WinSiege(int facid, int baseid) {
 		eventmanager.SetID(1, facid);
 		eventmanager.SetID(2, baseid);
-		eventmanager.StartEvent(34);
+		eventmanager.StartEvent((int)EventID.WinSiege);
 	}
 	public virtual void EndBattle(int id) {
 		Destroy(BattleManager.battle[id]);
@@ -311,7 +311,7 @@ public class BattleManager : MonoBehaviour {
 	}
 	public virtual void PlayerIsAttacked(int id) {
 		eventmanager.SetID(1, id);
-		eventmanager.StartEvent(36);
+		eventmanager.StartEvent((int)EventID.Attacked);
 	}
 	public virtual void Update() {
 		if (playermanager.GetHour() != prehour) {

@@ -142,43 +142,43 @@ public class EventManager : MonoBehaviour {
 	public virtual void  Update (){
 		if(gui.isEvent)return;
 		if(GetFlag(0) == 0){
-    		StartEvent(10);
+    		StartEvent((int)EventID.EnterTutoreal);
     	}else if(GetFlag(0) == 6){
-    		StartEvent(10);
+    		StartEvent((int)EventID.EnterTutoreal);
 		}else if(GetFlag(0) == 9){
-    		StartEvent((12));
+    		StartEvent((int)EventID.ReturnTutoreal);
 		}else if(GetFlag(0) == 11){
-    		StartEvent((13));
+    		StartEvent((int)EventID.MapTutoreal);
 		}else if(GetFlag(0) == 13){
-    		StartEvent((14));
+    		StartEvent((int)EventID.CityTutoreal);
 		}else if(GetFlag(0) == 17){
-    		StartEvent((15));
+    		StartEvent((int)EventID.ReadyWar);
 		}else if(GetFlag(0) == 19){
-    		StartEvent((16));
+    		StartEvent((int)EventID.WarHasBegun);
 		}else if(GetFlag(0) >= 20 && GetFlag(4) != 1 && -1 != FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetConquest()){
-            StartEvent(17);
+            StartEvent((int)EventID.ConquestTutoreal);
     	}else if(GetFlag(0) >= 20 && GetFlag(5) != 1 && -1 != FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetDefend()){
-            StartEvent(18);
+            StartEvent((int)EventID.DefendTutoreal);
 		}else if(GetFlag(0) == 28){
-    		StartEvent((23));
+    		StartEvent((int)EventID.BecameKing);
     	}else if(result != -1){
-    		StartEvent((26));
+    		StartEvent((int)EventID.BattleEnd);
     	}else if(player.GetProgress() == 1 && player.GetHour() == 0 && !HasPayed){
-    		StartEvent(27);
+    		StartEvent((int)EventID.Pay);
     		HasPayed = true;
     	}else if(player.GetHour() == 12 && HasPayed){
     		HasPayed = false;
     	}else if(player.GetQuest() == 0 && player.GetQuestProgress() >= player.GetQuestOrder()){
-    		StartEvent(29);
+    		StartEvent((int)EventID.EndQuest);
     	}else{
     		if(player.GetQuest() == 1 || player.GetQuest() == 2){
     			if(player.GetQuestProgress() >= player.GetQuestOrder()){
-    				StartEvent(29);
+    				StartEvent((int)EventID.EndQuest);
     				return;
     			}
     		}
     		if(UnitManager.unitdata[0].GetUnitRank() == RankType.Knight && 0 < player.GetFame() - player.GetPay() && 1000 > player.GetPay()){
-    			StartEvent(28);
+    			StartEvent((int)EventID.PayUp);
     		}
     	}
 	}
