@@ -60,7 +60,7 @@ public IEnumerator Run(int progress, int selection) {
     	int direction;
     	int facingdir;
     	yield return new WaitForSeconds(0.1f);
-    	if (Current == 0){ 
+    	if (Current == (int)EventID.test){ 
           	
 					if (progress == 0){
 						PlayerSide = 0;
@@ -195,7 +195,7 @@ public IEnumerator Run(int progress, int selection) {
             }
             }
         }
-		else if (Current == 1){
+		else if (Current == (int)EventID.TalkEvent){
 			if (progress == 0){
 				target1 = -1;
 				Talktarget = -1;
@@ -247,7 +247,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 2){
+		else if (Current == (int)EventID.EnterEvent){
 			if (progress == 0){
 				IBTarget = -1;
 				target1 = -1;
@@ -321,7 +321,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 3){
+		else if (Current == (int)EventID.StatusEvent){
 			if (progress == 0){
 				gui.HideNext();
 				datamanager.InstanceMainData();
@@ -345,7 +345,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 4){
+		else if (Current == (int)EventID.MapEvent){
 			if (progress == 0){
 				gui.HideNext();
 				gui.ShowMap();
@@ -354,7 +354,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 5){
+		else if (Current == (int)EventID.SetEvent){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
 					gui.ShowSelection("セーブする", "タイトルに戻る", "やめる");
@@ -387,7 +387,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 7){
+		else if (Current == (int)EventID.JoinBattleTutoreal){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
 					gui.ShowText("近くで戦闘が起きています\n話すボタンで、どちらかに加勢できます");
@@ -403,7 +403,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 8){
+		else if (Current == (int)EventID.JoinSiegeTutoreal){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
 					gui.ShowText("攻城戦が起きています\n入るボタンで、攻撃側か防衛側に加われます");
@@ -419,7 +419,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 9){
+		else if (Current == (int)EventID.UnitTutoreal){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
 					gui.ShowText("近くに武将がいます\n話すボタンで、所属と兵数がわかります");
@@ -435,7 +435,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 10){
+		else if (Current == (int)EventID.EnterTutoreal){
 			if (progress == 0 && eventmanager.GetFlag(0) == 0){
 				if (player.GetLanguage() == 0){
 					gui.ShowTalkWithName(21, "ミディア", "ご主人様、まずは近くの都市に入ってみましょう！");
@@ -462,7 +462,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 11){
+		else if (Current == (int)EventID.EnterTutorealSub){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
 					gui.ShowTalkWithName(21, "ミディア", "一番近い盗賊のねぐらを襲撃します！\n行きましょう、ご主人様！");
@@ -487,7 +487,7 @@ public IEnumerator Run(int progress, int selection) {
 				StartCoroutine(battlemanager.StartPlayerBattle(BattleType.IB));
 			}
 		}
-		else if (Current == 12){
+		else if (Current == (int)EventID.ReturnTutoreal){
 			if (progress == 0){
 				bool win = (eventmanager.GetResult() == 1);
 				if (player.GetLanguage() == 0){
@@ -504,7 +504,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 13){
+		else if (Current == (int)EventID.MapTutoreal){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
 					gui.ShowTalkWithName(21, "ミディア", "マップボタンを押すと\n世界の地図が見られます！");
@@ -520,7 +520,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 14){
+		else if (Current == (int)EventID.CityTutoreal){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
 					gui.ShowTalkWithName(21, "ミディア", "戦って名声を１００まで高めれば\n都市の城で騎士になれます！");
@@ -536,7 +536,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 15){
+		else if (Current == (int)EventID.ReadyWar){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
 					gui.ShowTalkWithName(21, "ミディア", "騎士になったので\nこれからは馬に乗って戦えます！");
@@ -552,7 +552,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 16){
+		else if (Current == (int)EventID.WarHasBegun){
 			if (progress == 0){
 				for (int j = 1; j < 5; j++){
 					for (int k = 1; k < 5; k++){
@@ -573,7 +573,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 17){
+		else if (Current == (int)EventID.ConquestTutoreal){
 			if (progress == 0){
 				baseTarget = FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetConquest();
 				if (player.GetLanguage() == 0){
@@ -590,7 +590,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 18){
+		else if (Current == (int)EventID.DefendTutoreal){
 			if (progress == 0){
 				baseTarget = FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetDefend();
 				if (player.GetLanguage() == 0){
@@ -607,9 +607,9 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 19 || Current == 20){
+		else if (Current == (int)EventID.ConquestSubTutoreal || Current == (int)EventID.DefendSubTutoreal){
 			if (progress == 0){
-				if (Current == 19){
+				if (Current == (int)EventID.ConquestSubTutoreal){
 					baseTarget = FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetConquest();
 					eventmanager.SetFlag(6, 1);
 				}else{
@@ -627,7 +627,7 @@ public IEnumerator Run(int progress, int selection) {
 				}
 			}else if (progress == 1 && battlemanager.FindBattleByBase(baseTarget) != -1){
 				gui.HideNext();
-				if (Current == 19){
+				if (Current == (int)EventID.ConquestSubTutoreal){
 					StartCoroutine(battlemanager.PlayerJoinSiege(battlemanager.FindBattleByBase(baseTarget), 1));
 				}else{
 					StartCoroutine(battlemanager.PlayerJoinSiege(battlemanager.FindBattleByBase(baseTarget), 0));
@@ -636,7 +636,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 22){
+		else if (Current == (int)EventID.FiefSubTutoreal){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
 					gui.ShowTalkWithName(21, "ミディア", "ここはご主人様の領地です！\n入れば大臣や軍隊に会えます！");
@@ -652,7 +652,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 23){
+		else if (Current == (int)EventID.BecameKing){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
 					gui.ShowTalkWithName(21, "ミディア", "ご主人様が国王に！\nおめでとうございます！");
@@ -668,7 +668,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 24){
+		else if (Current == (int)EventID.KingTutoreal){
 			if (progress == 0){
 				if (player.GetLanguage() == 0){
 					gui.ShowText("目標：すべての拠点を攻め落とし、世界を統一する");
@@ -684,7 +684,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 26){
+		else if (Current == (int)EventID.BattleEnd){
 			if (progress == 0){
 				int res = eventmanager.GetResult();
 				bool win = (res == 1 || res == 3 || res == 5);
@@ -716,7 +716,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 27){
+		else if (Current == (int)EventID.Pay){
 			if (progress == 0){
 				player.AddRing(player.GetPay());
 				if (player.GetLanguage() == 0){
@@ -732,7 +732,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 28){
+		else if (Current == (int)EventID.PayUp){
 			if (progress == 0){
 				player.SetPay(player.GetFame());
 				if (player.GetLanguage() == 0){
@@ -748,7 +748,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 29){
+		else if (Current == (int)EventID.EndQuest){
 			if (progress == 0){
 				player.AddRing(player.GetQuestReward());
 				player.AddFame(player.GetQuestReward() / 10);
@@ -766,7 +766,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 32){
+		else if (Current == (int)EventID.StartConquest){
 			ID1 = eventmanager.GetID(1);
 			ID2 = eventmanager.GetID(2);
 			ID3 = eventmanager.GetID(3);
@@ -783,7 +783,7 @@ public IEnumerator Run(int progress, int selection) {
 			}
 			eventmanager.EndEvent();
 		}
-		else if (Current == 33){
+		else if (Current == (int)EventID.StartDefend){
 			ID1 = eventmanager.GetID(1);
 			ID2 = eventmanager.GetID(2);
 			FactionManager.factiondata[ID1].SetDefend(ID2);
@@ -798,13 +798,13 @@ public IEnumerator Run(int progress, int selection) {
 			}
 			eventmanager.EndEvent();
 		}
-		else if (Current == 34){
+		else if (Current == (int)EventID.WinSiege){
 			ID1 = eventmanager.GetID(1);
 			ID2 = eventmanager.GetID(2);
 			WinSiege();
 			eventmanager.EndEvent();
 		}
-		else if (Current == 35){
+		else if (Current == (int)EventID.LoseSiege){
 			ID1 = eventmanager.GetID(1);
 			ID2 = eventmanager.GetID(2);
 			FactionManager.factiondata[ID1].SetConquest(-1);
@@ -819,7 +819,7 @@ public IEnumerator Run(int progress, int selection) {
 			}
 			eventmanager.EndEvent();
 		}
-		else if (Current == 36){
+		else if (Current == (int)EventID.Attacked){
 			if (progress == 0){
 				ID1 = eventmanager.GetID(1);
 				if (player.GetLanguage() == 0){
@@ -844,7 +844,7 @@ public IEnumerator Run(int progress, int selection) {
 				StartCoroutine(battlemanager.StartPlayerBattle(BattleType.Field));
 			}
 		}
-		else if (Current == 37){
+		else if (Current == (int)EventID.PlayerGetCastle){
 			if (progress == 0){
 				ID1 = eventmanager.GetID(1);
 				ID2 = eventmanager.GetID(2);
@@ -887,7 +887,7 @@ public IEnumerator Run(int progress, int selection) {
 				eventmanager.EndEvent();
 			}
 		}
-		else if (Current == 38){
+		else if (Current == (int)EventID.NPCGetCastle){
 			ID1 = eventmanager.GetID(1);
 			ID2 = eventmanager.GetID(2);
 			BaseManager.basedata[ID1].SetBaseOwner(ID2);
