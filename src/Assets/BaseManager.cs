@@ -28,10 +28,10 @@ public class BaseManager : MonoBehaviour {
 			Instantiate(Resources.Load("Terrain_Low"));
 		}
 		player = (PlayerManager)GameObject.Find("Managers").GetComponent(typeof(PlayerManager));
-		if(0==PlayerPrefs.GetInt("i_StartMain")){
+		if((int)StartMain.NewGame==PlayerPrefs.GetInt("i_StartMain")){
 			NewGame();
 		}
-		else if(1==PlayerPrefs.GetInt("i_StartMain")){
+		else if((int)StartMain.Continue==PlayerPrefs.GetInt("i_StartMain")){
 			LoadData();
 		}
 		else{
@@ -98,7 +98,7 @@ public class BaseManager : MonoBehaviour {
 		IBdata[0] = (InstantBaseData)IB[0].GetComponent(typeof(InstantBaseData));
 		IBdata[0].SetBaseBillBoard((TextMesh)IB[0].GetComponentInChildren(typeof(TextMesh)));
 		IBdata[0].SetBaseID(0);
-		IBdata[0].SetIBType(0);
+		IBdata[0].SetIBType((int)IBType.Bandit);
 		if(player.GetLanguage()==0){
 			IBdata[0].SetBaseName("盗賊のねぐら");
 		}
@@ -148,7 +148,7 @@ public class BaseManager : MonoBehaviour {
 					IBdata[i].SetBaseBillBoard((TextMesh)IB[i].GetComponentInChildren(typeof(TextMesh)));
 					IBdata[i].SetBaseID(i);
 					if(10>i){
-						IBdata[i].SetIBType(0);
+						IBdata[i].SetIBType((int)IBType.Bandit);
 						if(player.GetLanguage()==0){
 							IBdata[i].SetBaseName("盗賊のねぐら");
 						}
@@ -181,7 +181,7 @@ public class BaseManager : MonoBehaviour {
 						}
 					}
 					else if(20<i){
-						IBdata[i].SetIBType(1);
+						IBdata[i].SetIBType((int)IBType.Mercenary);
 						if(player.GetLanguage()==0){
 							IBdata[i].SetBaseName("傭兵の野営地");
 						}
@@ -214,7 +214,7 @@ public class BaseManager : MonoBehaviour {
 						}
 					}
 					else{
-						IBdata[i].SetIBType(2);
+						IBdata[i].SetIBType((int)IBType.Runaway);
 						if(player.GetLanguage()==0){
 							IBdata[i].SetBaseName("脱走兵の拠点");
 						}

@@ -334,7 +334,7 @@ public void Update()
 						FactionManager.factiondata[(int)unitdata.GetUnitFaction()].SetDefend(-1);
 
 						//プレイヤー単独confictの終了
-						if(UnitManager.unitdata[0].GetUnitFaction() == unitdata.GetUnitFaction() && 2 == playermanager.GetQuest())  playermanager.EndQuest();
+						if(UnitManager.unitdata[0].GetUnitFaction() == unitdata.GetUnitFaction() && (int)QuestType.Defend == playermanager.GetQuest())  playermanager.EndQuest();
 			}
 					
 

@@ -30,8 +30,8 @@ public class FactionManager : MonoBehaviour {
 		factiondata = new FactionData[MaxFaction];
 		factionturn = new int[MaxFaction];
 		player = (PlayerManager)GameObject.Find("Managers").GetComponent(typeof(PlayerManager));
-		if(0==PlayerPrefs.GetInt("i_StartMain"))NewGame();
-		else if(1==PlayerPrefs.GetInt("i_StartMain"))LoadData();
+		if((int)StartMain.NewGame==PlayerPrefs.GetInt("i_StartMain"))NewGame();
+		else if((int)StartMain.Continue==PlayerPrefs.GetInt("i_StartMain"))LoadData();
 		else LoadGame();
 	}
 

@@ -11,8 +11,8 @@ public class FlagManager : MonoBehaviour {
 	public virtual void Start(){
 		// 初期化処理
 		Flag = new int[MaxFlag];
-		if(0==PlayerPrefs.GetInt("i_StartMain"))NewGame();
-		else if(1==PlayerPrefs.GetInt("i_StartMain"))LoadData();
+		if((int)StartMain.NewGame==PlayerPrefs.GetInt("i_StartMain"))NewGame();
+		else if((int)StartMain.Continue==PlayerPrefs.GetInt("i_StartMain"))LoadData();
 		else LoadGame();
 		nowgame=PlayerPrefs.GetInt("i_StartMain");
 	}
@@ -20,7 +20,7 @@ public class FlagManager : MonoBehaviour {
 	// 設定
 	public virtual void SetFlag(int id , int num) {
 		PlayerPrefs.SetInt("i_flag" + id , num) ; 
-		if(2==nowgame)LoadGame();
+		if((int)StartMain.inGame==nowgame)LoadGame();
 		else Flag[id] = num;
 	}
 	// 取得

@@ -10,7 +10,7 @@ public class DataManager : MonoBehaviour {
 
 	// Use this for initialization
 	public virtual void Start () {
-		PlayerPrefs.SetInt("i_StartMain",2);
+		PlayerPrefs.SetInt("i_StartMain",(int)StartMain.inGame);
 		unitmanager = (UnitManager)GameObject.Find("Managers").GetComponent(typeof(UnitManager));
 		playermanager = (PlayerManager)GameObject.Find("Managers").GetComponent(typeof(PlayerManager));
 		factionmanager = (FactionManager)GameObject.Find("Managers").GetComponent(typeof(FactionManager));

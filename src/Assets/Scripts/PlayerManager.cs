@@ -74,11 +74,11 @@ public class PlayerManager : MonoBehaviour
 		Resources.UnloadUnusedAssets();
 		FontSize = PlayerPrefs.GetInt("i_playerdata_font");
 		difficulty = PlayerPrefs.GetInt("difficulty");
-		if (0 == PlayerPrefs.GetInt("i_StartMain"))
+		if ((int)StartMain.NewGame == PlayerPrefs.GetInt("i_StartMain"))
 		{
 			NewGame();
 		}
-		else if (1 == PlayerPrefs.GetInt("i_StartMain"))
+		else if ((int)StartMain.Continue == PlayerPrefs.GetInt("i_StartMain"))
 		{
 			LoadData();
 		}

@@ -29,9 +29,9 @@ public class UnitManager : MonoBehaviour {
 		unitdata = new UnitData[MaxUnit];
 		unitrender = new SkinnedMeshRenderer[MaxUnit];
 		textrender = new MeshRenderer[MaxUnit];
-		if(0==PlayerPrefs.GetInt("i_StartMain"))
+		if((int)StartMain.NewGame==PlayerPrefs.GetInt("i_StartMain"))
 			NewGame();
-		else if(1==PlayerPrefs.GetInt("i_StartMain"))
+		else if((int)StartMain.Continue==PlayerPrefs.GetInt("i_StartMain"))
 			LoadData();
 		else
 			LoadGame();

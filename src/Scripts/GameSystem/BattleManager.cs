@@ -153,7 +153,7 @@ public class BattleManager : MonoBehaviour {
 			PlayerPrefs.SetInt("i_BattleEnemy3", BattleManager.battledata[btl].GetAttackerID(3));
 			PlayerPrefs.SetInt("i_BattleEnemy4", BattleManager.battledata[btl].GetAttackerID(4));
 		}
-		PlayerPrefs.SetInt("i_BattleType", 0);
+		PlayerPrefs.SetInt("i_BattleType", (int)BattleType.Field);
 		gui.FadeOut();
 		yield return new WaitForSeconds(2);
 		datamanager.InstanceMainData();
@@ -171,7 +171,7 @@ public class BattleManager : MonoBehaviour {
 			PlayerPrefs.SetInt("i_BattleEnemy2", BattleManager.battledata[btl].GetDefenderID(2));
 			PlayerPrefs.SetInt("i_BattleEnemy3", BattleManager.battledata[btl].GetDefenderID(3));
 			PlayerPrefs.SetInt("i_BattleEnemy4", BattleManager.battledata[btl].GetDefenderID(4));
-			PlayerPrefs.SetInt("i_BattleType", 1);
+			PlayerPrefs.SetInt("i_BattleType", (int)BattleType.AttackSiege);
 		}
 		else {
 			PlayerPrefs.SetInt("i_BattleFriend0", 0);
@@ -184,7 +184,7 @@ public class BattleManager : MonoBehaviour {
 			PlayerPrefs.SetInt("i_BattleEnemy2", BattleManager.battledata[btl].GetAttackerID(2));
 			PlayerPrefs.SetInt("i_BattleEnemy3", BattleManager.battledata[btl].GetAttackerID(3));
 			PlayerPrefs.SetInt("i_BattleEnemy4", BattleManager.battledata[btl].GetAttackerID(4));
-			PlayerPrefs.SetInt("i_BattleType", 2);
+			PlayerPrefs.SetInt("i_BattleType", (int)BattleType.DefendSiege);
 		}
 		gui.FadeOut();
 		yield return new WaitForSeconds(2);

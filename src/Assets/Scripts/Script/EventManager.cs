@@ -33,9 +33,9 @@ public class EventManager : MonoBehaviour {
         flag = (FlagManager)GameObject.Find("Managers").GetComponent(typeof(FlagManager));
 	    player = (PlayerManager)GameObject.Find("Managers").GetComponent(typeof(PlayerManager));
 	    factionmanager = (FactionManager)GameObject.Find("Managers").GetComponent(typeof(FactionManager));
-	    if(0 == PlayerPrefs.GetInt("i_StartMain")){
+	    if((int)StartMain.NewGame == PlayerPrefs.GetInt("i_StartMain")){
 	    	ResetResult();
-	    }else if(1 == PlayerPrefs.GetInt("i_StartMain")){
+	    }else if((int)StartMain.Continue == PlayerPrefs.GetInt("i_StartMain")){
 	    	ResetResult();
 	    }else{
 	    	result = PlayerPrefs.GetInt("i_result");
@@ -163,15 +163,15 @@ public class EventManager : MonoBehaviour {
     		StartEvent((int)EventID.BecameKing);
     	}else if(result != -1){
     		StartEvent((int)EventID.BattleEnd);
-    	}else if(player.GetProgress() == 1 && player.GetHour() == 0 && !HasPayed){
+    	}else if(player.GetProgress() == (int)ProgressType.ReadyForWar && player.GetHour() == 0 && !HasPayed){
     		StartEvent((int)EventID.Pay);
     		HasPayed = true;
     	}else if(player.GetHour() == 12 && HasPayed){
     		HasPayed = false;
-    	}else if(player.GetQuest() == 0 && player.GetQuestProgress() >= player.GetQuestOrder()){
+    	}else if(player.GetQuest() == (int)QuestType.Defeat && player.GetQuestProgress() >= player.GetQuestOrder()){
     		StartEvent((int)EventID.EndQuest);
     	}else{
-    		if(player.GetQuest() == 1 || player.GetQuest() == 2){
+    		if(player.GetQuest() == (int)QuestType.Conquest || player.GetQuest() == (int)QuestType.Defend){
     			if(player.GetQuestProgress() >= player.GetQuestOrder()){
     				StartEvent((int)EventID.EndQuest);
     				return;
