@@ -140,7 +140,7 @@ public void Update()
 						unitdata.SetAlgo(AlgoType.Secure);
 				}
 				else
-				{	//trabel war field
+				{	//travel war field
 						float x2 = Random.Range(1,30);
 						float z2 = Random.Range(1,30);
 						unitdata.SetTargetType(TargetType.Pos);
@@ -330,10 +330,10 @@ public void Update()
 			}
 			if(!attacked)
 			{
-						//confrict終了
+						//conflict終了
 						FactionManager.factiondata[(int)unitdata.GetUnitFaction()].SetDefend(-1);
 
-						//プレイヤー単独confictの終了
+						//プレイヤー単独conflictの終了
 						if(UnitManager.unitdata[0].GetUnitFaction() == unitdata.GetUnitFaction() && (int)QuestType.Defend == playermanager.GetQuest())  playermanager.EndQuest();
 			}
 					
