@@ -11,7 +11,7 @@ public class UnitManager : MonoBehaviour {
 	UnitDefs unitdefs;
 	public int dropHeight = 4;
 	int MaxUnit;
-	// 手番の管理（イベント0）
+	// 手番の管理
 	public bool[] pendingunits;	// 行動待ちのユニット
 	public bool[] doneunits;	// 行動済みのユニット
 	public int[] checkunit = new int[3];	// 選択中のユニット
@@ -19,8 +19,8 @@ public class UnitManager : MonoBehaviour {
 	public int factionID;		// 手番の軍
 	public void Start()
 	{
-		factionmanager = UnityEngine.GameObject.Find("Managers").GetComponent(typeof(FactionManager)) as FactionManager;
-		player = UnityEngine.GameObject.Find("Managers").GetComponent(typeof(PlayerManager)) as PlayerManager;
+		factionmanager = GameObject.Find("Managers").GetComponent(typeof(FactionManager)) as FactionManager;
+		player = GameObject.Find("Managers").GetComponent(typeof(PlayerManager)) as PlayerManager;
 		unitdefs = GetComponent(typeof(UnitDefs)) as UnitDefs;
 		MaxUnit = unitdefs.GetMaxUnit();
 		pendingunits = new bool[MaxUnit];
@@ -29,9 +29,9 @@ public class UnitManager : MonoBehaviour {
 		unitdata = new UnitData[MaxUnit];
 		unitrender = new SkinnedMeshRenderer[MaxUnit];
 		textrender = new MeshRenderer[MaxUnit];
-		if(0==PlayerPrefs.GetInt("i_StartMain"))
+		if((int)StartMain.NewGame==PlayerPrefs.GetInt("i_StartMain"))
 			NewGame();
-		else if(1==PlayerPrefs.GetInt("i_StartMain"))
+		else if((int)StartMain.Continue==PlayerPrefs.GetInt("i_StartMain"))
 			LoadData();
 		else
 			LoadGame();
@@ -52,7 +52,7 @@ public class UnitManager : MonoBehaviour {
 	public void NewGame()
 	{
 		// デフォルトで使用されるデータ
-		unit[0] = UnityEngine.GameObject.FindGameObjectWithTag("Player");			// プレイヤーユニット
+		unit[0] = GameObject.FindGameObjectWithTag("Player");			// プレイヤーユニット
 		unitdata[0] = unit[0].GetComponent(typeof(UnitData)) as UnitData;
 		unitdata[0].SetUnitBillBoard(unit[0].GetComponentInChildren(typeof(TextMesh)) as TextMesh);
 		unitdata[0].SetUnitID(0);
@@ -150,7 +150,7 @@ public class UnitManager : MonoBehaviour {
 		}
 	}
 	public void LoadData(){
-		unit[0] = UnityEngine.GameObject.FindGameObjectWithTag("Player");			// プレイヤーユニット
+		unit[0] = GameObject.FindGameObjectWithTag("Player");			// プレイヤーユニット
 		Vector3 pos = new Vector3(
 		                          PlayerPrefs.GetFloat("s_unitdata0_UnitPosX"),
 		                          PlayerPrefs.GetFloat("s_unitdata0_UnitPosY"),
@@ -206,7 +206,7 @@ public class UnitManager : MonoBehaviour {
 	}
 	public void LoadGame()
 	{
-		unit[0] = UnityEngine.GameObject.FindGameObjectWithTag("Player");			// プレイヤーユニット
+		unit[0] = GameObject.FindGameObjectWithTag("Player");			// プレイヤーユニット
 		Vector3 pos = new Vector3(
 		                          PlayerPrefs.GetFloat("i_unitdata0_UnitPosX"),
 		                          PlayerPrefs.GetFloat("i_unitdata0_UnitPosY"),

@@ -22,8 +22,8 @@ public class EventManager : MonoBehaviour {
 	private int ID1;
 	private int ID2;
 	private int ID3;
-	public int CameraTarget;	// カメラが追うユニット（イベント0）
-	public bool TalkBubble;		// 吹き出しの表示（イベント0）
+	public int CameraTarget;	// カメラが追うユニット
+	public bool TalkBubble;		// 吹き出しの表示
 	
 	// Use this for initialization
 	public virtual void  Start (){
@@ -33,9 +33,9 @@ public class EventManager : MonoBehaviour {
         flag = (FlagManager)GameObject.Find("Managers").GetComponent(typeof(FlagManager));
 	    player = (PlayerManager)GameObject.Find("Managers").GetComponent(typeof(PlayerManager));
 	    factionmanager = (FactionManager)GameObject.Find("Managers").GetComponent(typeof(FactionManager));
-	    if(0 == PlayerPrefs.GetInt("i_StartMain")){
+	    if((int)StartMain.NewGame == PlayerPrefs.GetInt("i_StartMain")){
 	    	ResetResult();
-	    }else if(1 == PlayerPrefs.GetInt("i_StartMain")){
+	    }else if((int)StartMain.Continue == PlayerPrefs.GetInt("i_StartMain")){
 	    	ResetResult();
 	    }else{
 	    	result = PlayerPrefs.GetInt("i_result");
@@ -140,46 +140,45 @@ public class EventManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	public virtual void  Update (){
-		var t = true;
-		if(gui.isEvent == t)return;
+		if(gui.isEvent)return;
 		if(GetFlag(0) == 0){
-    		StartEvent(10);
+    		StartEvent((int)EventID.EnterTutoreal);
     	}else if(GetFlag(0) == 6){
-    		StartEvent(10);
+    		StartEvent((int)EventID.EnterTutoreal);
 		}else if(GetFlag(0) == 9){
-    		StartEvent((12));
+    		StartEvent((int)EventID.ReturnTutoreal);
 		}else if(GetFlag(0) == 11){
-    		StartEvent((13));
+    		StartEvent((int)EventID.MapTutoreal);
 		}else if(GetFlag(0) == 13){
-    		StartEvent((14));
+    		StartEvent((int)EventID.CityTutoreal);
 		}else if(GetFlag(0) == 17){
-    		StartEvent((15));
+    		StartEvent((int)EventID.ReadyWar);
 		}else if(GetFlag(0) == 19){
-    		StartEvent((16));
+    		StartEvent((int)EventID.WarHasBegun);
 		}else if(GetFlag(0) >= 20 && GetFlag(4) != 1 && -1 != FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetConquest()){
-            StartEvent(17);
+            StartEvent((int)EventID.ConquestTutoreal);
     	}else if(GetFlag(0) >= 20 && GetFlag(5) != 1 && -1 != FactionManager.factiondata[(int)UnitManager.unitdata[0].GetUnitFaction()].GetDefend()){
-            StartEvent(18);
+            StartEvent((int)EventID.DefendTutoreal);
 		}else if(GetFlag(0) == 28){
-    		StartEvent((23));
+    		StartEvent((int)EventID.BecameKing);
     	}else if(result != -1){
-    		StartEvent((26));
-    	}else if(player.GetProgress() == 1 && player.GetHour() == 0 && !HasPayed){
-    		StartEvent(27);
+    		StartEvent((int)EventID.BattleEnd);
+    	}else if(player.GetProgress() == (int)ProgressType.ReadyForWar && player.GetHour() == 0 && !HasPayed){
+    		StartEvent((int)EventID.Pay);
     		HasPayed = true;
-    	}else if(player.GetHour() == 12 && HasPayed == t){
+    	}else if(player.GetHour() == 12 && HasPayed){
     		HasPayed = false;
-    	}else if(player.GetQuest() == 0 && player.GetQuestProgress() >= player.GetQuestOrder()){
-    		StartEvent(29);
+    	}else if(player.GetQuest() == (int)QuestType.Defeat && player.GetQuestProgress() >= player.GetQuestOrder()){
+    		StartEvent((int)EventID.EndQuest);
     	}else{
-    		if(player.GetQuest() == 1 || player.GetQuest() == 2){
+    		if(player.GetQuest() == (int)QuestType.Conquest || player.GetQuest() == (int)QuestType.Defend){
     			if(player.GetQuestProgress() >= player.GetQuestOrder()){
-    				StartEvent(29);
+    				StartEvent((int)EventID.EndQuest);
     				return;
     			}
     		}
     		if(UnitManager.unitdata[0].GetUnitRank() == RankType.Knight && 0 < player.GetFame() - player.GetPay() && 1000 > player.GetPay()){
-    			StartEvent(28);
+    			StartEvent((int)EventID.PayUp);
     		}
     	}
 	}
