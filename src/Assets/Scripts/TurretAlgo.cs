@@ -22,7 +22,7 @@ public class TurretAlgo : MonoBehaviour {
 	//マネージャー取得
 	PlayerBattleManager battlemanager;
 	PlayerManager playermanager;
-	BattleGUI GUI;
+	BattleGUI gui;
 	//兵士データの呼び出し
 	SoldierDefs soldierdefs;
 	//自身のキャラクターコントローラー
@@ -43,7 +43,7 @@ public class TurretAlgo : MonoBehaviour {
 
 		//プレイヤーマネージャー呼び出し
 		battlemanager = ((PlayerBattleManager)(GameObject.Find("Managers").GetComponent(typeof(PlayerBattleManager))));
-		GUI = ((BattleGUI)(GameObject.Find("Managers").GetComponent(typeof(BattleGUI))));
+		gui = ((BattleGUI)(GameObject.Find("Managers").GetComponent(typeof(BattleGUI))));
 		
 		//兵士データの初期化
 		soldierdefs = ((SoldierDefs)gameObject.GetComponent(typeof(SoldierDefs)));
@@ -61,8 +61,8 @@ public class TurretAlgo : MonoBehaviour {
 		OwnerID = id;
 	}
 
-	public virtual void SetLifeTime( int id ){
-		LifeTime = id;
+	public virtual void SetLifeTime( int time ){
+		LifeTime = time;
 	}
 
 	//設定した秒数後にタレットを破棄するスクリプト
@@ -78,9 +78,8 @@ public class TurretAlgo : MonoBehaviour {
 	
 	// Update is called once per frame
 	public virtual void Update () {
-		bool 	RunON=true;
-		if( RunON == battlemanager.GetEnd() ) Running = false;
-		if( RunON == GUI.isEvent || RunON == GUI.isPause || !Running ) return;
+		if( battlemanager.GetEnd() ) Running = false;
+		if( gui.isEvent || gui.isPause || !Running ) return;
 		
 		//範囲内の一番近い敵ユニットを検知
 		e = FindNearEnemy(serchrange);
@@ -132,24 +131,21 @@ public class TurretAlgo : MonoBehaviour {
 	
 	//着地しているかどうかを常に判定
 	public virtual void DropUnit(){
-		bool RunOn=true;
-		if( RunOn != character.isGrounded ){
+		if( !character.isGrounded ){
 			Vector3	dropspeed=new Vector3();
            dropspeed.y -= gravity * Time.deltaTime;
            character.Move(dropspeed);
 		}
 		if( transform.position.y < -10 ){
-			int	yy=1;
 			Vector3 pos;
 			pos = transform.position;
-			pos.y = yy;
+			pos.y = 1;
 			transform.position = pos;
 		}
 	}
 
 	//一番近い敵を検知するスクリプト
 	public virtual int FindNearEnemy( int range ){
-		bool RunOn=true;
 		float MinVectol=1000,
 		      vectol=1000;
 		int   point = -1;
@@ -159,7 +155,7 @@ public class TurretAlgo : MonoBehaviour {
 			if( null != PlayerBattleManager.soldier[i] ){
 				if( PlayerBattleManager.soldierdata[i].GetIsFriend() != PlayerBattleManager.soldierdata[OwnerID].GetIsFriend() ){
 				
-					if( i != 0 && RunOn == PlayerBattleManager.soldieralgo[i].GetIsDead() )continue;
+					if( i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead() )continue;
 					//敵味方識別をして敵なら距離を算出する
 					vectol = Vector3.Distance( gameObject.transform.position , PlayerBattleManager.soldier[i].transform.position );
 					if( vectol < MinVectol && vectol < range ){
