@@ -50,14 +50,13 @@ public class AmmoAlgo : MonoBehaviour {
 
 	//当たり判定の距離にいる一番近い敵兵を探す
 	public virtual int FindHitEnemy(){
-		bool RunOn=true;
 		float MinVectol=HitRange,
 		      vectol;
 		int   point = -1;
 		for( int i=0; i<PlayerBattleManager.soldier.Length; ++i ){
 			if( null == PlayerBattleManager.soldier[i] ) continue;
 			if( PlayerBattleManager.soldierdata[i].GetIsFriend() == isFriend ) continue;
-			if( i != 0 && RunOn == PlayerBattleManager.soldieralgo[i].GetIsDead() ) continue;
+			if( i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead() ) continue;
 			vectol = Vector3.Distance( transform.position , PlayerBattleManager.soldier[i].transform.position );
 			if( vectol < MinVectol ){
 				MinVectol = vectol;

@@ -61,10 +61,9 @@ public class SoldierData : MonoBehaviour {
 		return isMedea;
 	}
 	public virtual void SetSoldierText(){
-		bool 	RunON=true;
 		battlemanager = ((PlayerBattleManager)(GameObject.Find("Managers").GetComponent(typeof(PlayerBattleManager))));
 		string	namestring=null;
-		if( GetIsFriend() == RunON ){
+		if( GetIsFriend() ){
 			if( -1 == Master ) namestring = battlemanager.friend[GroupID].GetUnitName();
 			else namestring = "";
 		}
@@ -84,8 +83,8 @@ public class SoldierData : MonoBehaviour {
 		return SoldierID;
 	}
 
-	public virtual void SetScore( int id ){
-		Score = id;
+	public virtual void SetScore( int score ){
+		Score = score;
 	}
 	public virtual int GetScore(){
 		return Score;
@@ -229,8 +228,8 @@ public class SoldierData : MonoBehaviour {
 	}
 
 	//兵士の弓兵か歩兵かを設定
-	public virtual void SetIsArcher( bool a ){
-		isArcher = a;
+	public virtual void SetIsArcher( bool archer ){
+		isArcher = archer;
 	}
 	//兵士の弓兵か歩兵かを取得
 	public virtual bool GetIsArcher(){
