@@ -18,16 +18,14 @@ public class BattleRain : MonoBehaviour {
 	private PlayerBattleManager battlemanager;
 	
 	public virtual void Start () {
-		battlemanager = ((GameObject)GameObject.Find("Managers")).GetComponent(typeof(PlayerBattleManager)) as PlayerBattleManager;
+		battlemanager = GameObject.Find("Managers").GetComponent(typeof(PlayerBattleManager)) as PlayerBattleManager;
 		StartCoroutine(CountDown());
 	}
 	
 	public virtual IEnumerator CountDown () {
-		bool alive = true;
-		
 		yield return new WaitForSeconds(0.5f);
 		run = true;
-		while(alive == run){
+		while(run){
 			if((runtime < destroytime)){
 				GameObject Inst = null;
 				var pos = PlayerBattleManager.soldier[0].transform.position;

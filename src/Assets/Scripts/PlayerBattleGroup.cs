@@ -18,7 +18,7 @@ public class PlayerBattleGroup : MonoBehaviour {
 	private BattleAlgoType GroupAlgo = BattleAlgoType.Attack;
 	
 	public virtual void Start () {
-		battlemanager = ((GameObject)GameObject.Find("Managers")).GetComponent(typeof(PlayerBattleManager)) as PlayerBattleManager;
+		battlemanager = GameObject.Find("Managers").GetComponent(typeof(PlayerBattleManager)) as PlayerBattleManager;
 	}
 	
 	//初期セット

@@ -9,9 +9,9 @@ public class BattleFire : MonoBehaviour
   public float Rate;
   public float Range;
   public float Height;
-  private bool run = new bool();
-  private float runtime = new float();
-  private int owner = new int();
+  private bool run;
+  private float runtime;
+  private int owner;
   private PlayerBattleManager battlemanager;
 
   public virtual void Start ()
@@ -22,10 +22,9 @@ public class BattleFire : MonoBehaviour
 
   public virtual IEnumerator CountDown ()
   {
-    bool run = true;
     yield return new WaitForSeconds(0.5f);
-    this.run = run;
-    while (run == this.run) {
+    this.run = true;
+    while (this.run) {
       yield return new WaitForSeconds(this.Rate);
       this.runtime += this.Rate;
       if (!(this.runtime >= this.destroytime)) {
