@@ -61,7 +61,6 @@ public class BattleEventManager : MonoBehaviour {
 	}
 
 	public virtual void  Update () {
-		bool i = true;
 		if(gui.isEvent == true) return;
 
 		if(GetFlag(0)==8) StartEvent(1);
@@ -71,21 +70,21 @@ public class BattleEventManager : MonoBehaviour {
 		if(gui.isEvent == true) return;
 
 		if(GetFlag(0)>8 && GetFlag(1)!=1){
-			for(var ii=1;ii<UnityScript.Lang.Extensions.get_length(PlayerBattleManager.soldier);ii++){
-				if(PlayerBattleManager.soldier[ii]==null) continue;
-				if(PlayerBattleManager.soldierdata[ii].GetIsFriend()==i){
+			for(var i=1;i<PlayerBattleManager.soldier.Length;i++){
+				if(PlayerBattleManager.soldier[i]==null) continue;
+				if(PlayerBattleManager.soldierdata[i].GetIsFriend()){
 					continue;
 				}
-				var x = Vector3.Distance(PlayerBattleManager.soldier[0].transform.position,PlayerBattleManager.soldier[ii].transform.position); 
-				if(x<1) { StartEvent(2); return; }
+				var distance = Vector3.Distance(PlayerBattleManager.soldier[0].transform.position,PlayerBattleManager.soldier[i].transform.position); 
+				if(distance<1) { StartEvent(2); return; }
 			}	
 		}
 		if(GetFlag(0)>8 && GetFlag(2)!=1 && PlayerBattleManager.soldier[0]!=null && PlayerBattleManager.soldierdata[0].GetHP()<90) { StartEvent(3); return; }
-		if(GetFlag(0)>18 && GetFlag(3)!=1 && gui.IsOnHorse()==i) { StartEvent(5); return; }
+		if(GetFlag(0)>18 && GetFlag(3)!=1 && gui.IsOnHorse()) { StartEvent(5); return; }
 		if(!RetreatTry && PlayerBattleManager.soldier[0].transform.position.z > 19) {
 			StartEvent(9);
 			return;
 		}
-		if(RetreatTry==i && PlayerBattleManager.soldier[0].transform.position.z < 19) RetreatTry=false;
+		if(RetreatTry && PlayerBattleManager.soldier[0].transform.position.z < 19) RetreatTry=false;
 	}
 }
