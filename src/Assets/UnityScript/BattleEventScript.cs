@@ -8,7 +8,7 @@ public class BattleEventScript : MonoBehaviour
   private PlayerBattleManager battle;
   private PlayerManager player;
   private BattleGUI gui;
-  private int Current = new int();
+  private int Current;
   public GameObject Target;
   public Transform LookTarget;
   public Transform PosTarget;
@@ -45,7 +45,7 @@ public class BattleEventScript : MonoBehaviour
         this.gui.ShowText("戦いますか？");
       } else if (1 == progress && selection == 0) {
         this.gui.FadeOut();
-        yield return new WaitForSeconds((float) 2);
+        yield return new WaitForSeconds(2);
         Application.LoadLevel("Battle");
       } else if (1 == progress && 1 == selection) {
         this.gui.ShowText("戻る");
@@ -396,8 +396,8 @@ public class BattleEventScript : MonoBehaviour
       } else if (2 == progress) {
         int castleIndex = 0;
         this.i = 0;
-        for (; this.i < (PlayerBattleManager.soldier).Length; this.i++) {
-          if ((Object) PlayerBattleManager.soldieralgo[this.i] != (Object) null && PlayerBattleManager.soldieralgo[this.i].isCastle == true) {
+        for (; this.i < PlayerBattleManager.soldier.Length; this.i++) {
+          if (PlayerBattleManager.soldieralgo[this.i] != null && PlayerBattleManager.soldieralgo[this.i].isCastle) {
             castleIndex = this.i;
           }
         }
