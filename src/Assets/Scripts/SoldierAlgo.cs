@@ -74,7 +74,7 @@ public class SoldierAlgo : MonoBehaviour
 
 	private  int e = -1;
 
-	private  int fr;
+	private  int frameCount;
 
 	public virtual  IEnumerator Start()
 	{
@@ -125,8 +125,7 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void Update()
 	{
-		bool by = true;
-		if (by == Knock)
+		if (Knock)
 		{
 			return;
 		}
@@ -134,7 +133,7 @@ public class SoldierAlgo : MonoBehaviour
 		{
 			player = (PlayerControll_Battle)PlayerBattleManager.soldier[0].GetComponent(typeof(PlayerControll_Battle));
 		}
-		if (by == isCastle)
+		if (isCastle)
 		{
 			return;
 		}
@@ -144,17 +143,17 @@ public class SoldierAlgo : MonoBehaviour
 		}
 		isSupply = false;
 		FaceTarget();
-		if (by == isDead)
+		if (isDead)
 		{
 			return;
 		}
-		if (by == battlemanager.GetEnd())
+		if (battlemanager.GetEnd())
 		{
 			if (-1 == soldierdata.GetMaster())
 			{
 				character.animation.Play("idle");
 			}
-			else if (soldierdata.GetIsFriend() == by && battlemanager.eknightsum == 0)
+			else if (soldierdata.GetIsFriend() && battlemanager.eknightsum == 0)
 			{
 				character.animation.Play("victory");
 			}
@@ -165,56 +164,55 @@ public class SoldierAlgo : MonoBehaviour
 		}
 		else
 		{
-			if (by == gui.isEvent || by == gui.isPause)
+			if (gui.isEvent || gui.isPause)
 			{
 				return;
 			}
-			if (soldierdata.isCharged() == by && -1 != soldierdata.GetMaster())
+			if (soldierdata.isCharged() && -1 != soldierdata.GetMaster())
 			{
 				character.animation.Play("charged");
-				Vector3 a;
-				a = default(Vector3);
+				Vector3 chargedPos;
 				if (soldierdata.GetChargeID() == 1)
 				{
-					a = player.ChargedPos1.transform.position;
+					chargedPos = player.ChargedPos1.transform.position;
 				}
 				else if (soldierdata.GetChargeID() == 2)
 				{
-					a = player.ChargedPos2.transform.position;
+					chargedPos = player.ChargedPos2.transform.position;
 				}
 				else if (soldierdata.GetChargeID() == 3)
 				{
-					a = player.ChargedPos3.transform.position;
+					chargedPos = player.ChargedPos3.transform.position;
 				}
 				else if (soldierdata.GetChargeID() == 4)
 				{
-					a = player.ChargedPos4.transform.position;
+					chargedPos = player.ChargedPos4.transform.position;
 				}
 				else
 				{
-					a = player.ChargedPos5.transform.position;
+					chargedPos = player.ChargedPos5.transform.position;
 				}
-				Vector3 b = transform.InverseTransformPoint(player.transform.position);
-				float c = Mathf.Atan2(b.x, b.z) * Mathf.Rad2Deg;
-				transform.Rotate(0, c, 0);
-				a.y -= 0.5f;
-				PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position = a;
+				Vector3 toPlayer = transform.InverseTransformPoint(player.transform.position);
+				float angle = Mathf.Atan2(toPlayer.x, toPlayer.z) * Mathf.Rad2Deg;
+				transform.Rotate(0, angle, 0);
+				chargedPos.y -= 0.5f;
+				PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position = chargedPos;
 			}
 			else
 			{
 				if (WaitAttack != 0)
 				{
-					fr++;
-					if (fr > 20)
+					frameCount++;
+					if (frameCount > 20)
 					{
-						fr = 0;
+						frameCount = 0;
 						WaitAttack -= 1;
 					}
 					if (!(WaitAttack >= 0))
 					{
 						WaitAttack = 0;
 					}
-					if (timetoAttack == -1 && WaitAttack != 0 && Knock != by)
+					if (timetoAttack == -1 && WaitAttack != 0 && !Knock)
 					{
 						if (-1 == soldierdata.GetMaster())
 						{
@@ -230,14 +228,14 @@ public class SoldierAlgo : MonoBehaviour
 						return;
 					}
 				}
-				float y = 2;
+				float nearRange = 2;
 				if (-1 == soldierdata.GetMaster())
 				{
 					if (soldierdata.GetHP() * 2 < soldierdata.GetMaxHP())
 					{
 						if (posi.x == 0)
 						{
-							if (by == soldierdata.GetIsFriend())
+							if (soldierdata.GetIsFriend())
 							{
 								posi = new Vector3(Random.Range(4, 15), 0, Random.Range(15, 18));
 							}
@@ -247,7 +245,7 @@ public class SoldierAlgo : MonoBehaviour
 							}
 							soldierdata.SetTargetPos(posi);
 						}
-						e = FindNearEnemyWithPos(posi, y);
+						e = FindNearEnemyWithPos(posi, nearRange);
 						if (-1 == e)
 						{
 							if (soldierdata.GetAlgo() != BattleAlgoType.Attack)
@@ -274,9 +272,9 @@ public class SoldierAlgo : MonoBehaviour
 							AttackEnemy();
 						}
 					}
-					else if (soldierdata.GetHP() < soldierdata.GetMaxHP() && wasSupply == by)
+					else if (soldierdata.GetHP() < soldierdata.GetMaxHP() && wasSupply)
 					{
-						e = FindNearEnemyWithPos(posi, y);
+						e = FindNearEnemyWithPos(posi, nearRange);
 						if (-1 == e)
 						{
 							if (soldierdata.GetAlgo() != BattleAlgoType.Attack)
@@ -305,17 +303,16 @@ public class SoldierAlgo : MonoBehaviour
 					}
 					else
 					{
-						if (by == wasSupply)
+						if (wasSupply)
 						{
 							posi.x = 0;
 							wasSupply = false;
 						}
-						int z;
-						z = default(int);
+						int roll;
 						if (-1 == e)
 						{
-							z = Random.Range(0, 100);
-							if (z < 50)
+							roll = Random.Range(0, 100);
+							if (roll < 50)
 							{
 								e = FindFarEnemy(serchrange);
 							}
@@ -326,8 +323,8 @@ public class SoldierAlgo : MonoBehaviour
 						}
 						if (-1 == e || null == PlayerBattleManager.soldier[e])
 						{
-							z = Random.Range(0, 100);
-							if (z < 50)
+							roll = Random.Range(0, 100);
+							if (roll < 50)
 							{
 								e = FindFarEnemy(serchrange);
 							}
@@ -343,14 +340,14 @@ public class SoldierAlgo : MonoBehaviour
 						AttackEnemy();
 					}
 				}
-				else if (by == soldierdata.GetIsMedea() && soldierdata.GetHP() * 2 < soldierdata.GetMaxHP())
+				else if (soldierdata.GetIsMedea() && soldierdata.GetHP() * 2 < soldierdata.GetMaxHP())
 				{
 					if (posi.x == 0)
 					{
 						posi = new Vector3(Random.Range(4, 15), 0, Random.Range(15, 18));
 						soldierdata.SetTargetPos(posi);
 					}
-					e = FindNearEnemyWithPos(posi, y);
+					e = FindNearEnemyWithPos(posi, nearRange);
 					if (-1 == e)
 					{
 						if (!isUnitAtTarget())
@@ -369,9 +366,9 @@ public class SoldierAlgo : MonoBehaviour
 						AttackEnemy();
 					}
 				}
-				else if (by == soldierdata.GetIsMedea() && soldierdata.GetHP() < soldierdata.GetMaxHP() && wasSupply == by)
+				else if (soldierdata.GetIsMedea() && soldierdata.GetHP() < soldierdata.GetMaxHP() && wasSupply)
 				{
-					e = FindNearEnemyWithPos(posi, y);
+					e = FindNearEnemyWithPos(posi, nearRange);
 					if (-1 == e)
 					{
 						if (!isUnitAtTarget())
@@ -392,7 +389,7 @@ public class SoldierAlgo : MonoBehaviour
 				}
 				else
 				{
-					if (by == soldierdata.GetIsMedea() && by == wasSupply)
+					if (soldierdata.GetIsMedea() && wasSupply)
 					{
 						posi.x = 0;
 						wasSupply = false;
@@ -411,14 +408,14 @@ public class SoldierAlgo : MonoBehaviour
 					}
 					if (soldierdata.GetAlgo() == BattleAlgoType.Guard)
 					{
-						if (by == isUnitNearMaster())
+						if (isUnitNearMaster())
 						{
 							e = FindNearEnemyWithMaster(1);
 							if (-1 != e)
 							{
 								AttackEnemy();
 							}
-							else if (by == isUnitAtTarget())
+							else if (isUnitAtTarget())
 							{
 								character.animation.CrossFade("idle", 0.5f);
 							}
@@ -434,12 +431,11 @@ public class SoldierAlgo : MonoBehaviour
 					}
 					else if (soldierdata.GetAlgo() == BattleAlgoType.Attack)
 					{
-						int @as;
-						@as = default(int);
+						int roll;
 						if (-1 == e)
 						{
-							@as = Random.Range(0, 100);
-							if (@as < 50)
+							roll = Random.Range(0, 100);
+							if (roll < 50)
 							{
 								e = FindFarEnemy(serchrange);
 							}
@@ -450,8 +446,8 @@ public class SoldierAlgo : MonoBehaviour
 						}
 						if (-1 == e || null == PlayerBattleManager.soldier[e])
 						{
-							@as = Random.Range(0, 100);
-							if (@as < 50)
+							roll = Random.Range(0, 100);
+							if (roll < 50)
 							{
 								e = FindFarEnemy(serchrange);
 							}
