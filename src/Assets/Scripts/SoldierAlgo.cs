@@ -92,14 +92,13 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  IEnumerator WaitAndDo()
 	{
-		bool a = true;
 		yield return new WaitForSeconds(1);
 		for (; ; )
 		{
-			if (soldierdata.GetMaster() == -1 || soldierdata.GetIsMedea() == a)
+			if (soldierdata.GetMaster() == -1 || soldierdata.GetIsMedea())
 			{
 				yield return new WaitForSeconds(1);
-				if (a == isSupply)
+				if (isSupply)
 				{
 					soldierdata.AddHP(1);
 					if (HealEffect == null)
@@ -111,7 +110,7 @@ public class SoldierAlgo : MonoBehaviour
 			else
 			{
 				yield return new WaitForSeconds(0.1f);
-				if (a == soldierdata.isCharged())
+				if (soldierdata.isCharged())
 				{
 					Vector3 pos = PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position;
 					pos.y += 0.15f;
@@ -469,10 +468,9 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void AttackEnemy()
 	{
-		bool i = true;
 		if (-1 != e)
 		{
-			if (i == isUnitAtTarget() || (!(3 <= GetTargetDistance()) && i == soldierdata.GetIsArcher()))
+			if (isUnitAtTarget() || (!(3 <= GetTargetDistance()) && soldierdata.GetIsArcher()))
 			{
 				soldierdata.SetTargetPos(PlayerBattleManager.soldier[e].transform.position);
 				FaceTarget();
@@ -495,39 +493,38 @@ public class SoldierAlgo : MonoBehaviour
 				}
 				else if (-1 == timetoAttack)
 				{
-					int a;
-					a = default(int);
-					if (i == soldierdata.GetIsFriend())
+					int faction;
+					if (soldierdata.GetIsFriend())
 					{
-						a = battlemanager.friend[soldierdata.GetGroupID()].GetFactionID();
+						faction = battlemanager.friend[soldierdata.GetGroupID()].GetFactionID();
 					}
 					else
 					{
-						a = battlemanager.enemy[soldierdata.GetGroupID()].GetFactionID();
+						faction = battlemanager.enemy[soldierdata.GetGroupID()].GetFactionID();
 					}
-					int b = Random.Range(0, 2);
-					if (soldierdata.GetMaster() == -1 && a != 6 && a != 7 && a != 8)
+					int motion = Random.Range(0, 2);
+					if (soldierdata.GetMaster() == -1 && faction != 6 && faction != 7 && faction != 8)
 					{
-						if (b == 0)
+						if (motion == 0)
 						{
 							character.animation.CrossFade("attack1", 0.5f);
 						}
-						else if (1 == b)
+						else if (1 == motion)
 						{
 							character.animation.CrossFade("attack2", 0.5f);
 						}
 					}
 					else
 					{
-						if (soldierdata.GetIsArcher() == i)
+						if (soldierdata.GetIsArcher())
 						{
 							character.animation.CrossFade("attack_arrow", 0.5f);
 						}
-						else if (b == 0)
+						else if (motion == 0)
 						{
 							character.animation.CrossFade("attack_sword_onehand", 0.5f);
 						}
-						else if (1 == b)
+						else if (1 == motion)
 						{
 							character.animation.CrossFade("attack_sword_onehand2", 0.5f);
 						}
@@ -542,10 +539,10 @@ public class SoldierAlgo : MonoBehaviour
 			else
 			{
 				timetoAttack = -1;
-				Vector3 c = PlayerBattleManager.soldier[e].transform.position;
-				c.x += rndX;
-				c.z += rndZ;
-				soldierdata.SetTargetPos(c);
+				Vector3 targetPos = PlayerBattleManager.soldier[e].transform.position;
+				targetPos.x += rndX;
+				targetPos.z += rndZ;
+				soldierdata.SetTargetPos(targetPos);
 				MoveUnit();
 			}
 		}
@@ -553,8 +550,7 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void ReadyAttack()
 	{
-		bool a = true;
-		if (soldierdata.GetIsArcher() == a)
+		if (soldierdata.GetIsArcher())
 		{
 			timetoAttack = Time.time + 2;
 		}
@@ -566,46 +562,44 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void Attack()
 	{
-		bool p = true;
-		if (soldierdata.GetIsArcher() == p)
+		if (soldierdata.GetIsArcher())
 		{
-			Vector3 a = character.transform.position;
-			Quaternion b = character.transform.rotation;
-			a.y += 0.15f;
-			arrow = (GameObject)Instantiate(ArrowPrefab, a, b);
+			Vector3 arrowPos = character.transform.position;
+			Quaternion arrowRot = character.transform.rotation;
+			arrowPos.y += 0.15f;
+			arrow = (GameObject)Instantiate(ArrowPrefab, arrowPos, arrowRot);
 			arrow.transform.Rotate(0, FireToTarget(), 0);
 			arrow.SendMessage("SetOwner", soldierdata.GetSoldierID());
 		}
 		else
 		{
-			int c;
-			c = default(int);
-			for (c = 0; c < PlayerBattleManager.soldier.Length; c++)
+			int i;
+			for (i = 0; i < PlayerBattleManager.soldier.Length; i++)
 			{
-				if (null == PlayerBattleManager.soldierdata[c])
+				if (null == PlayerBattleManager.soldierdata[i])
 				{
 					continue;
 				}
-				if (c != 0 && null != PlayerBattleManager.soldieralgo[c] && PlayerBattleManager.soldieralgo[c].GetIsDead() == p)
+				if (i != 0 && null != PlayerBattleManager.soldieralgo[i] && PlayerBattleManager.soldieralgo[i].GetIsDead())
 				{
 					continue;
 				}
-				if (soldierdata.GetIsFriend() == PlayerBattleManager.soldierdata[c].GetIsFriend())
+				if (soldierdata.GetIsFriend() == PlayerBattleManager.soldierdata[i].GetIsFriend())
 				{
 					continue;
 				}
-				if (!(soldierdata.AttackRange <= Vector3.Distance(PlayerBattleManager.soldier[c].transform.position, soldierdata.AttackPos.transform.position)))
+				if (!(soldierdata.AttackRange <= Vector3.Distance(PlayerBattleManager.soldier[i].transform.position, soldierdata.AttackPos.transform.position)))
 				{
-					Vector3 i = PlayerBattleManager.soldier[c].transform.position;
-					i.y += 0.15f;
-					Instantiate(BloodPrefab, i, Quaternion.identity);
-					if (c == 0)
+					Vector3 bloodPos = PlayerBattleManager.soldier[i].transform.position;
+					bloodPos.y += 0.15f;
+					Instantiate(BloodPrefab, bloodPos, Quaternion.identity);
+					if (i == 0)
 					{
 						player.Attacked(soldierdata.GetSoldierID());
 					}
 					else
 					{
-						PlayerBattleManager.soldieralgo[c].Attacked(soldierdata.GetSoldierID());
+						PlayerBattleManager.soldieralgo[i].Attacked(soldierdata.GetSoldierID());
 					}
 				}
 			}
@@ -614,10 +608,10 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void GetToMaster()
 	{
-		Vector3 a = PlayerBattleManager.soldier[soldierdata.GetMaster()].transform.position;
-		a.x += rndX;
-		a.z += rndZ;
-		soldierdata.SetTargetPos(a);
+		Vector3 masterPos = PlayerBattleManager.soldier[soldierdata.GetMaster()].transform.position;
+		masterPos.x += rndX;
+		masterPos.z += rndZ;
+		soldierdata.SetTargetPos(masterPos);
 		MoveUnit();
 	}
 
@@ -705,8 +699,7 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void Charged()
 	{
-		bool a = true;
-		if (a == AlreadyCharged)
+		if (AlreadyCharged)
 		{
 			return;
 		}
@@ -728,37 +721,35 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void ChargeAttacked()
 	{
-		bool c = true;
-		if (c == AlreadyCharged)
+		if (AlreadyCharged)
 		{
 			return;
 		}
-		int a;
-		a = default(int);
-		if (isDead == c)
+		int damage;
+		if (isDead)
 		{
 			return;
 		}
 		if (!byarrow)
 		{
-			a = (playermanager.GetNormalStatus(playermanager.GetCharge()) - soldierdata.GetDef() / 2) / 10;
+			damage = (playermanager.GetNormalStatus(playermanager.GetCharge()) - soldierdata.GetDef() / 2) / 10;
 		}
 		else
 		{
-			a = (playermanager.GetNormalStatus(playermanager.GetCharge()) - soldierdata.GetFarDef() / 2) / 10;
+			damage = (playermanager.GetNormalStatus(playermanager.GetCharge()) - soldierdata.GetFarDef() / 2) / 10;
 		}
-		if (a < 1)
+		if (damage < 1)
 		{
-			a = 1;
+			damage = 1;
 		}
-		int b = Random.Range(0, 10);
-		if (b < a && !isCastle)
+		int roll = Random.Range(0, 10);
+		if (roll < damage && !isCastle)
 		{
 			timetoAttack = -1;
 			StartCoroutine(Knocked());
 		}
-		soldierdata.AddHP(-a * 2);
-		battlemanager.HitCount(a);
+		soldierdata.AddHP(-damage * 2);
+		battlemanager.HitCount(damage);
 		Attacked(0);
 	}
 
@@ -769,53 +760,51 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void Attacked(int id)
 	{
-		bool c = true;
-		if (c == gui.isEvent || c == gui.isPause)
+		if (gui.isEvent || gui.isPause)
 		{
 			return;
 		}
-		if (c == AlreadyCharged)
+		if (AlreadyCharged)
 		{
 			return;
 		}
-		int a;
-		a = default(int);
-		if (isDead == c)
+		int damage;
+		if (isDead)
 		{
 			return;
 		}
 		if (!byarrow)
 		{
-			a = (PlayerBattleManager.soldierdata[id].GetAtk() - soldierdata.GetDef() / 2) / 10;
+			damage = (PlayerBattleManager.soldierdata[id].GetAtk() - soldierdata.GetDef() / 2) / 10;
 		}
 		else
 		{
-			a = (PlayerBattleManager.soldierdata[id].GetAtk() - soldierdata.GetFarDef() / 2) / 10;
+			damage = (PlayerBattleManager.soldierdata[id].GetAtk() - soldierdata.GetFarDef() / 2) / 10;
 		}
-		if (a < 1)
+		if (damage < 1)
 		{
-			a = 1;
+			damage = 1;
 		}
-		int b = Random.Range(0, 10);
-		if (c == bycanon)
-		{
-			timetoAttack = -1;
-			StartCoroutine(Knocked());
-			a *= 5;
-		}
-		else if (b < a && !isCastle)
+		int roll = Random.Range(0, 10);
+		if (bycanon)
 		{
 			timetoAttack = -1;
 			StartCoroutine(Knocked());
+			damage *= 5;
 		}
-		soldierdata.AddHP(-a);
+		else if (roll < damage && !isCastle)
+		{
+			timetoAttack = -1;
+			StartCoroutine(Knocked());
+		}
+		soldierdata.AddHP(-damage);
 		if (id == 0)
 		{
-			battlemanager.HitCount(a);
+			battlemanager.HitCount(damage);
 		}
 		if (soldierdata.GetHP() == 0)
 		{
-			if (soldierdata.GetGroupID() == 0 && soldierdata.GetIsFriend() == c && id != 0)
+			if (soldierdata.GetGroupID() == 0 && soldierdata.GetIsFriend() && id != 0)
 			{
 				if (playermanager.GetLanguage() == 0)
 				{
@@ -834,7 +823,7 @@ public class SoldierAlgo : MonoBehaviour
 					gui.SetLog("One of your troop has been defeated!");
 				}
 			}
-			else if (PlayerBattleManager.soldierdata[id].GetGroupID() == 0 && PlayerBattleManager.soldierdata[id].GetIsFriend() == c && id != 0)
+			else if (PlayerBattleManager.soldierdata[id].GetGroupID() == 0 && PlayerBattleManager.soldierdata[id].GetIsFriend() && id != 0)
 			{
 				battlemanager.friendkill = battlemanager.friendkill + 1;
 				if (playermanager.GetLanguage() == 0)
@@ -875,7 +864,7 @@ public class SoldierAlgo : MonoBehaviour
 					gui.SetLog("You defeated an enemy!×" + battlemanager.kill);
 				}
 			}
-			if (PlayerBattleManager.soldierdata[id].GetGroupID() == 0 && PlayerBattleManager.soldierdata[id].GetIsFriend() == c || id == 0)
+			if (PlayerBattleManager.soldierdata[id].GetGroupID() == 0 && PlayerBattleManager.soldierdata[id].GetIsFriend() || id == 0)
 			{
 				if (0 == playermanager.GetQuest() && battlemanager.enemy[soldierdata.GetGroupID()].GetFactionID() == playermanager.GetQuestTarget() && playermanager.GetQuestProgress() < playermanager.GetQuestOrder())
 				{
@@ -933,8 +922,7 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  IEnumerator Die()
 	{
-		bool a = true;
-		if (soldierdata.isCharged() == a && -1 != soldierdata.GetMaster())
+		if (soldierdata.isCharged() && -1 != soldierdata.GetMaster())
 		{
 			battlemanager.AddCharge(-1);
 		}
