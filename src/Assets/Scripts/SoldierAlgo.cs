@@ -617,55 +617,44 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void FaceTarget()
 	{
-		bool p = true;
-		Vector3 a;
-		a = default(Vector3);
-		float b;
-		b = default(float);
-		float c;
-		c = default(float);
-		float i;
-		i = default(float);
-		a = transform.InverseTransformPoint(soldierdata.GetTargetPos());
-		b = Mathf.Atan2(a.x, a.z) * Mathf.Rad2Deg;
-		c = rotateSpeed * Time.deltaTime;
-		if (soldierdata.GetIsArcher() == p && !(Time.time >= timetoAttack) && -1 != timetoAttack)
+		Vector3 targetPos;
+		float yRot;
+		float rotAmt;
+		float clampAmt;
+		targetPos = transform.InverseTransformPoint(soldierdata.GetTargetPos());
+		yRot = Mathf.Atan2(targetPos.x, targetPos.z) * Mathf.Rad2Deg;
+		rotAmt = rotateSpeed * Time.deltaTime;
+		if (soldierdata.GetIsArcher() && !(Time.time >= timetoAttack) && -1 != timetoAttack)
 		{
-			b += 90;
+			yRot += 90;
 		}
-		i = Mathf.Clamp(b, -c, c);
-		transform.Rotate(0, i, 0);
+		clampAmt = Mathf.Clamp(yRot, -rotAmt, rotAmt);
+		transform.Rotate(0, clampAmt, 0);
 	}
 
 	public virtual  float FireToTarget()
 	{
-		Vector3 a;
-		a = default(Vector3);
-		float b;
-		b = default(float);
-		a = transform.InverseTransformPoint(soldierdata.GetTargetPos());
-		b = Mathf.Atan2(a.x, a.z) * Mathf.Rad2Deg;
-		return b;
+		Vector3 targetPos;
+		float yRot;
+		targetPos = transform.InverseTransformPoint(soldierdata.GetTargetPos());
+		yRot = Mathf.Atan2(targetPos.x, targetPos.z) * Mathf.Rad2Deg;
+		return yRot;
 	}
 
 	public virtual  void MoveUnit()
 	{
 		character.animation.Play("run");
-		Vector3 a;
-		a = default(Vector3);
-		float b;
-		b = default(float);
-		float c;
-		c = default(float);
-		float i;
-		i = default(float);
-		a = transform.InverseTransformPoint(soldierdata.GetTargetPos());
-		b = Mathf.Atan2(a.x, a.z) * Mathf.Rad2Deg;
-		c = rotateSpeed * Time.deltaTime;
-		i = Mathf.Clamp(b, -c, c);
-		transform.Rotate(0, i, 0);
-		Vector3 p = transform.TransformDirection(Vector3.forward);
-		character.Move(p * walkSpeed * Time.deltaTime);
+		Vector3 targetPos;
+		float yRot;
+		float rotAmt;
+		float clampAmt;
+		targetPos = transform.InverseTransformPoint(soldierdata.GetTargetPos());
+		yRot = Mathf.Atan2(targetPos.x, targetPos.z) * Mathf.Rad2Deg;
+		rotAmt = rotateSpeed * Time.deltaTime;
+		clampAmt = Mathf.Clamp(yRot, -rotAmt, rotAmt);
+		transform.Rotate(0, clampAmt, 0);
+		Vector3 forward = transform.TransformDirection(Vector3.forward);
+		character.Move(forward * walkSpeed * Time.deltaTime);
 	}
 
 	public virtual  void DropUnit()
