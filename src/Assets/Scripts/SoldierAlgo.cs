@@ -923,84 +923,78 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  int FindNearEnemyWithPos(Vector3 positions, float range)
 	{
-		bool z = true;
-		float a = 1000;
-		float b = 1000;
-		float c = 1000;
-		float i = 1000;
-		int p = -1;
-		for (int w = 0; w < PlayerBattleManager.soldier.Length; w++)
+		float distance = 1000;
+		float posDistance = 1000;
+		float minDistance = 1000;
+		float minPosDistance = 1000;
+		int point = -1;
+		for (int i = 0; i < PlayerBattleManager.soldier.Length; i++)
 		{
-			if (PlayerBattleManager.soldier[w] != null && PlayerBattleManager.soldierdata[w].GetIsFriend() != soldierdata.GetIsFriend())
+			if (PlayerBattleManager.soldier[i] != null && PlayerBattleManager.soldierdata[i].GetIsFriend() != soldierdata.GetIsFriend())
 			{
-				if (w != 0 && PlayerBattleManager.soldieralgo[w].GetIsDead() == z)
+				if (i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead())
 				{
 					continue;
 				}
-				bool x;
-				x = default(bool);
-				bool y;
-				y = default(bool);
-				a = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[w].transform.position);
-				b = Vector3.Distance(positions, PlayerBattleManager.soldier[w].transform.position);
-				if (!(a >= c) && !(a >= range))
+				bool nearSelf = false;
+				bool nearPos = false;
+				distance = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[i].transform.position);
+				posDistance = Vector3.Distance(positions, PlayerBattleManager.soldier[i].transform.position);
+				if (!(distance >= minDistance) && !(distance >= range))
 				{
-					c = a;
-					x = true;
+					minDistance = distance;
+					nearSelf = true;
 				}
-				if (!(b >= i) && !(b >= range))
+				if (!(posDistance >= minPosDistance) && !(posDistance >= range))
 				{
-					i = b;
-					y = true;
+					minPosDistance = posDistance;
+					nearPos = true;
 				}
-				if (x == z && y == z)
+				if (nearSelf && nearPos)
 				{
-					p = w;
+					point = i;
 				}
 			}
 		}
-		return p;
+		return point;
 	}
 
 	public virtual  int FindNearEnemyWithMaster(float range)
 	{
-		bool z = true;
-		float a = 1000;
-		float b = 1000;
-		float c = 1000;
-		float i = 1000;
-		int p = -1;
-		for (int w = 0; w < PlayerBattleManager.soldier.Length; w++)
+		float distance = 1000;
+		float masterDistance = 1000;
+		float minDistance = 1000;
+		float minMasterDistance = 1000;
+		int point = -1;
+		for (int i = 0; i < PlayerBattleManager.soldier.Length; i++)
 		{
-			if (PlayerBattleManager.soldier[w] != null && PlayerBattleManager.soldierdata[w].GetIsFriend() != soldierdata.GetIsFriend())
+			if (PlayerBattleManager.soldier[i] != null && PlayerBattleManager.soldierdata[i].GetIsFriend() != soldierdata.GetIsFriend())
 			{
-				if (w != 0 && PlayerBattleManager.soldieralgo[w].GetIsDead() == z)
+				if (i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead())
 				{
 					continue;
 				}
-				bool x;
-				x = default(bool);
-				bool y;
-				y = default(bool);
-				a = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[w].transform.position);
-				b = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetMaster()].transform.position, PlayerBattleManager.soldier[w].transform.position);
-				if (!(a >= c) && !(a >= range))
+				bool nearSelf = false;
+				bool nearMaster = false;
+				distance = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[i].transform.position);
+				masterDistance = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetMaster()].transform.position, PlayerBattleManager.soldier[i].transform.position);
+				if (!(distance >= minDistance) && !(distance >= range))
 				{
-					c = a;
-					x = true;
+					minDistance = distance;
+					nearSelf = true;
 				}
-				if (!(b >= i) && !(b >= range))
+				if (!(masterDistance >= minMasterDistance) && !(masterDistance >= range))
 				{
-					i = b;
-					y = true;
+					minMasterDistance = masterDistance;
+					nearMaster = true;
 				}
-				if (x == z && y == z)
+				if (nearSelf && nearMaster)
 				{
-					p = w;
+					point = i;
 				}
 			}
 		}
-		return p;
+		return point;
 	}
 
 	public virtual  int FindNearEnemy(int range)
