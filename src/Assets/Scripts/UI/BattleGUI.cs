@@ -176,7 +176,7 @@ public class BattleGUI : MonoBehaviour
 		playermanager 	= (PlayerManager)GameObject.Find("Managers").GetComponent(typeof(PlayerManager));
 		player 	    = (PlayerControll_Battle)GameObject.Find("BattlePlayer_Walk").GetComponent(typeof(PlayerControll_Battle));
 		
-		player2 = GameObject.Find("BattlePlayer_Walk");
+		walkPlayer = GameObject.Find("BattlePlayer_Walk");
 		
 		sw = Screen.width;
 		sh = Screen.height;
@@ -199,8 +199,8 @@ public class BattleGUI : MonoBehaviour
 	private int i;
 	private bool OnHorse = false;
 	
-	private GameObject player1;
-	private GameObject player2;
+	private GameObject horsePlayer;
+	private GameObject walkPlayer;
 	
 	private int currentalgo = 0;
 	public bool isPause = false;
@@ -242,23 +242,23 @@ public class BattleGUI : MonoBehaviour
 	{
 		if(OnHorse)
 		{
-			player2 = (GameObject)Instantiate(PlayerWalk, player1.transform.position, player1.transform.rotation);
-			player = (PlayerControll_Battle)player2.GetComponent(typeof(PlayerControll_Battle));
+			walkPlayer = (GameObject)Instantiate(PlayerWalk, horsePlayer.transform.position, horsePlayer.transform.rotation);
+			player = (PlayerControll_Battle)walkPlayer.GetComponent(typeof(PlayerControll_Battle));
 			
-			battle.ResetPlayer(player2);
+			battle.ResetPlayer(walkPlayer);
 			
-			Destroy(player1);
+			Destroy(horsePlayer);
 			OnHorse = false;
 		}
 		else
 		{
-			player1 = (GameObject)Instantiate(PlayerHorse, player2.transform.position, player2.transform.rotation);
-			player = (PlayerControll_Battle)player1.GetComponent(typeof(PlayerControll_Battle));
+			horsePlayer = (GameObject)Instantiate(PlayerHorse, walkPlayer.transform.position, walkPlayer.transform.rotation);
+			player = (PlayerControll_Battle)horsePlayer.GetComponent(typeof(PlayerControll_Battle));
 			
-			battle.ResetPlayer(player1);
+			battle.ResetPlayer(horsePlayer);
 			battle.SetMaterial();
 			
-			Destroy(player2);
+			Destroy(walkPlayer);
 			OnHorse = true;
 		}
 	}
