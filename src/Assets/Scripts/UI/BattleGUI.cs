@@ -700,9 +700,9 @@ public class BattleGUI : MonoBehaviour
 				if(Input.touches[i].phase != TouchPhase.Ended && Input.touches[i].phase != TouchPhase.Canceled)
 				{
 					MapX = (int)(MapX + Input.touches[i].deltaPosition.x);
-					MapX = (int) Mathf.Clamp((float)MapX, -sw + sw-sw/2/2, 0+sw/2/2);
+					MapX = (int) Mathf.Clamp(MapX, -sw + sw-sw/2/2, 0+sw/2/2);
 					MapY = (int)(MapY - Input.touches[i].deltaPosition.y);
-					MapY = (int) Mathf.Clamp((float)MapY, -sw +sh-sw/2/2, 0+sw/2/2);
+					MapY = (int) Mathf.Clamp(MapY, -sw +sh-sw/2/2, 0+sw/2/2);
 				}
 			}
 		}
