@@ -999,52 +999,50 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  int FindNearEnemy(int range)
 	{
-		bool p = true;
-		float a = 1000;
-		float b = 1000;
-		int c = -1;
+		float distance = 1000;
+		float minDistance = 1000;
+		int point = -1;
 		for (int i = 0; i < PlayerBattleManager.soldier.Length; i++)
 		{
 			if (PlayerBattleManager.soldier[i] != null && PlayerBattleManager.soldierdata[i].GetIsFriend() != soldierdata.GetIsFriend())
 			{
-				if (i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead() == p)
+				if (i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead())
 				{
 					continue;
 				}
-				a = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[i].transform.position);
-				if (!(a >= b) && !(a >= range))
+				distance = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[i].transform.position);
+				if (!(distance >= minDistance) && !(distance >= range))
 				{
-					b = a;
-					c = i;
+					minDistance = distance;
+					point = i;
 				}
 			}
 		}
-		return c;
+		return point;
 	}
 
 	public virtual  int FindFarEnemy(int range)
 	{
-		bool p = true;
-		float a = 0;
-		float b = 0;
-		int c = -1;
+		float distance = 0;
+		float maxDistance = 0;
+		int point = -1;
 		for (int i = 0; i < PlayerBattleManager.soldier.Length; i++)
 		{
 			if (PlayerBattleManager.soldier[i] != null && PlayerBattleManager.soldierdata[i].GetIsFriend() != soldierdata.GetIsFriend())
 			{
-				if (i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead() == p)
+				if (i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead())
 				{
 					continue;
 				}
-				a = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[i].transform.position);
-				if (!(a <= b) && !(a >= range))
+				distance = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[i].transform.position);
+				if (!(distance <= maxDistance) && !(distance >= range))
 				{
-					b = a;
-					c = i;
+					maxDistance = distance;
+					point = i;
 				}
 			}
 		}
-		return c;
+		return point;
 	}
 
 	public virtual  bool isUnitNearMaster()
