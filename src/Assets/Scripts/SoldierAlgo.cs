@@ -1047,35 +1047,32 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  bool isUnitNearMaster()
 	{
-		bool a = false;
-		Vector3 b;
-		b = default(Vector3);
-		b = PlayerBattleManager.soldier[soldierdata.GetMaster()].transform.position;
-		float c;
-		c = default(float);
-		float i;
-		i = default(float);
-		if (!(transform.position.x <= b.x))
+		bool isNear = false;
+		Vector3 masterPos;
+		masterPos = PlayerBattleManager.soldier[soldierdata.GetMaster()].transform.position;
+		float distX;
+		float distZ;
+		if (!(transform.position.x <= masterPos.x))
 		{
-			c = transform.position.x - b.x;
+			distX = transform.position.x - masterPos.x;
 		}
 		else
 		{
-			c = b.x - transform.position.x;
+			distX = masterPos.x - transform.position.x;
 		}
-		if (!(transform.position.z <= b.z))
+		if (!(transform.position.z <= masterPos.z))
 		{
-			i = transform.position.z - b.z;
+			distZ = transform.position.z - masterPos.z;
 		}
 		else
 		{
-			i = b.z - transform.position.z;
+			distZ = masterPos.z - transform.position.z;
 		}
-		if (!(NearMaster <= c) && !(NearMaster <= i))
+		if (!(NearMaster <= distX) && !(NearMaster <= distZ))
 		{
-			a = true;
+			isNear = true;
 		}
-		return a;
+		return isNear;
 	}
 
 	public virtual  float GetTargetDistance()
@@ -1085,34 +1082,31 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  bool isUnitAtTarget()
 	{
-		bool a = false;
-		Vector3 b;
-		b = default(Vector3);
-		b = soldierdata.GetTargetPos();
-		float c;
-		c = default(float);
-		float i;
-		i = default(float);
-		if (!(transform.position.x <= b.x))
+		bool isAtTarget = false;
+		Vector3 targetPos;
+		targetPos = soldierdata.GetTargetPos();
+		float distX;
+		float distZ;
+		if (!(transform.position.x <= targetPos.x))
 		{
-			c = transform.position.x - b.x;
+			distX = transform.position.x - targetPos.x;
 		}
 		else
 		{
-			c = b.x - transform.position.x;
+			distX = targetPos.x - transform.position.x;
 		}
-		if (!(transform.position.z <= b.z))
+		if (!(transform.position.z <= targetPos.z))
 		{
-			i = transform.position.z - b.z;
+			distZ = transform.position.z - targetPos.z;
 		}
 		else
 		{
-			i = b.z - transform.position.z;
+			distZ = targetPos.z - transform.position.z;
 		}
-		if (!(0.2f <= c) && !(0.2f <= i))
+		if (!(0.2f <= distX) && !(0.2f <= distZ))
 		{
-			a = true;
+			isAtTarget = true;
 		}
-		return a;
+		return isAtTarget;
 	}
 }
