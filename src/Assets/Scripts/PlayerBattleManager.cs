@@ -171,7 +171,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 	
 	public virtual void  SetMaterial ()
 	{
-		int index = (int)friend[0].GetFactionID();
+		int index = friend[0].GetFactionID();
 		UnityEngine.SkinnedMeshRenderer msr = ((UnityEngine.SkinnedMeshRenderer)soldier[0].GetComponentInChildren(typeof(UnityEngine.SkinnedMeshRenderer)));
 		if(1==index)
 			msr.material = m_empire;
@@ -418,19 +418,18 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 		UnityEngine.Vector3 dropPos = default(UnityEngine.Vector3);//出現座標
 		int faction = default(int);//所属国
 		if(fs==isFriend)
-			faction = (int)friend[group].GetFactionID();
+			faction = friend[group].GetFactionID();
 		else
-			faction = (int)enemy[group].GetFactionID();
+			faction = enemy[group].GetFactionID();
 		//出現座標
 		if(fs==isFriend)
 			dropPos = new UnityEngine.Vector3(10,dropHeight,18);
 		else
 			dropPos = new UnityEngine.Vector3(10,dropHeight,2);
 		//ターレット作成
-		UnityEngine.GameObject brh = null;
-		brh = ((UnityEngine.GameObject)UnityEngine.Object.Instantiate(turretPrefab, dropPos, UnityEngine.Quaternion.identity));
-		brh.SendMessage("SetOwner",id);
-		brh.SendMessage("SetLifeTime",0);
+		UnityEngine.GameObject turret = ((UnityEngine.GameObject)UnityEngine.Object.Instantiate(turretPrefab, dropPos, UnityEngine.Quaternion.identity));
+		turret.SendMessage("SetOwner",id);
+		turret.SendMessage("SetLifeTime",0);
 		
 		if(fs==isFriend) {
 			friend[group].AddArmyInBattle(1);
@@ -458,8 +457,8 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 			int angle = 180;
 			UnityEngine.Vector3 r = soldier[id].transform.eulerAngles;
 
-			float y = r.y = (float)angle;
-			UnityEngine.Vector3 q = soldier[id].transform.eulerAngles = r;
+			r.y = angle;
+			soldier[id].transform.eulerAngles = r;
 
 			soldierdata[id].SetIsFriend(true);
 			soldierdata[id].SetMaster(-1);
@@ -646,7 +645,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 		bool spawnedArcher = default(bool);
 		int a = default(int);
 		for(a=0;a < Extensions.get_length(friend);++a)
-			if(null!=(UnityEngine.Object)friend[a] && friend[a].GetArmyInBattle()<friend[a].GetReady() && 0<friend[a].GetArmy()) {
+			if(null!=friend[a] && friend[a].GetArmyInBattle()<friend[a].GetReady() && 0<friend[a].GetArmy()) {
 				flag = true;
 				isFriend = true;
 				group = a;
@@ -655,7 +654,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 			}
 		if(fs!=flag) {
 			for(a=0;a < Extensions.get_length(enemy);++a)
-				if(null!=(UnityEngine.Object)enemy[a] && enemy[a].GetArmyInBattle()<enemy[a].GetReady() && 0<enemy[a].GetArmy()) {
+				if(null!=enemy[a] && enemy[a].GetArmyInBattle()<enemy[a].GetReady() && 0<enemy[a].GetArmy()) {
 					flag = true;
 					isFriend = false;
 					group = a;
@@ -665,7 +664,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 		}
 		if(fs!=flag) {
 			for(a=0;a < Extensions.get_length(friend);++a)
-				if(null!=(UnityEngine.Object)friend[a] && friend[a].GetArmyInBattle()<friend[a].GetArmy()) {
+				if(null!=friend[a] && friend[a].GetArmyInBattle()<friend[a].GetArmy()) {
 					flag = true;
 					isFriend = true;
 					group = a;
@@ -675,7 +674,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 		}
 		if(fs!=flag) {
 			for(a=0;a < Extensions.get_length(enemy);++a)
-				if(null!=(UnityEngine.Object)enemy[a] && enemy[a].GetArmyInBattle()<enemy[a].GetArmy()) {
+				if(null!=enemy[a] && enemy[a].GetArmyInBattle()<enemy[a].GetArmy()) {
 					flag = true;
 					isFriend = false;
 					group = a;
@@ -688,9 +687,9 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 
 		int faction = default(int);
 		if(fs==isFriend)
-			faction = (int)friend[group].GetFactionID();
+			faction = friend[group].GetFactionID();
 		else
-			faction = (int)enemy[group].GetFactionID();
+			faction = enemy[group].GetFactionID();
 
 		if(fs==isFriend) {
 			dropPos = new UnityEngine.Vector3(UnityEngine.Random.Range(4, 15), dropHeight, UnityEngine.Random.Range(17, 18));
@@ -906,7 +905,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 				lvRate = 1.7f;
 		}
 		soldierdata[id].SetMaxHP((int)(soldierdefs.GetHP(RuntimeServices.UnboxInt32(st))*lvRate));
-		soldierdata[id].SetScore((int)soldierdefs.GetScore(RuntimeServices.UnboxInt32(st)));
+		soldierdata[id].SetScore(soldierdefs.GetScore(RuntimeServices.UnboxInt32(st)));
 		soldierdata[id].SetHP(soldierdata[id].GetMaxHP());
 		soldierdata[id].SetAtk((int)(soldierdefs.GetAtk(RuntimeServices.UnboxInt32(st))*lvRate));
 		soldierdata[id].SetDef((int)(soldierdefs.GetDef(RuntimeServices.UnboxInt32(st))*lvRate));
