@@ -563,14 +563,14 @@ public class PlayerControll_Battle : MonoBehaviour {
 				continue;
 			if(soldierdata.ChargeRange > Vector3.Distance(PlayerBattleManager.soldier[i].transform.position,soldierdata.AttackPos.transform.position)){
 				int charge = (player.GetCharge() - PlayerBattleManager.soldierdata[i].GetDef())/5;
-				int def = UnityEngine.Random.Range (0,10000);										// 敵の防御を見て確率を五パーセントずつ下げる
-				if(100-player.GetCharge()-(charge*10) > def)									// 15０なら割合を30減らす -10だったら上昇、プラスの数字だったら減少
+				int roll = Random.Range (0,10000);										// 敵の防御を見て確率を五パーセントずつ下げる
+				if(100-player.GetCharge()-(charge*10) > roll)									// 15０なら割合を30減らす -10だったら上昇、プラスの数字だったら減少
 				{
 					StartCoroutine(KnockBacked());
 					break;
 				}
-				int gotocharge = UnityEngine.Random.Range (0,100);
-				int setchargeorpierce = UnityEngine.Random.Range (0,3);
+				int gotocharge = Random.Range (0,100);
+				int setchargeorpierce = Random.Range (0,3);
 				if(Chargingnum > 0 || PlayerBattleManager.soldierdata[i].GetMaster() == -1 || gotocharge > charge || setchargeorpierce != 0){	// 突撃によるノックバック
 					Vector3 BloodPos = PlayerBattleManager.soldier[i].transform.position;											// エフェクト出力位置をプレイヤー位置に取る
 					BloodPos.y += 0.15f;																							// エフェクトが出る位置が地面に移っていたら見にくいので加算させる
@@ -605,7 +605,7 @@ public class PlayerControll_Battle : MonoBehaviour {
 			damage = (PlayerBattleManager.soldierdata[id].GetAtk() - soldierdata.GetFarDef()/2)/10;		// 弓によるダメージの計算式
 		if(damage < 1)													// もしダメージが１以下ならば
 			damage = 1;													// ダメージを1にする(0だとHPが回復する為)
-		int def = UnityEngine.Random.Range (0,10);						// 回避判定用の乱数(現状未使用)
+		int roll = Random.Range (0,10);						// 回避判定用の乱数(現状未使用)
 		soldierdata.AddHP(-damage);										// プレイヤー自身の体力にダメージを加算する
 		if(soldierdata.GetHP() == 0)
 			Die ();
