@@ -3,7 +3,7 @@ using UnityEngine;
 //武将データを一括管理するスクリプト
 public class SoldierDefs : MonoBehaviour {
 	
-	int		SoldierType=10;
+	int		SoldierTypeNum=10;
 
 	string[] SoldierName;
 	int[]	 HP;
@@ -13,11 +13,11 @@ public class SoldierDefs : MonoBehaviour {
 
 	// Use this for initialization
 	public virtual void Start () {
-		SoldierName = new string[SoldierType];
-		HP     = new int[SoldierType];
-		Atk    = new int[SoldierType];
-		Def    = new int[SoldierType];
-		Score  = new int[SoldierType];
+		SoldierName = new string[SoldierTypeNum];
+		HP     = new int[SoldierTypeNum];
+		Atk    = new int[SoldierTypeNum];
+		Def    = new int[SoldierTypeNum];
+		Score  = new int[SoldierTypeNum];
 		
 		//盗賊
 		SoldierName[0] = "盗賊";
