@@ -74,7 +74,7 @@ public class SoldierAlgo : MonoBehaviour
 
 	private  int e = -1;
 
-	private  int fr;
+	private  int frameCount;
 
 	public virtual  IEnumerator Start()
 	{
@@ -92,14 +92,13 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  IEnumerator WaitAndDo()
 	{
-		bool a = true;
 		yield return new WaitForSeconds(1);
 		for (; ; )
 		{
-			if (soldierdata.GetMaster() == -1 || soldierdata.GetIsMedea() == a)
+			if (soldierdata.GetMaster() == -1 || soldierdata.GetIsMedea())
 			{
 				yield return new WaitForSeconds(1);
-				if (a == isSupply)
+				if (isSupply)
 				{
 					soldierdata.AddHP(1);
 					if (HealEffect == null)
@@ -111,7 +110,7 @@ public class SoldierAlgo : MonoBehaviour
 			else
 			{
 				yield return new WaitForSeconds(0.1f);
-				if (a == soldierdata.isCharged())
+				if (soldierdata.isCharged())
 				{
 					Vector3 pos = PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position;
 					pos.y += 0.15f;
@@ -125,8 +124,7 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void Update()
 	{
-		bool by = true;
-		if (by == Knock)
+		if (Knock)
 		{
 			return;
 		}
@@ -134,7 +132,7 @@ public class SoldierAlgo : MonoBehaviour
 		{
 			player = (PlayerControll_Battle)PlayerBattleManager.soldier[0].GetComponent(typeof(PlayerControll_Battle));
 		}
-		if (by == isCastle)
+		if (isCastle)
 		{
 			return;
 		}
@@ -144,17 +142,17 @@ public class SoldierAlgo : MonoBehaviour
 		}
 		isSupply = false;
 		FaceTarget();
-		if (by == isDead)
+		if (isDead)
 		{
 			return;
 		}
-		if (by == battlemanager.GetEnd())
+		if (battlemanager.GetEnd())
 		{
 			if (-1 == soldierdata.GetMaster())
 			{
 				character.animation.Play("idle");
 			}
-			else if (soldierdata.GetIsFriend() == by && battlemanager.eknightsum == 0)
+			else if (soldierdata.GetIsFriend() && battlemanager.eknightsum == 0)
 			{
 				character.animation.Play("victory");
 			}
@@ -165,56 +163,55 @@ public class SoldierAlgo : MonoBehaviour
 		}
 		else
 		{
-			if (by == gui.isEvent || by == gui.isPause)
+			if (gui.isEvent || gui.isPause)
 			{
 				return;
 			}
-			if (soldierdata.isCharged() == by && -1 != soldierdata.GetMaster())
+			if (soldierdata.isCharged() && -1 != soldierdata.GetMaster())
 			{
 				character.animation.Play("charged");
-				Vector3 a;
-				a = default(Vector3);
+				Vector3 chargedPos;
 				if (soldierdata.GetChargeID() == 1)
 				{
-					a = player.ChargedPos1.transform.position;
+					chargedPos = player.ChargedPos1.transform.position;
 				}
 				else if (soldierdata.GetChargeID() == 2)
 				{
-					a = player.ChargedPos2.transform.position;
+					chargedPos = player.ChargedPos2.transform.position;
 				}
 				else if (soldierdata.GetChargeID() == 3)
 				{
-					a = player.ChargedPos3.transform.position;
+					chargedPos = player.ChargedPos3.transform.position;
 				}
 				else if (soldierdata.GetChargeID() == 4)
 				{
-					a = player.ChargedPos4.transform.position;
+					chargedPos = player.ChargedPos4.transform.position;
 				}
 				else
 				{
-					a = player.ChargedPos5.transform.position;
+					chargedPos = player.ChargedPos5.transform.position;
 				}
-				Vector3 b = transform.InverseTransformPoint(player.transform.position);
-				float c = Mathf.Atan2(b.x, b.z) * Mathf.Rad2Deg;
-				transform.Rotate(0, c, 0);
-				a.y -= 0.5f;
-				PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position = a;
+				Vector3 toPlayer = transform.InverseTransformPoint(player.transform.position);
+				float angle = Mathf.Atan2(toPlayer.x, toPlayer.z) * Mathf.Rad2Deg;
+				transform.Rotate(0, angle, 0);
+				chargedPos.y -= 0.5f;
+				PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position = chargedPos;
 			}
 			else
 			{
 				if (WaitAttack != 0)
 				{
-					fr++;
-					if (fr > 20)
+					frameCount++;
+					if (frameCount > 20)
 					{
-						fr = 0;
+						frameCount = 0;
 						WaitAttack -= 1;
 					}
 					if (!(WaitAttack >= 0))
 					{
 						WaitAttack = 0;
 					}
-					if (timetoAttack == -1 && WaitAttack != 0 && Knock != by)
+					if (timetoAttack == -1 && WaitAttack != 0 && !Knock)
 					{
 						if (-1 == soldierdata.GetMaster())
 						{
@@ -230,14 +227,14 @@ public class SoldierAlgo : MonoBehaviour
 						return;
 					}
 				}
-				float y = 2;
+				float nearRange = 2;
 				if (-1 == soldierdata.GetMaster())
 				{
 					if (soldierdata.GetHP() * 2 < soldierdata.GetMaxHP())
 					{
 						if (posi.x == 0)
 						{
-							if (by == soldierdata.GetIsFriend())
+							if (soldierdata.GetIsFriend())
 							{
 								posi = new Vector3(Random.Range(4, 15), 0, Random.Range(15, 18));
 							}
@@ -247,7 +244,7 @@ public class SoldierAlgo : MonoBehaviour
 							}
 							soldierdata.SetTargetPos(posi);
 						}
-						e = FindNearEnemyWithPos(posi, y);
+						e = FindNearEnemyWithPos(posi, nearRange);
 						if (-1 == e)
 						{
 							if (soldierdata.GetAlgo() != BattleAlgoType.Attack)
@@ -274,9 +271,9 @@ public class SoldierAlgo : MonoBehaviour
 							AttackEnemy();
 						}
 					}
-					else if (soldierdata.GetHP() < soldierdata.GetMaxHP() && wasSupply == by)
+					else if (soldierdata.GetHP() < soldierdata.GetMaxHP() && wasSupply)
 					{
-						e = FindNearEnemyWithPos(posi, y);
+						e = FindNearEnemyWithPos(posi, nearRange);
 						if (-1 == e)
 						{
 							if (soldierdata.GetAlgo() != BattleAlgoType.Attack)
@@ -305,17 +302,16 @@ public class SoldierAlgo : MonoBehaviour
 					}
 					else
 					{
-						if (by == wasSupply)
+						if (wasSupply)
 						{
 							posi.x = 0;
 							wasSupply = false;
 						}
-						int z;
-						z = default(int);
+						int roll;
 						if (-1 == e)
 						{
-							z = Random.Range(0, 100);
-							if (z < 50)
+							roll = Random.Range(0, 100);
+							if (roll < 50)
 							{
 								e = FindFarEnemy(serchrange);
 							}
@@ -326,8 +322,8 @@ public class SoldierAlgo : MonoBehaviour
 						}
 						if (-1 == e || null == PlayerBattleManager.soldier[e])
 						{
-							z = Random.Range(0, 100);
-							if (z < 50)
+							roll = Random.Range(0, 100);
+							if (roll < 50)
 							{
 								e = FindFarEnemy(serchrange);
 							}
@@ -343,14 +339,14 @@ public class SoldierAlgo : MonoBehaviour
 						AttackEnemy();
 					}
 				}
-				else if (by == soldierdata.GetIsMedea() && soldierdata.GetHP() * 2 < soldierdata.GetMaxHP())
+				else if (soldierdata.GetIsMedea() && soldierdata.GetHP() * 2 < soldierdata.GetMaxHP())
 				{
 					if (posi.x == 0)
 					{
 						posi = new Vector3(Random.Range(4, 15), 0, Random.Range(15, 18));
 						soldierdata.SetTargetPos(posi);
 					}
-					e = FindNearEnemyWithPos(posi, y);
+					e = FindNearEnemyWithPos(posi, nearRange);
 					if (-1 == e)
 					{
 						if (!isUnitAtTarget())
@@ -369,9 +365,9 @@ public class SoldierAlgo : MonoBehaviour
 						AttackEnemy();
 					}
 				}
-				else if (by == soldierdata.GetIsMedea() && soldierdata.GetHP() < soldierdata.GetMaxHP() && wasSupply == by)
+				else if (soldierdata.GetIsMedea() && soldierdata.GetHP() < soldierdata.GetMaxHP() && wasSupply)
 				{
-					e = FindNearEnemyWithPos(posi, y);
+					e = FindNearEnemyWithPos(posi, nearRange);
 					if (-1 == e)
 					{
 						if (!isUnitAtTarget())
@@ -392,7 +388,7 @@ public class SoldierAlgo : MonoBehaviour
 				}
 				else
 				{
-					if (by == soldierdata.GetIsMedea() && by == wasSupply)
+					if (soldierdata.GetIsMedea() && wasSupply)
 					{
 						posi.x = 0;
 						wasSupply = false;
@@ -411,14 +407,14 @@ public class SoldierAlgo : MonoBehaviour
 					}
 					if (soldierdata.GetAlgo() == BattleAlgoType.Guard)
 					{
-						if (by == isUnitNearMaster())
+						if (isUnitNearMaster())
 						{
 							e = FindNearEnemyWithMaster(1);
 							if (-1 != e)
 							{
 								AttackEnemy();
 							}
-							else if (by == isUnitAtTarget())
+							else if (isUnitAtTarget())
 							{
 								character.animation.CrossFade("idle", 0.5f);
 							}
@@ -434,12 +430,11 @@ public class SoldierAlgo : MonoBehaviour
 					}
 					else if (soldierdata.GetAlgo() == BattleAlgoType.Attack)
 					{
-						int @as;
-						@as = default(int);
+						int roll;
 						if (-1 == e)
 						{
-							@as = Random.Range(0, 100);
-							if (@as < 50)
+							roll = Random.Range(0, 100);
+							if (roll < 50)
 							{
 								e = FindFarEnemy(serchrange);
 							}
@@ -450,8 +445,8 @@ public class SoldierAlgo : MonoBehaviour
 						}
 						if (-1 == e || null == PlayerBattleManager.soldier[e])
 						{
-							@as = Random.Range(0, 100);
-							if (@as < 50)
+							roll = Random.Range(0, 100);
+							if (roll < 50)
 							{
 								e = FindFarEnemy(serchrange);
 							}
@@ -473,10 +468,9 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void AttackEnemy()
 	{
-		bool i = true;
 		if (-1 != e)
 		{
-			if (i == isUnitAtTarget() || (!(3 <= GetTargetDistance()) && i == soldierdata.GetIsArcher()))
+			if (isUnitAtTarget() || (!(3 <= GetTargetDistance()) && soldierdata.GetIsArcher()))
 			{
 				soldierdata.SetTargetPos(PlayerBattleManager.soldier[e].transform.position);
 				FaceTarget();
@@ -499,39 +493,38 @@ public class SoldierAlgo : MonoBehaviour
 				}
 				else if (-1 == timetoAttack)
 				{
-					int a;
-					a = default(int);
-					if (i == soldierdata.GetIsFriend())
+					int faction;
+					if (soldierdata.GetIsFriend())
 					{
-						a = battlemanager.friend[soldierdata.GetGroupID()].GetFactionID();
+						faction = battlemanager.friend[soldierdata.GetGroupID()].GetFactionID();
 					}
 					else
 					{
-						a = battlemanager.enemy[soldierdata.GetGroupID()].GetFactionID();
+						faction = battlemanager.enemy[soldierdata.GetGroupID()].GetFactionID();
 					}
-					int b = Random.Range(0, 2);
-					if (soldierdata.GetMaster() == -1 && a != 6 && a != 7 && a != 8)
+					int motion = Random.Range(0, 2);
+					if (soldierdata.GetMaster() == -1 && faction != 6 && faction != 7 && faction != 8)
 					{
-						if (b == 0)
+						if (motion == 0)
 						{
 							character.animation.CrossFade("attack1", 0.5f);
 						}
-						else if (1 == b)
+						else if (1 == motion)
 						{
 							character.animation.CrossFade("attack2", 0.5f);
 						}
 					}
 					else
 					{
-						if (soldierdata.GetIsArcher() == i)
+						if (soldierdata.GetIsArcher())
 						{
 							character.animation.CrossFade("attack_arrow", 0.5f);
 						}
-						else if (b == 0)
+						else if (motion == 0)
 						{
 							character.animation.CrossFade("attack_sword_onehand", 0.5f);
 						}
-						else if (1 == b)
+						else if (1 == motion)
 						{
 							character.animation.CrossFade("attack_sword_onehand2", 0.5f);
 						}
@@ -546,10 +539,10 @@ public class SoldierAlgo : MonoBehaviour
 			else
 			{
 				timetoAttack = -1;
-				Vector3 c = PlayerBattleManager.soldier[e].transform.position;
-				c.x += rndX;
-				c.z += rndZ;
-				soldierdata.SetTargetPos(c);
+				Vector3 targetPos = PlayerBattleManager.soldier[e].transform.position;
+				targetPos.x += rndX;
+				targetPos.z += rndZ;
+				soldierdata.SetTargetPos(targetPos);
 				MoveUnit();
 			}
 		}
@@ -557,8 +550,7 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void ReadyAttack()
 	{
-		bool a = true;
-		if (soldierdata.GetIsArcher() == a)
+		if (soldierdata.GetIsArcher())
 		{
 			timetoAttack = Time.time + 2;
 		}
@@ -570,46 +562,44 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void Attack()
 	{
-		bool p = true;
-		if (soldierdata.GetIsArcher() == p)
+		if (soldierdata.GetIsArcher())
 		{
-			Vector3 a = character.transform.position;
-			Quaternion b = character.transform.rotation;
-			a.y += 0.15f;
-			arrow = (GameObject)Instantiate(ArrowPrefab, a, b);
+			Vector3 arrowPos = character.transform.position;
+			Quaternion arrowRot = character.transform.rotation;
+			arrowPos.y += 0.15f;
+			arrow = (GameObject)Instantiate(ArrowPrefab, arrowPos, arrowRot);
 			arrow.transform.Rotate(0, FireToTarget(), 0);
 			arrow.SendMessage("SetOwner", soldierdata.GetSoldierID());
 		}
 		else
 		{
-			int c;
-			c = default(int);
-			for (c = 0; c < PlayerBattleManager.soldier.Length; c++)
+			int i;
+			for (i = 0; i < PlayerBattleManager.soldier.Length; i++)
 			{
-				if (null == PlayerBattleManager.soldierdata[c])
+				if (null == PlayerBattleManager.soldierdata[i])
 				{
 					continue;
 				}
-				if (c != 0 && null != PlayerBattleManager.soldieralgo[c] && PlayerBattleManager.soldieralgo[c].GetIsDead() == p)
+				if (i != 0 && null != PlayerBattleManager.soldieralgo[i] && PlayerBattleManager.soldieralgo[i].GetIsDead())
 				{
 					continue;
 				}
-				if (soldierdata.GetIsFriend() == PlayerBattleManager.soldierdata[c].GetIsFriend())
+				if (soldierdata.GetIsFriend() == PlayerBattleManager.soldierdata[i].GetIsFriend())
 				{
 					continue;
 				}
-				if (!(soldierdata.AttackRange <= Vector3.Distance(PlayerBattleManager.soldier[c].transform.position, soldierdata.AttackPos.transform.position)))
+				if (!(soldierdata.AttackRange <= Vector3.Distance(PlayerBattleManager.soldier[i].transform.position, soldierdata.AttackPos.transform.position)))
 				{
-					Vector3 i = PlayerBattleManager.soldier[c].transform.position;
-					i.y += 0.15f;
-					Instantiate(BloodPrefab, i, Quaternion.identity);
-					if (c == 0)
+					Vector3 bloodPos = PlayerBattleManager.soldier[i].transform.position;
+					bloodPos.y += 0.15f;
+					Instantiate(BloodPrefab, bloodPos, Quaternion.identity);
+					if (i == 0)
 					{
 						player.Attacked(soldierdata.GetSoldierID());
 					}
 					else
 					{
-						PlayerBattleManager.soldieralgo[c].Attacked(soldierdata.GetSoldierID());
+						PlayerBattleManager.soldieralgo[i].Attacked(soldierdata.GetSoldierID());
 					}
 				}
 			}
@@ -618,64 +608,53 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void GetToMaster()
 	{
-		Vector3 a = PlayerBattleManager.soldier[soldierdata.GetMaster()].transform.position;
-		a.x += rndX;
-		a.z += rndZ;
-		soldierdata.SetTargetPos(a);
+		Vector3 masterPos = PlayerBattleManager.soldier[soldierdata.GetMaster()].transform.position;
+		masterPos.x += rndX;
+		masterPos.z += rndZ;
+		soldierdata.SetTargetPos(masterPos);
 		MoveUnit();
 	}
 
 	public virtual  void FaceTarget()
 	{
-		bool p = true;
-		Vector3 a;
-		a = default(Vector3);
-		float b;
-		b = default(float);
-		float c;
-		c = default(float);
-		float i;
-		i = default(float);
-		a = transform.InverseTransformPoint(soldierdata.GetTargetPos());
-		b = Mathf.Atan2(a.x, a.z) * Mathf.Rad2Deg;
-		c = rotateSpeed * Time.deltaTime;
-		if (soldierdata.GetIsArcher() == p && !(Time.time >= timetoAttack) && -1 != timetoAttack)
+		Vector3 targetPos;
+		float yRot;
+		float rotAmt;
+		float clampAmt;
+		targetPos = transform.InverseTransformPoint(soldierdata.GetTargetPos());
+		yRot = Mathf.Atan2(targetPos.x, targetPos.z) * Mathf.Rad2Deg;
+		rotAmt = rotateSpeed * Time.deltaTime;
+		if (soldierdata.GetIsArcher() && !(Time.time >= timetoAttack) && -1 != timetoAttack)
 		{
-			b += 90;
+			yRot += 90;
 		}
-		i = Mathf.Clamp(b, -c, c);
-		transform.Rotate(0, i, 0);
+		clampAmt = Mathf.Clamp(yRot, -rotAmt, rotAmt);
+		transform.Rotate(0, clampAmt, 0);
 	}
 
 	public virtual  float FireToTarget()
 	{
-		Vector3 a;
-		a = default(Vector3);
-		float b;
-		b = default(float);
-		a = transform.InverseTransformPoint(soldierdata.GetTargetPos());
-		b = Mathf.Atan2(a.x, a.z) * Mathf.Rad2Deg;
-		return b;
+		Vector3 targetPos;
+		float yRot;
+		targetPos = transform.InverseTransformPoint(soldierdata.GetTargetPos());
+		yRot = Mathf.Atan2(targetPos.x, targetPos.z) * Mathf.Rad2Deg;
+		return yRot;
 	}
 
 	public virtual  void MoveUnit()
 	{
 		character.animation.Play("run");
-		Vector3 a;
-		a = default(Vector3);
-		float b;
-		b = default(float);
-		float c;
-		c = default(float);
-		float i;
-		i = default(float);
-		a = transform.InverseTransformPoint(soldierdata.GetTargetPos());
-		b = Mathf.Atan2(a.x, a.z) * Mathf.Rad2Deg;
-		c = rotateSpeed * Time.deltaTime;
-		i = Mathf.Clamp(b, -c, c);
-		transform.Rotate(0, i, 0);
-		Vector3 p = transform.TransformDirection(Vector3.forward);
-		character.Move(p * walkSpeed * Time.deltaTime);
+		Vector3 targetPos;
+		float yRot;
+		float rotAmt;
+		float clampAmt;
+		targetPos = transform.InverseTransformPoint(soldierdata.GetTargetPos());
+		yRot = Mathf.Atan2(targetPos.x, targetPos.z) * Mathf.Rad2Deg;
+		rotAmt = rotateSpeed * Time.deltaTime;
+		clampAmt = Mathf.Clamp(yRot, -rotAmt, rotAmt);
+		transform.Rotate(0, clampAmt, 0);
+		Vector3 forward = transform.TransformDirection(Vector3.forward);
+		character.Move(forward * walkSpeed * Time.deltaTime);
 	}
 
 	public virtual  void DropUnit()
@@ -709,8 +688,7 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void Charged()
 	{
-		bool a = true;
-		if (a == AlreadyCharged)
+		if (AlreadyCharged)
 		{
 			return;
 		}
@@ -732,37 +710,35 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void ChargeAttacked()
 	{
-		bool c = true;
-		if (c == AlreadyCharged)
+		if (AlreadyCharged)
 		{
 			return;
 		}
-		int a;
-		a = default(int);
-		if (isDead == c)
+		int damage;
+		if (isDead)
 		{
 			return;
 		}
 		if (!byarrow)
 		{
-			a = (playermanager.GetNormalStatus(playermanager.GetCharge()) - soldierdata.GetDef() / 2) / 10;
+			damage = (playermanager.GetNormalStatus(playermanager.GetCharge()) - soldierdata.GetDef() / 2) / 10;
 		}
 		else
 		{
-			a = (playermanager.GetNormalStatus(playermanager.GetCharge()) - soldierdata.GetFarDef() / 2) / 10;
+			damage = (playermanager.GetNormalStatus(playermanager.GetCharge()) - soldierdata.GetFarDef() / 2) / 10;
 		}
-		if (a < 1)
+		if (damage < 1)
 		{
-			a = 1;
+			damage = 1;
 		}
-		int b = Random.Range(0, 10);
-		if (b < a && !isCastle)
+		int roll = Random.Range(0, 10);
+		if (roll < damage && !isCastle)
 		{
 			timetoAttack = -1;
 			StartCoroutine(Knocked());
 		}
-		soldierdata.AddHP(-a * 2);
-		battlemanager.HitCount(a);
+		soldierdata.AddHP(-damage * 2);
+		battlemanager.HitCount(damage);
 		Attacked(0);
 	}
 
@@ -773,53 +749,51 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void Attacked(int id)
 	{
-		bool c = true;
-		if (c == gui.isEvent || c == gui.isPause)
+		if (gui.isEvent || gui.isPause)
 		{
 			return;
 		}
-		if (c == AlreadyCharged)
+		if (AlreadyCharged)
 		{
 			return;
 		}
-		int a;
-		a = default(int);
-		if (isDead == c)
+		int damage;
+		if (isDead)
 		{
 			return;
 		}
 		if (!byarrow)
 		{
-			a = (PlayerBattleManager.soldierdata[id].GetAtk() - soldierdata.GetDef() / 2) / 10;
+			damage = (PlayerBattleManager.soldierdata[id].GetAtk() - soldierdata.GetDef() / 2) / 10;
 		}
 		else
 		{
-			a = (PlayerBattleManager.soldierdata[id].GetAtk() - soldierdata.GetFarDef() / 2) / 10;
+			damage = (PlayerBattleManager.soldierdata[id].GetAtk() - soldierdata.GetFarDef() / 2) / 10;
 		}
-		if (a < 1)
+		if (damage < 1)
 		{
-			a = 1;
+			damage = 1;
 		}
-		int b = Random.Range(0, 10);
-		if (c == bycanon)
-		{
-			timetoAttack = -1;
-			StartCoroutine(Knocked());
-			a *= 5;
-		}
-		else if (b < a && !isCastle)
+		int roll = Random.Range(0, 10);
+		if (bycanon)
 		{
 			timetoAttack = -1;
 			StartCoroutine(Knocked());
+			damage *= 5;
 		}
-		soldierdata.AddHP(-a);
+		else if (roll < damage && !isCastle)
+		{
+			timetoAttack = -1;
+			StartCoroutine(Knocked());
+		}
+		soldierdata.AddHP(-damage);
 		if (id == 0)
 		{
-			battlemanager.HitCount(a);
+			battlemanager.HitCount(damage);
 		}
 		if (soldierdata.GetHP() == 0)
 		{
-			if (soldierdata.GetGroupID() == 0 && soldierdata.GetIsFriend() == c && id != 0)
+			if (soldierdata.GetGroupID() == 0 && soldierdata.GetIsFriend() && id != 0)
 			{
 				if (playermanager.GetLanguage() == 0)
 				{
@@ -838,7 +812,7 @@ public class SoldierAlgo : MonoBehaviour
 					gui.SetLog("One of your troop has been defeated!");
 				}
 			}
-			else if (PlayerBattleManager.soldierdata[id].GetGroupID() == 0 && PlayerBattleManager.soldierdata[id].GetIsFriend() == c && id != 0)
+			else if (PlayerBattleManager.soldierdata[id].GetGroupID() == 0 && PlayerBattleManager.soldierdata[id].GetIsFriend() && id != 0)
 			{
 				battlemanager.friendkill = battlemanager.friendkill + 1;
 				if (playermanager.GetLanguage() == 0)
@@ -879,7 +853,7 @@ public class SoldierAlgo : MonoBehaviour
 					gui.SetLog("You defeated an enemy!×" + battlemanager.kill);
 				}
 			}
-			if (PlayerBattleManager.soldierdata[id].GetGroupID() == 0 && PlayerBattleManager.soldierdata[id].GetIsFriend() == c || id == 0)
+			if (PlayerBattleManager.soldierdata[id].GetGroupID() == 0 && PlayerBattleManager.soldierdata[id].GetIsFriend() || id == 0)
 			{
 				if (0 == playermanager.GetQuest() && battlemanager.enemy[soldierdata.GetGroupID()].GetFactionID() == playermanager.GetQuestTarget() && playermanager.GetQuestProgress() < playermanager.GetQuestOrder())
 				{
@@ -937,8 +911,7 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  IEnumerator Die()
 	{
-		bool a = true;
-		if (soldierdata.isCharged() == a && -1 != soldierdata.GetMaster())
+		if (soldierdata.isCharged() && -1 != soldierdata.GetMaster())
 		{
 			battlemanager.AddCharge(-1);
 		}
@@ -950,167 +923,156 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  int FindNearEnemyWithPos(Vector3 positions, float range)
 	{
-		bool z = true;
-		float a = 1000;
-		float b = 1000;
-		float c = 1000;
-		float i = 1000;
-		int p = -1;
-		for (int w = 0; w < PlayerBattleManager.soldier.Length; w++)
+		float distance = 1000;
+		float posDistance = 1000;
+		float minDistance = 1000;
+		float minPosDistance = 1000;
+		int point = -1;
+		for (int i = 0; i < PlayerBattleManager.soldier.Length; i++)
 		{
-			if (PlayerBattleManager.soldier[w] != null && PlayerBattleManager.soldierdata[w].GetIsFriend() != soldierdata.GetIsFriend())
+			if (PlayerBattleManager.soldier[i] != null && PlayerBattleManager.soldierdata[i].GetIsFriend() != soldierdata.GetIsFriend())
 			{
-				if (w != 0 && PlayerBattleManager.soldieralgo[w].GetIsDead() == z)
+				if (i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead())
 				{
 					continue;
 				}
-				bool x;
-				x = default(bool);
-				bool y;
-				y = default(bool);
-				a = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[w].transform.position);
-				b = Vector3.Distance(positions, PlayerBattleManager.soldier[w].transform.position);
-				if (!(a >= c) && !(a >= range))
+				bool nearSelf = false;
+				bool nearPos = false;
+				distance = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[i].transform.position);
+				posDistance = Vector3.Distance(positions, PlayerBattleManager.soldier[i].transform.position);
+				if (!(distance >= minDistance) && !(distance >= range))
 				{
-					c = a;
-					x = true;
+					minDistance = distance;
+					nearSelf = true;
 				}
-				if (!(b >= i) && !(b >= range))
+				if (!(posDistance >= minPosDistance) && !(posDistance >= range))
 				{
-					i = b;
-					y = true;
+					minPosDistance = posDistance;
+					nearPos = true;
 				}
-				if (x == z && y == z)
+				if (nearSelf && nearPos)
 				{
-					p = w;
+					point = i;
 				}
 			}
 		}
-		return p;
+		return point;
 	}
 
 	public virtual  int FindNearEnemyWithMaster(float range)
 	{
-		bool z = true;
-		float a = 1000;
-		float b = 1000;
-		float c = 1000;
-		float i = 1000;
-		int p = -1;
-		for (int w = 0; w < PlayerBattleManager.soldier.Length; w++)
+		float distance = 1000;
+		float masterDistance = 1000;
+		float minDistance = 1000;
+		float minMasterDistance = 1000;
+		int point = -1;
+		for (int i = 0; i < PlayerBattleManager.soldier.Length; i++)
 		{
-			if (PlayerBattleManager.soldier[w] != null && PlayerBattleManager.soldierdata[w].GetIsFriend() != soldierdata.GetIsFriend())
+			if (PlayerBattleManager.soldier[i] != null && PlayerBattleManager.soldierdata[i].GetIsFriend() != soldierdata.GetIsFriend())
 			{
-				if (w != 0 && PlayerBattleManager.soldieralgo[w].GetIsDead() == z)
+				if (i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead())
 				{
 					continue;
 				}
-				bool x;
-				x = default(bool);
-				bool y;
-				y = default(bool);
-				a = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[w].transform.position);
-				b = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetMaster()].transform.position, PlayerBattleManager.soldier[w].transform.position);
-				if (!(a >= c) && !(a >= range))
+				bool nearSelf = false;
+				bool nearMaster = false;
+				distance = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[i].transform.position);
+				masterDistance = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetMaster()].transform.position, PlayerBattleManager.soldier[i].transform.position);
+				if (!(distance >= minDistance) && !(distance >= range))
 				{
-					c = a;
-					x = true;
+					minDistance = distance;
+					nearSelf = true;
 				}
-				if (!(b >= i) && !(b >= range))
+				if (!(masterDistance >= minMasterDistance) && !(masterDistance >= range))
 				{
-					i = b;
-					y = true;
+					minMasterDistance = masterDistance;
+					nearMaster = true;
 				}
-				if (x == z && y == z)
+				if (nearSelf && nearMaster)
 				{
-					p = w;
+					point = i;
 				}
 			}
 		}
-		return p;
+		return point;
 	}
 
 	public virtual  int FindNearEnemy(int range)
 	{
-		bool p = true;
-		float a = 1000;
-		float b = 1000;
-		int c = -1;
+		float distance = 1000;
+		float minDistance = 1000;
+		int point = -1;
 		for (int i = 0; i < PlayerBattleManager.soldier.Length; i++)
 		{
 			if (PlayerBattleManager.soldier[i] != null && PlayerBattleManager.soldierdata[i].GetIsFriend() != soldierdata.GetIsFriend())
 			{
-				if (i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead() == p)
+				if (i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead())
 				{
 					continue;
 				}
-				a = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[i].transform.position);
-				if (!(a >= b) && !(a >= range))
+				distance = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[i].transform.position);
+				if (!(distance >= minDistance) && !(distance >= range))
 				{
-					b = a;
-					c = i;
+					minDistance = distance;
+					point = i;
 				}
 			}
 		}
-		return c;
+		return point;
 	}
 
 	public virtual  int FindFarEnemy(int range)
 	{
-		bool p = true;
-		float a = 0;
-		float b = 0;
-		int c = -1;
+		float distance = 0;
+		float maxDistance = 0;
+		int point = -1;
 		for (int i = 0; i < PlayerBattleManager.soldier.Length; i++)
 		{
 			if (PlayerBattleManager.soldier[i] != null && PlayerBattleManager.soldierdata[i].GetIsFriend() != soldierdata.GetIsFriend())
 			{
-				if (i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead() == p)
+				if (i != 0 && PlayerBattleManager.soldieralgo[i].GetIsDead())
 				{
 					continue;
 				}
-				a = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[i].transform.position);
-				if (!(a <= b) && !(a >= range))
+				distance = Vector3.Distance(PlayerBattleManager.soldier[soldierdata.GetSoldierID()].transform.position, PlayerBattleManager.soldier[i].transform.position);
+				if (!(distance <= maxDistance) && !(distance >= range))
 				{
-					b = a;
-					c = i;
+					maxDistance = distance;
+					point = i;
 				}
 			}
 		}
-		return c;
+		return point;
 	}
 
 	public virtual  bool isUnitNearMaster()
 	{
-		bool a = false;
-		Vector3 b;
-		b = default(Vector3);
-		b = PlayerBattleManager.soldier[soldierdata.GetMaster()].transform.position;
-		float c;
-		c = default(float);
-		float i;
-		i = default(float);
-		if (!(transform.position.x <= b.x))
+		bool isNear = false;
+		Vector3 masterPos;
+		masterPos = PlayerBattleManager.soldier[soldierdata.GetMaster()].transform.position;
+		float distX;
+		float distZ;
+		if (!(transform.position.x <= masterPos.x))
 		{
-			c = transform.position.x - b.x;
+			distX = transform.position.x - masterPos.x;
 		}
 		else
 		{
-			c = b.x - transform.position.x;
+			distX = masterPos.x - transform.position.x;
 		}
-		if (!(transform.position.z <= b.z))
+		if (!(transform.position.z <= masterPos.z))
 		{
-			i = transform.position.z - b.z;
+			distZ = transform.position.z - masterPos.z;
 		}
 		else
 		{
-			i = b.z - transform.position.z;
+			distZ = masterPos.z - transform.position.z;
 		}
-		if (!(NearMaster <= c) && !(NearMaster <= i))
+		if (!(NearMaster <= distX) && !(NearMaster <= distZ))
 		{
-			a = true;
+			isNear = true;
 		}
-		return a;
+		return isNear;
 	}
 
 	public virtual  float GetTargetDistance()
@@ -1120,34 +1082,31 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  bool isUnitAtTarget()
 	{
-		bool a = false;
-		Vector3 b;
-		b = default(Vector3);
-		b = soldierdata.GetTargetPos();
-		float c;
-		c = default(float);
-		float i;
-		i = default(float);
-		if (!(transform.position.x <= b.x))
+		bool isAtTarget = false;
+		Vector3 targetPos;
+		targetPos = soldierdata.GetTargetPos();
+		float distX;
+		float distZ;
+		if (!(transform.position.x <= targetPos.x))
 		{
-			c = transform.position.x - b.x;
+			distX = transform.position.x - targetPos.x;
 		}
 		else
 		{
-			c = b.x - transform.position.x;
+			distX = targetPos.x - transform.position.x;
 		}
-		if (!(transform.position.z <= b.z))
+		if (!(transform.position.z <= targetPos.z))
 		{
-			i = transform.position.z - b.z;
+			distZ = transform.position.z - targetPos.z;
 		}
 		else
 		{
-			i = b.z - transform.position.z;
+			distZ = targetPos.z - transform.position.z;
 		}
-		if (!(0.2f <= c) && !(0.2f <= i))
+		if (!(0.2f <= distX) && !(0.2f <= distZ))
 		{
-			a = true;
+			isAtTarget = true;
 		}
-		return a;
+		return isAtTarget;
 	}
 }
