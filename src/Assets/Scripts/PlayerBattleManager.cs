@@ -189,7 +189,6 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 	
 	public virtual void  NewBattle ()
 	{
-		bool fs = true;
 		BaseID = -1;
 		
 		tp = UnityEngine.PlayerPrefs.GetInt("i_BattleType");
@@ -230,7 +229,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 		int c=0;
 		for(i=0; i<Extensions.get_length(friend); c++, i++)
 			if(-1 != UnityEngine.PlayerPrefs.GetInt(RuntimeServices.op_Addition("i_BattleFriend",i)))
-				if(fs==DefendSiege && 1==i) {
+				if(DefendSiege && 1==i) {
 					friend[i] = ((PlayerBattleGroup)battlegroup[c].GetComponent(typeof(PlayerBattleGroup)));
 					friend[i].SetBattleGroupID(i);
 					friend[i].SetUnitID(BaseID);
@@ -254,7 +253,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 				}
 		for(i=0; i<Extensions.get_length(enemy); c++, i++)
 			if(-1 != UnityEngine.PlayerPrefs.GetInt(RuntimeServices.op_Addition("i_BattleEnemy",i)))
-				if(fs==AttackSiege && 1==i) {
+				if(AttackSiege && 1==i) {
 					enemy[i] = ((PlayerBattleGroup)battlegroup[c].GetComponent(typeof(PlayerBattleGroup)));
 					enemy[i].SetBattleGroupID(i);
 					enemy[i].SetUnitID(BaseID);
@@ -265,7 +264,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 					enemy[i].SetArcherNum(50);
 					enemysum += enemy[i].GetArmy();
 				}
-				else if(fs==IB && i==0){
+				else if(IB && i==0){
 					enemy[i] = ((PlayerBattleGroup)battlegroup[c].GetComponent(typeof(PlayerBattleGroup)));
 					enemy[i].SetBattleGroupID(i);
 					enemy[i].SetUnitID(UnityEngine.PlayerPrefs.GetInt(RuntimeServices.op_Addition("i_BattleEnemy",i)));
@@ -369,7 +368,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 		//城の作成
 		int id = 2;
 		for(i=1; i<Extensions.get_length(friend); i++)
-			if(fs==DefendSiege && 1==i) {
+			if(DefendSiege && 1==i) {
 				CreateCastle(id, i, true);
 				++id;
 			}
@@ -378,7 +377,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 				++id;
 			}
 		for(i=0; i<Extensions.get_length(enemy); i++)
-			if(fs==AttackSiege && 1==i) {
+			if(AttackSiege && 1==i) {
 				CreateCastle(id, i, false);
 				++eknightsum;
 				++id;
@@ -414,15 +413,14 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 
 	public virtual void CreateCastle(int id, int group, bool isFriend)
 	{
-		bool fs = true;
 		UnityEngine.Vector3 dropPos = default(UnityEngine.Vector3);//出現座標
 		int faction = default(int);//所属国
-		if(fs==isFriend)
+		if(isFriend)
 			faction = friend[group].GetFactionID();
 		else
 			faction = enemy[group].GetFactionID();
 		//出現座標
-		if(fs==isFriend)
+		if(isFriend)
 			dropPos = new UnityEngine.Vector3(10,dropHeight,18);
 		else
 			dropPos = new UnityEngine.Vector3(10,dropHeight,2);
@@ -431,7 +429,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 		turret.SendMessage("SetOwner",id);
 		turret.SendMessage("SetLifeTime",0);
 		
-		if(fs==isFriend) {
+		if(isFriend) {
 			friend[group].AddArmyInBattle(1);
 			friend[group].SetMasterID(id);
 			dropPos = new UnityEngine.Vector3(10, dropHeight, 17);
@@ -453,7 +451,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 		soldieralgo[id].isCastle = true;
 
 		UnityEngine.MeshRenderer msr;
-		if(fs==isFriend) {
+		if(isFriend) {
 			int angle = 180;
 			UnityEngine.Vector3 r = soldier[id].transform.eulerAngles;
 
@@ -497,15 +495,14 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 
 	public virtual void CreateKnight(int id, int group, bool isFriend)
 	{
-		bool fs = true;
 		UnityEngine.Vector3 dropPos = default(UnityEngine.Vector3);
 		int faction = default(int);
-		if(fs==isFriend)
+		if(isFriend)
 			faction = friend[group].GetFactionID();
 		else
 			faction = enemy[group].GetFactionID();
 			
-		if(fs==isFriend) {
+		if(isFriend) {
 			friend[group].AddArmyInBattle(1);
 			friend[group].SetMasterID(id);
 			dropPos = new UnityEngine.Vector3(UnityEngine.Random.Range(4, 15), dropHeight, UnityEngine.Random.Range(15, 18));
@@ -540,7 +537,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 		soldierdata[id].SetSoldierID(id);
 		soldierdata[id].SetGroupID(group);
 		float statusRate = 1.0f;
-		if(fs==isFriend) {
+		if(isFriend) {
 			if(0==player.GetDifficulty())
 				statusRate = 1.0f;
 			else if(1==player.GetDifficulty())
@@ -634,8 +631,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 
 	public virtual void CreateSoldier(int id)
 	{
-		bool fs = true;
-		if(fs==End)
+		if(End)
 			return;
 		bool flag = false;
 		int group = 0;
@@ -652,7 +648,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 				friend[a].AddArmyInBattle(1);
 				break;
 			}
-		if(fs!=flag) {
+		if(!flag) {
 			for(a=0;a < Extensions.get_length(enemy);++a)
 				if(null!=enemy[a] && enemy[a].GetArmyInBattle()<enemy[a].GetReady() && 0<enemy[a].GetArmy()) {
 					flag = true;
@@ -662,7 +658,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 					break;
 				}
 		}
-		if(fs!=flag) {
+		if(!flag) {
 			for(a=0;a < Extensions.get_length(friend);++a)
 				if(null!=friend[a] && friend[a].GetArmyInBattle()<friend[a].GetArmy()) {
 					flag = true;
@@ -672,7 +668,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 					break;
 				}
 		}
-		if(fs!=flag) {
+		if(!flag) {
 			for(a=0;a < Extensions.get_length(enemy);++a)
 				if(null!=enemy[a] && enemy[a].GetArmyInBattle()<enemy[a].GetArmy()) {
 					flag = true;
@@ -682,16 +678,16 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 					break;
 				}
 		}
-		if(fs!=flag)
+		if(!flag)
 			return;
 
 		int faction = default(int);
-		if(fs==isFriend)
+		if(isFriend)
 			faction = friend[group].GetFactionID();
 		else
 			faction = enemy[group].GetFactionID();
 
-		if(fs==isFriend) {
+		if(isFriend) {
 			dropPos = new UnityEngine.Vector3(UnityEngine.Random.Range(4, 15), dropHeight, UnityEngine.Random.Range(17, 18));
 			++friendnum;
 			int rankArcherNum = friend[group].GetArcherInBattle()*100/friend[group].GetArmyInBattle();
@@ -706,8 +702,8 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 				isArcher = true;
 		}
 		object st = null;
-		if(fs==isArcher && 6!=faction && 7!=faction && 8!=faction) {
-			if(fs==isFriend) {
+		if(isArcher && 6!=faction && 7!=faction && 8!=faction) {
+			if(isFriend) {
 				if(6==faction) {
 					st = SoldierType.Bandit;
 					if(null==banditPrefab)
@@ -773,9 +769,9 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 				}
 				enemy[group].AddArcherInBattle(1);
 			}
-			spawnedArcher = fs;
+			spawnedArcher = true;
 		}
-		else if(fs==isFriend){
+		else if(isFriend){
 			switch(faction) {
 				case 6:
 				case 7:
@@ -884,7 +880,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 		soldierdata[id].SetSoldierBillBoard(((UnityEngine.TextMesh)soldier[id].GetComponentInChildren(typeof(UnityEngine.TextMesh))));
 		soldierdata[id].SetSoldierID(id);
 		soldierdata[id].SetGroupID(group);
-		if(fs==spawnedArcher) {
+		if(spawnedArcher) {
 			soldierdata[id].SetIsArcher(true);
 		}
 		soldierdata[id].SetSoldierName(soldierdefs.GetSoldierName(RuntimeServices.UnboxInt32(st)));
@@ -910,7 +906,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 		soldierdata[id].SetAtk((int)(soldierdefs.GetAtk(RuntimeServices.UnboxInt32(st))*lvRate));
 		soldierdata[id].SetDef((int)(soldierdefs.GetDef(RuntimeServices.UnboxInt32(st))*lvRate));
 		soldierdata[id].SetFarDef((int)(soldierdefs.GetDef(RuntimeServices.UnboxInt32(st))*lvRate));
-		if(fs==isFriend) {
+		if(isFriend) {
 			soldierdata[id].SetIsFriend(true);
 			soldierdata[id].SetMaster(friend[group].GetMasterID());
 			soldierdata[id].SetAlgo(friend[group].GetGroupAlgo());
@@ -928,15 +924,14 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 
 	public virtual void SoldierDeath(int id)
 	{
-		bool fs = true;
-		if(fs==soldierdata[id].GetIsFriend()) {
+		if(soldierdata[id].GetIsFriend()) {
 			friend[soldierdata[id].GetGroupID()].AddArmyInBattle(-1);
 			friend[soldierdata[id].GetGroupID()].AddArmy(-1);
 			--friendsum;
 			--friendnum;
 			++deadfriend;
 			if(-1 == soldierdata[id].GetMaster())
-				ChangeGroupAlgo(soldierdata[id].GetGroupID(), BattleAlgoType.Attack, fs);
+				ChangeGroupAlgo(soldierdata[id].GetGroupID(), BattleAlgoType.Attack, true);
 		}
 		else {
 			enemy[soldierdata[id].GetGroupID()].AddArmyInBattle(-1);
@@ -958,8 +953,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 
 	public virtual void ChangeGroupAlgo(int id, BattleAlgoType algo, bool isfriend)
 	{
-		bool fs = true;
-		if(fs==isfriend)
+		if(isfriend)
 			friend[id].SetGroupAlgo(algo);
 		else
 			enemy[id].SetGroupAlgo(algo);
@@ -983,8 +977,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 	//プレイヤーが力尽きてバトルを投げる、もしくは殺される場合
 	public virtual void RunFromBattle()//プレイヤーが撤退する時も
 	{
-		bool fs = true;
-		if(fs==AttackSiege) {
+		if(AttackSiege) {
 			if(player.GetLanguage()==0)
 				gui.SetLog("あなたは力尽き、戦闘に敗北した…");
 			else if(player.GetLanguage()==2)
@@ -995,7 +988,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 				gui.SetLog("You are now unconscious, and lost the battle…");
 			result = 4;
 		}
-		else if(fs==DefendSiege) {
+		else if(DefendSiege) {
 			if(player.GetLanguage()==0)
 				gui.SetLog("あなたは力尽き、戦闘に敗北した…");
 			else if(player.GetLanguage()==2)
@@ -1024,12 +1017,11 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 	//終了処理
 	public virtual void CheckEnd()
 	{
-		bool fs = true;
-		if(fs==End)
+		if(End)
 			return;
 		
 		if(0 == soldierdata[0].GetHP()) {//プレイヤーが死んだ時
-			if(fs==AttackSiege) {
+			if(AttackSiege) {
 				if(player.GetLanguage()==0)
 					gui.SetLog("あなたは力尽き、戦闘に敗北した…");
 				else if(player.GetLanguage()==2)
@@ -1040,7 +1032,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 					gui.SetLog("You are now unconscious, and lost the battle…");
 				result = 4;
 			}
-			else if(fs==DefendSiege) {
+			else if(DefendSiege) {
 				if(player.GetLanguage()==0)
 					gui.SetLog("あなたは力尽き、戦闘に敗北した…");
 				else if(player.GetLanguage()==2)
@@ -1065,7 +1057,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 			StartCoroutine_Auto(EndBattle());
 		}
 		else if(0 == eknightsum) {//敵の武将がいなくなった時
-			if(fs==AttackSiege) {
+			if(AttackSiege) {
 				if(player.GetLanguage()==0)
 					gui.SetLog("城は陥落し、攻城戦に勝利した！");
 				else if(player.GetLanguage()==2)
@@ -1076,7 +1068,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 					gui.SetLog("The castle has fallen…You have Won the battle!");
 				result = 3;
 			}
-			else if(fs==DefendSiege) {
+			else if(DefendSiege) {
 				if(player.GetLanguage()==0)
 					gui.SetLog("城を守りきった！");
 				else if(player.GetLanguage()==2)
@@ -1105,8 +1097,7 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 	
 	public virtual System.Collections.IEnumerator EndBattle()
 	{
-		bool fs = true;
-		End = fs;
+		End = true;
 		yield return new UnityEngine.WaitForSeconds(3);
 		UnityEngine.PlayerPrefs.SetInt("i_result", result);
 		UnityEngine.PlayerPrefs.SetInt("i_hit", hit);
@@ -1115,15 +1106,15 @@ public class PlayerBattleManager : UnityEngine.MonoBehaviour
 		UnityEngine.PlayerPrefs.SetInt("i_point", point);
 		for(i=0; i<Extensions.get_length(friend); i++)
 			if(-1 != UnityEngine.PlayerPrefs.GetInt(RuntimeServices.op_Addition("i_BattleFriend",i)))
-				if(fs==DefendSiege && 1==i)
+				if(DefendSiege && 1==i)
 					UnityEngine.PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_basedata",BaseID),"_Army"), friend[i].GetArmy());
 				else
 					UnityEngine.PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_unitdata",friend[i].GetUnitID()),"_Army"), friend[i].GetArmy());
 		for(i=0; i<Extensions.get_length(enemy); i++)
 			if(-1 != UnityEngine.PlayerPrefs.GetInt(RuntimeServices.op_Addition("i_BattleEnemy",i)))
-				if(fs==AttackSiege && 1==i)
+				if(AttackSiege && 1==i)
 					UnityEngine.PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_basedata",BaseID),"_Army"), enemy[i].GetArmy());
-				else if(fs==IB && i==0)
+				else if(IB && i==0)
 					UnityEngine.PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_IBdata",enemy[i].GetUnitID()),"_Army"), enemy[i].GetArmy());
 				else
 					UnityEngine.PlayerPrefs.SetInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("i_unitdata",enemy[i].GetUnitID()),"_Army"), enemy[i].GetArmy());
