@@ -33,8 +33,8 @@ public class BattleManager : MonoBehaviour {
 	}
 	public virtual void StartBattle(int Attacker, int Defender, bool isSiege) {
 		for (int i = 0;
-		i < (BattleManager.battle).Length; i++) {
-			if ((BattleManager.battle[i] == null)) {
+		i < battle.Length; i++) {
+			if (battle[i] == null) {
 				Vector3 position = new Vector3();
 				if (!isSiege) {
 					if (playermanager.GetLanguage() == 0) {
@@ -57,17 +57,17 @@ public class BattleManager : MonoBehaviour {
 					UnitManager.unitdata[Attacker].SetAlgo(AlgoType.Battle);
 					UnitManager.unitdata[Defender].SetAlgo(AlgoType.Battle);
 					Debug.Log((("battle" + i) + " Start!"));
-					BattleManager.battle[i] = (GameObject)Instantiate(BattlePrefab, position, Quaternion.identity);
-					BattleManager.battledata[i] = (BattleData)BattleManager.battle[i].GetComponent(typeof(BattleData));
-					BattleManager.battledata[i].SetBattleBillBoard((TextMesh)BattleManager.battle[i].GetComponentInChildren(typeof(TextMesh)));
-					BattleManager.battledata[i].SetBattleID(i);
-					BattleManager.battledata[i].SetAttackerFactionID((int)UnitManager.unitdata[Attacker].GetUnitFaction());
-					BattleManager.battledata[i].SetDefenderFactionID((int)UnitManager.unitdata[Defender].GetUnitFaction());
-					BattleManager.battledata[i].SetAttackerID(Attacker);
-					BattleManager.battledata[i].SetDefenderID(Defender);
-					((Billboard)BattleManager.battle[i].GetComponentInChildren(typeof(Billboard))).SetCamera(Camera.main);
-					BattleManager.battledata[i].SetIsSiege(false);
-					BattleManager.battledata[i].SetBattleText();
+					battle[i] = (GameObject)Instantiate(BattlePrefab, position, Quaternion.identity);
+					battledata[i] = (BattleData)battle[i].GetComponent(typeof(BattleData));
+					battledata[i].SetBattleBillBoard((TextMesh)battle[i].GetComponentInChildren(typeof(TextMesh)));
+					battledata[i].SetBattleID(i);
+					battledata[i].SetAttackerFactionID((int)UnitManager.unitdata[Attacker].GetUnitFaction());
+					battledata[i].SetDefenderFactionID((int)UnitManager.unitdata[Defender].GetUnitFaction());
+					battledata[i].SetAttackerID(Attacker);
+					battledata[i].SetDefenderID(Defender);
+					((Billboard)battle[i].GetComponentInChildren(typeof(Billboard))).SetCamera(Camera.main);
+					battledata[i].SetIsSiege(false);
+					battledata[i].SetBattleText();
 				}
 				else {
 					if (playermanager.GetLanguage() == 0) {
@@ -89,17 +89,17 @@ public class BattleManager : MonoBehaviour {
 					position = BaseManager.@base[Defender].transform.position;
 					UnitManager.unitdata[Attacker].SetAlgo(AlgoType.Battle);
 					Debug.Log((("siege " + i) + " Start!"));
-					BattleManager.battle[i] = (GameObject)Instantiate(BattlePrefab, position, Quaternion.identity);
-					BattleManager.battledata[i] = (BattleData)BattleManager.battle[i].GetComponent(typeof(BattleData));
-					BattleManager.battledata[i].SetBattleBillBoard((TextMesh)BattleManager.battle[i].GetComponentInChildren(typeof(TextMesh)));
-					BattleManager.battledata[i].SetBattleID(i);
-					BattleManager.battledata[i].SetAttackerFactionID((int)UnitManager.unitdata[Attacker].GetUnitFaction());
-					BattleManager.battledata[i].SetDefenderFactionID((int)UnitManager.unitdata[BaseManager.basedata[Defender].GetBaseOwner()].GetUnitFaction());
-					BattleManager.battledata[i].SetAttackerID(Attacker);
-					BattleManager.battledata[i].SetDefenderID(Defender);
-					((Billboard)BattleManager.battle[i].GetComponentInChildren(typeof(Billboard))).SetCamera(Camera.main);
-					BattleManager.battledata[i].SetIsSiege(true);
-					BattleManager.battledata[i].SetBattleText();
+					battle[i] = (GameObject)Instantiate(BattlePrefab, position, Quaternion.identity);
+					battledata[i] = (BattleData)battle[i].GetComponent(typeof(BattleData));
+					battledata[i].SetBattleBillBoard((TextMesh)battle[i].GetComponentInChildren(typeof(TextMesh)));
+					battledata[i].SetBattleID(i);
+					battledata[i].SetAttackerFactionID((int)UnitManager.unitdata[Attacker].GetUnitFaction());
+					battledata[i].SetDefenderFactionID((int)UnitManager.unitdata[BaseManager.basedata[Defender].GetBaseOwner()].GetUnitFaction());
+					battledata[i].SetAttackerID(Attacker);
+					battledata[i].SetDefenderID(Defender);
+					((Billboard)battle[i].GetComponentInChildren(typeof(Billboard))).SetCamera(Camera.main);
+					battledata[i].SetIsSiege(true);
+					battledata[i].SetBattleText();
 				}
 				break;
 			}
@@ -131,27 +131,27 @@ public class BattleManager : MonoBehaviour {
 	public virtual IEnumerator PlayerJoinBattle(int btl, int side) {
 		if ((1 == side)) {
 			PlayerPrefs.SetInt("i_BattleFriend0", 0);
-			PlayerPrefs.SetInt("i_BattleFriend1", BattleManager.battledata[btl].GetAttackerID(0));
-			PlayerPrefs.SetInt("i_BattleFriend2", BattleManager.battledata[btl].GetAttackerID(1));
-			PlayerPrefs.SetInt("i_BattleFriend3", BattleManager.battledata[btl].GetAttackerID(2));
-			PlayerPrefs.SetInt("i_BattleFriend4", BattleManager.battledata[btl].GetAttackerID(3));
-			PlayerPrefs.SetInt("i_BattleEnemy0", BattleManager.battledata[btl].GetDefenderID(0));
-			PlayerPrefs.SetInt("i_BattleEnemy1", BattleManager.battledata[btl].GetDefenderID(1));
-			PlayerPrefs.SetInt("i_BattleEnemy2", BattleManager.battledata[btl].GetDefenderID(2));
-			PlayerPrefs.SetInt("i_BattleEnemy3", BattleManager.battledata[btl].GetDefenderID(3));
-			PlayerPrefs.SetInt("i_BattleEnemy4", BattleManager.battledata[btl].GetDefenderID(4));
+			PlayerPrefs.SetInt("i_BattleFriend1", battledata[btl].GetAttackerID(0));
+			PlayerPrefs.SetInt("i_BattleFriend2", battledata[btl].GetAttackerID(1));
+			PlayerPrefs.SetInt("i_BattleFriend3", battledata[btl].GetAttackerID(2));
+			PlayerPrefs.SetInt("i_BattleFriend4", battledata[btl].GetAttackerID(3));
+			PlayerPrefs.SetInt("i_BattleEnemy0", battledata[btl].GetDefenderID(0));
+			PlayerPrefs.SetInt("i_BattleEnemy1", battledata[btl].GetDefenderID(1));
+			PlayerPrefs.SetInt("i_BattleEnemy2", battledata[btl].GetDefenderID(2));
+			PlayerPrefs.SetInt("i_BattleEnemy3", battledata[btl].GetDefenderID(3));
+			PlayerPrefs.SetInt("i_BattleEnemy4", battledata[btl].GetDefenderID(4));
 		}
 		else {
 			PlayerPrefs.SetInt("i_BattleFriend0", 0);
-			PlayerPrefs.SetInt("i_BattleFriend1", BattleManager.battledata[btl].GetDefenderID(0));
-			PlayerPrefs.SetInt("i_BattleFriend2", BattleManager.battledata[btl].GetDefenderID(1));
-			PlayerPrefs.SetInt("i_BattleFriend3", BattleManager.battledata[btl].GetDefenderID(2));
-			PlayerPrefs.SetInt("i_BattleFriend4", BattleManager.battledata[btl].GetDefenderID(3));
-			PlayerPrefs.SetInt("i_BattleEnemy0", BattleManager.battledata[btl].GetAttackerID(0));
-			PlayerPrefs.SetInt("i_BattleEnemy1", BattleManager.battledata[btl].GetAttackerID(1));
-			PlayerPrefs.SetInt("i_BattleEnemy2", BattleManager.battledata[btl].GetAttackerID(2));
-			PlayerPrefs.SetInt("i_BattleEnemy3", BattleManager.battledata[btl].GetAttackerID(3));
-			PlayerPrefs.SetInt("i_BattleEnemy4", BattleManager.battledata[btl].GetAttackerID(4));
+			PlayerPrefs.SetInt("i_BattleFriend1", battledata[btl].GetDefenderID(0));
+			PlayerPrefs.SetInt("i_BattleFriend2", battledata[btl].GetDefenderID(1));
+			PlayerPrefs.SetInt("i_BattleFriend3", battledata[btl].GetDefenderID(2));
+			PlayerPrefs.SetInt("i_BattleFriend4", battledata[btl].GetDefenderID(3));
+			PlayerPrefs.SetInt("i_BattleEnemy0", battledata[btl].GetAttackerID(0));
+			PlayerPrefs.SetInt("i_BattleEnemy1", battledata[btl].GetAttackerID(1));
+			PlayerPrefs.SetInt("i_BattleEnemy2", battledata[btl].GetAttackerID(2));
+			PlayerPrefs.SetInt("i_BattleEnemy3", battledata[btl].GetAttackerID(3));
+			PlayerPrefs.SetInt("i_BattleEnemy4", battledata[btl].GetAttackerID(4));
 		}
 		PlayerPrefs.SetInt("i_BattleType", (int)BattleType.Field);
 		gui.FadeOut();
@@ -162,28 +162,28 @@ public class BattleManager : MonoBehaviour {
 	public virtual IEnumerator PlayerJoinSiege(int btl, int side) {
 		if ((1 == side)) {
 			PlayerPrefs.SetInt("i_BattleFriend0", 0);
-			PlayerPrefs.SetInt("i_BattleFriend1", BattleManager.battledata[btl].GetAttackerID(0));
-			PlayerPrefs.SetInt("i_BattleFriend2", BattleManager.battledata[btl].GetAttackerID(1));
-			PlayerPrefs.SetInt("i_BattleFriend3", BattleManager.battledata[btl].GetAttackerID(2));
-			PlayerPrefs.SetInt("i_BattleFriend4", BattleManager.battledata[btl].GetAttackerID(3));
-			PlayerPrefs.SetInt("i_BattleEnemy1", BattleManager.battledata[btl].GetDefenderID(0));
-			PlayerPrefs.SetInt("i_BattleEnemy0", BattleManager.battledata[btl].GetDefenderID(1));
-			PlayerPrefs.SetInt("i_BattleEnemy2", BattleManager.battledata[btl].GetDefenderID(2));
-			PlayerPrefs.SetInt("i_BattleEnemy3", BattleManager.battledata[btl].GetDefenderID(3));
-			PlayerPrefs.SetInt("i_BattleEnemy4", BattleManager.battledata[btl].GetDefenderID(4));
+			PlayerPrefs.SetInt("i_BattleFriend1", battledata[btl].GetAttackerID(0));
+			PlayerPrefs.SetInt("i_BattleFriend2", battledata[btl].GetAttackerID(1));
+			PlayerPrefs.SetInt("i_BattleFriend3", battledata[btl].GetAttackerID(2));
+			PlayerPrefs.SetInt("i_BattleFriend4", battledata[btl].GetAttackerID(3));
+			PlayerPrefs.SetInt("i_BattleEnemy1", battledata[btl].GetDefenderID(0));
+			PlayerPrefs.SetInt("i_BattleEnemy0", battledata[btl].GetDefenderID(1));
+			PlayerPrefs.SetInt("i_BattleEnemy2", battledata[btl].GetDefenderID(2));
+			PlayerPrefs.SetInt("i_BattleEnemy3", battledata[btl].GetDefenderID(3));
+			PlayerPrefs.SetInt("i_BattleEnemy4", battledata[btl].GetDefenderID(4));
 			PlayerPrefs.SetInt("i_BattleType", (int)BattleType.AttackSiege);
 		}
 		else {
 			PlayerPrefs.SetInt("i_BattleFriend0", 0);
-			PlayerPrefs.SetInt("i_BattleFriend1", BattleManager.battledata[btl].GetDefenderID(0));
-			PlayerPrefs.SetInt("i_BattleFriend2", BattleManager.battledata[btl].GetDefenderID(1));
-			PlayerPrefs.SetInt("i_BattleFriend3", BattleManager.battledata[btl].GetDefenderID(2));
-			PlayerPrefs.SetInt("i_BattleFriend4", BattleManager.battledata[btl].GetDefenderID(3));
-			PlayerPrefs.SetInt("i_BattleEnemy0", BattleManager.battledata[btl].GetAttackerID(0));
-			PlayerPrefs.SetInt("i_BattleEnemy1", BattleManager.battledata[btl].GetAttackerID(1));
-			PlayerPrefs.SetInt("i_BattleEnemy2", BattleManager.battledata[btl].GetAttackerID(2));
-			PlayerPrefs.SetInt("i_BattleEnemy3", BattleManager.battledata[btl].GetAttackerID(3));
-			PlayerPrefs.SetInt("i_BattleEnemy4", BattleManager.battledata[btl].GetAttackerID(4));
+			PlayerPrefs.SetInt("i_BattleFriend1", battledata[btl].GetDefenderID(0));
+			PlayerPrefs.SetInt("i_BattleFriend2", battledata[btl].GetDefenderID(1));
+			PlayerPrefs.SetInt("i_BattleFriend3", battledata[btl].GetDefenderID(2));
+			PlayerPrefs.SetInt("i_BattleFriend4", battledata[btl].GetDefenderID(3));
+			PlayerPrefs.SetInt("i_BattleEnemy0", battledata[btl].GetAttackerID(0));
+			PlayerPrefs.SetInt("i_BattleEnemy1", battledata[btl].GetAttackerID(1));
+			PlayerPrefs.SetInt("i_BattleEnemy2", battledata[btl].GetAttackerID(2));
+			PlayerPrefs.SetInt("i_BattleEnemy3", battledata[btl].GetAttackerID(3));
+			PlayerPrefs.SetInt("i_BattleEnemy4", battledata[btl].GetAttackerID(4));
 			PlayerPrefs.SetInt("i_BattleType", (int)BattleType.DefendSiege);
 		}
 		gui.FadeOut();
@@ -194,8 +194,8 @@ public class BattleManager : MonoBehaviour {
 	public virtual int FindBattleByUnit(int id) {
 		int battlenum = -1;
 		for (int i = 0;
-		i < (BattleManager.battle).Length; i++) {
-			if ((BattleManager.battle[i] != null)) {
+		i < battle.Length; i++) {
+			if ((battle[i] != null)) {
 				for (int j = 0;
 				j < 6; j++) {
 					if (id == battledata[i].GetAttackerID(j)) {
@@ -215,8 +215,8 @@ public class BattleManager : MonoBehaviour {
 	public virtual int FindBattleByBase(int id) {
 		int battlenum = -1;
 		for (int i = 0;
-		i < (BattleManager.battle).Length; i++) {
-			if (((BattleManager.battle[i] != null) && (id == battledata[i].GetDefenderID(0)))) {
+		i < battle.Length; i++) {
+			if (((battle[i] != null) && (id == battledata[i].GetDefenderID(0)))) {
 				if (battledata[i].GetIsSiege()) {
 					battlenum = i;
 				}
@@ -304,7 +304,7 @@ public class BattleManager : MonoBehaviour {
 		eventmanager.StartEvent((int)EventID.WinSiege);
 	}
 	public virtual void EndBattle(int id) {
-		Destroy(BattleManager.battle[id]);
+		Destroy(battle[id]);
 	}
 	public virtual void EndBattleByPlayer(int id) {
 		battledata[id].EndBattleByPlayer();
@@ -317,14 +317,14 @@ public class BattleManager : MonoBehaviour {
 		if (playermanager.GetHour() != prehour) {
 			prehour = playermanager.GetHour();
 			for (int i2 = 0;
-			i2 < (BattleManager.battle).Length; i2++) {
+			i2 < battle.Length; i2++) {
 				if ((battledata[i2] != null)) {
 					battledata[i2].RunBattle();
 				}
 			}
 		}
 		for (int i = 0;
-		i < (BattleManager.battle).Length; i++) {
+		i < battle.Length; i++) {
 			if ((battledata[i] != null)) {
 				battledata[i].SetBattleText();
 				if ((-1 == battledata[i].GetAttackerID(0)) || (-1 == battledata[i].GetDefenderID(0))) continue;
