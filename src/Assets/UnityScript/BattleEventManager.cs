@@ -63,10 +63,10 @@ public class BattleEventManager : MonoBehaviour {
 	public virtual void  Update () {
 		if(gui.isEvent == true) return;
 
-		if(GetFlag(0)==8) StartEvent(1);
-		else if(GetFlag(0)==18) StartEvent(4);
-		else if(GetFlag(17)!=1 && battle.IsSiege() == true) StartEvent(7);
-		else if(GetFlag(22)!=1 && player.GetUlt() != 0 && player.GetUltNum() > 0) StartEvent(8);
+		if(GetFlag(0)==8) StartEvent((int)BattleEventID.AttackTutoreal);
+		else if(GetFlag(0)==18) StartEvent((int)BattleEventID.HorseTutoreal);
+		else if(GetFlag(17)!=1 && battle.IsSiege() == true) StartEvent((int)BattleEventID.SiegeTutoreal);
+		else if(GetFlag(22)!=1 && player.GetUlt() != 0 && player.GetUltNum() > 0) StartEvent((int)BattleEventID.UltTutoreal);
 		if(gui.isEvent == true) return;
 
 		if(GetFlag(0)>8 && GetFlag(1)!=1){
@@ -76,13 +76,13 @@ public class BattleEventManager : MonoBehaviour {
 					continue;
 				}
 				var distance = Vector3.Distance(PlayerBattleManager.soldier[0].transform.position,PlayerBattleManager.soldier[i].transform.position); 
-				if(distance<1) { StartEvent(2); return; }
+				if(distance<1) { StartEvent((int)BattleEventID.AttackTutoreal2); return; }
 			}	
 		}
-		if(GetFlag(0)>8 && GetFlag(2)!=1 && PlayerBattleManager.soldier[0]!=null && PlayerBattleManager.soldierdata[0].GetHP()<90) { StartEvent(3); return; }
-		if(GetFlag(0)>18 && GetFlag(3)!=1 && gui.IsOnHorse()) { StartEvent(5); return; }
+		if(GetFlag(0)>8 && GetFlag(2)!=1 && PlayerBattleManager.soldier[0]!=null && PlayerBattleManager.soldierdata[0].GetHP()<90) { StartEvent((int)BattleEventID.HealTutoreal); return; }
+		if(GetFlag(0)>18 && GetFlag(3)!=1 && gui.IsOnHorse()) { StartEvent((int)BattleEventID.ChargeTutoreal); return; }
 		if(!RetreatTry && PlayerBattleManager.soldier[0].transform.position.z > 19) {
-			StartEvent(9);
+			StartEvent((int)BattleEventID.TryRun);
 			return;
 		}
 		if(RetreatTry && PlayerBattleManager.soldier[0].transform.position.z < 19) RetreatTry=false;

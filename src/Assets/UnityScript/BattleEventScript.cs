@@ -38,7 +38,7 @@ public class BattleEventScript : MonoBehaviour
 
   public virtual IEnumerator Run ( int progress , int selection  )
   {
-    if (0 == this.Current) {
+    if ((int)BattleEventID.test == this.Current) {
       if (progress == 0) {
         this.gui.ShowBackGround(0);
         this.gui.ShowSelection("戦う", "戦わない");
@@ -52,7 +52,7 @@ public class BattleEventScript : MonoBehaviour
       } else if (2 == progress) {
         this.@event.EndEvent();
       }
-    } else if (1 == this.Current) {
+    } else if ((int)BattleEventID.AttackTutoreal == this.Current) {
       if (progress == 0) {
         this.battle.ChangeGroupAlgo(0, BattleAlgoType.Wait, true);
         if (this.player.GetLanguage() == 0) {
@@ -191,7 +191,7 @@ public class BattleEventScript : MonoBehaviour
       } else if (1000 == progress) {
         this.@event.EndEvent();
       }
-    } else if (2 == this.Current) {
+    } else if ((int)BattleEventID.AttackTutoreal2 == this.Current) {
       if (progress == 0) {
         if (this.player.GetLanguage() == 0) {
           this.gui.ShowTalkWithName(21, "ミディア", "ご主人様、攻撃です！\n私達部下を盾に、敵を攻撃してください！");
@@ -240,7 +240,7 @@ public class BattleEventScript : MonoBehaviour
         this.gui.HideBackGround();
         this.@event.EndEvent();
       }
-    } else if (3 == this.Current) {
+    } else if ((int)BattleEventID.HealTutoreal == this.Current) {
       if (progress == 0) {
         if (this.player.GetLanguage() == 0) {
           this.gui.ShowTalkWithName(21, "ミディア", "ご主人様！　ダメージを受けてしまったら\n後方の安全な場所にさがってください！");
@@ -290,7 +290,7 @@ public class BattleEventScript : MonoBehaviour
         this.gui.ResetCameraPos();
         this.@event.EndEvent();
       }
-    } else if (4 == this.Current) {
+    } else if ((int)BattleEventID.HorseTutoreal == this.Current) {
       if (progress == 0) {
         if (this.player.GetLanguage() == 0) {
           this.gui.ShowTalkWithName(21, "ミディア", "ご主人様！　騎士になったので\nご主人様は馬に乗ることができます！");
@@ -326,7 +326,7 @@ public class BattleEventScript : MonoBehaviour
       } else if (1000 == progress) {
         this.@event.EndEvent();
       }
-    } else if (5 == this.Current) {
+    } else if ((int)BattleEventID.ChargeTutoreal == this.Current) {
       if (progress == 0) {
         if (this.player.GetLanguage() == 0) {
           this.gui.ShowTalkWithName(21, "ミディア", "ご主人様、馬に乗りましたね！");
@@ -372,7 +372,7 @@ public class BattleEventScript : MonoBehaviour
       } else if (1000 == progress) {
         this.@event.EndEvent();
       }
-    } else if (7 == this.Current) {
+    } else if ((int)BattleEventID.SiegeTutoreal == this.Current) {
       if (progress == 0) {
         if (this.player.GetLanguage() == 0) {
           this.gui.ShowTalkWithName(21, "ミディア", "そういえば、初の攻城戦ですね！");
@@ -437,7 +437,7 @@ public class BattleEventScript : MonoBehaviour
         this.gui.ResetCameraPos();
         this.@event.EndEvent();
       }
-    } else if (8 == this.Current) {
+    } else if ((int)BattleEventID.UltTutoreal == this.Current) {
       if (progress == 0) {
         if (this.player.GetLanguage() == 0) {
           this.gui.ShowTalkWithName(21, "ミディア", "ご主人様、【必殺技】をお持ちですね\n使えば形勢逆転できるかもしれません");
@@ -475,7 +475,7 @@ public class BattleEventScript : MonoBehaviour
       }
     }
 
-    if (9 == this.Current) {
+    if ((int)BattleEventID.TryRun == this.Current) {
       if (progress == 0) {
         this.gui.HideBackGround();
         this.@event.SetRetreat(true);
