@@ -659,25 +659,17 @@ public class SoldierAlgo : MonoBehaviour
 
 	public virtual  void DropUnit()
 	{
-		bool @do = true;
-		Vector3 a;
-		if (@do != character.isGrounded)
+		if (!character.isGrounded)
 		{
-			a = default(Vector3);
-			a.y -= gravity * Time.deltaTime;
-			character.Move(a);
+			Vector3 dropspeed = Vector3.zero;
+			dropspeed.y -= gravity * Time.deltaTime;
+			character.Move(dropspeed);
 		}
-		int b;
-		Vector3 c;
 		if (!(transform.position.y >= -10))
 		{
-			b = 1;
-			c = transform.position;
-			float p;
-			p = b;
-			c.y = p;
-			Vector3 w;
-			transform.position = w = c;
+			Vector3 pos = transform.position;
+			pos.y = 1;
+			transform.position = pos;
 		}
 	}
 
